@@ -1,4 +1,3 @@
-using com.pelroFen.chaosSphere.common.variable;
 using Sfs2X.Protocol.Serialization;
 using System.Collections;
 

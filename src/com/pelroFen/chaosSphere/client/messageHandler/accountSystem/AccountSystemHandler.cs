@@ -1,6 +1,5 @@
 using System;
 using Sfs2X.Requests;
-using Sfs2X.Requests.Game;
 using Sfs2X.Entities.Data;
 using Sfs2X.Util;
 using Sfs2X;

@@ -7,10 +7,7 @@ using Sfs2X;
 using Sfs2X.Entities.Variables;
 using com.pelroFen.chaosSphere.client.utility;
 
-using com.pelroFen.chaosSphere.client.gui;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.client.staticData;
-using com.pelroFen.chaosSphere.client.asObject;
 
 #pragma warning disable 0219
 

@@ -3,7 +3,6 @@ using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using com.pelroFen.chaosSphere.client.utility;
-using com.pelroFen.chaosSphere.common.utility;
 using Sfs2X.Core;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.battleSystem

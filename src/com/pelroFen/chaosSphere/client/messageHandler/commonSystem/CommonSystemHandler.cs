@@ -1,9 +1,7 @@
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using com.pelroFen.chaosSphere.client.ui;
 using com.pelroFen.chaosSphere.client.utility;
 using Sfs2X.Util;
-using com.pelroFen.chaosSphere.client.manager;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.commonSystem
 {

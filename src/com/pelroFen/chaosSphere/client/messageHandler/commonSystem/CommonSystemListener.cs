@@ -1,7 +1,6 @@
 using Sfs2X.Entities.Data;
 using Sfs2X.Core;
 using Sfs2X.Logging;
-using com.pelroFen.chaosSphere.client.ui;
 using com.pelroFen.chaosSphere.client.utility;
 
 

@@ -1,7 +1,5 @@
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using com.pelroFen.chaosSphere.client.manager;
-using com.pelroFen.chaosSphere.client.ui;
 using com.pelroFen.chaosSphere.client.utility;
 using Sfs2X.Util;
 

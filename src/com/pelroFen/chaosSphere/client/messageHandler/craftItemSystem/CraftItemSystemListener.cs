@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Sfs2X.Entities.Data;
 using Sfs2X.Core;
 using Sfs2X.Logging;
-using com.pelroFen.chaosSphere.client.ui;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.utility;
 

@@ -1,6 +1,4 @@
-using com.pelroFen.chaosSphere.client.ui;
 
-using SimpleJSON;
 using Sfs2X.Entities.Data;
 using com.pelroFen.chaosSphere.client.utility;
 using Sfs2X.Requests;

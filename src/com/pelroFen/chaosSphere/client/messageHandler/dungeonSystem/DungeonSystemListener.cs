@@ -3,9 +3,7 @@ using UnityEngine;
 using Sfs2X.Entities.Data;
 using Sfs2X.Core;
 using Sfs2X;
-using com.pelroFen.chaosSphere.common.defineConstant;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.utility;
 using com.pelroFen.chaosSphere.client.utility;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.dungeonSystem

@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.pelroFen.chaosSphere.client.constant;
-using com.pelroFen.chaosSphere.client.manager;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;

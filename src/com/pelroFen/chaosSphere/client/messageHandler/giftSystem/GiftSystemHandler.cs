@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.pelroFen.chaosSphere.client.constant;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using com.pelroFen.chaosSphere.client.utility;

@@ -5,13 +5,8 @@ using Sfs2X.Entities.Data;
 using Sfs2X.Core;
 using Sfs2X.Logging;
 using Sfs2X.Requests;
-using com.pelroFen.chaosSphere.common;
-using com.pelroFen.chaosSphere.common.structure;
 using com.pelroFen.chaosSphere.common.networkObject; 
-using com.pelroFen.chaosSphere.client.constant;
 using com.pelroFen.chaosSphere.client.utility;
-using com.pelroFen.chaosSphere.client.control;
-using com.pelroFen.chaosSphere.client.model;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.immortalBossSystem
 {

@@ -6,13 +6,8 @@ using Sfs2X.Logging;
 using Sfs2X.Util;
 using Sfs2X.Requests;
 using System.Collections.Generic;
-using com.pelroFen.chaosSphere.common;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.utility;
-using com.pelroFen.chaosSphere.client.model;
 using com.pelroFen.chaosSphere.client.utility;
-using com.pelroFen.chaosSphere.client.constant;
-using com.pelroFen.chaosSphere.client.control;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.inventorySystem
 {

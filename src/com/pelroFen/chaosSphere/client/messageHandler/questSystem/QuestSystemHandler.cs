@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.pelroFen.chaosSphere.common.constant;
 using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
 using Sfs2X.Core;

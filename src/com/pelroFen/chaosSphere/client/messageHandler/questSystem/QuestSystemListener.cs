@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.pelroFen.chaosSphere.common.constant;
 using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
 using Sfs2X.Core;

@@ -5,7 +5,6 @@ using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
-using UnityEngine.Profiling;
 
 namespace com.pelroFen.chaosSphere.client.messageHandler.shopSystem
 {
