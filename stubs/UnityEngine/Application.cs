@@ -48,6 +48,8 @@ namespace UnityEngine
 
         public static bool runInBackground { get; set; }
 
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -106,6 +108,14 @@ namespace UnityEngine
         LinuxPlayer = 13,
         LinuxEditor = 16,
         WebGLPlayer = 17
+    }
+
+    public enum ThreadPriority
+    {
+        Low = 0,
+        BelowNormal = 1,
+        Normal = 2,
+        High = 4
     }
 
     public enum NetworkReachability

@@ -352,17 +352,28 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         private bool done;
+        private readonly Func<bool> doneWhen;
+
+        internal AsyncOperation()
+        {
+        }
+
+        /// <summary>An operation that is done when the condition holds (work in the background).</summary>
+        internal AsyncOperation(Func<bool> doneWhen)
+        {
+            this.doneWhen = doneWhen;
+        }
 
         public event Action<AsyncOperation> completed;
 
         public bool isDone
         {
-            get { return done; }
+            get { return done || (doneWhen != null && doneWhen()); }
         }
 
         public float progress
         {
-            get { return done ? 1f : 0f; }
+            get { return isDone ? 1f : 0f; }
         }
 
         public bool allowSceneActivation { get; set; } = true;

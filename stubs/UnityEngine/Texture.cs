@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: textures. Nothing is drawn; a texture keeps its size and the
-// bytes it was given.
+// bytes it was given. There is no screen to read and no image encoder: ReadPixels leaves the
+// texture blank, and EncodeToJPG returns the image bytes it was loaded from (none when blank).
 namespace UnityEngine
 {
     public class Texture : Object
@@ -11,6 +12,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        internal Texture2D() : this(2, 2)
+        {
+        }
+
         public Texture2D(int width, int height)
         {
             this.width = width;
@@ -23,6 +28,19 @@ namespace UnityEngine
         {
             rawData = data;
             return data != null && data.Length > 0;
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+        }
+
+        public void Apply()
+        {
+        }
+
+        public byte[] EncodeToJPG()
+        {
+            return rawData ?? new byte[0];
         }
     }
 }

@@ -196,6 +196,11 @@ namespace UnityEngine
             return position + rotation * Vector3.Scale(lossyScale, point);
         }
 
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return TransformPoint(new Vector3(x, y, z));
+        }
+
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 scale = lossyScale;

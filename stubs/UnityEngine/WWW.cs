@@ -81,27 +81,34 @@ namespace UnityEngine
 
         private void Fetch(WWWForm form)
         {
+            data = Download(url, form == null ? null : form.data, out failure);
+        }
+
+        /// <summary>Fetches an http(s) or file:// URL (a POST when there is a body); the error is null on success.</summary>
+        internal static byte[] Download(string url, byte[] body, out string error)
+        {
+            error = null;
             try
             {
                 Uri uri = new Uri(url);
                 if (uri.IsFile)
                 {
-                    data = File.ReadAllBytes(uri.LocalPath);
-                    return;
+                    return File.ReadAllBytes(uri.LocalPath);
                 }
-                HttpResponseMessage response = form == null
+                HttpResponseMessage response = body == null
                     ? client.GetAsync(uri).Result
-                    : client.PostAsync(uri, new ByteArrayContent(form.data)).Result;
-                data = response.Content.ReadAsByteArrayAsync().Result;
+                    : client.PostAsync(uri, new ByteArrayContent(body)).Result;
                 if (!response.IsSuccessStatusCode)
                 {
-                    failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+                    error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
+                return response.Content.ReadAsByteArrayAsync().Result;
             }
             catch (Exception e)
             {
                 Exception inner = e is AggregateException && e.InnerException != null ? e.InnerException : e;
-                failure = inner.Message;
+                error = inner.Message;
+                return null;
             }
         }
     }
