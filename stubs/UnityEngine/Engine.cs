@@ -15,6 +15,17 @@ namespace UnityEngine
         /// <summary>Seconds of game time a frame lasts.</summary>
         public const float FrameTime = 0.02f;
 
+        private const double FrameSeconds = 0.02;
+
+        /// <summary>True when a time that is due has come; float sums of steps may miss it by a rounding.</summary>
+        internal static bool Reached(float now, float due)
+        {
+            return now >= due - 1E-04f;
+        }
+
+        /// <summary>The number of the frame being played, or of the last one played between frames.</summary>
+        internal static int frame;
+
         private static readonly List<GameObject> gameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         private static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
@@ -86,6 +97,7 @@ namespace UnityEngine
         /// <summary>Plays one frame.</summary>
         public static void Step()
         {
+            frame++;
             Time.BeginFrame();
             foreach (MonoBehaviour behaviour in toStart.ToArray())
             {
@@ -118,7 +130,7 @@ namespace UnityEngine
                 }
                 foreach (PendingInvoke invoke in script.invokes.ToArray())
                 {
-                    if (Time.time >= invoke.time && Runs(script))
+                    if (Reached(Time.time, invoke.time) && Runs(script))
                     {
                         if (invoke.repeatRate > 0f)
                         {
@@ -151,7 +163,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<Object, float> pending in toDestroy.ToArray())
             {
-                if (pending.Value <= Time.time)
+                if (Reached(Time.time, pending.Value))
                 {
                     toDestroy.Remove(pending);
                     if (!pending.Key.destroyed)
@@ -165,7 +177,7 @@ namespace UnityEngine
                 endOfFrame.Remove(action);
                 action();
             }
-            Time.EndFrame(FrameTime);
+            Time.EndFrame(FrameSeconds);
         }
 
         /// <summary>Plays the given number of frames.</summary>
@@ -205,6 +217,7 @@ namespace UnityEngine
             toStart.Clear();
             toDestroy.Clear();
             endOfFrame.Clear();
+            frame = 0;
             Time.Reset();
             SceneManagement.SceneManager.Reset();
         }

@@ -130,7 +130,8 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
+    /// <summary>A running coroutine: a stack of enumerators and what the top one waits for. What it
+    /// yields in a frame is checked from the next frame on.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour owner;
@@ -138,6 +139,7 @@ namespace UnityEngine
         private readonly IEnumerator root;
         private object waitingFor;
         private float resumeTime;
+        private int yieldFrame = -1;
         internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -170,17 +172,21 @@ namespace UnityEngine
         internal bool Ready()
         {
             object wait = waitingFor;
+            if (yieldFrame == Engine.frame)
+            {
+                return false;
+            }
             if (wait == null)
             {
                 return true;
             }
             if (wait is WaitForSeconds)
             {
-                return Time.time >= resumeTime;
+                return Engine.Reached(Time.time, resumeTime);
             }
             if (wait is WaitForSecondsRealtime)
             {
-                return Time.realtimeSinceStartup >= resumeTime;
+                return Engine.Reached(Time.realtimeSinceStartup, resumeTime);
             }
             if (wait is WaitForEndOfFrame || wait is WaitForFixedUpdate)
             {
@@ -245,6 +251,7 @@ namespace UnityEngine
                     continue;
                 }
                 waitingFor = current;
+                yieldFrame = Engine.frame;
                 if (current is WaitForSeconds)
                 {
                     resumeTime = Time.time + ((WaitForSeconds)current).seconds;
@@ -314,7 +321,7 @@ namespace UnityEngine
                 {
                     waitUntil = Time.realtimeSinceStartup + waitTime;
                 }
-                return Time.realtimeSinceStartup < waitUntil;
+                return !Engine.Reached(Time.realtimeSinceStartup, waitUntil);
             }
         }
     }

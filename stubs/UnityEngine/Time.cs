@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: time, advanced by Engine a fixed step each frame.
+// Stand-in for the Unity engine: time, advanced by Engine a fixed step each frame. Time is summed
+// in double precision, so that after n frames it reads n steps exactly (0.1 after five 0.02 steps).
 namespace UnityEngine
 {
     public static class Time
@@ -7,7 +8,13 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        public static float time { get; private set; }
+        private static double scaledTotal;
+        private static double unscaledTotal;
+
+        public static float time
+        {
+            get { return (float)scaledTotal; }
+        }
 
         public static float timeSinceLevelLoad
         {
@@ -26,9 +33,15 @@ namespace UnityEngine
             get { return frameDelta; }
         }
 
-        public static float unscaledTime { get; private set; }
+        public static float unscaledTime
+        {
+            get { return (float)unscaledTotal; }
+        }
 
-        public static float realtimeSinceStartup { get; private set; }
+        public static float realtimeSinceStartup
+        {
+            get { return (float)unscaledTotal; }
+        }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
@@ -43,20 +56,18 @@ namespace UnityEngine
         {
         }
 
-        internal static void EndFrame(float delta)
+        internal static void EndFrame(double delta)
         {
-            frameDelta = delta;
+            frameDelta = (float)delta;
             frameCount++;
-            time += delta * timeScale;
-            unscaledTime += delta;
-            realtimeSinceStartup += delta;
+            scaledTotal += delta * timeScale;
+            unscaledTotal += delta;
         }
 
         internal static void Reset()
         {
-            time = 0f;
-            unscaledTime = 0f;
-            realtimeSinceStartup = 0f;
+            scaledTotal = 0.0;
+            unscaledTotal = 0.0;
             frameCount = 0;
             timeScale = 1f;
             levelLoadTime = 0f;
