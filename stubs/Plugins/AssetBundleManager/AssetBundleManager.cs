@@ -1,0 +1,98 @@
+// Stand-in for the AssetBundleManager sample scripts: there are no asset bundles here, so an
+// asset is loaded from Assets/Resources through Resources.Load (as "<bundle>/<asset>", else
+// "<asset>"), with a blank placeholder object where there is nothing; a level is loaded as the
+// scene of that name. Operations are IEnumerators a coroutine can wait on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace AssetBundles
+{
+    public abstract class AssetBundleLoadOperation : IEnumerator
+    {
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return !IsDone();
+        }
+
+        public void Reset()
+        {
+        }
+
+        public abstract bool IsDone();
+    }
+
+    public class AssetBundleLoadAssetOperation : AssetBundleLoadOperation
+    {
+        private readonly UnityEngine.Object asset;
+
+        public AssetBundleLoadAssetOperation(UnityEngine.Object asset)
+        {
+            this.asset = asset;
+        }
+
+        public T GetAsset<T>() where T : UnityEngine.Object
+        {
+            return asset as T;
+        }
+
+        public override bool IsDone()
+        {
+            return true;
+        }
+    }
+
+    public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
+    {
+        private readonly AsyncOperation operation;
+
+        public AssetBundleLoadLevelOperation(AsyncOperation operation)
+        {
+            this.operation = operation;
+        }
+
+        public override bool IsDone()
+        {
+            return operation == null || operation.isDone;
+        }
+    }
+
+    public class AssetBundleManager : MonoBehaviour
+    {
+        private static readonly Dictionary<string, GameObject> placeholders = new Dictionary<string, GameObject>();
+
+        public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, Type type)
+        {
+            UnityEngine.Object asset = Resources.Load(assetBundleName + "/" + assetName, type);
+            if (asset == null)
+            {
+                asset = Resources.Load(assetName, type);
+            }
+            if (asset == null && type == typeof(GameObject))
+            {
+                GameObject placeholder;
+                if (!placeholders.TryGetValue(assetName, out placeholder) || placeholder == null)
+                {
+                    placeholder = new GameObject(assetName);
+                    placeholder.SetActive(false);
+                    DontDestroyOnLoad(placeholder);
+                    placeholders[assetName] = placeholder;
+                }
+                asset = placeholder;
+            }
+            return new AssetBundleLoadAssetOperation(asset);
+        }
+
+        public static AssetBundleLoadOperation LoadLevelAsync(string assetBundleName, string levelName, bool isAdditive)
+        {
+            return new AssetBundleLoadLevelOperation(SceneManager.LoadSceneAsync(levelName, isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single));
+        }
+    }
+}

@@ -1,0 +1,115 @@
+// Stand-in for NGUI's EventDelegate: a callback kept in a list (a button's onClick, a tween's
+// onFinished) and run when the list is executed.
+using System.Collections.Generic;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    public bool oneShot = false;
+
+    private Callback mCallback;
+
+    public EventDelegate()
+    {
+    }
+
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+    }
+
+    public bool isValid
+    {
+        get { return mCallback != null; }
+    }
+
+    public void Set(Callback call)
+    {
+        mCallback = call;
+    }
+
+    public void Clear()
+    {
+        mCallback = null;
+    }
+
+    public bool Execute()
+    {
+        if (mCallback == null)
+        {
+            return false;
+        }
+        mCallback();
+        return true;
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        return Add(list, callback, false);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
+        list.Add(del);
+        return del;
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev)
+    {
+        if (!list.Contains(ev))
+        {
+            list.Add(ev);
+        }
+    }
+
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        list.Clear();
+        return Add(list, callback);
+    }
+
+    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
+    {
+        return list.Remove(ev);
+    }
+
+    /// <summary>Runs every delegate of the list in order; one-shot ones are removed after they run.</summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < list.Count;)
+        {
+            EventDelegate del = list[i];
+            if (del == null)
+            {
+                list.RemoveAt(i);
+                continue;
+            }
+            del.Execute();
+            if (i < list.Count && list[i] == del && del.oneShot)
+            {
+                list.RemoveAt(i);
+                continue;
+            }
+            i++;
+        }
+    }
+
+    // Components are copied field by field when a prefab is cloned; a list must not stay shared
+    // between the copy and the original, so the owner takes its own copy on first use.
+    internal static List<EventDelegate> Owned(ref List<EventDelegate> list, ref object owner, object self)
+    {
+        if (!ReferenceEquals(owner, self))
+        {
+            list = list == null ? new List<EventDelegate>() : new List<EventDelegate>(list);
+            owner = self;
+        }
+        return list;
+    }
+}
