@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using System;
