@@ -24,6 +24,7 @@ public class iTween : MonoBehaviour
         pingPong
     }
 
+    private string kind;
     private Hashtable args;
     private Func<iTween, Action<float>> prepare;
     private Action<float> apply;
@@ -125,13 +126,14 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private static void Launch(GameObject target, Hashtable args, Func<iTween, Action<float>> prepare)
+    private static void Launch(GameObject target, string kind, Hashtable args, Func<iTween, Action<float>> prepare)
     {
         if (target == null)
         {
             return;
         }
         iTween tween = target.AddComponent<iTween>();
+        tween.kind = kind;
         tween.args = args;
         tween.prepare = prepare;
         tween.time = tween.Float("time", 1f);
@@ -152,6 +154,16 @@ public class iTween : MonoBehaviour
                 return;
             }
             started = true;
+            // A move, rotation, scale, shake, look, colour or audio tween that starts replaces one
+            // of the same kind running on the object; value tweens run side by side.
+            foreach (iTween running in GetComponents<iTween>())
+            {
+                if (running != this && running.started && running.kind == kind && kind != "value")
+                {
+                    running.enabled = false;
+                    Destroy(running);
+                }
+            }
             apply = prepare(this);
             Call("onstart", "onstarttarget", null, true);
             elapsed = 0f;
@@ -234,12 +246,12 @@ public class iTween : MonoBehaviour
 
     public static void MoveTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Position(from => tw.Vector("position", from), tw.Bool("islocal", false)));
+        Launch(target, "move", args, tw => tw.Position(from => tw.Vector("position", from), tw.Bool("islocal", false)));
     }
 
     public static void MoveFrom(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "move", args, tw =>
         {
             bool local = tw.Bool("islocal", false);
             Transform tr = tw.transform;
@@ -251,12 +263,12 @@ public class iTween : MonoBehaviour
 
     public static void MoveAdd(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Position(from => from + tw.Vector("amount", Vector3.zero), !tw.WorldSpace(true)));
+        Launch(target, "move", args, tw => tw.Position(from => from + tw.Vector("amount", Vector3.zero), !tw.WorldSpace(true)));
     }
 
     public static void MoveBy(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "move", args, tw =>
         {
             Vector3 amount = tw.Vector("amount", Vector3.zero);
             bool world = tw.WorldSpace(false);
@@ -267,22 +279,22 @@ public class iTween : MonoBehaviour
 
     public static void RotateTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Rotation(from => tw.Vector("rotation", from), tw.Bool("islocal", false)));
+        Launch(target, "rotate", args, tw => tw.Rotation(from => tw.Vector("rotation", from), tw.Bool("islocal", false)));
     }
 
     public static void RotateAdd(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Rotation(from => from + tw.Vector("amount", Vector3.zero), !tw.WorldSpace(false)));
+        Launch(target, "rotate", args, tw => tw.Rotation(from => from + tw.Vector("amount", Vector3.zero), !tw.WorldSpace(false)));
     }
 
     public static void RotateBy(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Rotation(from => from + tw.Vector("amount", Vector3.zero) * 360f, !tw.WorldSpace(false)));
+        Launch(target, "rotate", args, tw => tw.Rotation(from => from + tw.Vector("amount", Vector3.zero) * 360f, !tw.WorldSpace(false)));
     }
 
     public static void ScaleTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Scale(from => tw.Vector("scale", from)));
+        Launch(target, "scale", args, tw => tw.Scale(from => tw.Vector("scale", from)));
     }
 
     public static void ScaleTo(GameObject target, Vector3 scale, float time)
@@ -292,7 +304,7 @@ public class iTween : MonoBehaviour
 
     public static void ScaleBy(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw => tw.Scale(from => Vector3.Scale(from, tw.Vector("amount", Vector3.one))));
+        Launch(target, "scale", args, tw => tw.Scale(from => Vector3.Scale(from, tw.Vector("amount", Vector3.one))));
     }
 
     public static void ScaleBy(GameObject target, Vector3 amount, float time)
@@ -302,7 +314,7 @@ public class iTween : MonoBehaviour
 
     public static void ScaleFrom(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "scale", args, tw =>
         {
             Transform tr = tw.transform;
             Vector3 to = tr.localScale;
@@ -313,7 +325,7 @@ public class iTween : MonoBehaviour
     /// <summary>Shakes the object by up to "amount" each frame and puts it back where it was at the end.</summary>
     public static void ShakePosition(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "shake", args, tw =>
         {
             bool world = tw.WorldSpace(!tw.Bool("islocal", false));
             Transform tr = tw.transform;
@@ -341,7 +353,7 @@ public class iTween : MonoBehaviour
 
     public static void LookTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "look", args, tw =>
         {
             object look = tw.Arg("looktarget");
             Vector3 point = look is Transform ? ((Transform)look).position : look is Vector3 ? (Vector3)look : tw.transform.position + tw.transform.forward;
@@ -360,7 +372,7 @@ public class iTween : MonoBehaviour
     /// <summary>Tints the materials of the object's renderers (and its children's, unless "includechildren" is false).</summary>
     public static void ColorTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "color", args, tw =>
         {
             Renderer[] renderers = tw.Bool("includechildren", true) ? tw.GetComponentsInChildren<Renderer>() : tw.GetComponents<Renderer>();
             Color[] from = new Color[renderers.Length];
@@ -387,7 +399,7 @@ public class iTween : MonoBehaviour
 
     public static void AudioTo(GameObject target, float volume, float pitch, float time)
     {
-        Launch(target, Hash("time", time), tw =>
+        Launch(target, "audio", Hash("time", time), tw =>
         {
             AudioSource source = tw.GetComponent<AudioSource>();
             if (source == null)
@@ -402,7 +414,7 @@ public class iTween : MonoBehaviour
     /// <summary>Sends "onupdate" the value between "from" and "to" every frame (an int if "from" is one).</summary>
     public static void ValueTo(GameObject target, Hashtable args)
     {
-        Launch(target, args, tw =>
+        Launch(target, "value", args, tw =>
         {
             object from = tw.Arg("from");
             object to = tw.Arg("to");
