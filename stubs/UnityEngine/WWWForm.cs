@@ -24,6 +24,11 @@ namespace UnityEngine
             AddField(fieldName, Convert.ToBase64String(contents));
         }
 
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
+        {
+            AddBinaryData(fieldName, contents);
+        }
+
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {
             AddBinaryData(fieldName, contents);
