@@ -203,7 +203,7 @@ namespace UnityEngine
             return condition();
         }
 
-        /// <summary>Destroys every object and starts time again (for a new run in the same process).</summary>
+        /// <summary>Destroys every object, starts time again and turns store payments off (for a new run in the same process).</summary>
         public static void Reset()
         {
             foreach (GameObject go in gameObjects.ToArray())
@@ -220,6 +220,7 @@ namespace UnityEngine
             frame = 0;
             Time.Reset();
             SceneManagement.SceneManager.Reset();
+            Purchasing.UnityPurchasing.AcceptPayments = false;
         }
 
         private static bool Runs(MonoBehaviour script)
