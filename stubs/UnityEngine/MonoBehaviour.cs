@@ -378,9 +378,11 @@ namespace UnityEngine
             get { return done || (doneWhen != null && doneWhen()); }
         }
 
+        internal float progressSoFar;
+
         public float progress
         {
-            get { return isDone ? 1f : 0f; }
+            get { return isDone ? 1f : progressSoFar; }
         }
 
         public bool allowSceneActivation { get; set; } = true;

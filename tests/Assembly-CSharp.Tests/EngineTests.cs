@@ -21,6 +21,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAsyncLoadHeldBackWaitsAtNinetyPercentUntilReleased()
+        {
+            Engine.Reset();
+            AsyncOperation load = GameSceneUtility.LoadAsyncScene("Menu");
+            load.allowSceneActivation = false;
+
+            Engine.Run(3);
+            Assert.Equal(SceneManager.FirstSceneName, GameSceneUtility.GetCurrentSceneName());
+            Assert.False(load.isDone);
+            Assert.Equal(0.9f, load.progress);
+
+            load.allowSceneActivation = true;
+            Engine.Step();
+            Assert.True(load.isDone);
+            Assert.Equal("Menu", GameSceneUtility.GetCurrentSceneName());
+        }
+
+        [Fact]
         public void OnlyTheObjectKeptByDontDestroyOnLoadSurvivesASceneLoad()
         {
             Engine.Reset();

@@ -166,7 +166,8 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        /// <summary>Loads the scene at the end of the current frame; the operation is then done.</summary>
+        /// <summary>Loads the scene at the end of the current frame; the operation is then done. While
+        /// allowSceneActivation is false, the load waits at progress 0.9 and is tried again each frame.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             return LoadSceneAsync(sceneName, LoadSceneMode.Single);
@@ -175,11 +176,19 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             AsyncOperation operation = new AsyncOperation();
-            Engine.AtEndOfFrame(delegate
+            Action activate = null;
+            activate = delegate
             {
+                if (!operation.allowSceneActivation)
+                {
+                    operation.progressSoFar = 0.9f;
+                    Engine.AtEndOfFrame(activate);
+                    return;
+                }
                 LoadScene(sceneName, mode);
                 operation.Complete();
-            });
+            };
+            Engine.AtEndOfFrame(activate);
             return operation;
         }
 
