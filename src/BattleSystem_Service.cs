@@ -7,7 +7,6 @@ using Sfs2X.Entities;
 using UnityEngine;
 using UnityEngine.UI;
 using com.pelroFen.chaosSphere.client;
-using com.pelroFen.chaosSphere.common.command;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.battleSystem;
 using com.pelroFen.chaosSphere.common.networkObject;

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
-using com.pelroFen.chaosSphere.client.messageHandler.characterSystem.command;
 using com.pelroFen.chaosSphere.common.networkObject;
 
 /// <summary>

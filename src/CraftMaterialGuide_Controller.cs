@@ -3,8 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TowerGameCommon;
-using TowerGameUI;
 using com.pelroFen.chaosSphere.common.networkObject;
 using System;
 

@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections;
 using com.pelroFen.chaosSphere.client.messageHandler.craftItemSystem;
 using com.pelroFen.chaosSphere.client;
-using com.pelroFen.chaosSphere.common.data;
-using com.pelroFen.chaosSphere.common.localization;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.client.messageHandler.newUserHelperSystem;
 using com.pelroFen.chaosSphere.client.messageHandler;
 
 /// <summary>

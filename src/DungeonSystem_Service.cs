@@ -1,7 +1,6 @@
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.dungeonSystem;
-using com.pelroFen.chaosSphere.common.dataSchema.messageData.dungeonSystem;
 using com.pelroFen.chaosSphere.common.networkObject;
 using System;
 using System.Collections;

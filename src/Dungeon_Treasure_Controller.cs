@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.networkObject.logic;
 
 /// <summary>
 /// Treasure chest tap handler. The first tap rolls or reads the loot and opens the chest; a later

@@ -1,11 +1,9 @@
-using DG.Tweening;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using com.pelroFen.chaosSphere.common.constant;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.eventSystem;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using com.pelroFen.chaosSphere.common.constant;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler.fileContentSystem;

@@ -3,7 +3,6 @@ using UnityEngine;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.expedition;
 using UnityEngine.SceneManagement;
 
 /// <summary>

@@ -5,10 +5,8 @@ using UnityEngine;
 
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
-using com.pelroFen.chaosSphere.client.messageHandler.lobbySystem;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
-using com.pelroFen.chaosSphere.common.protocal;
 using com.pelroFen.chaosSphere.client.messageHandler.shopSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.giftSystem;
 using Facebook.Unity;

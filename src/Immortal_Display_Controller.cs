@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using com.pipwerks.SmartFox;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using com.pelroFen.chaosSphere.common.config;
 using com.pelroFen.chaosSphere.common.networkObject;
 
 /// <summary>

@@ -6,7 +6,6 @@ using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.inventorySystem;
 using com.pelroFen.chaosSphere.client.messageHandler.equipmentSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.voucherSystem;
-using com.pelroFen.chaosSphere.client.internalMessage;
 using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
 using Sfs2X.Core;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using com.pelroFen.chaosSphere.client;
-using SimpleJSON;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.skillSystem;

@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.message;
-using com.pelroFen.chaosSphere.communication.util;
-using com.pelroFen.chaosSphere.client.util;
-using SimpleJSON;
-using System.Runtime.Remoting;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;
 

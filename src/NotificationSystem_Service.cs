@@ -1,7 +1,6 @@
 using UnityEngine;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.common.networkObject;
-using SimpleJSON;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.notificationSystem;
 using System.Collections.Generic;

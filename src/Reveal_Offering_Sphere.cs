@@ -1,5 +1,4 @@
 using UnityEngine;
-using SmartFox2X;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using com.pelroFen.chaosSphere.common;
-using com.pelroFen.chaosSphere.common.customObject;
-using com.pelroFen.chaosSphere.common.util;
-using com.pelroFen.chaosSphere.common.id;
 using com.pelroFen.chaosSphere.client.messageHandler;
-using com.pelroFen.chaosSphere.client.messageHandler.monsterSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.shopSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.cashShopSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.common.networkObject;
-using com.pelroFen.chaosSphere.common.define;
 
 /// <summary>
 /// Debug entry point that puts the selected character straight into a battle, bypassing the map

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
 using System;
-using com.pipwerks.SmartFox;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using com.pelroFen.chaosSphere.common.model;
 
 /// <summary>
 /// Runs the post-boss chest scene: builds the eight rewards, drops the chests in, shows the reward

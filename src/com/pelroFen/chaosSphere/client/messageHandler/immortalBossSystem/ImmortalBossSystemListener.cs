@@ -5,6 +5,7 @@ using Sfs2X.Entities.Data;
 using Sfs2X.Core;
 using Sfs2X.Logging;
 using Sfs2X.Requests;
+using com.pelroFen.chaosSphere.common;
 using com.pelroFen.chaosSphere.common.networkObject; 
 using com.pelroFen.chaosSphere.client.utility;
 

@@ -6,6 +6,7 @@ using Sfs2X.Logging;
 using Sfs2X.Util;
 using Sfs2X.Requests;
 using System.Collections.Generic;
+using com.pelroFen.chaosSphere.common;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.utility;
 
