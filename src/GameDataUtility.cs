@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Xml;
+
+/// <summary>
+/// Attribute readers for the content tables: an attribute that is absent gives the default.
+/// </summary>
+public class GameDataUtility
+{
+	public static string getAttributeFromXmlNode(XmlNode _node, string _name, string _default)
+	{
+		if (_node == null || _node.Attributes == null)
+			return _default;
+		XmlAttribute attribute = _node.Attributes[_name];
+		return attribute == null ? _default : attribute.Value;
+	}
+
+	public static string getAttributeFromXmlElement(XmlElement _element, string _name, string _default)
+	{
+		if (_element == null || !_element.HasAttribute(_name))
+			return _default;
+		return _element.GetAttribute(_name);
+	}
+
+	/// <summary>
+	/// A comma-separated attribute as a list; absent or empty gives an empty list.
+	/// </summary>
+	public static List<string> getListFromXmlNode(XmlNode _node, string _name)
+	{
+		List<string> result = new List<string>();
+		foreach (string value in getAttributeFromXmlNode(_node, _name, string.Empty).Split(','))
+		{
+			if (value.Trim() != string.Empty)
+				result.Add(value.Trim());
+		}
+		return result;
+	}
+
+	public static List<int> getIntListFromXmlNode(XmlNode _node, string _name)
+	{
+		return getListFromXmlNode(_node, _name).ConvertAll(x => int.Parse(x));
+	}
+
+	/// <summary>
+	/// The rows of a table: the children named _rowName of its root element.
+	/// </summary>
+	public static XmlNodeList getRowsFromXml(string _xml, string _rowName)
+	{
+		XmlDocument _xmlDocument = new XmlDocument();
+		_xmlDocument.LoadXml(_xml);
+		return _xmlDocument.DocumentElement.SelectNodes(_rowName);
+	}
+}
