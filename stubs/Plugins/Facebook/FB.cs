@@ -124,11 +124,6 @@ namespace Facebook.Unity
             LogIn(callback);
         }
 
-        public static void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
-        }
-
         private static void LogIn(FacebookDelegate<ILoginResult> callback)
         {
             AccessToken.CurrentAccessToken = new AccessToken(LocalToken, LocalUserId);

@@ -10,21 +10,7 @@ public class EventDelegate
 
     private Callback mCallback;
 
-    public EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback call)
-    {
-        mCallback = call;
-    }
-
-    public bool isValid
-    {
-        get { return mCallback != null; }
-    }
-
-    public void Set(Callback call)
     {
         mCallback = call;
     }
@@ -63,17 +49,6 @@ public class EventDelegate
         {
             list.Add(ev);
         }
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        return list.Remove(ev);
     }
 
     /// <summary>Runs every delegate of the list in order; one-shot ones are removed after they run.</summary>

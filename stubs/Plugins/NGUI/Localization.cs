@@ -20,11 +20,6 @@ public static class Localization
     private static string[] languages = new string[0];
     private static string currentLanguage;
 
-    public static string[] knownLanguages
-    {
-        get { return languages; }
-    }
-
     public static string language
     {
         get

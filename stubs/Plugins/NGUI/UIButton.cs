@@ -20,12 +20,6 @@ public class UIButton : UIButtonColor
 
     public string normalSprite { get; set; }
 
-    public bool isEnabled
-    {
-        get { return enabled; }
-        set { enabled = value; }
-    }
-
     public List<EventDelegate> onClick
     {
         get { return EventDelegate.Owned(ref mOnClick, ref mOnClickOwner, this); }
@@ -136,17 +130,12 @@ public class UISlider : UIProgressBar
 {
 }
 
-/// <summary>Plays the tweens of its target (its own object unless set) forward or back.</summary>
+/// <summary>Plays the tweens of its object forward or back.</summary>
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public bool includeChildren;
-
     public void Play(bool forward)
     {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
-        foreach (UITweener tween in tweens)
+        foreach (UITweener tween in GetComponents<UITweener>())
         {
             tween.Play(forward);
         }

@@ -62,8 +62,8 @@ public class UIScrollView : MonoBehaviour
 
     private bool mDragStarted;
 
-    /// <summary>Moves the content by the given amount and the clipping the other way.</summary>
-    public void MoveRelative(Vector3 relative)
+    // Moves the content by the given amount and the clipping the other way.
+    private void MoveRelative(Vector3 relative)
     {
         transform.localPosition += relative;
         UIPanel panel = GetComponent<UIPanel>();
@@ -179,19 +179,5 @@ public class SpringPanel : MonoBehaviour
                 onFinished();
             }
         }
-    }
-
-    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-    {
-        SpringPanel sp = go.GetComponent<SpringPanel>();
-        if (sp == null)
-        {
-            sp = go.AddComponent<SpringPanel>();
-        }
-        sp.target = pos;
-        sp.strength = strength;
-        sp.onFinished = null;
-        sp.enabled = true;
-        return sp;
     }
 }

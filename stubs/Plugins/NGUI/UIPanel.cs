@@ -18,8 +18,6 @@ public class UIPanel : UIRect
 
     public string sortingLayerName { get; set; }
 
-    public int sortingOrder { get; set; }
-
     public void Refresh()
     {
     }

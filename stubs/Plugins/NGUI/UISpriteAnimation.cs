@@ -11,11 +11,6 @@ public class UISpriteAnimation : MonoBehaviour
 
     public bool loop { get; set; } = true;
 
-    public bool isPlaying
-    {
-        get { return enabled; }
-    }
-
     private float mDelta;
     private int mIndex;
 

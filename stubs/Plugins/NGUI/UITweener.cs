@@ -24,16 +24,12 @@ public abstract class UITweener : MonoBehaviour
         PingPong
     }
 
-    /// <summary>The tween whose onFinished is running.</summary>
-    public static UITweener current;
-
     public Method method = Method.Linear;
     public Style style = Style.Once;
     public AnimationCurve animationCurve;
     public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
-    public int tweenGroup = 0;
 
     private List<EventDelegate> mOnFinished = new List<EventDelegate>();
     private object mOnFinishedOwner;
@@ -45,12 +41,6 @@ public abstract class UITweener : MonoBehaviour
     public List<EventDelegate> onFinished
     {
         get { return EventDelegate.Owned(ref mOnFinished, ref mOnFinishedOwner, this); }
-    }
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
     }
 
     private void Update()
@@ -93,13 +83,7 @@ public abstract class UITweener : MonoBehaviour
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
             enabled = false;
-            if (current != this)
-            {
-                UITweener before = current;
-                current = this;
-                EventDelegate.Execute(onFinished);
-                current = before;
-            }
+            EventDelegate.Execute(onFinished);
         }
         else
         {
@@ -107,7 +91,7 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public void Sample(float factor, bool isFinished)
+    private void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
         if (animationCurve != null)
@@ -172,13 +156,6 @@ public abstract class UITweener : MonoBehaviour
     public void PlayReverse()
     {
         Play(false);
-    }
-
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = mDirection < 0f ? 1f : 0f;
-        Sample(mFactor, false);
     }
 
     public void RemoveOnFinished(EventDelegate del)
@@ -276,22 +253,11 @@ public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool worldSpace = false;
 
     public Vector3 value
     {
-        get { return worldSpace ? transform.position : transform.localPosition; }
-        set
-        {
-            if (worldSpace)
-            {
-                transform.position = value;
-            }
-            else
-            {
-                transform.localPosition = value;
-            }
-        }
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
