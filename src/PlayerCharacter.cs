@@ -33,6 +33,7 @@ public class PlayerCharacter : Character
 	public int characterPower;
 	public bool isRankPvp;
 	public Guild _guild;
+	public List<GuildMember> _guildMemberList = new List<GuildMember>();
 
 	public string _currentHitpoint = "0";
 	public string _currentManaPoint = "0";
