@@ -161,8 +161,9 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads MONSTER rows: ID NAME TYPE VALUE LV ELEMENT EXP EXP_JOB GOLD, a STATUS child, a SKILL_LIST
-	/// of skill ids and a DROP_LIST of ITEM @ID AMOUNT PERCENT (the percent is a weight).
+	/// Reads MONSTER rows: ID NAME TYPE VALUE LV ELEMENT EXP EXP_JOB GOLD, SKILL_LIST (skill ids
+	/// separated by commas), a STATUS child and DROP_ITEM children @ID AMOUNT PERCENT (the percent
+	/// is a weight among the drops).
 	/// </summary>
 	public IEnumerator createAndAddMonsterCharacterToListWithXml(string _xml)
 	{
@@ -186,34 +187,27 @@ public class CharacterManager : MonoBehaviour
 			monster._exp_job = GameDataUtility.getAttributeFromXmlNode(_element, "EXP_JOB", "0");
 			monster._gold = GameDataUtility.getAttributeFromXmlNode(_element, "GOLD", "0");
 			monster._status = NewStatus(monsterObject.transform, null);
+			foreach (string skillId in GameDataUtility.getAttributeFromXmlNode(_element, "SKILL_LIST", string.Empty).Split(','))
+			{
+				Skill skill = skill_manager._list.Find(x => x._id == skillId.Trim());
+				if (skill != null)
+				{
+					monster._skillList.Add(skill);
+				}
+			}
 			foreach (XmlNode child in _element.ChildNodes)
 			{
 				if (child.Name == "STATUS")
 				{
 					monster._status = NewStatus(monsterObject.transform, Manager<StatusManager>().createWithXmlNode(child));
 				}
-				else if (child.Name == "SKILL_LIST")
+				else if (child.Name == "DROP_ITEM")
 				{
-					foreach (XmlNode skillNode in child.ChildNodes)
-					{
-						string skillId = GameDataUtility.getAttributeFromXmlNode(skillNode, "ID", string.Empty);
-						Skill skill = skill_manager._list.Find(x => x._id == skillId);
-						if (skill != null)
-						{
-							monster._skillList.Add(skill);
-						}
-					}
-				}
-				else if (child.Name == "DROP_LIST")
-				{
-					foreach (XmlNode itemNode in child.ChildNodes)
-					{
-						DropItem dropItem = new DropItem();
-						dropItem._item_id = GameDataUtility.getAttributeFromXmlNode(itemNode, "ID", "0");
-						dropItem._amount = GameDataUtility.getAttributeFromXmlNode(itemNode, "AMOUNT", "0");
-						dropItem._percent = GameDataUtility.getAttributeFromXmlNode(itemNode, "PERCENT", "0");
-						monster._dropItemList.Add(dropItem);
-					}
+					DropItem dropItem = new DropItem();
+					dropItem._item_id = GameDataUtility.getAttributeFromXmlNode(child, "ID", "0");
+					dropItem._amount = GameDataUtility.getAttributeFromXmlNode(child, "AMOUNT", "0");
+					dropItem._percent = GameDataUtility.getAttributeFromXmlNode(child, "PERCENT", "0");
+					monster._dropItemList.Add(dropItem);
 				}
 			}
 			_monsterList.Add(monster);

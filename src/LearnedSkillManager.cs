@@ -4,7 +4,7 @@ using System.Xml;
 
 /// <summary>
 /// Reads a character's learned skills from a SKILL_LIST table (CHARACTER @ID / SKILL @ID); each id
-/// is a skill group id of the Skill table.
+/// is the id of a Skill table row.
 /// </summary>
 public class LearnedSkillManager : MonoBehaviour
 {
@@ -35,8 +35,8 @@ public class LearnedSkillManager : MonoBehaviour
 				{
 					continue;
 				}
-				string skillGroupId = GameDataUtility.getAttributeFromXmlNode(node, "ID", string.Empty);
-				Skill skill = skill_manager._list.Find(x => x._skill_group_id == skillGroupId);
+				string skillId = GameDataUtility.getAttributeFromXmlNode(node, "ID", string.Empty);
+				Skill skill = skill_manager._list.Find(x => x._id == skillId);
 				if (skill != null)
 				{
 					skillList.Add(skill);

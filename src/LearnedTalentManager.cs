@@ -35,8 +35,8 @@ public class LearnedTalentManager : MonoBehaviour
 				{
 					continue;
 				}
-				string talentGroupId = GameDataUtility.getAttributeFromXmlNode(node, "ID", string.Empty);
-				Talent talent = talent_manager._list.Find(x => x._talent_group_id == talentGroupId);
+				string talentId = GameDataUtility.getAttributeFromXmlNode(node, "ID", string.Empty);
+				Talent talent = talent_manager._list.Find(x => x._id == talentId);
 				if (talent != null)
 				{
 					talentList.Add(talent);
