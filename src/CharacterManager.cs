@@ -1076,8 +1076,8 @@ public class CharacterManager : MonoBehaviour
 	#region Status
 	/// <summary>
 	/// CLIENT mode: the current character's status is its table base status plus the status of
-	/// every effect of its worn items (the spheres set in them included) and of its learned talents,
-	/// within the caps. A character without a table base status (from the server) keeps its own.
+	/// the lasting ("always") effects of its worn items (the spheres set in them included) and of
+	/// its learned talents, within the caps. A character without a table base status (from the server) keeps its own.
 	/// </summary>
 	public void CalculateStatusWithEquipment()
 	{
@@ -1108,7 +1108,7 @@ public class CharacterManager : MonoBehaviour
 		foreach (string statusEffectId in statusEffectIdList)
 		{
 			StatusEffect statusEffect = statusEffect_manager.Find_StatusEffect(statusEffectId);
-			if (statusEffect != null)
+			if (statusEffect != null && statusEffect._duration_type == "always")
 			{
 				status.PlusNewStatus(statusEffect._status);
 			}
