@@ -1,0 +1,335 @@
+// Stand-in for the game server (not the real one): common, account, character, skill and
+// tutorial systems. Passwords arrive RSA-encrypted and can't be read: accounts log in by name.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using com.pelroFen.chaosSphere.common.networkObject;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+
+namespace GameServer
+{
+    public partial class GameServer
+    {
+        private static readonly string[] JOBS = { "warrior", "mage", "ranger", "thief" };
+
+        private void RegisterCommon()
+        {
+            On("keepAliveMessage", (s, p) => Ok());
+            On("getServerTime", (s, p) =>
+            {
+                SFSObject r = Ok();
+                r.PutUtfString("serverTime", Time(Now));
+                return r;
+            });
+            On("clientLogMessage", (s, p) => Ok());
+        }
+
+        private static bool IsPreZone(string zone)
+        {
+            return zone != null && zone.StartsWith("Pre", StringComparison.Ordinal);
+        }
+
+        private void Login(Session s, string userName, string zone, ISFSObject p)
+        {
+            SFSObject data = SFSObject.NewInstance();
+            if (IsPreZone(zone))
+            {
+                s.Zone = zone;
+                SFSObject ok = SFSObject.NewInstance();
+                ok.PutUtfString("zone", zone);
+                ok.PutSFSObject("data", data);
+                s.Send(SFSEvent.LOGIN, ok);
+                return;
+            }
+            string type = p.GetUtfString("loginType") ?? "";
+            Account a = null;
+            if (type == "guest")
+            {
+                a = accounts.FirstOrDefault(x => x.DeviceId == userName && x.Name == "" && x.SocialId == "");
+                if (a == null && userName != "") a = NewAccount("", userName, "", "");
+            }
+            else if (type == "social")
+            {
+                string socialType = p.GetUtfString("socialType") ?? "";
+                a = accounts.FirstOrDefault(x => x.SocialId == userName && x.SocialType == socialType);
+                if (a == null && userName != "") a = NewAccount("", "", socialType, userName);
+            }
+            else if (type == "imAcc")
+            {
+                a = accounts.FirstOrDefault(x => x.Name != "" && x.Name == userName);
+            }
+            if (a == null)
+            {
+                SFSObject err = SFSObject.NewInstance();
+                err.PutUtfString("errorMessage", "invalidUsernameOrPassword");
+                s.Send(SFSEvent.LOGIN_ERROR, err);
+                return;
+            }
+            if (p.GetBool("resume") && !a.Heroes.Any(h => h.Run != null || h.Battle != ""))
+            {
+                SFSObject err = SFSObject.NewInstance();
+                err.PutUtfString("errorMessage", "unresumable");
+                s.Send(SFSEvent.LOGIN_ERROR, err);
+                return;
+            }
+            foreach (Session other in Online.Where(x => x != s && x.Account == a))
+            {
+                Drop(other, "kick");
+            }
+            s.Zone = zone;
+            s.Account = a;
+            s.Hero = null;
+            if (a.LastLoginDay.Date != Now.Date)
+            {
+                a.ConsecutiveLogin = a.LastLoginDay.Date == Now.Date.AddDays(-1) ? a.ConsecutiveLogin + 1 : 1;
+                a.LastLoginDay = Now;
+            }
+            data.PutClass("loginResultData", new LoginResultData(a.Id, a.Name, a.Gem, a.SocialType, a.SocialId, a.DeviceId,
+                a.MaxStorageSlot, a.MaxCharacterSlot, Time(Now), "", new ArrayList(a.Achievements.Values)));
+            data.PutBool("isReviewer", a.Reviewer);
+            SFSObject login = SFSObject.NewInstance();
+            login.PutUtfString("zone", zone);
+            login.PutSFSObject("data", data);
+            s.Send(SFSEvent.LOGIN, login);
+        }
+
+        private Account NewAccount(string name, string deviceId, string socialType, string socialId)
+        {
+            Account a = new Account { Id = NewId(), Name = name, DeviceId = deviceId, SocialType = socialType, SocialId = socialId, Gem = 50 };
+            accounts.Add(a);
+            return a;
+        }
+
+        private void RegisterAccount()
+        {
+            On("imAccRegister", (s, p) =>
+            {
+                string name = p.GetUtfString("imUsername") ?? "";
+                string email = p.GetUtfString("imEmail") ?? "";
+                if (name.Length < 4 || name.Length > 16 || !name.All(char.IsLetterOrDigit)) throw new Refusal("invalidUsernameOrPassword");
+                if (accounts.Any(a => a.Name == name)) throw new Refusal("duplicateUsername");
+                NewAccount(name, "", "", "").Email = email;
+                return Ok();
+            });
+            On("imAccForgetPwd", (s, p) =>
+            {
+                if (!accounts.Any(a => a.Name != "" && a.Name == p.GetUtfString("imUsername"))) throw new Refusal("invalidUsernameOrPassword");
+                SFSObject r = Ok();
+                r.PutUtfString("description", "forgetPasswordSuccess");
+                return r;
+            });
+            On("linkSocial", (s, p) =>
+            {
+                Account a = Acc(s);
+                string id = p.GetUtfString("socialId") ?? "";
+                string type = p.GetUtfString("socialType") ?? "";
+                if (id == "") throw new Refusal("invalidSocialId");
+                if (accounts.Any(x => x != a && x.SocialId == id && x.SocialType == type)) throw new Refusal("socialAlreadyLinked");
+                a.SocialId = id;
+                a.SocialType = type;
+                SFSObject r = Ok();
+                r.PutUtfString("socialId", id);
+                return r;
+            });
+
+            On("createCharacter", (s, p) =>
+            {
+                Account a = Acc(s);
+                string name = (p.GetUtfString("name") ?? "").Trim();
+                string job = p.GetUtfString("job") ?? "";
+                string gender = p.GetUtfString("gender") ?? "";
+                if (name.Length < 3 || name.Length > 12 || !name.All(char.IsLetterOrDigit)) throw new Refusal("invalidName");
+                if (!JOBS.Contains(job) || (gender != "male" && gender != "female")) throw new Refusal("invalidJob");
+                if (HeroByName(name) != null) throw new Refusal("duplicateName");
+                if (a.Heroes.Count >= a.MaxCharacterSlot) throw new Refusal("slotFull");
+                Hero h = new Hero { Id = NewId(), Account = a, Name = name, Job = job, Gender = gender, Gold = START_GOLD,
+                    Energy = MAX_ENERGY, PvpEnergy = MAX_EVENT_ENERGY, TournamentEnergy = MAX_EVENT_ENERGY,
+                    LastEnergy = Now, LastPvpEnergy = Now, LastTournamentEnergy = Now, LastActive = Now };
+                h.Mp = 100;
+                a.Heroes.Add(h);
+                heroes.Add(h);
+                StartQuests(h);
+                SFSObject r = Ok();
+                r.PutInt("characterId", h.Id);
+                return r;
+            });
+            On("deleteCharacter", (s, p) =>
+            {
+                Account a = Acc(s);
+                Hero h = a.Heroes.FirstOrDefault(x => x.Id == p.GetInt("characterId"));
+                if (h == null) throw new Refusal("characterNotFound");
+                if (h.Guild != null) LeaveGuild(h, "leaveGuildBc");
+                foreach (Hero other in heroes)
+                {
+                    other.Friends.Remove(h.Id);
+                    other.FriendRequests.Remove(h.Id);
+                }
+                a.Heroes.Remove(h);
+                heroes.Remove(h);
+                if (s.Hero == h) s.Hero = null;
+                SFSObject r = Ok();
+                r.PutInt("characterId", h.Id);
+                return r;
+            });
+            On("getCharacterList", (s, p) =>
+            {
+                SFSObject r = Ok();
+                r.PutSFSArray("characterList", Array(Acc(s).Heroes.Select(Display)));
+                return r;
+            });
+            On("chooseCharacter", (s, p) =>
+            {
+                Hero h = Acc(s).Heroes.FirstOrDefault(x => x.Id == p.GetInt("characterId"));
+                if (h == null) throw new Refusal("characterNotFound");
+                s.Hero = h;
+                h.LastActive = Now;
+                SFSObject r = Ok();
+                r.PutClass("character", Full(h));
+                r.PutInt("power", Power(h));
+                s.Later(() => PushClaimable(s, h));
+                return r;
+            });
+            On("buyCharacterSlot", (s, p) =>
+            {
+                Account a = Acc(s);
+                SpendGem(a, CHARACTER_SLOT_GEM);
+                a.MaxCharacterSlot++;
+                SFSObject r = Ok();
+                r.PutInt("currentGem", a.Gem);
+                r.PutInt("maxCharacterSlot", a.MaxCharacterSlot);
+                return r;
+            });
+            On("getUpdateEnergy", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                UpdateEnergy(h);
+                SFSObject r = Ok();
+                r.PutInt("currentEnergy", h.Energy);
+                r.PutUtfString("lastUpdateEnergy", Time(h.LastEnergy));
+                return r;
+            });
+            On("refillEnergy", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                UpdateEnergy(h);
+                if (h.Energy >= MAX_ENERGY) throw new Refusal("energyFull");
+                SpendGem(h.Account, REFILL_GEM);
+                h.Energy = MAX_ENERGY;
+                h.LastEnergy = Now;
+                SFSObject r = Ok();
+                r.PutInt("currentGem", h.Account.Gem);
+                r.PutInt("currentEnergy", h.Energy);
+                r.PutUtfString("lastUpdateEnergy", Time(h.LastEnergy));
+                return r;
+            });
+
+            // skills: a combo is learned with job points, upgraded with gold or gems; talents take job points
+            On("learnCombo", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                int group = p.GetInt("skillGroupId");
+                Row skill = SkillRow(group, 1);
+                if (h.Skills.ContainsKey(group)) throw new Refusal("alreadyLearned");
+                if (skill != null && skill.Str("JOB") != "" && skill.Str("JOB") != h.Job) throw new Refusal("conditionNotMet:job");
+                int cost = skill == null ? 1 : skill.Int("JOB_POINT", 0);
+                if (cost > h.JobPoint) throw new Refusal("notEnoughJobPoint");
+                h.JobPoint -= cost;
+                h.Skills[group] = 1;
+                SFSObject r = Ok();
+                r.PutInt("skillGroupId", group);
+                r.PutInt("jobPoint", h.JobPoint);
+                return r;
+            });
+            On("upgradeCombo", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                int group = p.GetInt("skillGroupId");
+                int level = SkillLevel(h, group);
+                Row next = SkillRow(group, level + 1);
+                SpendGold(h, next == null ? 100 * level : next.Int("GOLD_PRICE", 100 * level));
+                h.Skills[group] = level + 1;
+                SFSObject r = Ok();
+                r.PutInt("skillGroupId", group);
+                r.PutInt("currentGold", h.Gold);
+                return r;
+            });
+            On("upgradeComboWithGem", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                int group = p.GetInt("skillGroupId");
+                int level = SkillLevel(h, group);
+                Row next = SkillRow(group, level + 1);
+                SpendGem(h.Account, next == null ? 10 * level : next.Int("GEM_PRICE", 10 * level));
+                h.Skills[group] = level + 1;
+                SFSObject r = Ok();
+                r.PutInt("skillGroupId", group);
+                r.PutInt("currentGem", h.Account.Gem);
+                return r;
+            });
+            On("upgradeTalent", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                int group = p.GetInt("talentGroupId");
+                if (h.JobPoint < 1) throw new Refusal("notEnoughJobPoint");
+                int level;
+                h.Talents.TryGetValue(group, out level);
+                h.JobPoint--;
+                h.Talents[group] = level + 1;
+                SFSObject r = Ok();
+                r.PutInt("talentGroupId", group);
+                r.PutInt("jobPoint", h.JobPoint);
+                return r;
+            });
+            On("resetSkill", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                int refund = h.Talents.Values.Sum();
+                if (refund == 0) throw new Refusal("noTalentToReset");
+                h.Talents.Clear();
+                h.JobPoint += refund;
+                SFSObject r = Ok();
+                r.PutInt("refundSkillPoint", refund);
+                return r;
+            });
+
+            On("updateTutorialProgress", (s, p) =>
+            {
+                Hero h = Me(s, p);
+                string progress = p.GetUtfString("tutorialProgress") ?? "";
+                if (progress.Length != 5 || !progress.All(char.IsDigit)) throw new Refusal("invalidTutorialProgress");
+                List<Inventory> changed = new List<Inventory>();
+                if (string.CompareOrdinal(progress, h.Tutorial) > 0)
+                {
+                    if (!p.GetBool("forceSkip"))
+                    {
+                        Row reward = Content.Rows("Reward", "REWARD").FirstOrDefault(x => x.Str("TYPE") == "tutorial" && x.Str("VALUE") == progress);
+                        changed = Grant(s, h, reward);
+                    }
+                    h.Tutorial = progress;
+                }
+                SFSObject r = Ok();
+                r.PutInt("currentGold", h.Gold);
+                r.PutInt("currentEnergy", h.Energy);
+                r.PutUtfString("lastUpdateEnergy", Time(h.LastEnergy));
+                r.PutInt("currentExp", (int)h.Exp);
+                r.PutInt("currentJobExp", (int)h.JobExp);
+                r.PutSFSArray("changedInventoryList", Array(changed));
+                return r;
+            });
+        }
+
+        private Row SkillRow(int group, int level)
+        {
+            return Content.Rows("Skill", "SKILL").FirstOrDefault(x => (x.Int("SKILL_GROUP_ID") == group || x.Int("GROUP_ID") == group) && x.Int("LEVEL", 1) == level);
+        }
+
+        private static int SkillLevel(Hero h, int group)
+        {
+            int level;
+            if (!h.Skills.TryGetValue(group, out level)) throw new Refusal("skillNotLearned");
+            return level;
+        }
+    }
+}
