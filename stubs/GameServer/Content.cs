@@ -105,6 +105,13 @@ namespace GameServer
             return doc.Descendants().Where(e => Norm(e.Name.LocalName) == key).Select(e => new Row(e)).ToList();
         }
 
+        /// <summary>Drops a table read before (all of them for an empty name), so it is read again.</summary>
+        public void Reload(string table)
+        {
+            if (table == "") tables.Clear();
+            else tables.Remove(table.Replace("Load_", "").Replace("Resource_", "").Replace(".xml", ""));
+        }
+
         public Row Find(string table, string element, int id)
         {
             return Rows(table, element).FirstOrDefault(r => r.Id == id);

@@ -47,6 +47,20 @@ namespace GameServer
         /// <summary>The game rules read from the content tables.</summary>
         public Content Content { get; private set; }
 
+        /// <summary>The HTTP side (content manifest, content files, status page), once started.</summary>
+        public ContentHost Web { get; private set; }
+
+        /// <summary>Starts the HTTP side on a free port of 127.0.0.1; returns its base URL for the game's content-host setting.</summary>
+        public string StartContentHost()
+        {
+            if (Web == null)
+            {
+                Web = new ContentHost(Content.Folder);
+                Web.Start();
+            }
+            return Web.BaseUrl;
+        }
+
         /// <summary>False stops the keep-alive replies (only a test sets it).</summary>
         public bool AnswerKeepAlive { get; set; }
 

@@ -19,6 +19,7 @@ namespace GameServer
         public int MaxStorageSlot = 30;
         public int MaxCharacterSlot = 3;
         public bool Reviewer;
+        public bool Admin;
         public readonly List<Hero> Heroes = new List<Hero>();
         public readonly List<Storage> Storage = new List<Storage>();
         public readonly List<Gift> Gifts = new List<Gift>();
