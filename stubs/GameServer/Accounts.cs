@@ -12,6 +12,7 @@ namespace GameServer
 {
     public partial class GameServer
     {
+        public const int GOLD_PER_GEM = 20;
         private static readonly string[] JOBS = { "warrior", "mage", "ranger", "thief" };
 
         private void RegisterCommon()
@@ -185,6 +186,7 @@ namespace GameServer
                 if (h == null) throw new Refusal("characterNotFound");
                 s.Hero = h;
                 h.LastActive = Now;
+                CheckQuests(null, h);
                 SFSObject r = Ok();
                 r.PutClass("character", Full(h));
                 r.PutInt("power", Power(h));
@@ -225,17 +227,16 @@ namespace GameServer
                 return r;
             });
 
-            // skills: a combo is learned with job points, upgraded with gold or gems; talents take job points
+            // skills (Resource_Skill, Resource_Talent): a combo is learned when its learn conditions hold and
+            // goes up a level (NEXT_LV_ID) for the next level's gold price, or gems; a talent level takes a job point
             On("learnCombo", (s, p) =>
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
-                Row skill = SkillRow(group, 1);
+                Row skill = LevelRow("Skill", "SKILL", group, 1);
+                if (skill == null) throw new Refusal("skillNotFound");
                 if (h.Skills.ContainsKey(group)) throw new Refusal("alreadyLearned");
-                if (skill != null && skill.Str("JOB") != "" && skill.Str("JOB") != h.Job) throw new Refusal("conditionNotMet:job");
-                int cost = skill == null ? 1 : skill.Int("JOB_POINT", 0);
-                if (cost > h.JobPoint) throw new Refusal("notEnoughJobPoint");
-                h.JobPoint -= cost;
+                Require(h, skill.Ints("LEARN_CONDITION_LIST"));
                 h.Skills[group] = 1;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
@@ -246,10 +247,9 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
-                int level = SkillLevel(h, group);
-                Row next = SkillRow(group, level + 1);
-                SpendGold(h, next == null ? 100 * level : next.Int("GOLD_PRICE", 100 * level));
-                h.Skills[group] = level + 1;
+                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills);
+                SpendGold(h, next.Int("GOLD_PRICE"));
+                h.Skills[group]++;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
                 r.PutInt("currentGold", h.Gold);
@@ -259,10 +259,9 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
-                int level = SkillLevel(h, group);
-                Row next = SkillRow(group, level + 1);
-                SpendGem(h.Account, next == null ? 10 * level : next.Int("GEM_PRICE", 10 * level));
-                h.Skills[group] = level + 1;
+                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills);
+                SpendGem(h.Account, Math.Max(1, next.Int("GOLD_PRICE") / GOLD_PER_GEM));
+                h.Skills[group]++;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
                 r.PutInt("currentGem", h.Account.Gem);
@@ -272,11 +271,12 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("talentGroupId");
+                Row next = h.Talents.ContainsKey(group) ? NextLevel(h, "Talent", "TALENT", group, h.Talents) : LevelRow("Talent", "TALENT", group, 1);
+                if (next == null) throw new Refusal("talentNotFound");
+                Require(h, next.Ints("LEARN_CONDITION_LIST"));
                 if (h.JobPoint < 1) throw new Refusal("notEnoughJobPoint");
-                int level;
-                h.Talents.TryGetValue(group, out level);
                 h.JobPoint--;
-                h.Talents[group] = level + 1;
+                h.Talents[group] = h.Talents.ContainsKey(group) ? h.Talents[group] + 1 : 1;
                 SFSObject r = Ok();
                 r.PutInt("talentGroupId", group);
                 r.PutInt("jobPoint", h.JobPoint);
@@ -305,7 +305,7 @@ namespace GameServer
                     if (!p.GetBool("forceSkip"))
                     {
                         Row reward = Content.Rows("Reward", "REWARD").FirstOrDefault(x => x.Str("TYPE") == "tutorial" && x.Str("VALUE") == progress);
-                        changed = Grant(s, h, reward);
+                        changed = Grant(s, h, Open(reward, false));
                     }
                     h.Tutorial = progress;
                 }
@@ -320,16 +320,24 @@ namespace GameServer
             });
         }
 
-        private Row SkillRow(int group, int level)
+        /// <summary>The row of one level of a skill or talent, named by its level's group id or its line's GROUP_ID.</summary>
+        private Row LevelRow(string table, string element, int id, int level)
         {
-            return Content.Rows("Skill", "SKILL").FirstOrDefault(x => (x.Int("SKILL_GROUP_ID") == group || x.Int("GROUP_ID") == group) && x.Int("LEVEL", 1) == level);
+            string key = element == "SKILL" ? "SKILL_GROUP_ID" : "TALENT_GROUP_ID";
+            Row row = Content.Rows(table, element).FirstOrDefault(x => x.Int(key) == id);
+            int line = row == null ? id : row.Int("GROUP_ID");
+            return Content.Rows(table, element).FirstOrDefault(x => x.Int("GROUP_ID") == line && x.Int("LEVEL", 1) == level);
         }
 
-        private static int SkillLevel(Hero h, int group)
+        /// <summary>The next level's row of a learned skill or talent, once its learn conditions hold.</summary>
+        private Row NextLevel(Hero h, string table, string element, int id, Dictionary<int, int> learned)
         {
             int level;
-            if (!h.Skills.TryGetValue(group, out level)) throw new Refusal("skillNotLearned");
-            return level;
+            if (!learned.TryGetValue(id, out level)) throw new Refusal("skillNotLearned");
+            Row next = LevelRow(table, element, id, level + 1);
+            if (next == null) throw new Refusal("maxLevel");
+            Require(h, next.Ints("LEARN_CONDITION_LIST"));
+            return next;
         }
     }
 }

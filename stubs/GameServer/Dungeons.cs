@@ -1,7 +1,8 @@
 // Stand-in for the game server (not the real one): dungeon and battle systems. A stage is a row
 // of sub-stages (Resource_Dungeon); each sub-stage is a straight path of blocks whose events come
-// from the stage, the last one a battle (a boss in the last sub-stage). Monsters come from the
-// sub-stage's monster groups (Resource_MonsterGroup, Resource_Monster), chests from Resource_Treasure.
+// from the sub-stage, the last one a battle (a boss in the last sub-stage). Monsters come from the
+// sub-stage's monster groups (Resource_MonsterGroup, Resource_Monster), chests from the stage's
+// treasures (Resource_Treasure), entry conditions from Resource_Condition.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,14 +24,25 @@ namespace GameServer
             return "000" + column.ToString("000");
         }
 
-        private Row StageRow(int stageId)
+        /// <summary>A stage of a stage group (the group's stages are variants; one is picked), or the stage of that id.</summary>
+        private Row StageRow(int stageGroupId)
         {
-            return Content.Rows("Dungeon", "STAGE").FirstOrDefault(r => r.Id == stageId || r.Int("STAGE_GROUP_ID") == stageId);
+            List<Row> stages = Content.Rows("Dungeon", "STAGE").Where(r => r.Int("GROUP_ID") == stageGroupId).ToList();
+            if (stages.Count > 0) return stages[Roll(0, stages.Count)];
+            return Content.Rows("Dungeon", "STAGE").FirstOrDefault(r => r.Id == stageGroupId);
         }
 
-        private Row DungeonOfStage(int stageId)
+        private Row DungeonOfStage(int stageGroupId)
         {
-            return Content.Rows("Dungeon", "DUNGEON").FirstOrDefault(d => d.Children("STAGE").Any(st => st.Id == stageId || st.Int("STAGE_GROUP_ID") == stageId));
+            return Content.Rows("Dungeon", "DUNGEON").FirstOrDefault(d => d.Children("STAGE").Any(st => st.Id == stageGroupId || st.Int("GROUP_ID") == stageGroupId));
+        }
+
+        /// <summary>The stage's treasures (its TREASURE_LIST) of one type.</summary>
+        private List<Row> Treasures(int stageId, string type)
+        {
+            Row stage = Content.Find("Dungeon", "STAGE", stageId);
+            List<int> ids = stage == null ? new List<int>() : stage.Ints("TREASURE_LIST");
+            return Content.Rows("Treasure", "TREASURE").Where(t => ids.Contains(t.Id) && t.Str("TYPE") == type).ToList();
         }
 
         private Row SubStageRow(int subStageId)
@@ -60,9 +72,8 @@ namespace GameServer
             return h.Run;
         }
 
-        private SFSObject Entered(Hero h, int stageGroupId, bool guildBoss)
+        private SFSObject Entered(Hero h, int stageGroupId, bool guildBoss, Row stage)
         {
-            Row stage = StageRow(stageGroupId);
             StageRun run = new StageRun { StageGroupId = stageGroupId, StageId = stage == null ? stageGroupId : stage.Id };
             if (stage != null) run.SubStages.AddRange(stage.Children("SUB_STAGE").Select(x => x.Id));
             if (run.SubStages.Count == 0) run.SubStages.Add(run.StageId * 10 + 1);
@@ -84,13 +95,10 @@ namespace GameServer
             return r;
         }
 
-        private void CheckStageOpen(Hero h, int stageGroupId, Row dungeon)
+        private void CheckStageOpen(Hero h, Row stage, Row dungeon)
         {
-            Row stage = StageRow(stageGroupId);
             if (stage == null) throw new Refusal("stageNotFound");
-            if (h.Level < stage.Int("MIN_LEVEL", 1)) throw new Refusal("conditionNotMet:min_level");
-            int before = stage.Int("PREVIOUS_STAGE_ID");
-            if (before != 0 && !h.Cleared.Contains(before)) throw new Refusal("conditionNotMet:complete_stage");
+            Require(h, stage.Ints("CONDITION_LIST"));
             if (dungeon != null && dungeon.Str("TYPE") == "daily" && !h.UnlockedDaily.Contains(dungeon.Id) && dungeon.Int("GEM_PRICE") > 0)
             {
                 throw new Refusal("dungeonLocked");
@@ -118,16 +126,12 @@ namespace GameServer
             }
             else if (ev == "treasure_chest")
             {
-                Row t = Roll(Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == "treasure_chest" || x.Str("TYPE") == "chest"));
-                gold = t == null ? 10 * (r.SubIndex + 1) : t.Int("GOLD");
-                gem = t == null ? 0 : t.Int("GEM");
-                h.Gold += gold;
-                h.Account.Gem += gem;
-                if (t != null && t.Int("ITEM_ID") != 0)
-                {
-                    AddItem(h, t.Int("ITEM_ID"), Math.Max(1, t.Int("ITEM_AMOUNT", 1)));
-                    received.Add(new ItemAmount(t.Int("ITEM_ID"), Math.Max(1, t.Int("ITEM_AMOUNT", 1))));
-                }
+                Outcome o = Open(Roll(Treasures(r.StageId, "treasure_chest")), true);
+                gold = o.Gold;
+                gem = o.Gem;
+                o.Exp = o.JobExp = 0;
+                Grant(s, h, o);
+                received.AddRange(o.Items);
             }
             else if (ev == "shrine")
             {
@@ -164,8 +168,8 @@ namespace GameServer
                     ArrayList open = new ArrayList();
                     foreach (Row st in d.Children("STAGE"))
                     {
-                        int before = st.Int("PREVIOUS_STAGE_ID");
-                        if (before == 0 || h.Cleared.Contains(before)) open.Add(st.Int("STAGE_GROUP_ID", st.Id));
+                        int group = st.Int("GROUP_ID", st.Id);
+                        if (!open.Contains(group) && Check(h, st.Ints("CONDITION_LIST")) == "success") open.Add(group);
                     }
                     list.Add(new Dungeon(d.Id, open));
                 }
@@ -181,7 +185,7 @@ namespace GameServer
                 if (h.Guild == null) throw new Refusal("notInGuild");
                 if (h.GuildBossEnter >= GUILD_BOSS_ENTRIES) throw new Refusal("noEnterGuildBossLeft");
                 h.GuildBossEnter++;
-                SFSObject r = Entered(h, p.GetInt("stageGroupId"), true);
+                SFSObject r = Entered(h, p.GetInt("stageGroupId"), true, StageRow(p.GetInt("stageGroupId")));
                 h.Battle = "guild_boss";
                 r.PutInt("remainEnterGuildBossAmount", GUILD_BOSS_ENTRIES - h.GuildBossEnter);
                 return r;
@@ -257,13 +261,17 @@ namespace GameServer
                 }
                 Row item = Content.Item(inv.getItemId());
                 string type = item == null ? "" : item.Str("TYPE");
-                if (type != "potion" && type != "consumable") throw new Refusal("itemNotUsable");
+                if (type != "usable") throw new Refusal("itemNotUsable");
                 ArrayList changedBase = new ArrayList();
-                int heal = item.Int("VALUE", 0);
-                if (heal > 0)
+                if (item.Str("SUB_TYPE") == "hp")
                 {
-                    h.Hp = Math.Min(Status(h).getMaxHp(), Math.Max(h.Hp, 0) + heal);
+                    h.Hp = Status(h).getMaxHp();
                     changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
+                }
+                else if (item.Str("SUB_TYPE") == "mp")
+                {
+                    h.Mp = Status(h).getMaxMp();
+                    changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
                 }
                 Take(h, inv, 1);
                 r = Ok();
@@ -294,11 +302,12 @@ namespace GameServer
                 foreach (bool caught in p.GetBoolArray("playResultList") ?? new bool[0])
                 {
                     if (!caught) continue;
-                    Row t = Roll(Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == game));
-                    if (t == null || t.Int("ITEM_ID") == 0) continue;
-                    int amount = Math.Max(1, t.Int("ITEM_AMOUNT", 1));
-                    AddItem(h, t.Int("ITEM_ID"), amount);
-                    received.Add(new ItemAmount(t.Int("ITEM_ID"), amount));
+                    List<Row> catches = Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == game).ToList();
+                    Outcome o = Open(Roll(catches.Count > 0 ? catches : Treasures(run.StageId, "treasure_chest")), true);
+                    o.Gold = o.Gem = o.Energy = 0;
+                    o.Exp = o.JobExp = 0;
+                    Grant(s, h, o);
+                    received.AddRange(o.Items);
                 }
                 run.PlayState = "walk";
                 SFSObject r = Ok();
@@ -324,16 +333,17 @@ namespace GameServer
             Hero h = Me(s, p);
             int group = p.GetInt("stageGroupId");
             Row dungeon = DungeonOfStage(group);
-            CheckStageOpen(h, group, dungeon);
+            Row stage = StageRow(group);
+            CheckStageOpen(h, stage, dungeon);
             bool daily = dungeon != null && dungeon.Str("TYPE") == "daily";
             if (daily && h.DailyQuota <= 0) throw new Refusal("notEnoughQuota");
             UpdateEnergy(h);
-            int cost = payEnergy ? StageRow(group).Int("ENERGY", 5) : 0;
+            int cost = payEnergy ? stage.Int("ENERGY", 5) : 0;
             if (cost > h.Energy) throw new Refusal("notEnoughEnergy");
             if (h.Energy >= MAX_ENERGY) h.LastEnergy = Now;
             h.Energy -= cost;
             if (daily) h.DailyQuota--;
-            SFSObject r = Entered(h, group, false);
+            SFSObject r = Entered(h, group, false, stage);
             h.Battle = "stage";
             SFSObject param = (SFSObject)r.GetSFSObject("param");
             if (payEnergy)
@@ -362,11 +372,16 @@ namespace GameServer
         private List<Monster> Spawn(StageRun run, string ev)
         {
             Row sub = SubStageRow(run.SubStageId);
-            List<int> groups = sub == null ? new List<int>() : sub.Ints("MONSTER_GROUP_ID_LIST");
+            List<int> groups = sub == null ? new List<int>() : sub.Ints("MONSTER_GROUP_LIST");
             List<int> weights = sub == null ? new List<int>() : sub.Ints("MONSTER_GROUP_WEIGHT_LIST");
+            List<int> bosses = groups.Where(g => { Row row = Content.Find("MonsterGroup", "MONSTER_GROUP", g); return row != null && row.Str("TYPE") == "boss"; }).ToList();
+            if (ev != "boss" && bosses.Count < groups.Count)
+            {
+                weights = weights.Where((w, i) => i < groups.Count && !bosses.Contains(groups[i])).ToList();
+                groups = groups.Where(g => !bosses.Contains(g)).ToList();
+            }
             int groupId = 0;
-            if (ev == "boss" && sub != null && sub.Int("BOSS_MONSTER_GROUP_ID") != 0) groupId = sub.Int("BOSS_MONSTER_GROUP_ID");
-            else if (ev == "boss" && groups.Count > 0) groupId = groups[groups.Count - 1];
+            if (ev == "boss" && groups.Count > 0) groupId = bosses.Count > 0 ? bosses[bosses.Count - 1] : groups[groups.Count - 1];
             else if (groups.Count > 0)
             {
                 int total = 0;
@@ -397,7 +412,7 @@ namespace GameServer
                 {
                     foreach (Row d in monster.Children("DROP_ITEM"))
                     {
-                        if (Roll(0, 100) < d.Int("CHANCE", 100)) drops.Add(new ItemAmount(d.Int("ITEM_ID"), Math.Max(1, d.Int("AMOUNT", 1))));
+                        if (Roll(0, 100) < d.Int("PERCENT", 100)) drops.Add(new ItemAmount(d.Int("ID"), Math.Max(1, d.Int("AMOUNT", 1))));
                     }
                 }
                 list.Add(new Monster(ids[i], i < positions.Count ? positions[i] : i + 1, drops));
@@ -455,12 +470,10 @@ namespace GameServer
                     h.Gold += gold;
                     h.Monsters = new List<Monster>();
                     GainExp(s, h, exp, exp / 2);
-                    Progress(s, h, "kill_monster", 1);
                     if (BlockEvent(run, run.Column) == "boss")
                     {
                         run.PlayState = "done_battle";
                         if (!h.Cleared.Contains(run.StageId)) h.Cleared.Add(run.StageId);
-                        Progress(s, h, "clear_stage", 1);
                         s.Later(() => EndStage(s, h, run));
                     }
                     else if (run.Column >= PathLength(run) - 1)
@@ -553,11 +566,12 @@ namespace GameServer
             });
         }
 
+        /// <summary>One pick from the stage's boss treasure.</summary>
         private ChoosableItem Chest(int stageId)
         {
-            Row t = Roll(Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == "stage" && (x.Int("VALUE") == stageId || x.Int("VALUE") == 0)));
-            if (t == null) return new ChoosableItem(0, 0, 50, 0);
-            return new ChoosableItem(t.Int("ITEM_ID"), t.Int("ITEM_AMOUNT", t.Int("ITEM_ID") == 0 ? 0 : 1), t.Int("GOLD"), t.Int("GEM"));
+            Outcome o = Open(Roll(Treasures(stageId, "boss_treasure")), true);
+            ItemAmount item = o.Items.FirstOrDefault();
+            return new ChoosableItem(item == null ? 0 : item.getItemId(), item == null ? 0 : item.getAmount(), o.Gold, o.Gem);
         }
 
         /// <summary>The push after a boss win: the chest's first pick is free.</summary>

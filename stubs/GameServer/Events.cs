@@ -55,7 +55,7 @@ namespace GameServer
                     SFSObject result = SFSObject.NewInstance();
                     result.PutInt("eventId", eventId);
                     result.PutUtfString("message", e.Str("NAME"));
-                    result.PutSFSArray("changedGiftList", Array(new[] { GiftOf(h.Account, reward, "event") }));
+                    result.PutSFSArray("changedGiftList", Array(Gifts(h.Account, Open(reward, false), "event")));
                     s.Push("eventResultNotificationRs", result);
                 }
             }
@@ -144,7 +144,7 @@ namespace GameServer
                 foreach (Row e in Content.Rows("Event", "EVENT").Where(x => endedEvents.Contains(x.Id) || Date(x, "END_DATE", DateTime.MaxValue) <= Now))
                 {
                     Row reward = Content.Rows("Reward", "REWARD").FirstOrDefault(x => x.Str("TYPE") == "event_result" && x.Int("VALUE") == e.Id);
-                    if (reward != null && a.Heroes.Any(h => EventScore(h, e.Str("TYPE")) > 0) && a.ClaimedEvents.Add(e.Id)) gifts.Add(GiftOf(a, reward, "event"));
+                    if (reward != null && a.Heroes.Any(h => EventScore(h, e.Str("TYPE")) > 0) && a.ClaimedEvents.Add(e.Id)) gifts.AddRange(Gifts(a, Open(reward, false), "event"));
                 }
                 if (gifts.Count == 0) throw new Refusal("noReward");
                 SFSObject r = Ok();

@@ -143,6 +143,10 @@ namespace GameServer
             {
                 session.Push(cmd + "Rs", reply);
             }
+            if (session.Hero != null && reply != null && reply.GetUtfString("result") == "success")
+            {
+                CheckQuests(session, session.Hero);
+            }
             session.AfterReply();
         }
 

@@ -9,6 +9,16 @@ using Sfs2X.Entities.Data;
 
 namespace GameServer
 {
+    public class Outcome
+    {
+        public int Gold;
+        public int Gem;
+        public int Energy;
+        public long Exp;
+        public long JobExp;
+        public readonly List<ItemAmount> Items = new List<ItemAmount>();
+    }
+
     public partial class GameServer
     {
         public const int START_GOLD = 500;
@@ -297,33 +307,122 @@ namespace GameServer
             return nextInventoryId++;
         }
 
-        /// <summary>Gives gold, gem, energy and items of a reward row (Resource_Reward) to a character.</summary>
-        internal List<Inventory> Grant(Session s, Hero h, Row reward, int times = 1)
+        /// <summary>What a reward or treasure row gives: all of it, or (GET_REWARD_TYPE random, and every treasure)
+        /// one of its gold, gem, energy or items picked by their weights; experience always.</summary>
+        internal Outcome Open(Row row, bool random)
+        {
+            Outcome o = new Outcome();
+            if (row == null) return o;
+            o.Exp = row.Int("EXP");
+            o.JobExp = row.Int("JOB_EXP");
+            List<Row> items = row.Children("ITEM").ToList();
+            if (!random && row.Str("GET_REWARD_TYPE") != "random")
+            {
+                o.Gold = row.Int("GOLD");
+                o.Gem = row.Int("GEM");
+                o.Energy = row.Int("ENERGY");
+                o.Items.AddRange(items.Select(i => new ItemAmount(i.Int("ID"), Math.Max(1, i.Int("AMOUNT", 1)))));
+                return o;
+            }
+            int gw = row.Int("GOLD") > 0 ? row.Int("GOLD_WEIGHT") : 0, mw = row.Int("GEM") > 0 ? row.Int("GEM_WEIGHT") : 0, ew = row.Int("ENERGY") > 0 ? row.Int("ENERGY_WEIGHT") : 0;
+            int total = gw + mw + ew + items.Sum(i => i.Int("WEIGHT"));
+            if (total <= 0) return o;
+            int roll = Roll(0, total);
+            if ((roll -= gw) < 0) o.Gold = row.Int("GOLD");
+            else if ((roll -= mw) < 0) o.Gem = row.Int("GEM");
+            else if ((roll -= ew) < 0) o.Energy = row.Int("ENERGY");
+            else
+            {
+                foreach (Row i in items)
+                {
+                    if ((roll -= i.Int("WEIGHT")) < 0)
+                    {
+                        o.Items.Add(new ItemAmount(i.Int("ID"), Math.Max(1, i.Int("AMOUNT", 1))));
+                        break;
+                    }
+                }
+            }
+            return o;
+        }
+
+        /// <summary>Gives an outcome to a character at once.</summary>
+        internal List<Inventory> Grant(Session s, Hero h, Outcome o)
         {
             List<Inventory> changed = new List<Inventory>();
-            if (reward == null) return changed;
-            h.Gold += reward.Int("GOLD") * times;
-            h.Account.Gem += reward.Int("GEM") * times;
-            h.Energy += reward.Int("ENERGY") * times;
-            List<int> ids = reward.Ints("REWARD_ITEM_ID");
-            List<int> amounts = reward.Ints("REWARD_ITEM_AMOUNT");
-            for (int i = 0; i < ids.Count; i++)
-            {
-                changed.AddRange(AddItem(h, ids[i], (i < amounts.Count ? amounts[i] : 1) * times));
-            }
-            GainExp(s, h, reward.Int("EXP") * times, reward.Int("JOB_EXP") * times);
+            foreach (ItemAmount i in o.Items) changed.AddRange(AddItem(h, i.getItemId(), i.getAmount()));
+            h.Gold += o.Gold;
+            h.Account.Gem += o.Gem;
+            h.Energy += o.Energy;
+            GainExp(s, h, o.Exp, o.JobExp);
             return changed;
         }
 
-        /// <summary>A reward row as a gift in the account's gift box.</summary>
-        internal Gift GiftOf(Account a, Row reward, string sender)
+        /// <summary>An outcome's gold, gem, energy and items as gifts in the account's gift box.</summary>
+        internal List<Gift> Gifts(Account a, Outcome o, string sender)
         {
-            List<int> ids = reward.Ints("REWARD_ITEM_ID");
-            List<int> amounts = reward.Ints("REWARD_ITEM_AMOUNT");
-            Gift g = new Gift(NewInventoryId(), ids.Count > 0 ? ids[0] : 0, sender, ids.Count > 0 ? (amounts.Count > 0 ? amounts[0] : 1) : 0,
-                reward.Int("GOLD"), reward.Int("GEM"), reward.Int("ENERGY"), reward.Int("MEDAL"), Time(Now.AddDays(30)), 0);
-            a.Gifts.Add(g);
-            return g;
+            List<Gift> gifts = new List<Gift>();
+            foreach (ItemAmount i in o.Items) gifts.Add(GiveGift(a, i.getItemId(), i.getAmount(), 0, 0, sender));
+            if (o.Gold > 0 || o.Gem > 0 || o.Energy > 0)
+            {
+                Gift g = GiveGift(a, 0, 0, o.Gold, o.Gem, sender);
+                g.setEnergy(o.Energy);
+                gifts.Add(g);
+            }
+            return gifts;
+        }
+
+        /// <summary>Checks condition groups (Resource_ConditionGroup of Resource_Condition) as the client's
+        /// ConditionManager does: "success", or "conditionNotMet:" and the type of the first unmet condition.</summary>
+        internal string Check(Hero h, IEnumerable<int> groupIds, string equipType = null)
+        {
+            foreach (int id in groupIds)
+            {
+                Row group = Content.Find("ConditionGroup", "CONDITION_GROUP", id);
+                if (group == null) continue;
+                List<Row> conditions = group.Ints("CONDITION_LIST").Select(c => Content.Find("Condition", "CONDITION", c)).Where(c => c != null).ToList();
+                List<Row> unmet = conditions.Where(c => !Met(h, c, equipType)).ToList();
+                bool ok = group.Str("OPERATOR") == "op_or" ? unmet.Count < conditions.Count || conditions.Count == 0 : unmet.Count == 0;
+                if (!ok) return "conditionNotMet:" + unmet[0].Str("TYPE");
+            }
+            return "success";
+        }
+
+        private bool Met(Hero h, Row c, string equipType)
+        {
+            string value = c.Str("VALUE");
+            int number = c.Int("VALUE");
+            switch (c.Str("TYPE"))
+            {
+                case "min_level": return h.Level >= number;
+                case "min_job_level": return h.JobLevel >= number;
+                case "job": return h.Job == value;
+                case "complete_stage": return h.Cleared.Contains(number);
+                case "own_item": return Count(h, number) >= Math.Max(1, c.Int("AMOUNT", 1));
+                case "equip_item_type": return equipType == null || equipType == value;
+            }
+            return true;
+        }
+
+        internal void Require(Hero h, IEnumerable<int> groupIds, string equipType = null)
+        {
+            string result = Check(h, groupIds, equipType);
+            if (result != "success") throw new Refusal(result);
+        }
+
+        /// <summary>The items that own_item conditions of the groups ask for.</summary>
+        internal List<ItemAmount> Materials(IEnumerable<int> groupIds)
+        {
+            List<ItemAmount> list = new List<ItemAmount>();
+            foreach (int id in groupIds)
+            {
+                Row group = Content.Find("ConditionGroup", "CONDITION_GROUP", id);
+                if (group == null) continue;
+                foreach (Row c in group.Ints("CONDITION_LIST").Select(x => Content.Find("Condition", "CONDITION", x)).Where(x => x != null && x.Str("TYPE") == "own_item"))
+                {
+                    list.Add(new ItemAmount(c.Int("VALUE"), Math.Max(1, c.Int("AMOUNT", 1))));
+                }
+            }
+            return list;
         }
 
         internal Gift GiveGift(Account a, int itemId, int amount, int gold, int gem, string sender)

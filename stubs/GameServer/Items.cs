@@ -1,6 +1,6 @@
 // Stand-in for the game server (not the real one): inventory, storage, equipment, offering,
-// voucher and craft systems. Items, their prices and slot sizes come from Resource_Item, recipes
-// from Resource_Craft, offering results from Resource_Treasure, item packs from Resource_ItemPack.
+// voucher and craft systems. Items, their prices, slot sizes and conditions come from
+// Resource_Item, recipes from Resource_Craft, offering results from Resource_Treasure, item packs from Resource_ItemPack.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -198,8 +198,7 @@ namespace GameServer
                     Row item = Content.Item(on.getItemId());
                     string type = item == null ? "" : item.Str("TYPE");
                     if (!EQUIPMENT.Contains(type)) throw new Refusal("conditionNotMet:equip_item_type");
-                    if (item.Int("LV", 1) > h.Level) throw new Refusal("conditionNotMet:min_level");
-                    if (item.Str("JOB") != "" && item.Str("JOB") != h.Job) throw new Refusal("conditionNotMet:job");
+                    Require(h, item.Ints("CONDITION_LIST"));
                     foreach (Inventory same in h.Inventory.Where(i => i.isEquipStatus() && i != on && Content.ItemType(i.getItemId()) == type))
                     {
                         same.setEquipStatus(false);
@@ -231,8 +230,9 @@ namespace GameServer
                     SFSObject expired = ExpiredList(h, sphere);
                     if (expired != null) return expired;
                     if (Content.ItemType(sphere.getItemId()) != "sphere" || sphere.isEquipStatus()) throw new Refusal("conditionNotMet:equip_item_type");
+                    Require(h, Content.Item(sphere.getItemId()).Ints("CONDITION_LIST"), Content.ItemType(equipment.getItemId()));
                     Row item = Content.Item(equipment.getItemId());
-                    if (equipment.getEquippedSphereList().Count >= (item == null ? 0 : item.Int("SPHERE_SLOT", 3))) throw new Refusal("slotFull");
+                    if (equipment.getEquippedSphereList().Count >= (item == null ? 0 : item.Int("SPHERE_FLAG"))) throw new Refusal("slotFull");
                     if (sphere.getAmount() > 1)
                     {
                         sphere.setAmount(sphere.getAmount() - 1);
@@ -305,9 +305,9 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 Row recipe = Recipe(p);
-                List<Inventory> changed = PayRecipe(h, recipe, p.GetInt("craftToolId"), out bool success);
-                if (success) changed.AddRange(AddItem(h, recipe.Int("RESULT_ITEM_ID"), Math.Max(1, recipe.Int("RESULT_AMOUNT", 1))));
-                Progress(s, h, "craft_item", 1);
+                if (recipe.Str("TYPE") == "refine") throw new Refusal("invalidItemId");
+                List<Inventory> changed = PayRecipe(h, recipe, p.GetInt("craftToolId"), 0, out bool success);
+                if (success) changed.AddRange(AddItem(h, recipe.Int("RESULT_ITEM_ID"), Roll(Math.Max(1, recipe.Int("MIN_AMOUNT", 1)), Math.Max(1, recipe.Int("MAX_AMOUNT", 1)) + 1)));
                 SFSObject r = Ok();
                 r.PutInt("currentGold", h.Gold);
                 r.PutInt("currentGem", h.Account.Gem);
@@ -320,9 +320,9 @@ namespace GameServer
                 Hero h = Me(s, p);
                 Row recipe = Recipe(p);
                 Inventory target = InvById(h, p.GetLong("refineInventoryId"));
-                if (recipe.Int("REFINE_ITEM_ID") != 0 && recipe.Int("REFINE_ITEM_ID") != target.getItemId()) throw new Refusal("invalidItemId");
+                if (recipe.Str("TYPE") != "refine" || !Materials(recipe.Ints("CRAFT_CONDITION_LIST")).Any(m => m.getItemId() == target.getItemId())) throw new Refusal("invalidItemId");
                 BaseStatus before = Status(h);
-                List<Inventory> changed = PayRecipe(h, recipe, p.GetInt("craftToolId"), out bool success);
+                List<Inventory> changed = PayRecipe(h, recipe, p.GetInt("craftToolId"), target.getItemId(), out bool success);
                 if (success)
                 {
                     target.setItemId(recipe.Int("RESULT_ITEM_ID"));
@@ -349,19 +349,17 @@ namespace GameServer
 
         private Row Recipe(ISFSObject p)
         {
-            Row recipe = Content.Find("Craft", "CRAFT_ITEM", (int)p.GetLong("craftItemId"));
+            Row recipe = Content.Find("Craft", "CRAFT", (int)p.GetLong("craftItemId"));
             if (recipe == null) throw new Refusal("invalidItemId");
             return recipe;
         }
 
-        /// <summary>Takes a recipe's price, materials and tool, and rolls its chance.</summary>
-        private List<Inventory> PayRecipe(Hero h, Row recipe, int toolId, out bool success)
+        /// <summary>Takes a recipe's price (gold), materials (its own_item conditions; the refined item
+        /// itself stays) and tool, and rolls its chance.</summary>
+        private List<Inventory> PayRecipe(Hero h, Row recipe, int toolId, int refined, out bool success)
         {
-            if (h.Level < recipe.Int("LV", 1)) throw new Refusal("conditionNotMet:min_level");
-            foreach (Row m in recipe.Children("MATERIAL"))
-            {
-                if (Count(h, m.Int("ITEM_ID")) < Math.Max(1, m.Int("AMOUNT", 1))) throw new Refusal("conditionNotMet:own_item");
-            }
+            Require(h, recipe.Ints("UNLOCK_CONDITION_LIST"));
+            Require(h, recipe.Ints("CRAFT_CONDITION_LIST"));
             int chance = recipe.Int("CHANCE", 100);
             if (toolId != 0)
             {
@@ -369,11 +367,13 @@ namespace GameServer
                 Row tool = Content.Item(toolId);
                 chance += tool == null ? 0 : tool.Int("CRAFT_CHANCE_UP");
             }
-            if (recipe.Int("GOLD_PRICE") > h.Gold) throw new Refusal("notEnoughGold");
-            SpendGem(h.Account, recipe.Int("GEM_PRICE"));
-            SpendGold(h, recipe.Int("GOLD_PRICE"));
+            SpendGold(h, recipe.Int("PRICE"));
             List<Inventory> changed = new List<Inventory>();
-            foreach (Row m in recipe.Children("MATERIAL")) changed.AddRange(TakeItem(h, m.Int("ITEM_ID"), Math.Max(1, m.Int("AMOUNT", 1))));
+            foreach (ItemAmount m in Materials(recipe.Ints("CRAFT_CONDITION_LIST")))
+            {
+                int amount = m.getItemId() == refined ? m.getAmount() - 1 : m.getAmount();
+                if (amount > 0) changed.AddRange(TakeItem(h, m.getItemId(), amount));
+            }
             if (toolId != 0) changed.AddRange(TakeItem(h, toolId, 1));
             success = Roll(0, 100) < chance;
             return changed;

@@ -1,7 +1,7 @@
 // Stand-in for the game server (not the real one): quest, achievement and daily login systems.
 // Quests and achievements come from Resource_Quest (CATEGORY achievement for the account's, the
-// others per character), their progress from what the character does, their rewards and the
-// daily login rewards from Resource_Reward; item packs bought for days (Plutus) from Resource_ItemPack.
+// others per character), taken up and completed by their condition groups (Resource_Condition),
+// their rewards and the daily login rewards from Resource_Reward; item packs bought for days (Plutus) from Resource_ItemPack.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,38 +22,35 @@ namespace GameServer
             return Content.Rows("Quest", "QUEST").Where(q => (q.Str("CATEGORY") == "achievement") == achievements);
         }
 
-        private static int Target(Row row, int completeCount)
-        {
-            int adder = row.Int("ADDER", row.Int("AMOUNT", 1));
-            return Math.Max(1, adder + row.Int("MULTIPLIER") * completeCount);
-        }
-
         internal void StartQuests(Hero h)
         {
-            foreach (Row q in QuestRows(false)) h.Quests[q.Id] = new Quest(q.Id, IN_PROGRESS, 0, 0f, 0);
-            foreach (Row q in QuestRows(true))
-            {
-                if (!h.Account.Achievements.ContainsKey(q.Id)) h.Account.Achievements[q.Id] = new Quest(q.Id, IN_PROGRESS, 0, 0f, 0);
-            }
+            CheckQuests(null, h);
         }
 
-        /// <summary>Counts an action towards the quests and achievements of its type; pushes the ones it completes.</summary>
-        internal void Progress(Session s, Hero h, string type, int amount)
+        /// <summary>Takes up the quests (and the account's achievements) whose accept conditions hold, and
+        /// completes those whose finish conditions hold; pushes the ones that became claimable.</summary>
+        internal void CheckQuests(Session s, Hero h)
         {
-            Advance(s, h, h.Quests, QuestRows(false), type, amount, false);
-            Advance(s, h, h.Account.Achievements, QuestRows(true), type, amount, true);
+            Advance(s, h, h.Quests, QuestRows(false), false);
+            Advance(s, h, h.Account.Achievements, QuestRows(true), true);
         }
 
-        private void Advance(Session s, Hero h, Dictionary<int, Quest> quests, IEnumerable<Row> rows, string type, int amount, bool achievement)
+        private void Advance(Session s, Hero h, Dictionary<int, Quest> quests, IEnumerable<Row> rows, bool achievement)
         {
-            foreach (Row row in rows.Where(r => r.Str("TYPE") == type))
+            foreach (Row row in rows)
             {
                 Quest q;
-                if (!quests.TryGetValue(row.Id, out q) || q.getStatus() != IN_PROGRESS) continue;
-                int target = Target(row, q.getCompleteCount());
-                q.setProgressAmount(Math.Min(target, q.getProgressAmount() + amount));
-                q.setProgressPercent(100f * q.getProgressAmount() / target);
-                if (q.getProgressAmount() < target) continue;
+                if (!quests.TryGetValue(row.Id, out q))
+                {
+                    if (Check(h, row.Ints("ACCEPT_CONDITION_LIST")) != "success") continue;
+                    quests[row.Id] = q = new Quest(row.Id, IN_PROGRESS, 0, 0f, 0);
+                }
+                if (q.getStatus() != IN_PROGRESS) continue;
+                List<int> finish = row.Ints("FINISH_CONDITION_LIST");
+                int met = finish.Count(g => Check(h, new[] { g }) == "success");
+                q.setProgressAmount(met);
+                q.setProgressPercent(finish.Count == 0 ? 100f : 100f * met / finish.Count);
+                if (met < finish.Count) continue;
                 q.setStatus(COMPLETE);
                 if (s == null) continue;
                 SFSObject p = Ok();
@@ -89,33 +86,23 @@ namespace GameServer
             }
         }
 
-        /// <summary>Claims a completed quest: gold and experience at once, items to the gift box.</summary>
+        /// <summary>Claims a completed quest (its reward is the Resource_Reward row of type quest and the
+        /// quest's id): gold, gems and experience at once, items to the gift box.</summary>
         private List<Gift> Claim(Session s, Hero h, Quest q, out long exp, out long jobExp)
         {
             Row row = Content.Find("Quest", "QUEST", q.getQuestId());
-            Row reward = row == null ? null : Content.Find("Reward", "REWARD", row.Int("REWARD_ID"));
+            Row reward = Content.Rows("Reward", "REWARD").FirstOrDefault(x => (x.Str("TYPE") == "quest" || x.Str("TYPE") == "achievement") && x.Int("VALUE") == q.getQuestId());
+            Outcome o = Open(reward, false);
+            int times = q.getCompleteCount() * (row == null ? 0 : row.Int("MULTIPLIER")) + Math.Max(1, row == null ? 1 : 1 + row.Int("ADDER"));
+            h.Gold += o.Gold * times;
+            h.Account.Gem += o.Gem * times;
+            exp = o.Exp * times;
+            jobExp = o.JobExp * times;
+            GainExp(s, h, exp, jobExp);
             List<Gift> gifts = new List<Gift>();
-            exp = 0;
-            jobExp = 0;
-            if (reward != null)
-            {
-                h.Gold += reward.Int("GOLD");
-                h.Account.Gem += reward.Int("GEM");
-                exp = reward.Int("EXP");
-                jobExp = reward.Int("JOB_EXP");
-                GainExp(s, h, exp, jobExp);
-                List<int> ids = reward.Ints("REWARD_ITEM_ID");
-                List<int> amounts = reward.Ints("REWARD_ITEM_AMOUNT");
-                for (int i = 0; i < ids.Count; i++) gifts.Add(GiveGift(h.Account, ids[i], i < amounts.Count ? amounts[i] : 1, 0, 0, "quest"));
-            }
+            foreach (ItemAmount i in o.Items) gifts.Add(GiveGift(h.Account, i.getItemId(), i.getAmount() * times, 0, 0, "quest"));
             q.setCompleteCount(q.getCompleteCount() + 1);
-            bool repeat = row != null && row.Int("REPEAT") != 0;
-            q.setStatus(repeat ? IN_PROGRESS : CLAIMED);
-            if (repeat)
-            {
-                q.setProgressAmount(0);
-                q.setProgressPercent(0f);
-            }
+            q.setStatus(CLAIMED);
             return gifts;
         }
 
@@ -192,7 +179,7 @@ namespace GameServer
                 if (reward == null) throw new Refusal("dailyLogin2RewardNotFound");
                 a.DailyLogin2ClaimedDay = Now;
                 SFSObject r = Ok();
-                r.PutSFSArray("changedGiftList", Array(new[] { GiftOf(a, reward, "daily_login") }));
+                r.PutSFSArray("changedGiftList", Array(Gifts(a, Open(reward, false), "daily_login")));
                 return r;
             });
             On("randomDailyLoginReward", (s, p) =>
@@ -257,7 +244,7 @@ namespace GameServer
                 if (reward == null) throw new Refusal("noReward");
                 if (!a.UsedCodes.Add("share/" + Now.Date.ToString("yyyyMMdd"))) throw new Refusal("alreadyClaimed");
                 SFSObject r = Ok();
-                r.PutSFSArray("changedGiftList", Array(new[] { GiftOf(a, reward, "share") }));
+                r.PutSFSArray("changedGiftList", Array(Gifts(a, Open(reward, false), "share")));
                 return r;
             });
         }

@@ -1,6 +1,7 @@
 // Stand-in for the game server (not the real one): shop, cash shop, gift and item code systems.
-// Shop lists and prices come from Resource_Shop (one SHOP_ITEM / SHOP_ITEM_PACK child per entry),
-// packs from Resource_ItemPack, codes from Resource_Reward rows of type item_code.
+// Shop lists and prices come from Resource_Shop (one ITEM / ITEM_PACK child per entry; a currency
+// item_<id> trades EXCHANGE_AMOUNT of that item), packs from Resource_ItemPack, codes from
+// Resource_Reward rows of type item_code.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,13 +32,13 @@ namespace GameServer
             return shop;
         }
 
-        /// <summary>How many more of a limited entry a character may buy (-1: no limit).</summary>
+        /// <summary>How many more of a limited pack a character may buy (-1: no limit; items have none).</summary>
         private int Remaining(Hero h, int shopId, Row entry, string kind)
         {
-            int limit = entry.Int("AMOUNT", -1);
+            int limit = kind == "p" ? entry.Int("AMOUNT", -1) : -1;
             if (limit < 0) return -1;
             int done;
-            bought.TryGetValue(h.Id + "/" + shopId + "/" + kind + entry.Int("ITEM_ID", entry.Int("ITEM_PACK_ID")), out done);
+            bought.TryGetValue(h.Id + "/" + shopId + "/" + kind + entry.Id, out done);
             return Math.Max(0, limit - done);
         }
 
@@ -45,7 +46,7 @@ namespace GameServer
         {
             int left = Remaining(h, shopId, entry, kind);
             if (left >= 0 && amount > left) throw new Refusal("buyItemNotEnough");
-            string key = h.Id + "/" + shopId + "/" + kind + entry.Int("ITEM_ID", entry.Int("ITEM_PACK_ID"));
+            string key = h.Id + "/" + shopId + "/" + kind + entry.Id;
             int done;
             bought.TryGetValue(key, out done);
             bought[key] = done + amount;
@@ -53,7 +54,7 @@ namespace GameServer
 
         private Row Entry(Row shop, int itemId, string currency)
         {
-            Row entry = shop.Children("SHOP_ITEM").FirstOrDefault(x => x.Int("ITEM_ID") == itemId);
+            Row entry = shop.Children("ITEM").FirstOrDefault(x => x.Id == itemId);
             if (entry == null) throw new Refusal("invalidItemId");
             if (currency != null && entry.Str("CURRENCY_TYPE") != currency) throw new Refusal("invalidItemId");
             return entry;
@@ -61,7 +62,7 @@ namespace GameServer
 
         private Row Pack(Row shop, int packId)
         {
-            Row entry = shop.Children("SHOP_ITEM_PACK").FirstOrDefault(x => x.Int("ITEM_PACK_ID") == packId);
+            Row entry = shop.Children("ITEM_PACK").FirstOrDefault(x => x.Id == packId);
             Row pack = Content.Find("ItemPack", "ITEM_PACK", packId);
             if (entry == null || pack == null) throw new Refusal("invalidItemId");
             return entry;
@@ -116,17 +117,16 @@ namespace GameServer
                 Hero h = Me(s, p);
                 Row shop = Shop(h, p.GetInt("shopId"));
                 List<ShopItem> items = new List<ShopItem>();
-                foreach (Row e in shop.Children("SHOP_ITEM"))
+                foreach (Row e in shop.Children("ITEM"))
                 {
-                    ArrayList exchange = new ArrayList(e.Children("EXCHANGE_ITEM").Select(x => new ItemAmount(x.Int("ITEM_ID"), x.Int("AMOUNT", 1))).ToList());
                     int left = Remaining(h, shop.Id, e, "i");
-                    items.Add(new ShopItem(e.Int("ITEM_ID"), left, left, e.Str("CURRENCY_TYPE"), e.Int("SALE_PRICE"), exchange));
+                    items.Add(new ShopItem(e.Id, left, left, e.Str("CURRENCY_TYPE"), e.Int("SALE_PRICE"), new ArrayList(ExchangeCost(e))));
                 }
                 List<ShopItemPack> packs = new List<ShopItemPack>();
-                foreach (Row e in shop.Children("SHOP_ITEM_PACK"))
+                foreach (Row e in shop.Children("ITEM_PACK"))
                 {
                     int left = Remaining(h, shop.Id, e, "p");
-                    packs.Add(new ShopItemPack(e.Int("ITEM_PACK_ID"), left, left, e.Str("CURRENCY_TYPE"), e.Int("SALE_PRICE")));
+                    packs.Add(new ShopItemPack(e.Id, left, left, e.Str("CURRENCY_TYPE"), e.Int("SALE_PRICE")));
                 }
                 DateTime end;
                 int remaining = DateTime.TryParse(shop.Str("END_DATE"), CultureInfo.InvariantCulture, DateTimeStyles.None, out end) ? (int)(end - Now).TotalSeconds : 0;
@@ -231,7 +231,7 @@ namespace GameServer
                 SpendGem(h.Account, entry.Int("SALE_PRICE"));
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);
-                r.PutSFSArray("changedGiftList", Array(PackGifts(h.Account, entry.Int("ITEM_PACK_ID"))));
+                r.PutSFSArray("changedGiftList", Array(PackGifts(h.Account, entry.Id)));
                 return r;
             });
             On("reserveCashItemPack", (s, p) =>
@@ -239,7 +239,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 Row entry = Pack(Shop(h, p.GetInt("shopId")), p.GetInt("itemPackId"));
                 if (entry.Str("CURRENCY_TYPE") != "cash") throw new Refusal("invalidItemId");
-                int packId = entry.Int("ITEM_PACK_ID");
+                int packId = entry.Id;
                 if (h.Account.Reserved.ContainsKey(packId)) throw new Refusal("alreadyReserve");
                 h.Account.Reserved[packId] = p.GetInt("shopId");
                 SFSObject r = Ok();
@@ -304,7 +304,7 @@ namespace GameServer
                 if (reward == null) throw new Refusal("invalidCode");
                 if (!a.UsedCodes.Add(code)) throw new Refusal("alreadyClaimed");
                 SFSObject r = Ok();
-                r.PutSFSArray("changedGiftList", Array(new[] { GiftOf(a, reward, "code") }));
+                r.PutSFSArray("changedGiftList", Array(Gifts(a, Open(reward, false), "code")));
                 return r;
             });
             On("getItemCodeSysStatus", (s, p) =>
@@ -313,6 +313,19 @@ namespace GameServer
                 r.PutUtfString("status", Content.Rows("Reward", "REWARD").Any(x => x.Str("TYPE") == "item_code") ? "open" : "close");
                 return r;
             });
+        }
+
+        /// <summary>What one unit of an entry sold for an item (currency item_<id>) costs.</summary>
+        private static List<ItemAmount> ExchangeCost(Row entry)
+        {
+            List<ItemAmount> cost = new List<ItemAmount>();
+            string currency = entry.Str("CURRENCY_TYPE");
+            int itemId;
+            if (currency.StartsWith("item_", StringComparison.Ordinal) && int.TryParse(currency.Substring(5), out itemId))
+            {
+                cost.Add(new ItemAmount(itemId, Math.Max(1, entry.Int("EXCHANGE_AMOUNT", 1))));
+            }
+            return cost;
         }
 
         private List<Gift> BuyToGifts(Hero h, ISFSObject p, string listKey, string currency)
@@ -337,14 +350,14 @@ namespace GameServer
             foreach (ItemAmount it in ItemAmounts(p, "exchangeItemList"))
             {
                 Row entry = Entry(shop, it.getItemId(), null);
-                List<Row> cost = entry.Children("EXCHANGE_ITEM").ToList();
+                List<ItemAmount> cost = ExchangeCost(entry);
                 if (cost.Count == 0 || it.getAmount() <= 0) throw new Refusal("invalidItemId");
-                foreach (Row c in cost)
+                foreach (ItemAmount c in cost)
                 {
-                    if (Count(h, c.Int("ITEM_ID")) < c.Int("AMOUNT", 1) * it.getAmount()) throw new Refusal("conditionNotMet:own_item");
+                    if (Count(h, c.getItemId()) < c.getAmount() * it.getAmount()) throw new Refusal("conditionNotMet:own_item");
                 }
                 Count(h, shop.Id, entry, "i", it.getAmount());
-                foreach (Row c in cost) changed.AddRange(TakeItem(h, c.Int("ITEM_ID"), c.Int("AMOUNT", 1) * it.getAmount()));
+                foreach (ItemAmount c in cost) changed.AddRange(TakeItem(h, c.getItemId(), c.getAmount() * it.getAmount()));
                 int itemId = it.getItemId();
                 if (random)
                 {

@@ -115,7 +115,6 @@ namespace GameServer
                 other.FriendRequests.Remove(h.Id);
                 h.Friends.Add(other.Id);
                 other.Friends.Add(h.Id);
-                Progress(s, h, "add_friend", 1);
                 return Ok();
             });
             On("deleteFriend", (s, p) =>
@@ -157,7 +156,6 @@ namespace GameServer
                 if (h.Battle != "friend_pvp") throw new Refusal("notInBattle");
                 h.PvpEnemy = null;
                 h.Battle = "";
-                if (p.GetUtfString("battleResult") == "win") Progress(s, h, "win_friend_pvp", 1);
                 return Ok();
             });
 
