@@ -432,7 +432,7 @@ namespace GameServer
             StageRun run = Run(h);
             if (run.PlayState != "battle") throw new Refusal("noBattleHere");
             string ev = BlockEvent(run, run.Column);
-            h.Monsters = Spawn(run, ev);
+            h.Monsters = h.Battle == "guild_boss" && h.Guild != null ? EventMonsters("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
             run.Boss = h.Monsters.Any(m => IsBoss(Content.Find("Monster", "MONSTER", m.getMonsterId())));
             SFSObject r = Ok();
             r.PutUtfString("type", ev);

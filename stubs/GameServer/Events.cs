@@ -1,6 +1,7 @@
 // Stand-in for the game server (not the real one): event, tournament, pvp and immortal boss
 // systems. Events and their dates come from Resource_Event; their waves and bosses from monster
-// groups of the event's type (Resource_MonsterGroup); result rewards from Resource_Reward.
+// groups of the event's type (Resource_MonsterGroup; plain monster groups make the tournament's
+// waves and boss groups the bosses when there are none); result rewards from Resource_Reward.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,6 +126,11 @@ namespace GameServer
         private List<Monster> EventMonsters(string type, int wave)
         {
             List<Row> groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == type).ToList();
+            if (groups.Count == 0)
+            {
+                string kind = type == "tournament" ? "monster" : "boss";
+                groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == kind).ToList();
+            }
             Row group = groups.FirstOrDefault(g => g.Int("VALUE") == wave) ?? (groups.Count == 0 ? null : groups[(wave - 1) % groups.Count]);
             return group == null ? new List<Monster>() : Monsters(group.Id);
         }

@@ -111,7 +111,7 @@ namespace GameServer
 
         // ---- experience ----
 
-        internal static long ExpToLevel(int level)
+        public static long ExpToLevel(int level)
         {
             return 100L * level * level;
         }

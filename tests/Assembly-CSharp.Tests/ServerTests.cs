@@ -2,9 +2,14 @@ using System;
 using System.IO;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
+using System.Collections.Generic;
 using com.pelroFen.chaosSphere.client.messageHandler.accountSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.battleSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.dungeonSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.fileContentSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.shopSystem;
 using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
 using UnityEngine;
@@ -153,6 +158,115 @@ namespace Tests
             GuestLogin("device-b");
             Assert.Equal(-1, Create("aria"));
             Assert.Equal("duplicateName", lastDescription);
+
+            int id = Create("Bria");
+            Characters.sendChooseCharacter(id);
+            Pump();
+            string bought = null;
+            Listener<ShopSystemListener>(SystemListenerType.SHOP_SYSTEM_LISTENER).setOnBuyItemWithGoldRs(delegate (bool result, string description, int currentGold, List<Inventory> changed)
+            {
+                bought = result ? "success" : description;
+            });
+            List<ItemAmount> swords = new List<ItemAmount> { new ItemAmount(1000100, Server.START_GOLD / 100 + 1) };
+            Handler<ShopSystemHandler>(SystemHandlerType.SHOP_SYSTEM_HANDLER).sendBuyItemWithGold(id, 1, swords);
+            Pump();
+            Assert.Equal("notEnoughGold", bought);
+        }
+
+        [Fact]
+        public void BossWinPushesLevelUpBeforeTheEndOfStage()
+        {
+            Connect();
+            GuestLogin("device-a");
+            int id = Create("Aria");
+            Characters.sendChooseCharacter(id);
+            Pump();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            List<string> seen = new List<string>();
+            string walkEvent = null;
+            string battleState = null;
+            DungeonSystemListener dungeon = Listener<DungeonSystemListener>(SystemListenerType.DUNGEON_SYSTEM_LISTENER);
+            BattleSystemListener battle = Listener<BattleSystemListener>(SystemListenerType.BATTLE_SYSTEM_LISTENER);
+            dungeon.setOnEnterStageRs(delegate (bool result, string description, int stageId, int energy, string last, List<Inventory> inv, List<ChangedPair> pairs, List<ActiveStatusEffect> effects, int quota)
+            {
+                seen.Add(result ? "enter" : description);
+            });
+            dungeon.setOnRandomWalkStepRs(delegate (bool result, string description, int step, WalkResultData walk)
+            {
+                walkEvent = walk.getFinalBlockEvent();
+                battleState = walk.getPlayState();
+            });
+            battle.setOnStartBattleRs(delegate (bool result, string description, string type, List<Monster> monsters) { seen.Add(type + monsters.Count); });
+            battle.setOnEndBattleRs(delegate (bool result, string description, int gold, int gem, long exp, long jobExp, List<ChangedPair> pairs, List<ActiveStatusEffect> effects) { seen.Add("endBattle"); });
+            battle.setOnLevelUpRs(delegate (bool result, string description, LevelUpResultData data) { seen.Add("levelUp" + data.getLevel()); });
+            battle.setOnEndStageRs(delegate (bool result, string description, ChoosableItem item, List<ChoosableItem> items) { seen.Add("endStage"); });
+
+            DungeonSystemHandler dungeons = Handler<DungeonSystemHandler>(SystemHandlerType.DUNGEON_SYSTEM_HANDLER);
+            BattleSystemHandler battles = Handler<BattleSystemHandler>(SystemHandlerType.BATTLE_SYSTEM_HANDLER);
+            dungeons.sendEnterStage(id, 201010);
+            Pump();
+            Assert.Equal("enter", seen[0]);
+            for (int i = 0; i < 50 && !seen.Contains("endStage"); i++)
+            {
+                dungeons.sendRandomWalkStep(id);
+                Pump();
+                if (battleState != "battle") continue;
+                if (walkEvent == "boss")
+                {
+                    seen.Clear();
+                    hero.Exp = Server.ExpToLevel(hero.Level) - 1;
+                }
+                battles.sendStartBattle(id);
+                Pump();
+                battles.sendEndBattle(id, 50, 100, new List<ActiveStatusEffect>());
+                Pump();
+            }
+            Assert.Equal(new[] { "boss1", "levelUp" + hero.Level, "endBattle", "endStage" }, seen);
+        }
+
+        private class Host : MonoBehaviour
+        {
+        }
+
+        /// <summary>Plays frames while an HTTP fetch runs (at most about ten seconds).</summary>
+        private static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                Engine.Step();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        [Fact]
+        public void ContentHostServesTheManifestAndTheTables()
+        {
+            Connect();
+            string url = server.StartContentHost();
+            try
+            {
+                Host host = new GameObject("host").AddComponent<Host>();
+                FileContentSystemHandler files = Handler<FileContentSystemHandler>(SystemHandlerType.FILE_CONTENT_SYSTEM_HANDLER);
+                FileContentSystemListener listener = Listener<FileContentSystemListener>(SystemListenerType.FILE_CONTENT_SYSTEM_LISTENER);
+                FileContentData manifest = null;
+                string text = null;
+                listener.setOnGetVersionInfoRs(delegate (bool result, string description, FileContentData data) { manifest = data; });
+                listener.setOnUpdateFileContentRs(delegate (bool result, string description, string data) { text = data; });
+                files.getVersionInfo(host, url, "android");
+                Wait(() => manifest != null);
+                string path = Path.Combine(ResourcesPath(), "Load_Resource_Item.xml");
+                FileContent item = manifest.getFileContentList().Find(f => f.getName() == "Load_Resource_Item.xml");
+                Assert.Equal("android", manifest.getPlatform());
+                Assert.Equal(new FileInfo(path).Length, item.getSize());
+
+                files.updateFileContent(host, url, item.getName());
+                Wait(() => text != null);
+                Assert.Equal(File.ReadAllText(path), text);
+            }
+            finally
+            {
+                server.Web.Dispose();
+            }
         }
 
         [Fact]
