@@ -15,6 +15,7 @@ namespace GameServer
     public partial class GameServer
     {
         private readonly HashSet<int> endedEvents = new HashSet<int>();
+        private readonly DateTime startTime = DateTime.Now;
 
         private DateTime Date(Row row, string name, DateTime def)
         {
@@ -59,6 +60,16 @@ namespace GameServer
                     result.PutSFSArray("changedGiftList", Array(Gifts(h.Account, Open(reward, false), "event")));
                     s.Push("eventResultNotificationRs", result);
                 }
+            }
+        }
+
+        /// <summary>Ends, as if forced, the events whose end date passed while the server ran.</summary>
+        private void CheckEventEnds()
+        {
+            foreach (Row e in Content.Rows("Event", "EVENT").Where(e => !endedEvents.Contains(e.Id)))
+            {
+                DateTime end = Date(e, "END_DATE", DateTime.MaxValue);
+                if (end > startTime && end <= Now) EndEvent(e.Id);
             }
         }
 

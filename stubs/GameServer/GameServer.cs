@@ -129,6 +129,7 @@ namespace GameServer
             {
                 return;
             }
+            CheckEventEnds();
             SFSObject reply;
             try
             {

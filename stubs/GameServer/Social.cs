@@ -29,7 +29,7 @@ namespace GameServer
 
         internal ChatCharacter Speaker(Hero h, string time, string message)
         {
-            GuildCharacter gc = new GuildCharacter(Brief(h), h.Guild == null ? "" : h.Guild.Name, h.Guild == null ? new GuildEmblem() : h.Guild.Emblem);
+            GuildCharacter gc = new GuildCharacter(Brief(h), h.Guild == null ? "" : h.Guild.Name, h.Guild == null ? null : h.Guild.Emblem);
             return new ChatCharacter(gc, time, message);
         }
 

@@ -5,6 +5,7 @@ using com.pelroFen.chaosSphere.client.messageHandler;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.client.messageHandler.accountSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.battleSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.chatSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.dungeonSystem;
@@ -12,6 +13,8 @@ using com.pelroFen.chaosSphere.client.messageHandler.fileContentSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.shopSystem;
 using com.pelroFen.chaosSphere.common.networkObject;
 using Sfs2X;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
 using UnityEngine;
 using Xunit;
 using Server = GameServer.GameServer;
@@ -222,6 +225,47 @@ namespace Tests
                 Pump();
             }
             Assert.Equal(new[] { "boss1", "levelUp" + hero.Level, "endBattle", "endStage" }, seen);
+        }
+
+        [Fact]
+        public void ChatLineOfAnotherSessionReachesTheChatListener()
+        {
+            Connect();
+            GuestLogin("device-a");
+            int id = Create("Aria");
+            Characters.sendChooseCharacter(id);
+            Pump();
+            List<string> heard = new List<string>();
+            Listener<ChatSystemListener>(SystemListenerType.CHAT_SYSTEM_LISTENER).setOnSendPublicChatBc(delegate (ChatCharacter line, string channel)
+            {
+                heard.Add(channel + ":" + line.getGuildCharacter().getBriefCharacter().getName() + ":" + line.getMessage());
+            });
+
+            List<ISFSObject> received = new List<ISFSObject>();
+            Sfs2X.ISFSSession other = server.Open(delegate (byte[] message) { received.Add(SFSObject.NewFromBinaryData(message)); });
+            SFSObject login = SFSObject.NewInstance();
+            login.PutUtfString("loginType", "guest");
+            other.Receive(new LoginRequest("device-b", "", NetworkConstant.CHAOS_SPHERE_GAME_ZONE, login).Message.ToBinary());
+            SFSObject create = SFSObject.NewInstance();
+            create.PutUtfString("name", "Brom");
+            create.PutUtfString("gender", "male");
+            create.PutUtfString("job", "warrior");
+            other.Receive(new ExtensionRequest("createCharacter", create).Message.ToBinary());
+            int otherId = received[received.Count - 1].GetSFSObject("params").GetInt("characterId");
+            SFSObject choose = SFSObject.NewInstance();
+            choose.PutInt("characterId", otherId);
+            other.Receive(new ExtensionRequest("chooseCharacter", choose).Message.ToBinary());
+
+            foreach (string channel in new[] { "warrior", "world" })
+            {
+                SFSObject chat = SFSObject.NewInstance();
+                chat.PutInt("characterId", otherId);
+                chat.PutUtfString("channel", channel);
+                chat.PutUtfString("message", "hello " + channel);
+                other.Receive(new ExtensionRequest("sendPublicChat", chat).Message.ToBinary());
+            }
+            Pump();
+            Assert.Equal(new[] { "world:Brom:hello world" }, heard);
         }
 
         private class Host : MonoBehaviour
