@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The guild boss raid in Battle (one per scene, reached through instance): the damage done to the
-/// boss is the score, worth more with each round the boss changes form, and is sent when the battle
+/// boss is the score (shown with the round: the boss changes form each round), and is sent when the battle
 /// ends. Outside a guild boss battle its panel is hidden.
 /// </summary>
 public class GuildBoss_Controller : MonoBehaviour {
@@ -26,7 +26,7 @@ public class GuildBoss_Controller : MonoBehaviour {
 	/// A bonus hit counts twice.
 	/// </summary>
 	public void AddScore (int damage, bool isBonus) {
-		score += damage * round * (isBonus ? 2 : 1);
+		score += isBonus ? damage * 2 : damage;
 		if (scoreLabel != null) {
 			scoreLabel.text = score.ToString();
 		}
