@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using com.pelroFen.chaosSphere.common.networkObject;
+using AssemblyCSharp;
 
 /// <summary>
 /// Drives one shop screen. The same component serves the Cash_Shop scene, the Class_select home

@@ -43,14 +43,13 @@ namespace CompleteProject
         {
             purchaseStatus = string.Empty;
             receiptId = string.Empty;
-            Product product = IsInitialized() ? storeController.products.WithID(productId) : null;
-            if (product != null && product.availableToPurchase)
+            if (IsInitialized())
             {
-                storeController.InitiatePurchase(product);
+                storeController.InitiatePurchase(productId);
             }
             else
             {
-                Debug.Log("BuyConsumable: product " + productId + " is not available");
+                Debug.Log("BuyConsumable: the store is not ready for " + productId);
                 purchaseStatus = "fail";
             }
         }
