@@ -41,9 +41,9 @@ public class Craft_Controller_Selector : MonoBehaviour {
 		else if(craft_page == Craft_Page.Shop)
 		{
 			shop_controller = GameObject.Find("UI Root/Camera").GetComponentInChildren<Shop_Controller>();
-			// In a non-NORMAL shop mode IndicationFlag and ActivePanelList stay null, so
+			// In a non-normal shop mode IndicationFlag and ActivePanelList stay null, so
 			// ResetPanelPosition would throw on click.
-			if(shop_controller.shopMode == Shop_Controller.ShopMode.NORMAL)
+			if(shop_controller.shopMode == Shop_Controller.ShopMode.normal)
 			{
 				IndicationFlag = GameObject.Find("Indication_Flag");
 				ActivePanelList = new GameObject[1];
