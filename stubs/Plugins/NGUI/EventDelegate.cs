@@ -77,13 +77,15 @@ public class EventDelegate
     }
 
     // Components are copied field by field when a prefab is cloned; a list must not stay shared
-    // between the copy and the original, so the owner takes its own copy on first use.
+    // between the copy and the original, so the owner takes its own copy on first use. The owner
+    // is held through a WeakReference, which the clone's reference remapping leaves alone.
     internal static List<EventDelegate> Owned(ref List<EventDelegate> list, ref object owner, object self)
     {
-        if (!ReferenceEquals(owner, self))
+        System.WeakReference held = owner as System.WeakReference;
+        if (held == null || !ReferenceEquals(held.Target, self))
         {
             list = list == null ? new List<EventDelegate>() : new List<EventDelegate>(list);
-            owner = self;
+            owner = new System.WeakReference(self);
         }
         return list;
     }
