@@ -58,6 +58,8 @@ namespace Tests
             Assert.False(setting.approveButton.gameObject.activeSelf);
             Assert.Equal("Visit", setting.visitButtonText.text);
             Assert.Equal(new[] { "approve", "visit only" }, clicked);
+            Localization.LoadDictionatyWithBundle(null);
+            Localization.language = null;
         }
 
         [Fact]
