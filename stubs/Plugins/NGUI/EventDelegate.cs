@@ -10,21 +10,7 @@ public class EventDelegate
 
     private Callback mCallback;
 
-    public EventDelegate()
-    {
-    }
-
     public EventDelegate(Callback call)
-    {
-        mCallback = call;
-    }
-
-    public bool isValid
-    {
-        get { return mCallback != null; }
-    }
-
-    public void Set(Callback call)
     {
         mCallback = call;
     }
@@ -65,17 +51,6 @@ public class EventDelegate
         }
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        return list.Remove(ev);
-    }
-
     /// <summary>Runs every delegate of the list in order; one-shot ones are removed after they run.</summary>
     public static void Execute(List<EventDelegate> list)
     {
@@ -102,13 +77,15 @@ public class EventDelegate
     }
 
     // Components are copied field by field when a prefab is cloned; a list must not stay shared
-    // between the copy and the original, so the owner takes its own copy on first use.
+    // between the copy and the original, so the owner takes its own copy on first use. The owner
+    // is held through a WeakReference, which the clone's reference remapping leaves alone.
     internal static List<EventDelegate> Owned(ref List<EventDelegate> list, ref object owner, object self)
     {
-        if (!ReferenceEquals(owner, self))
+        System.WeakReference held = owner as System.WeakReference;
+        if (held == null || !ReferenceEquals(held.Target, self))
         {
             list = list == null ? new List<EventDelegate>() : new List<EventDelegate>(list);
-            owner = self;
+            owner = new System.WeakReference(self);
         }
         return list;
     }
