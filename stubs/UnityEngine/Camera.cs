@@ -12,14 +12,6 @@ namespace UnityEngine
 
         public int cullingMask { get; set; } = -1;
 
-        public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000f;
-
-        public float depth { get; set; }
-
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
         public int pixelWidth
         {
             get { return Screen.width; }

@@ -26,15 +26,5 @@ namespace UnityEngine
         {
             get { return (float)(generator.Next(0, 16777217) / 16777216.0); }
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float radius = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-            }
-        }
     }
 }

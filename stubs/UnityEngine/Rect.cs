@@ -16,31 +16,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
-
-        public Vector2 position
-        {
-            get { return new Vector2(x, y); }
-        }
-
-        public Vector2 size
-        {
-            get { return new Vector2(width, height); }
-        }
-
-        public Vector2 center
-        {
-            get { return new Vector2(x + width / 2f, y + height / 2f); }
-        }
-
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
         public override string ToString()
         {
             return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);

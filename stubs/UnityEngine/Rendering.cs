@@ -28,7 +28,11 @@ namespace UnityEngine
 
         public Color color
         {
-            get { return GetColor("_Color"); }
+            get
+            {
+                Color color;
+                return colors.TryGetValue("_Color", out color) ? color : Color.white;
+            }
             set { SetColor("_Color", value); }
         }
 
@@ -37,21 +41,9 @@ namespace UnityEngine
             colors[propertyName] = color;
         }
 
-        public Color GetColor(string propertyName)
-        {
-            Color color;
-            return colors.TryGetValue(propertyName, out color) ? color : Color.white;
-        }
-
         public void SetTextureOffset(string propertyName, Vector2 offset)
         {
             offsets[propertyName] = offset;
-        }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            Vector2 offset;
-            return offsets.TryGetValue(propertyName, out offset) ? offset : Vector2.zero;
         }
     }
 
