@@ -15,7 +15,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         /// <summary>The folder resources are read from.</summary>
-        public static string RootPath
+        private static string RootPath
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"); }
         }
