@@ -48,7 +48,7 @@ namespace GameServer
             Account a = null;
             if (type == "guest")
             {
-                a = accounts.FirstOrDefault(x => x.DeviceId == userName && x.Name == "" && x.SocialId == "");
+                a = accounts.FirstOrDefault(x => x.DeviceId == userName);
                 if (a == null && userName != "") a = NewAccount("", userName, "", "");
             }
             else if (type == "social")

@@ -263,15 +263,18 @@ namespace GameServer
                 string type = item == null ? "" : item.Str("TYPE");
                 if (type != "usable") throw new Refusal("itemNotUsable");
                 ArrayList changedBase = new ArrayList();
-                if (item.Str("SUB_TYPE") == "hp")
+                foreach (Row e in Effects(inv.getItemId(), "once"))
                 {
-                    h.Hp = Status(h).getMaxHp();
-                    changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
-                }
-                else if (item.Str("SUB_TYPE") == "mp")
-                {
-                    h.Mp = Status(h).getMaxMp();
-                    changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
+                    if (e.Str("ATTRIBUTE") == "hp")
+                    {
+                        h.Hp = Math.Min(Status(h).getMaxHp(), Math.Max(0, h.Hp) + e.Int("ATR_VALUE"));
+                        changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
+                    }
+                    else if (e.Str("ATTRIBUTE") == "mp")
+                    {
+                        h.Mp = Math.Min(Status(h).getMaxMp(), Math.Max(0, h.Mp) + e.Int("ATR_VALUE"));
+                        changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
+                    }
                 }
                 Take(h, inv, 1);
                 r = Ok();

@@ -140,6 +140,13 @@ namespace GameServer
                 reply = Fail(r.Message);
                 FillAlwaysRead(cmd, reply);
             }
+            catch (Exception e)
+            {
+                // a malformed request fails like any refusal instead of reaching the client's Send
+                Console.Error.WriteLine("GameServer: " + cmd + ": " + e);
+                reply = Fail("internalError");
+                FillAlwaysRead(cmd, reply);
+            }
             if (reply != null)
             {
                 session.Push(cmd + "Rs", reply);
@@ -311,7 +318,13 @@ namespace GameServer
             afterReply.Clear();
             foreach (Action a in pending)
             {
-                a();
+                try
+                {
+                    a();
+                }
+                catch (Refusal)
+                {
+                }
             }
         }
     }

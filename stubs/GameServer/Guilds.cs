@@ -172,7 +172,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 GuildState g = Mastered(h);
                 if (g.Members.Count > 1) throw new Refusal("guildNotEmpty");
-                LeaveGuild(h, "leaveGuildBc");
+                s.Later(() => LeaveGuild(h, "leaveGuildBc"));
                 return Ok();
             });
             On("searchGuild", (s, p) =>

@@ -146,24 +146,44 @@ namespace GameServer
 
         // ---- status ----
 
+        /// <summary>The status effects (Resource_StatusEffect) an item gives, of one duration type.</summary>
+        internal IEnumerable<Row> Effects(int itemId, string duration)
+        {
+            Row item = Content.Item(itemId);
+            if (item == null) return Enumerable.Empty<Row>();
+            List<int> ids = item.Ints("STATUS_EFFECT_LIST");
+            return Content.Rows("StatusEffect", "STATUS_EFFECT").Where(e => ids.Contains(e.Id) && e.Str("TARGET") == "self" && e.Str("DURATION_TYPE") == duration);
+        }
+
+        /// <summary>A character's status: its level's base, plus the lasting effects of its equipment and spheres.</summary>
         internal BaseStatus Status(Hero h)
         {
             BaseStatus b = new BaseStatus();
             int atk = 10 + 3 * h.Level, def = 5 + 2 * h.Level, hp = 100 + 20 * h.Level, mp = 100;
+            float criRate = 5f, fireDmg = 0f;
             foreach (Inventory inv in h.Inventory.Where(i => i.isEquipStatus()))
             {
-                Row item = Content.Item(inv.getItemId());
-                if (item == null) continue;
-                atk += item.Int("ATK");
-                def += item.Int("DEF");
-                hp += item.Int("HP");
+                foreach (Row e in Effects(inv.getItemId(), "always"))
+                {
+                    int v = e.Int("ATR_VALUE");
+                    switch (e.Str("ATTRIBUTE"))
+                    {
+                        case "atk": atk += v; break;
+                        case "def": def += v; break;
+                        case "max_hp": hp += v; break;
+                        case "max_mp": mp += v; break;
+                        case "cri_rate": criRate += v; break;
+                        case "fire_dmg": fireDmg += v; break;
+                    }
+                }
             }
             b.setMaxHp(hp);
             b.setMaxMp(mp);
             b.setAtk(atk);
             b.setDef(def);
-            b.setCriRate(0.05f);
+            b.setCriRate(criRate / 100f);
             b.setCriDmg(1.5f);
+            b.setFireDmg(fireDmg / 100f);
             return b;
         }
 
