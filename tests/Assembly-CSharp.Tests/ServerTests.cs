@@ -5,6 +5,7 @@ using com.pelroFen.chaosSphere.client.messageHandler;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.client.messageHandler.accountSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.battleSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.cashShopSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.chatSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;
@@ -174,6 +175,34 @@ namespace Tests
             Handler<ShopSystemHandler>(SystemHandlerType.SHOP_SYSTEM_HANDLER).sendBuyItemWithGold(id, 1, swords);
             Pump();
             Assert.Equal("notEnoughGold", bought);
+        }
+
+        [Fact]
+        public void StoreReceiptIsRefusedUnlessTheTestAllowsIt()
+        {
+            Connect();
+            GuestLogin("device-a");
+            int id = Create("Aria");
+            Characters.sendChooseCharacter(id);
+            Pump();
+            CashShopSystemHandler cash = Handler<CashShopSystemHandler>(SystemHandlerType.CASH_SHOP_SYSTEM_HANDLER);
+            string bought = null;
+            List<Gift> gifts = null;
+            Listener<CashShopSystemListener>(SystemListenerType.CASH_SHOP_SYSTEM_LISTENER).setOnBuyItemPackWithCashRs(delegate (bool result, string description, List<Gift> changed)
+            {
+                bought = result ? "success" : description;
+                gifts = changed;
+            });
+            cash.sendReserveCashItemPack(id, 3, 101);
+            cash.sendBuyItemPackWithCash(id, 3, 101, "receipt-1");
+            Pump();
+            Assert.Equal("invalidReceiptId", bought);
+
+            server.AcceptReceipts = true;
+            cash.sendBuyItemPackWithCash(id, 3, 101, "receipt-1");
+            Pump();
+            Assert.Equal("success", bought);
+            Assert.Equal(60, gifts[0].getGem());
         }
 
         [Fact]
