@@ -109,7 +109,7 @@ namespace GameServer
         {
             StageRun r = Run(h);
             if (r.PlayState != "walk") throw new Refusal("notWalking");
-            int sub = r.SubStageId, start = r.Column, length = PathLength(r);
+            int sub = r.SubStageId, length = PathLength(r);
             int gold = 0, gem = 0;
             ArrayList received = new ArrayList(), changedBase = new ArrayList();
             r.Steps = steps;
@@ -138,7 +138,8 @@ namespace GameServer
                 h.Hp = Status(h).getMaxHp();
                 changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
             }
-            return new WalkResultData(sub, BlockId(start), sub, BlockId(r.Column), r.Steps, r.FaceDir, BlockEvent(r, start), r.PlayState,
+            // the block landed on; the final block differs only after a warp, which this board has none of
+            return new WalkResultData(sub, BlockId(r.Column), sub, BlockId(r.Column), r.Steps, r.FaceDir, ev, r.PlayState,
                 changedBase, new ArrayList(), received, ev, gold, gem, false);
         }
 
