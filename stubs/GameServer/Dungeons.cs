@@ -373,7 +373,7 @@ namespace GameServer
 
         // ---- battle ----
 
-        private List<Monster> Spawn(StageRun run, string ev)
+        private int Spawn(StageRun run, string ev)
         {
             Row sub = SubStageRow(run.SubStageId);
             List<int> groups = sub == null ? new List<int>() : sub.Ints("MONSTER_GROUP_LIST");
@@ -398,7 +398,7 @@ namespace GameServer
                     if (roll < 0) { groupId = groups[i]; break; }
                 }
             }
-            return Monsters(groupId);
+            return groupId;
         }
 
         internal List<Monster> Monsters(int groupId)
@@ -436,10 +436,12 @@ namespace GameServer
             StageRun run = Run(h);
             if (run.PlayState != "battle") throw new Refusal("noBattleHere");
             string ev = BlockEvent(run, run.Column);
-            h.Monsters = h.Battle == "guild_boss" && h.Guild != null ? EventMonsters("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
+            int groupId = h.Battle == "guild_boss" && h.Guild != null ? EventGroup("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
+            Row group = Content.Find("MonsterGroup", "MONSTER_GROUP", groupId);
+            h.Monsters = Monsters(groupId);
             run.Boss = h.Monsters.Any(m => IsBoss(Content.Find("Monster", "MONSTER", m.getMonsterId())));
             SFSObject r = Ok();
-            r.PutUtfString("type", ev);
+            r.PutUtfString("type", group == null ? "" : group.Str("TYPE"));
             r.PutSFSArray("monsterList", Array(h.Monsters));
             return r;
         }

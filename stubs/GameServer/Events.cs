@@ -136,6 +136,11 @@ namespace GameServer
 
         private List<Monster> EventMonsters(string type, int wave)
         {
+            return Monsters(EventGroup(type, wave));
+        }
+
+        private int EventGroup(string type, int wave)
+        {
             List<Row> groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == type).ToList();
             if (groups.Count == 0)
             {
@@ -143,7 +148,7 @@ namespace GameServer
                 groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == kind).ToList();
             }
             Row group = groups.FirstOrDefault(g => g.Int("VALUE") == wave) ?? (groups.Count == 0 ? null : groups[(wave - 1) % groups.Count]);
-            return group == null ? new List<Monster>() : Monsters(group.Id);
+            return group == null ? 0 : group.Id;
         }
 
         private void RegisterEvents()
