@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -249,6 +250,15 @@ namespace GameServer
             p.PutUtfString("reason", reason);
             session.Send(SFSEvent.CONNECTION_LOST, p);
             Closed(session);
+        }
+
+        /// <summary>Kicks ("kick") or bans ("ban") the session of an account, found by its user name or device id.</summary>
+        public bool Kick(string account, string reason)
+        {
+            Session s = Online.FirstOrDefault(x => x.Account != null && (x.Account.Name == account || x.Account.DeviceId == account));
+            if (s == null) return false;
+            Drop(s, reason);
+            return true;
         }
 
         /// <summary>A server announcement to every session (the notification ticker).</summary>
