@@ -74,7 +74,7 @@ namespace GameServer
 
         private SFSObject Entered(Hero h, int stageGroupId, bool guildBoss, Row stage)
         {
-            StageRun run = new StageRun { StageGroupId = stageGroupId, StageId = stage == null ? stageGroupId : stage.Id };
+            StageRun run = new StageRun { StageId = stage == null ? stageGroupId : stage.Id };
             if (stage != null) run.SubStages.AddRange(stage.Children("SUB_STAGE").Select(x => x.Id));
             if (run.SubStages.Count == 0) run.SubStages.Add(run.StageId * 10 + 1);
             if (guildBoss)
@@ -424,12 +424,6 @@ namespace GameServer
             return list;
         }
 
-        private static bool IsBoss(Row monster)
-        {
-            string type = monster == null ? "" : monster.Str("TYPE");
-            return type == "story_boss" || type == "stage_boss" || type == "special_boss";
-        }
-
         private SFSObject StartBattle(Session s, ISFSObject p)
         {
             Hero h = Me(s, p);
@@ -439,7 +433,6 @@ namespace GameServer
             int groupId = h.Battle == "guild_boss" && h.Guild != null ? EventGroup("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
             Row group = Content.Find("MonsterGroup", "MONSTER_GROUP", groupId);
             h.Monsters = Monsters(groupId);
-            run.Boss = h.Monsters.Any(m => IsBoss(Content.Find("Monster", "MONSTER", m.getMonsterId())));
             SFSObject r = Ok();
             r.PutUtfString("type", group == null ? "" : group.Str("TYPE"));
             r.PutSFSArray("monsterList", Array(h.Monsters));

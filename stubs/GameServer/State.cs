@@ -90,7 +90,6 @@ namespace GameServer
     /// <summary>A character's walk through one stage.</summary>
     public class StageRun
     {
-        public int StageGroupId;
         public int StageId;
         public List<int> SubStages = new List<int>();
         public int SubIndex;
@@ -100,7 +99,6 @@ namespace GameServer
         public string PlayState = "walk";
         public int ReviveCount;
         public int PickCount;
-        public bool Boss;
         public ChoosableItem Chest;
         public readonly List<ChoosableItem> Picked = new List<ChoosableItem>();
 
