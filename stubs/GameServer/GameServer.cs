@@ -68,17 +68,10 @@ namespace GameServer
         /// <summary>True takes store receipts as paid (only a test sets it); otherwise they are refused.</summary>
         public bool AcceptReceipts { get; set; }
 
-        /// <summary>The clock of the server; a test may move it.</summary>
+        /// <summary>The server's clock (energy, events, gifts, chat times).</summary>
         public DateTime Now
         {
-            get { return DateTime.Now + clockOffset; }
-        }
-
-        private TimeSpan clockOffset = TimeSpan.Zero;
-
-        public void AdvanceClock(TimeSpan span)
-        {
-            clockOffset += span;
+            get { return DateTime.Now; }
         }
 
         public ISFSSession Open(Action<byte[]> deliver)
