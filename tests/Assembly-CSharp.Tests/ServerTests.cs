@@ -359,5 +359,18 @@ namespace Tests
             Assert.NotNull(lost);
             Assert.False(nwMgr.isLoggedIn());
         }
+
+        [Fact]
+        public void KickReachesTheClientAsAConnectionLostWithItsReason()
+        {
+            Connect();
+            string lost = null;
+            Listener<CommonSystemListener>(SystemListenerType.COMMON_SYSTEM_LISTENER).setOnConnectionLostRs(delegate (string reason) { lost = reason; });
+            GuestLogin("device-a");
+            Assert.True(server.Kick("device-a", "ban"));
+            Pump();
+            Assert.Equal("ban", lost);
+            Assert.False(nwMgr.isConnected());
+        }
     }
 }
