@@ -162,6 +162,7 @@ namespace Tests
             GuestLogin("device-b");
             Assert.Equal(-1, Create("aria"));
             Assert.Equal("duplicateName", lastDescription);
+            Assert.Equal(Localization.Get("label_msg_duplicatename"), Notification_Popup_Message.CheckMessage(lastDescription));
 
             int id = Create("Bria");
             Characters.sendChooseCharacter(id);
@@ -175,6 +176,7 @@ namespace Tests
             Handler<ShopSystemHandler>(SystemHandlerType.SHOP_SYSTEM_HANDLER).sendBuyItemWithGold(id, 1, swords);
             Pump();
             Assert.Equal("notEnoughGold", bought);
+            Assert.Equal(Localization.Get("label_msg_notenoughgold"), Notification_Popup_Message.CheckMessage(bought));
         }
 
         [Fact]
