@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -67,17 +68,10 @@ namespace GameServer
         /// <summary>True takes store receipts as paid (only a test sets it); otherwise they are refused.</summary>
         public bool AcceptReceipts { get; set; }
 
-        /// <summary>The clock of the server; a test may move it.</summary>
+        /// <summary>The server's clock (energy, events, gifts, chat times).</summary>
         public DateTime Now
         {
-            get { return DateTime.Now + clockOffset; }
-        }
-
-        private TimeSpan clockOffset = TimeSpan.Zero;
-
-        public void AdvanceClock(TimeSpan span)
-        {
-            clockOffset += span;
+            get { return DateTime.Now; }
         }
 
         public ISFSSession Open(Action<byte[]> deliver)
@@ -138,6 +132,13 @@ namespace GameServer
             catch (Refusal r)
             {
                 reply = Fail(r.Message);
+                FillAlwaysRead(cmd, reply);
+            }
+            catch (Exception e)
+            {
+                // a malformed request fails like any refusal instead of reaching the client's Send
+                Console.Error.WriteLine("GameServer: " + cmd + ": " + e);
+                reply = Fail("internalError");
                 FillAlwaysRead(cmd, reply);
             }
             if (reply != null)
@@ -244,6 +245,15 @@ namespace GameServer
             Closed(session);
         }
 
+        /// <summary>Kicks ("kick") or bans ("ban") the session of an account, found by its user name or device id.</summary>
+        public bool Kick(string account, string reason)
+        {
+            Session s = Online.FirstOrDefault(x => x.Account != null && (x.Account.Name == account || x.Account.DeviceId == account));
+            if (s == null) return false;
+            Drop(s, reason);
+            return true;
+        }
+
         /// <summary>A server announcement to every session (the notification ticker).</summary>
         public void Announce(string message)
         {
@@ -311,7 +321,13 @@ namespace GameServer
             afterReply.Clear();
             foreach (Action a in pending)
             {
-                a();
+                try
+                {
+                    a();
+                }
+                catch (Refusal)
+                {
+                }
             }
         }
     }

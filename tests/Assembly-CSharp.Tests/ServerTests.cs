@@ -5,6 +5,7 @@ using com.pelroFen.chaosSphere.client.messageHandler;
 using System.Collections.Generic;
 using com.pelroFen.chaosSphere.client.messageHandler.accountSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.battleSystem;
+using com.pelroFen.chaosSphere.client.messageHandler.cashShopSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.chatSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
 using com.pelroFen.chaosSphere.client.messageHandler.commonSystem;
@@ -161,6 +162,7 @@ namespace Tests
             GuestLogin("device-b");
             Assert.Equal(-1, Create("aria"));
             Assert.Equal("duplicateName", lastDescription);
+            Assert.Equal(Localization.Get("label_msg_duplicatename"), Notification_Popup_Message.CheckMessage(lastDescription));
 
             int id = Create("Bria");
             Characters.sendChooseCharacter(id);
@@ -174,6 +176,35 @@ namespace Tests
             Handler<ShopSystemHandler>(SystemHandlerType.SHOP_SYSTEM_HANDLER).sendBuyItemWithGold(id, 1, swords);
             Pump();
             Assert.Equal("notEnoughGold", bought);
+            Assert.Equal(Localization.Get("label_msg_notenoughgold"), Notification_Popup_Message.CheckMessage(bought));
+        }
+
+        [Fact]
+        public void StoreReceiptIsRefusedUnlessTheTestAllowsIt()
+        {
+            Connect();
+            GuestLogin("device-a");
+            int id = Create("Aria");
+            Characters.sendChooseCharacter(id);
+            Pump();
+            CashShopSystemHandler cash = Handler<CashShopSystemHandler>(SystemHandlerType.CASH_SHOP_SYSTEM_HANDLER);
+            string bought = null;
+            List<Gift> gifts = null;
+            Listener<CashShopSystemListener>(SystemListenerType.CASH_SHOP_SYSTEM_LISTENER).setOnBuyItemPackWithCashRs(delegate (bool result, string description, List<Gift> changed)
+            {
+                bought = result ? "success" : description;
+                gifts = changed;
+            });
+            cash.sendReserveCashItemPack(id, 3, 101);
+            cash.sendBuyItemPackWithCash(id, 3, 101, "receipt-1");
+            Pump();
+            Assert.Equal("invalidReceiptId", bought);
+
+            server.AcceptReceipts = true;
+            cash.sendBuyItemPackWithCash(id, 3, 101, "receipt-1");
+            Pump();
+            Assert.Equal("success", bought);
+            Assert.Equal(60, gifts[0].getGem());
         }
 
         [Fact]
@@ -329,6 +360,19 @@ namespace Tests
             for (int i = 0; i < frames && lost == null; i++) Pump();
             Assert.NotNull(lost);
             Assert.False(nwMgr.isLoggedIn());
+        }
+
+        [Fact]
+        public void KickReachesTheClientAsAConnectionLostWithItsReason()
+        {
+            Connect();
+            string lost = null;
+            Listener<CommonSystemListener>(SystemListenerType.COMMON_SYSTEM_LISTENER).setOnConnectionLostRs(delegate (string reason) { lost = reason; });
+            GuestLogin("device-a");
+            Assert.True(server.Kick("device-a", "ban"));
+            Pump();
+            Assert.Equal("ban", lost);
+            Assert.False(nwMgr.isConnected());
         }
     }
 }
