@@ -576,7 +576,7 @@ public class CharacterSystem_Service : MonoBehaviour
 			// A new list always starts with the first character selected.
 			character_manager.characterIndex = 0;
 			
-			Analytic_Controller.ChangeScene(Game_Analytic_Manager.Scene.Character_Select);
+			Analytic_Controller.ChangeScene(Game_Analytic_Manager.Scene.Character_Select, string.Empty);
 			
 			GameSceneUtility.LoadSceneWithPreviousScene("Class_select", GameSceneUtility.GetCurrentSceneName());
 		}
