@@ -8,7 +8,7 @@ using com.pelroFen.chaosSphere.client.messageHandler.fileContentSystem;
 /// <summary>
 /// First scene: asks the content host for the file list of this platform, downloads each file
 /// whose hash changed since the last run (kept in PlayerPrefs under the file's name without
-/// extension, e.g. "Load_Resource_Item", its hash under that name + "_HASH"), then starts
+/// folder and extension, e.g. "Load_Resource_Item", its hash under that name + "_HASH"), then starts
 /// Game_System_Manager.Create_Resource. The content host is the PlayerPrefs setting
 /// "UPDATEFILE_HOST", NetworkConstant's host when unset. CLIENT mode plays offline and skips the
 /// download. The manifest counts as the first file on the progress bar.
@@ -104,7 +104,7 @@ public class Game_Update_Manager : MonoBehaviour {
 
 	private string Get_KeyName (string fileName) {
 		string name = fileName.Substring(fileName.LastIndexOf('/') + 1);
-		return name.EndsWith(".xml") ? name.Substring(0, name.Length - 4) : name;
+		return name.Contains(".") ? name.Substring(0, name.LastIndexOf('.')) : name;
 	}
 
 	public bool IsLoadComplete () {
