@@ -1,6 +1,7 @@
 // Stand-in for the game server (not the real one): event, tournament, pvp and immortal boss
 // systems. Events and their dates come from Resource_Event; their waves and bosses from monster
-// groups of the event's type (Resource_MonsterGroup); result rewards from Resource_Reward.
+// groups of the event's type (Resource_MonsterGroup; plain monster groups make the tournament's
+// waves and boss groups the bosses when there are none); result rewards from Resource_Reward.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ namespace GameServer
     public partial class GameServer
     {
         private readonly HashSet<int> endedEvents = new HashSet<int>();
+        private readonly DateTime startTime = DateTime.Now;
 
         private DateTime Date(Row row, string name, DateTime def)
         {
@@ -55,9 +57,19 @@ namespace GameServer
                     SFSObject result = SFSObject.NewInstance();
                     result.PutInt("eventId", eventId);
                     result.PutUtfString("message", e.Str("NAME"));
-                    result.PutSFSArray("changedGiftList", Array(new[] { GiftOf(h.Account, reward, "event") }));
+                    result.PutSFSArray("changedGiftList", Array(Gifts(h.Account, Open(reward, false), "event")));
                     s.Push("eventResultNotificationRs", result);
                 }
+            }
+        }
+
+        /// <summary>Ends, as if forced, the events whose end date passed while the server ran.</summary>
+        private void CheckEventEnds()
+        {
+            foreach (Row e in Content.Rows("Event", "EVENT").Where(e => !endedEvents.Contains(e.Id)))
+            {
+                DateTime end = Date(e, "END_DATE", DateTime.MaxValue);
+                if (end > startTime && end <= Now) EndEvent(e.Id);
             }
         }
 
@@ -125,6 +137,11 @@ namespace GameServer
         private List<Monster> EventMonsters(string type, int wave)
         {
             List<Row> groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == type).ToList();
+            if (groups.Count == 0)
+            {
+                string kind = type == "tournament" ? "monster" : "boss";
+                groups = Content.Rows("MonsterGroup", "MONSTER_GROUP").Where(g => g.Str("TYPE") == kind).ToList();
+            }
             Row group = groups.FirstOrDefault(g => g.Int("VALUE") == wave) ?? (groups.Count == 0 ? null : groups[(wave - 1) % groups.Count]);
             return group == null ? new List<Monster>() : Monsters(group.Id);
         }
@@ -144,7 +161,7 @@ namespace GameServer
                 foreach (Row e in Content.Rows("Event", "EVENT").Where(x => endedEvents.Contains(x.Id) || Date(x, "END_DATE", DateTime.MaxValue) <= Now))
                 {
                     Row reward = Content.Rows("Reward", "REWARD").FirstOrDefault(x => x.Str("TYPE") == "event_result" && x.Int("VALUE") == e.Id);
-                    if (reward != null && a.Heroes.Any(h => EventScore(h, e.Str("TYPE")) > 0) && a.ClaimedEvents.Add(e.Id)) gifts.Add(GiftOf(a, reward, "event"));
+                    if (reward != null && a.Heroes.Any(h => EventScore(h, e.Str("TYPE")) > 0) && a.ClaimedEvents.Add(e.Id)) gifts.AddRange(Gifts(a, Open(reward, false), "event"));
                 }
                 if (gifts.Count == 0) throw new Refusal("noReward");
                 SFSObject r = Ok();

@@ -129,6 +129,7 @@ namespace GameServer
             {
                 return;
             }
+            CheckEventEnds();
             SFSObject reply;
             try
             {
@@ -142,6 +143,10 @@ namespace GameServer
             if (reply != null)
             {
                 session.Push(cmd + "Rs", reply);
+            }
+            if (session.Hero != null && reply != null && reply.GetUtfString("result") == "success")
+            {
+                CheckQuests(session, session.Hero);
             }
             session.AfterReply();
         }
