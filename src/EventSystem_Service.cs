@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using com.pelroFen.chaosSphere.common.constant;
 using com.pelroFen.chaosSphere.common.networkObject;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.eventSystem;
