@@ -5,7 +5,7 @@ using System.IO;
 
 /// <summary>
 /// Reads a content table by name ("Load_Resource_Item"): the copy Game_Update_Manager downloaded
-/// (kept in PlayerPrefs under that name, or as a file of that name under
+/// (kept in PlayerPrefs under that name, with or without its extension, or as a file under
 /// Application.persistentDataPath), else the one shipped in Resources. What a load finds is kept
 /// until it is read back with Get_XmlValue or Get_TextAsset.
 /// </summary>
@@ -36,8 +36,11 @@ public class Load_Resource_Manager : MonoBehaviour
 
 	private string Get_DownloadedText(string fileName, string extension)
 	{
-		if (PlayerPrefs.HasKey(fileName) && PlayerPrefs.GetString(fileName) != string.Empty)
-			return PlayerPrefs.GetString(fileName);
+		foreach (string key in new string[] { fileName, fileName + extension })
+		{
+			if (PlayerPrefs.GetString(key) != string.Empty)
+				return PlayerPrefs.GetString(key);
+		}
 		string path = Path.Combine(Application.persistentDataPath, fileName + extension);
 		return File.Exists(path) ? File.ReadAllText(path) : null;
 	}

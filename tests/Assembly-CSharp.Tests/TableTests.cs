@@ -70,7 +70,7 @@ namespace Tests
             Assert.Equal(6, system.reward_manager._list.Count);
             Assert.Equal(4, system.treasure_manager._list.Count);
             Assert.Equal(4, system.monsterGroup_manager._list.Count);
-            Assert.Equal(3, system.dungeon_manager._list.Count);
+            Assert.Equal(4, system.dungeon_manager._list.Count);
             Assert.Equal(7, system.statusEffect_manager._list.Count);
             Assert.Equal(16, system.condition_manager._list.Count);
             Assert.Equal(3, system.craft_manager._list.Count);
@@ -144,7 +144,7 @@ namespace Tests
         public void DungeonsLeadToMonstersAndTreasures()
         {
             Game_System_Manager system = CreateResource("CLIENT", true);
-            Assert.Equal(new[] { "201", "202" }, system.dungeon_manager.Get_DungeonListByType("story").ConvertAll(x => x._id));
+            Assert.Equal(new[] { "101", "201", "202" }, system.dungeon_manager.Get_DungeonListByType("story").ConvertAll(x => x._id));
             foreach (Dungeon dungeon in system.dungeon_manager._list)
             {
                 foreach (Stage stage in dungeon._stage_list)
@@ -215,7 +215,7 @@ namespace Tests
             Assert.Equal("success", conditions.CheckAllConditionGroup(new List<string> { "201", "203", "212", "215" }));
             Assert.Equal("conditionNotMet:min_level", conditions.CheckAllConditionGroup(new List<string> { "201", "202" }));
             Assert.Equal("conditionNotMet:job", conditions.CheckAllConditionGroup(new List<string> { "204" }));
-            Assert.Equal("conditionNotMet:complete_stage", conditions.CheckAllConditionGroup(system.dungeon_manager._list[0]._stage_list[3]._condition_id_list));
+            Assert.Equal("conditionNotMet:complete_stage", conditions.CheckAllConditionGroup(system.dungeon_manager._list[1]._stage_list[3]._condition_id_list));
             Assert.Equal("conditionNotMet:own_item", conditions.CheckAllConditionGroup(system.craft_manager._list[0].craft_condition_list));
             Assert.Equal("conditionNotMet:equip_item_type", conditions.CheckAllConditionGroupWithEquipment(new List<string> { "212" }, "2000100"));
             warrior._lv = "5";
