@@ -55,6 +55,14 @@ public class CharacterManager : MonoBehaviour
 		return status;
 	}
 
+	private Status NewStatusWithXmlNode(Transform parent, XmlNode statusNode)
+	{
+		Status parsed = Manager<StatusManager>().createWithXmlNode(statusNode);
+		Status status = NewStatus(parent, parsed);
+		Destroy(parsed.gameObject);
+		return status;
+	}
+
 	private PlayerCharacter NewPlayerCharacter(string id)
 	{
 		GameObject characterObject = new GameObject("PlayerCharacter-" + id);
@@ -120,7 +128,7 @@ public class CharacterManager : MonoBehaviour
 			{
 				if (child.Name == "STATUS")
 				{
-					Status baseStatus = NewStatus(character.transform, Manager<StatusManager>().createWithXmlNode(child));
+					Status baseStatus = NewStatusWithXmlNode(character.transform, child);
 					baseStatusList[character] = baseStatus;
 					character._status = NewStatus(character.transform, baseStatus);
 				}
@@ -199,7 +207,7 @@ public class CharacterManager : MonoBehaviour
 			{
 				if (child.Name == "STATUS")
 				{
-					monster._status = NewStatus(monsterObject.transform, Manager<StatusManager>().createWithXmlNode(child));
+					monster._status = NewStatusWithXmlNode(monsterObject.transform, child);
 				}
 				else if (child.Name == "DROP_ITEM")
 				{
