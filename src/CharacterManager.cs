@@ -1083,9 +1083,9 @@ public class CharacterManager : MonoBehaviour
 
 	#region Status
 	/// <summary>
-	/// CLIENT mode: the current character's status is its table base status plus the status of
-	/// the lasting ("always") effects of its worn items (the spheres set in them included) and of
-	/// its learned talents, within the caps. A character without a table base status (from the server) keeps its own.
+	/// CLIENT mode: the current character's status is its table base status with what its worn
+	/// items and learned talents add (Character_Stat_Calculate), within the caps. A character
+	/// without a table base status (one from the server) keeps the status the server gave.
 	/// </summary>
 	public void CalculateStatusWithEquipment()
 	{
@@ -1096,31 +1096,7 @@ public class CharacterManager : MonoBehaviour
 			return;
 		}
 		Status status = NewStatus(character.transform, baseStatus);
-		StatusEffectManager statusEffect_manager = Manager<StatusEffectManager>();
-		List<string> statusEffectIdList = new List<string>();
-		foreach (InventoryItem inventoryItem in character._equipmentItemList)
-		{
-			Item item = Get_Item(inventoryItem);
-			if (item != null)
-			{
-				statusEffectIdList.AddRange(item._statusEffectList);
-			}
-		}
-		foreach (Talent talent in character._learnTalentList)
-		{
-			foreach (object statusEffectId in talent._status_effect_list)
-			{
-				statusEffectIdList.Add(statusEffectId.ToString());
-			}
-		}
-		foreach (string statusEffectId in statusEffectIdList)
-		{
-			StatusEffect statusEffect = statusEffect_manager.Find_StatusEffect(statusEffectId);
-			if (statusEffect != null && statusEffect._duration_type == "always")
-			{
-				status.PlusNewStatus(statusEffect._status);
-			}
-		}
+		Character_Stat_Calculate.Plus_EquipmentAndTalentStatus(status, character, Manager<ItemManager>(), Manager<StatusEffectManager>());
 		status.CheckStatusWithCap();
 		Destroy(character._status.gameObject);
 		character._status = status;
