@@ -84,7 +84,7 @@ public class Monster_Stat_Calculate : MonoBehaviour
 		foreach (Skill skill in enemy._learnSkillList)
 		{
 			skillList.Add(CreateSkill(skill._id, skill._name, skill._animate_name, skill._type, 1,
-				ToInt(enemy._status._atk_min), Stat_Attack_Error, Mathf.Max(1, skill._pattern.Length)));
+				ToInt(enemy._status._atk_min), Stat_Attack_Error, 1));
 		}
 		Stat_Skill = skillList.ToArray();
 		return enemy;

@@ -198,6 +198,14 @@ namespace Tests
             Assert.Equal(new[] { 900, 8, 60, 40, 4, 6 }, new[] { calculate.Stat_Hp, calculate.Stat_Defence, calculate.Stat_Exp, calculate.Stat_Gold, calculate.Speed_Min, calculate.Speed_Max });
             Assert.Equal("fire", calculate.Element);
             Assert.Equal(new[] { "8000100:1:30", "5000100:1:50" }, boss._dropItemList.ConvertAll(x => x._item_id + ":" + x._amount + ":" + x._percent));
+
+            // The offline PvP enemy (a level-10 mage) fights with its plain attack and its combo.
+            characterManager.createAndAddPvPEnemyToListWithCharacter(new List<PvpCharacter> { GameTempDataUtility.ChoosePvPEnemy(2) });
+            PlayerCharacter enemy = calculate.PvPEnemy_Calculate_BaseStat("99");
+            Assert.Equal("Mage", enemy._job);
+            Assert.Equal(new[] { 340, 3, 14, 0 }, new[] { calculate.Stat_Hp, calculate.Stat_Manapoint, calculate.Stat_Defence, calculate.Stat_Exp });
+            Assert.Equal(new[] { "1", "2201011" }, Array.ConvertAll(calculate.Stat_Skill, x => x.id));
+            Assert.Equal(40, calculate.Stat_Skill[1].damage);
         }
     }
 }
