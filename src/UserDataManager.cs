@@ -50,7 +50,6 @@ public class UserDataManager : MonoBehaviour
 		userData._maxCharacterSlot = loginData.getMaxCharacterSlot().ToString();
 		userData._serverTime = loginData.getServerTime();
 		userData._isReview = isReview;
-		userData.resetGiftbox = true;
 		if (loginData.getAchievementList() != null)
 		{
 			foreach (object achievement in loginData.getAchievementList())
@@ -170,7 +169,7 @@ public class UserDataManager : MonoBehaviour
 
 	#region Gift
 	/// <summary>
-	/// Changed gifts replace the gifts of the same id or join the box; the box is then shown anew.
+	/// Changed gifts replace the gifts of the same id or join the box.
 	/// </summary>
 	public void editUserGiftWithChangedGiftList(IList changedGiftList)
 	{
@@ -192,7 +191,6 @@ public class UserDataManager : MonoBehaviour
 			}
 		}
 		SortGiftbox();
-		GetCurrentUserData().resetGiftbox = true;
 	}
 
 	public void removeUserGiftWithChangedGiftList(List<Gift> changedGiftList)
@@ -201,7 +199,6 @@ public class UserDataManager : MonoBehaviour
 		{
 			GetCurrentUserData()._giftList.RemoveAll(x => x.getGiftId() == changed.getGiftId());
 		}
-		GetCurrentUserData().resetGiftbox = true;
 	}
 
 	/// <summary>
