@@ -169,6 +169,26 @@ namespace Tests
         }
 
         [Fact]
+        public void TutorialLegendHeroStandsInForTheCurrentCharacterUntilSwappedBack()
+        {
+            CharacterManager characterManager = SystemManager();
+            // The legend table Game_System_Manager writes inline.
+            Run(characterManager.createAndAddLegendCharacterToListWithXml("<CHARACTER_LIST VERSION=\"1\"><CHARACTER ID=\"0\" NAME=\"Basilius\" LV=\"50\" LV_JOB=\"30\" JOB=\"Warrior\" GENDER=\"Legend\"><STATUS /><EQUIP_LIST><ITEM ID=\"\" /><ITEM ID=\"\" /></EQUIP_LIST></CHARACTER> </CHARACTER_LIST>"));
+            characterManager.createAndAddPlayerCharacterToListWithCharacterId("7");
+            characterManager.SwapLegendCharacterWithCurrentCharacter(false);
+            Assert.Equal("7", characterManager.GetCurrentPlayerCharacter()._id);
+
+            characterManager.SwapLegendCharacterWithCurrentCharacter(true);
+            Assert.Equal("Basilius", characterManager.GetCurrentPlayerCharacter()._name);
+            Assert.True(characterManager.CheckIsSwapToLegend());
+            Assert.Equal("7", characterManager.legendList[1]._id);
+
+            characterManager.SwapLegendCharacterWithCurrentCharacter(false);
+            Assert.Equal("7", characterManager.GetCurrentPlayerCharacter()._id);
+            Assert.False(characterManager.CheckIsSwapToLegend());
+        }
+
+        [Fact]
         public void TableCharacterStatusIsItsBaseStatusWithTheLastingEffectsOfItsWornItemsAndTalents()
         {
             CharacterManager characterManager = SystemManager();
