@@ -74,7 +74,7 @@ namespace GameServer
 
         private SFSObject Entered(Hero h, int stageGroupId, bool guildBoss, Row stage)
         {
-            StageRun run = new StageRun { StageGroupId = stageGroupId, StageId = stage == null ? stageGroupId : stage.Id };
+            StageRun run = new StageRun { StageId = stage == null ? stageGroupId : stage.Id };
             if (stage != null) run.SubStages.AddRange(stage.Children("SUB_STAGE").Select(x => x.Id));
             if (run.SubStages.Count == 0) run.SubStages.Add(run.StageId * 10 + 1);
             if (guildBoss)
@@ -109,7 +109,7 @@ namespace GameServer
         {
             StageRun r = Run(h);
             if (r.PlayState != "walk") throw new Refusal("notWalking");
-            int sub = r.SubStageId, start = r.Column, length = PathLength(r);
+            int sub = r.SubStageId, length = PathLength(r);
             int gold = 0, gem = 0;
             ArrayList received = new ArrayList(), changedBase = new ArrayList();
             r.Steps = steps;
@@ -138,7 +138,8 @@ namespace GameServer
                 h.Hp = Status(h).getMaxHp();
                 changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
             }
-            return new WalkResultData(sub, BlockId(start), sub, BlockId(r.Column), r.Steps, r.FaceDir, BlockEvent(r, start), r.PlayState,
+            // the block landed on; the final block differs only after a warp, which this board has none of
+            return new WalkResultData(sub, BlockId(r.Column), sub, BlockId(r.Column), r.Steps, r.FaceDir, ev, r.PlayState,
                 changedBase, new ArrayList(), received, ev, gold, gem, false);
         }
 
@@ -263,15 +264,18 @@ namespace GameServer
                 string type = item == null ? "" : item.Str("TYPE");
                 if (type != "usable") throw new Refusal("itemNotUsable");
                 ArrayList changedBase = new ArrayList();
-                if (item.Str("SUB_TYPE") == "hp")
+                foreach (Row e in Effects(inv.getItemId(), "once"))
                 {
-                    h.Hp = Status(h).getMaxHp();
-                    changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
-                }
-                else if (item.Str("SUB_TYPE") == "mp")
-                {
-                    h.Mp = Status(h).getMaxMp();
-                    changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
+                    if (e.Str("ATTRIBUTE") == "hp")
+                    {
+                        h.Hp = Math.Min(Status(h).getMaxHp(), Math.Max(0, h.Hp) + e.Int("ATR_VALUE"));
+                        changedBase.Add(new ChangedPair("currentHp", true, h.Hp, 0f));
+                    }
+                    else if (e.Str("ATTRIBUTE") == "mp")
+                    {
+                        h.Mp = Math.Min(Status(h).getMaxMp(), Math.Max(0, h.Mp) + e.Int("ATR_VALUE"));
+                        changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
+                    }
                 }
                 Take(h, inv, 1);
                 r = Ok();
@@ -369,7 +373,7 @@ namespace GameServer
 
         // ---- battle ----
 
-        private List<Monster> Spawn(StageRun run, string ev)
+        private int Spawn(StageRun run, string ev)
         {
             Row sub = SubStageRow(run.SubStageId);
             List<int> groups = sub == null ? new List<int>() : sub.Ints("MONSTER_GROUP_LIST");
@@ -394,7 +398,7 @@ namespace GameServer
                     if (roll < 0) { groupId = groups[i]; break; }
                 }
             }
-            return Monsters(groupId);
+            return groupId;
         }
 
         internal List<Monster> Monsters(int groupId)
@@ -420,22 +424,17 @@ namespace GameServer
             return list;
         }
 
-        private static bool IsBoss(Row monster)
-        {
-            string type = monster == null ? "" : monster.Str("TYPE");
-            return type == "story_boss" || type == "stage_boss" || type == "special_boss";
-        }
-
         private SFSObject StartBattle(Session s, ISFSObject p)
         {
             Hero h = Me(s, p);
             StageRun run = Run(h);
             if (run.PlayState != "battle") throw new Refusal("noBattleHere");
             string ev = BlockEvent(run, run.Column);
-            h.Monsters = h.Battle == "guild_boss" && h.Guild != null ? EventMonsters("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
-            run.Boss = h.Monsters.Any(m => IsBoss(Content.Find("Monster", "MONSTER", m.getMonsterId())));
+            int groupId = h.Battle == "guild_boss" && h.Guild != null ? EventGroup("guild_boss", h.Guild.BossTier) : Spawn(run, ev);
+            Row group = Content.Find("MonsterGroup", "MONSTER_GROUP", groupId);
+            h.Monsters = Monsters(groupId);
             SFSObject r = Ok();
-            r.PutUtfString("type", ev);
+            r.PutUtfString("type", group == null ? "" : group.Str("TYPE"));
             r.PutSFSArray("monsterList", Array(h.Monsters));
             return r;
         }
