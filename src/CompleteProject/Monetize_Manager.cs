@@ -43,13 +43,14 @@ namespace CompleteProject
         {
             purchaseStatus = string.Empty;
             receiptId = string.Empty;
-            if (IsInitialized())
+            Product product = IsInitialized() ? storeController.products.WithID(productId) : null;
+            if (product != null && product.availableToPurchase)
             {
-                storeController.InitiatePurchase(productId);
+                storeController.InitiatePurchase(product);
             }
             else
             {
-                Debug.Log("BuyConsumable: the store is not ready for " + productId);
+                Debug.Log("BuyConsumable: product " + productId + " is not available");
                 purchaseStatus = "fail";
             }
         }
