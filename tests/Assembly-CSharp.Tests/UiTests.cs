@@ -96,7 +96,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CashPackPurchaseEndsUnpaid()
+        public void CashPackPurchaseEndsUnpaidUnlessTheStoreTakesThePayment()
         {
             Engine.Reset();
             CompleteProject.Monetize_Manager store = Make<CompleteProject.Monetize_Manager>("Game_System_Manager");
@@ -111,6 +111,20 @@ namespace Tests
 
             Assert.Equal("fail", store.purchaseStatus);
             Assert.Equal(string.Empty, store.receiptId);
+
+            // Only a test lets a payment through: then the receipt is what the server is sent.
+            UnityEngine.Purchasing.UnityPurchasing.AcceptPayments = true;
+            try
+            {
+                store.BuyConsumable("diamond_pack_1");
+                Engine.Step();
+            }
+            finally
+            {
+                UnityEngine.Purchasing.UnityPurchasing.AcceptPayments = false;
+            }
+            Assert.Equal("success", store.purchaseStatus);
+            Assert.Contains("diamond_pack_1", store.receiptId);
         }
 
 #if LOGIN_CLASSES_BUILT
