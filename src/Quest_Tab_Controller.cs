@@ -15,12 +15,14 @@ public class Quest_Tab_Controller : MonoBehaviour {
 
 	private QuestSystem_Service quest_service;
 	private QuestManager quest_manager;
+	private ConditionManager condition_manager;
 	private List<com.pelroFen.chaosSphere.common.networkObject.Quest> questList = new List<com.pelroFen.chaosSphere.common.networkObject.Quest>();
 	private List<GameObject> questObjectList = new List<GameObject>();
 
 	void Start () {
 		quest_service = GameObject.Find("Game_Service_Manager").GetComponentInChildren<QuestSystem_Service>();
 		quest_manager = GameObject.Find("Game_System_Manager").GetComponentInChildren<QuestManager>();
+		condition_manager = GameObject.Find("Game_System_Manager").GetComponentInChildren<ConditionManager>();
 	}
 
 	public void OpenQuestTab (bool isAchievement) {
@@ -49,8 +51,7 @@ public class Quest_Tab_Controller : MonoBehaviour {
 				Quest questDetail = Get_QuestDetail(questId);
 				GameObject questObject = NGUITools.AddChild(questGrid.gameObject, questDetailPrefab);
 				questObject.transform.localPosition = new Vector3(0.0f, -150.0f * questObjectList.Count, 0.0f);
-				// The target grows with each completion of a repeatable quest.
-				int completeAmount = int.Parse(questDetail._multiplier) * quest.getCompleteCount() + int.Parse(questDetail._adder);
+				int completeAmount = Get_CompleteAmount(questDetail);
 				questObject.GetComponent<QuestDetailSetting>().Set_Quest(quest, questDetail, completeAmount, () => ClaimQuest(questId), () => {});
 				questObjectList.Add(questObject);
 			}
@@ -58,6 +59,23 @@ public class Quest_Tab_Controller : MonoBehaviour {
 		if (notificationIcon != null) {
 			notificationIcon.ShowNotiIcon();
 		}
+	}
+
+	/// <summary>
+	/// The amount the first condition of the quest's first finish condition group asks for, scaled by the quest's multiplier and
+	/// adder; 0 for a quest the table doesn't hold.
+	/// </summary>
+	private int Get_CompleteAmount (Quest questDetail) {
+		if (questDetail == null || questDetail.finish_conditionList == null || questDetail.finish_conditionList.Count == 0) {
+			return 0;
+		}
+		ConditionGroup group = condition_manager._groupList.Find(x => x._id == questDetail.finish_conditionList[0]);
+		if (group == null || group._conditionList.Count == 0) {
+			return 0;
+		}
+		// A condition without an amount (clear a stage, reach a level) is met once.
+		string amount = group._conditionList[0]._amount;
+		return (amount == string.Empty ? 1 : int.Parse(amount)) * int.Parse(questDetail._multiplier) + int.Parse(questDetail._adder);
 	}
 
 	private Quest Get_QuestDetail (int questId) {
