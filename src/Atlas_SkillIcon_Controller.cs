@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Skill and talent icons of the skill panel (UI Root/Camera/Skill_Panel). A skill's or talent's
 /// sprite is named after its group id, in the atlas of the current character's job and of its kind
-/// (combo, skill or talent). A group id gives the level the character has learned, else the first
-/// level; an id gives that very level.
+/// (combo, skill or talent). A group id gives the character's learned entry of that group, else the
+/// table's; an id gives that entry.
 /// </summary>
 public class Atlas_SkillIcon_Controller : Atlas_Controller {
 
@@ -25,10 +25,10 @@ public class Atlas_SkillIcon_Controller : Atlas_Controller {
 		GetAllComponent();
 		Skill skill = character_manager.GetCurrentPlayerCharacter()._learnSkillList.Find(x => x._skill_group_id == skillGroupId);
 		if (skill == null) {
-			skill = skill_manager._list.Find(x => x._id == skillGroupId);
+			skill = skill_manager._list.Find(x => x._skill_group_id == skillGroupId);
 		}
 		if (skill == null) {
-			skill = skill_manager._list.Find(x => x._skill_group_id == skillGroupId && x._level == "1");
+			skill = skill_manager._list.Find(x => x._id == skillGroupId);
 		}
 		return skill;
 	}
@@ -37,10 +37,10 @@ public class Atlas_SkillIcon_Controller : Atlas_Controller {
 		GetAllComponent();
 		Talent talent = character_manager.GetCurrentPlayerCharacter()._learnTalentList.Find(x => x._talent_group_id == talentGroupId);
 		if (talent == null) {
-			talent = talent_manager._list.Find(x => x._id == talentGroupId);
+			talent = talent_manager._list.Find(x => x._talent_group_id == talentGroupId);
 		}
 		if (talent == null) {
-			talent = talent_manager._list.Find(x => x._talent_group_id == talentGroupId && x._level == "1");
+			talent = talent_manager._list.Find(x => x._id == talentGroupId);
 		}
 		return talent;
 	}
