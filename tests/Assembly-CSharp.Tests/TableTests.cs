@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using com.pelroFen.chaosSphere.common.networkObject;
@@ -19,6 +20,67 @@ namespace Tests
             GameObject child = new GameObject(typeof(T).Name);
             child.transform.parent = root.transform;
             return child.AddComponent<T>();
+        }
+
+        private static void Run(IEnumerator routine)
+        {
+            while (routine.MoveNext())
+            {
+                if (routine.Current is IEnumerator inner)
+                    Run(inner);
+            }
+        }
+
+        /// <summary>
+        /// The table managers under a Game_System_Manager object, each filled in Create_Resource's
+        /// order from what Load_Resource_Manager reads, with the offline player characters.
+        /// </summary>
+        private static GameObject Tables()
+        {
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            GameObject root = new GameObject("Game_System_Manager");
+            Load_Resource_Manager loader = root.AddComponent<Load_Resource_Manager>();
+            Func<string, string> xml = name =>
+            {
+                Run(loader.LoadResource("Load_Resource_" + name));
+                return loader.Get_XmlValue("Load_Resource_" + name);
+            };
+            StatusEffectManager statusEffects = Child<StatusEffectManager>(root);
+            statusEffects._prototype = new GameObject("StatusEffect").AddComponent<StatusEffect>();
+            statusEffects._prototype_status = new GameObject("Status").AddComponent<Status>();
+            statusEffects.statusManager = Child<StatusManager>(root);
+            statusEffects._list = new List<StatusEffect>();
+            Child<InventoryManager>(root)._prototype = new GameObject("InventoryItem").AddComponent<InventoryItem>();
+            Child<LearnedSkillManager>(root);
+            Child<LearnedTalentManager>(root);
+            Run(Child<PvPAiManager>(root).createCharacterAndAddToListWithXml(xml("PvPAi")));
+            Run(Child<EventDataManager>(root).createAndAddToListWithXml(xml("Event")));
+            Run(Child<QuestManager>(root).createAndAddToListWithXml(xml("Quest")));
+            Run(Child<RewardManager>(root).createAndAddToListWithXml(xml("Reward")));
+            Run(Child<TreasureManager>(root).createAndAddToListWithXml(xml("Treasure")));
+            Run(Child<MonsterGroupManager>(root).createAndAddToListWithXml(xml("MonsterGroup")));
+            Run(Child<DungeonManager>(root).createAndAddToListWithXml(xml("Dungeon")));
+            Run(statusEffects.createAndAddToListWithXml(xml("StatusEffect")));
+            ConditionManager conditions = Child<ConditionManager>(root);
+            Run(conditions.createAndAddToListWithXml(xml("Condition")));
+            Run(conditions.createConditionGroupAndAddToListWithXml(xml("ConditionGroup")));
+            Run(Child<CraftManager>(root).createAndAddToListWithXml(xml("Craft")));
+            Run(Child<TalentManager>(root).createAndAddToListWithXml(xml("Talent")));
+            Run(Child<SkillManager>(root).createAndAddToListWithXml(xml("Skill")));
+            Run(Child<ItemManager>(root).createAndAddToListWithXml(xml("Item")));
+            CharacterManager characters = Child<CharacterManager>(root);
+            Run(characters.createAndAddMonsterCharacterToListWithXml(xml("Monster")));
+            Run(characters.createAndAddPlayerCharacterToListWithXml_WithWait(xml("Character")));
+            Run(Child<ItemPackManager>(root).createAndAddToListWithXml(xml("ItemPack")));
+            Run(Child<ShopManager>(root).createAndAddToListWithXml(xml("Shop")));
+            Run(Child<StoryManager>(root).CreateStoryAsset(xml("Story_All")));
+            return root;
+        }
+
+        private static T M<T>(GameObject root) where T : Component
+        {
+            return root.GetComponentInChildren<T>();
         }
 
         /// <summary>
@@ -119,9 +181,9 @@ namespace Tests
         [Fact]
         public void ItemsShopsAndPacksReferToEachOther()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
-            ItemManager items = system.item_manager;
-            ShopManager shops = system.shop_manager;
+            GameObject system = Tables();
+            ItemManager items = M<ItemManager>(system);
+            ShopManager shops = M<ShopManager>(system);
             Item sword = items.Find_Item("1000500");
             Assert.Equal(new List<string> { "202", "203" }, sword._conditionList);
             Assert.Equal("0100020", sword._statusEffectList[0]);
@@ -135,61 +197,61 @@ namespace Tests
             Assert.Equal("2", shops.GetShopWithShopId(4)._level);
             Assert.True(shops.CheckHaveItemListInMaterialShop(new List<ItemAmount> { new ItemAmount(7000100, 3), new ItemAmount(8000100, 1) }));
             Assert.False(shops.CheckHaveItemListInMaterialShop(new List<ItemAmount> { new ItemAmount(1000100, 1) }));
-            ItemPack monthly = system.itemPack_manager.SelectItemPackByIdAndPosition("301", "Home");
+            ItemPack monthly = M<ItemPackManager>(system).SelectItemPackByIdAndPosition("301", "Home");
             Assert.Equal(3, monthly._itemInPackList.Count);
-            Assert.Null(system.itemPack_manager.SelectItemPackByIdAndPosition("301", "Gold"));
+            Assert.Null(M<ItemPackManager>(system).SelectItemPackByIdAndPosition("301", "Gold"));
         }
 
         [Fact]
         public void DungeonsLeadToMonstersAndTreasures()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
-            Assert.Equal(new[] { "101", "201", "202" }, system.dungeon_manager.Get_DungeonListByType("story").ConvertAll(x => x._id));
-            foreach (Dungeon dungeon in system.dungeon_manager._list)
+            GameObject system = Tables();
+            Assert.Equal(new[] { "101", "201", "202" }, M<DungeonManager>(system).Get_DungeonListByType("story").ConvertAll(x => x._id));
+            foreach (Dungeon dungeon in M<DungeonManager>(system)._list)
             {
                 foreach (Stage stage in dungeon._stage_list)
                 {
                     Assert.StartsWith(dungeon._id, stage._id);
                     Assert.Equal(stage._id.Substring(0, 6), stage._groupId);
-                    Assert.All(stage._treasure_id_list, id => Assert.Contains(system.treasure_manager._list, x => x._id == id));
+                    Assert.All(stage._treasure_id_list, id => Assert.Contains(M<TreasureManager>(system)._list, x => x._id == id));
                     foreach (SubStage subStage in stage._sub_stage_list)
                     {
                         Assert.Equal(subStage._monster_group_id_list.Count, subStage._monster_group_weight_list.Count);
                         foreach (string groupId in subStage._monster_group_id_list)
                         {
-                            MonsterGroup group = system.monsterGroup_manager._list.Find(x => x._id == groupId);
-                            Assert.All(group._monsterIdList, id => Assert.Contains(system.character_manager._monsterList, x => x._id == id));
+                            MonsterGroup group = M<MonsterGroupManager>(system)._list.Find(x => x._id == groupId);
+                            Assert.All(group._monsterIdList, id => Assert.Contains(M<CharacterManager>(system)._monsterList, x => x._id == id));
                         }
                     }
                 }
             }
-            Treasure boss = system.treasure_manager._list.Find(x => x._type == "boss_treasure");
+            Treasure boss = M<TreasureManager>(system)._list.Find(x => x._type == "boss_treasure");
             Assert.Equal(new List<int> { 20, 30 }, boss._item_weight);
-            Assert.All(boss._item_id, id => Assert.NotNull(system.item_manager.Find_Item(id)));
+            Assert.All(boss._item_id, id => Assert.NotNull(M<ItemManager>(system).Find_Item(id)));
         }
 
         [Fact]
         public void SkillsTalentsAndBotActionsForEachJob()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
+            GameObject system = Tables();
             foreach (string job in new[] { "warrior", "mage", "thief", "ranger" })
             {
-                PvPAiCharacter bot = system.pvpai_manager._list.Find(x => x._job == job);
+                PvPAiCharacter bot = M<PvPAiManager>(system)._list.Find(x => x._job == job);
                 PvPAiAction skillAction = bot.actionList.Find(x => x._type == "skill");
-                Skill skill = system.skill_manager._list.Find(x => x._group_id == skillAction._id);
-                Assert.NotNull(system.skill_manager._list.Find(x => x._skill_group_id == skill._next_lv_id));
+                Skill skill = M<SkillManager>(system)._list.Find(x => x._group_id == skillAction._id);
+                Assert.NotNull(M<SkillManager>(system)._list.Find(x => x._skill_group_id == skill._next_lv_id));
                 Assert.Equal("more-hp", skillAction._attributeList.Find(x => x._key == "successchancecondition")._conditionList[0]._key);
-                Talent talent = system.talent_manager._list.Find(x => x._name == "talent_name_" + job + "_1" && x._level == "1");
-                Assert.Equal("2", system.talent_manager._list.Find(x => x._talent_group_id == talent._next_lv_id)._level);
+                Talent talent = M<TalentManager>(system)._list.Find(x => x._name == "talent_name_" + job + "_1" && x._level == "1");
+                Assert.Equal("2", M<TalentManager>(system)._list.Find(x => x._talent_group_id == talent._next_lv_id)._level);
             }
         }
 
         [Fact]
         public void RecipesAreFoundThroughTheirConditionGroups()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
-            ConditionManager conditions = system.condition_manager;
-            CraftManager crafts = system.craft_manager;
+            GameObject system = Tables();
+            ConditionManager conditions = M<ConditionManager>(system);
+            CraftManager crafts = M<CraftManager>(system);
             ConditionGroup recipeGroup = conditions.GetConditionGroupFromAllConditionGroupByTypeValueAmount("own_item", "8000100", "1", "op_and");
             CraftItem craft = crafts.GetCraftItemByConditionGroupId(recipeGroup._id);
             Assert.Equal("1000500", craft._result_item_id);
@@ -201,22 +263,22 @@ namespace Tests
             List<ConditionGroup> refineGroups = conditions.GetConditionGroupListFromAllConditionGroupByTypeValueListAmountList("own_item", new List<string> { "1000100", "7000100" }, "1", "op_and");
             Assert.Equal("302", crafts.GetCraftItemByConditionGroupList(refineGroups)._id);
             Assert.Null(conditions.GetConditionGroupListFromAllConditionGroupByTypeValueListAmountList("own_item", new List<string> { "6000100" }, "1", "op_and"));
-            Assert.Equal("5", conditions.Get_RequireLevelOfItem(system.item_manager.Find_Item("1000500")._conditionList));
-            Assert.Equal("weapon", conditions.Get_EquipTypeOfAbilitySphere(system.item_manager.Find_Item("5000100")._conditionList));
+            Assert.Equal("5", conditions.Get_RequireLevelOfItem(M<ItemManager>(system).Find_Item("1000500")._conditionList));
+            Assert.Equal("weapon", conditions.Get_EquipTypeOfAbilitySphere(M<ItemManager>(system).Find_Item("5000100")._conditionList));
         }
 
         [Fact]
         public void ConditionGroupsAnswerSuccessOrTheUnmetCondition()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
-            ConditionManager conditions = system.condition_manager;
-            PlayerCharacter warrior = system.character_manager.GetCurrentPlayerCharacter();
+            GameObject system = Tables();
+            ConditionManager conditions = M<ConditionManager>(system);
+            PlayerCharacter warrior = M<CharacterManager>(system).GetCurrentPlayerCharacter();
             Assert.Equal("warrior", warrior._job);
             Assert.Equal("success", conditions.CheckAllConditionGroup(new List<string> { "201", "203", "212", "215" }));
             Assert.Equal("conditionNotMet:min_level", conditions.CheckAllConditionGroup(new List<string> { "201", "202" }));
             Assert.Equal("conditionNotMet:job", conditions.CheckAllConditionGroup(new List<string> { "204" }));
-            Assert.Equal("conditionNotMet:complete_stage", conditions.CheckAllConditionGroup(system.dungeon_manager._list[1]._stage_list[3]._condition_id_list));
-            Assert.Equal("conditionNotMet:own_item", conditions.CheckAllConditionGroup(system.craft_manager._list[0].craft_condition_list));
+            Assert.Equal("conditionNotMet:complete_stage", conditions.CheckAllConditionGroup(M<DungeonManager>(system)._list[1]._stage_list[3]._condition_id_list));
+            Assert.Equal("conditionNotMet:own_item", conditions.CheckAllConditionGroup(M<CraftManager>(system)._list[0].craft_condition_list));
             Assert.Equal("conditionNotMet:equip_item_type", conditions.CheckAllConditionGroupWithEquipment(new List<string> { "212" }, "2000100"));
             warrior._lv = "5";
             warrior._clearStageList.Add("2010100");
@@ -229,13 +291,13 @@ namespace Tests
         [Fact]
         public void QuestRewardEventAndStoryTables()
         {
-            Game_System_Manager system = CreateResource("CLIENT", true);
-            Quest quest = system.quest_manager._list.Find(x => x._id == "701");
-            Reward reward = system.reward_manager._list.Find(x => x._type == "quest" && x._value == quest._id);
+            GameObject system = Tables();
+            Quest quest = M<QuestManager>(system)._list.Find(x => x._id == "701");
+            Reward reward = M<RewardManager>(system)._list.Find(x => x._type == "quest" && x._value == quest._id);
             Assert.Equal(new List<string> { "1000100", "2000100" }, reward._reward_item_id);
-            Assert.NotNull(system.reward_manager._list.Find(x => x._type == "daily_login_2" && x._value == "2"));
-            Assert.Equal("tournament", system.eventData_manager.Get_EventDataById("2")._type);
-            StoryManager story = system.story_manager;
+            Assert.NotNull(M<RewardManager>(system)._list.Find(x => x._type == "daily_login_2" && x._value == "2"));
+            Assert.Equal("tournament", M<EventDataManager>(system).Get_EventDataById("2")._type);
+            StoryManager story = M<StoryManager>(system);
             story.CreateStoryObject("0101_before");
             Assert.True(story.CheckStoryFinish());
             Assert.True(Engine.RunUntil(() => !story.CheckStoryFinish(), 20));
