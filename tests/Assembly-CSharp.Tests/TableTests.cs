@@ -85,20 +85,23 @@ namespace Tests
 
         /// <summary>
         /// The first scene's Game_System_Manager: its own components, a child per manager, the
-        /// inspector references set; then Create_Resource run on the frame loop.
+        /// inspector references set; then Create_Resource run on the frame loop. Reached by name,
+        /// so that these tests still build while Game_System_Manager does not.
         /// </summary>
-        private static Game_System_Manager CreateResource(string mode, bool isSimulation)
+        private static GameObject CreateResource(string mode, bool isSimulation)
         {
             Engine.Reset();
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetString("GAME_MODE", mode);
+            Type type = typeof(ItemManager).Assembly.GetType("Game_System_Manager");
+            Assert.True(type != null, "Game_System_Manager is not in the build");
             GameObject root = new GameObject("Game_System_Manager");
-            Game_System_Manager system = root.AddComponent<Game_System_Manager>();
-            foreach (FieldInfo field in typeof(Game_System_Manager).GetFields())
+            MonoBehaviour system = (MonoBehaviour)root.AddComponent(type);
+            foreach (FieldInfo field in type.GetFields())
             {
                 if (!typeof(Component).IsAssignableFrom(field.FieldType))
                     continue;
-                bool onRoot = field.FieldType == typeof(Load_Resource_Manager) || field.FieldType == typeof(Preload) || field.FieldType == typeof(CompleteProject.Monetize_Manager);
+                bool onRoot = field.FieldType == typeof(Load_Resource_Manager) || field.FieldType == typeof(Preload) || field.FieldType.Name == "Monetize_Manager";
                 Component component = onRoot ? root.AddComponent(field.FieldType) : new GameObject(field.FieldType.Name).AddComponent(field.FieldType);
                 if (!onRoot)
                     component.transform.parent = root.transform;
@@ -107,17 +110,17 @@ namespace Tests
             StatusManager statusManager = Child<StatusManager>(root);
             Child<UserDataManager>(root);
             Child<InventoryManager>(root)._prototype = new GameObject("InventoryItem").AddComponent<InventoryItem>();
-            StatusEffectManager statusEffectManager = system.statusEffect_manager;
+            StatusEffectManager statusEffectManager = M<StatusEffectManager>(root);
             statusEffectManager._prototype = new GameObject("StatusEffect").AddComponent<StatusEffect>();
             statusEffectManager._prototype_status = new GameObject("Status").AddComponent<Status>();
             statusEffectManager.statusManager = statusManager;
             statusEffectManager._list = new List<StatusEffect>();
-            system.isSimulation = isSimulation;
+            type.GetField("isSimulation").SetValue(system, isSimulation);
             Engine.Step();
-            system.StartCoroutine(system.Create_Resource());
-            Assert.True(Engine.RunUntil(() => system.isFinishCreateResource, 1000));
+            system.StartCoroutine((IEnumerator)type.GetMethod("Create_Resource").Invoke(system, null));
+            Assert.True(Engine.RunUntil(() => (bool)type.GetField("isFinishCreateResource").GetValue(system), 1000));
             Engine.Step();
-            return system;
+            return root;
         }
 
         [Theory]
@@ -125,38 +128,40 @@ namespace Tests
         [InlineData("SERVER", true)]
         public void CreateResourceFillsEveryManager(string mode, bool isSimulation)
         {
-            Game_System_Manager system = CreateResource(mode, isSimulation);
-            Assert.Equal(4, system.pvpai_manager._list.Count);
-            Assert.Equal(4, system.eventData_manager._list.Count);
-            Assert.Equal(3, system.quest_manager._list.Count);
-            Assert.Equal(6, system.reward_manager._list.Count);
-            Assert.Equal(4, system.treasure_manager._list.Count);
-            Assert.Equal(4, system.monsterGroup_manager._list.Count);
-            Assert.Equal(4, system.dungeon_manager._list.Count);
-            Assert.Equal(7, system.statusEffect_manager._list.Count);
-            Assert.Equal(16, system.condition_manager._list.Count);
-            Assert.Equal(3, system.craft_manager._list.Count);
-            Assert.Equal(8, system.talent_manager._list.Count);
-            Assert.Equal(13, system.skill_manager._list.Count);
-            Assert.Equal(18, system.item_manager._list.Count);
-            Assert.Equal(4, system.character_manager._monsterList.Count);
-            Assert.Equal(4, system.itemPack_manager._list.Count);
-            Assert.Equal(4, system.shop_manager._list.Count);
-            Assert.Equal(2, system.monetize_manager.productList.Count);
-            Assert.True(system.story_manager.HaveSceneId("0000_intro_belphegor_battle"));
+            GameObject system = CreateResource(mode, isSimulation);
+            Assert.Equal(4, M<PvPAiManager>(system)._list.Count);
+            Assert.Equal(4, M<EventDataManager>(system)._list.Count);
+            Assert.Equal(3, M<QuestManager>(system)._list.Count);
+            Assert.Equal(6, M<RewardManager>(system)._list.Count);
+            Assert.Equal(4, M<TreasureManager>(system)._list.Count);
+            Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
+            Assert.Equal(4, M<DungeonManager>(system)._list.Count);
+            Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
+            Assert.Equal(16, M<ConditionManager>(system)._list.Count);
+            Assert.Equal(3, M<CraftManager>(system)._list.Count);
+            Assert.Equal(8, M<TalentManager>(system)._list.Count);
+            Assert.Equal(13, M<SkillManager>(system)._list.Count);
+            Assert.Equal(18, M<ItemManager>(system)._list.Count);
+            Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
+            Assert.Equal(4, M<ShopManager>(system)._list.Count);
+            Component monetize = system.GetComponent("Monetize_Manager");
+            Assert.Equal(2, ((IList)monetize.GetType().GetField("productList").GetValue(monetize)).Count);
+            Assert.True(M<StoryManager>(system).HaveSceneId("0000_intro_belphegor_battle"));
             Assert.Equal("Great Sword", Localization.GetWithEngLanguage("item_name_greatsword"));
-            Assert.Equal("2102011", system.character_manager.legendList[0]._learnSkillList[0]._id);
+            CharacterManager characters = M<CharacterManager>(system);
+            Assert.Equal(4, characters._monsterList.Count);
+            Assert.Equal("2102011", characters.legendList[0]._learnSkillList[0]._id);
             if (mode == "CLIENT")
             {
-                // The offline player characters, with their learned skills, and the first scene left for Menu.
-                Assert.Equal(2, system.character_manager._playerList.Count);
-                Assert.Equal(2, system.character_manager._playerList[1]._learnSkillList.Count);
+                // The offline player characters with their learned skills; the first scene left for Menu.
+                Assert.Equal(2, characters._playerList.Count);
+                Assert.Equal(2, characters._playerList[1]._learnSkillList.Count);
                 Assert.Equal("Menu", SceneManager.GetActiveScene().name);
                 Assert.True(system != null);
             }
             else
             {
-                Assert.Empty(system.character_manager._playerList);
+                Assert.Empty(characters._playerList);
             }
         }
 
