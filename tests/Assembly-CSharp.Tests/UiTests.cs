@@ -170,6 +170,26 @@ namespace Tests
         }
 
         [Fact]
+        public void RegisteringFromTheLoginPopupLogsTheNewAccountIn()
+        {
+            Connect();
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
+            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
+            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            Engine.Step();
+            login.registerUsernameInput.value = "hero42";
+            login.registerPasswordInput.value = "secret42";
+            login.registerEmailInput.value = "hero42@example.com";
+
+            login.OnClickRegister();
+
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("PlayerStatus") == "online", 400));
+            Assert.Equal("im", PlayerPrefs.GetString("LoginType"));
+            Assert.Equal("hero42", PlayerPrefs.GetString("Username"));
+        }
+
+        [Fact]
         public void RefusedLoginShowsTheServerMessageThatNotificationPopupMessagePicksAndLetsThePlayerTryAgain()
         {
             Connect();
