@@ -232,6 +232,46 @@ namespace Tests
         }
 
         [Fact]
+        public void PublicChatComesBackToTheChatPanelAndCountsOnTheBadgeWhileTheChatIsHidden()
+        {
+            Connect();
+            Make<ChatSystem_Service>("Game_Service_Manager/Chat");
+            Make<FriendSystem_Service>("Game_Service_Manager/Friend");
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            Chat_Controller chat = Make<Chat_Controller>("Chat/Chat_Panel");
+            chat.chatInput = Make<UIInput>("Chat/Chat_Panel/Input");
+            Engine.Step();
+            login.OnClickGuestLogin();
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("PlayerStatus") == "online", 200));
+            // A character of this account is in play (made and chosen straight through the handler).
+            NetworkManager network = NetworkManager.getSingleton();
+            var characters = (com.pelroFen.chaosSphere.client.messageHandler.characterSystem.CharacterSystemHandler)network.getSystemHandler(com.pelroFen.chaosSphere.client.messageHandler.SystemHandlerType.CHARACTER_SYSTEM_HANDLER);
+            var characterListener = (com.pelroFen.chaosSphere.client.messageHandler.characterSystem.CharacterSystemListener)network.getSystemListener(com.pelroFen.chaosSphere.client.messageHandler.SystemListenerType.CHARACTER_SYSTEM_LISTENER);
+            int id = 0;
+            characterListener.setOnCreateCharacterRs(delegate (bool result, string description, int characterId) { id = characterId; });
+            characters.sendCreateCharacter("Aria", "female", "mage");
+            Assert.True(Engine.RunUntil(() => id > 0, 100));
+            characterListener.setOnChooseCharacterRs(delegate (bool result, string description, com.pelroFen.chaosSphere.common.networkObject.FullCharacterData character, int power) { });
+            characters.sendChooseCharacter(id);
+            Engine.Run(5);
+            GameObject.Find("Game_System_Manager/CharacterManager").GetComponent<CharacterManager>().createAndAddPlayerCharacterToListWithCharacterId(id.ToString());
+            UILabel badge = Make<UILabel>("UI_Root/Chat_Button/Noti");
+            chat.SetNotiObject(badge);
+            chat.SetIsShowChat(false);
+
+            chat.chatInput.value = "Hello all";
+            chat.OnClickSend();
+
+            Assert.True(Engine.RunUntil(() => chat.Get_ChatList("world").Count == 1, 100));
+            Assert.Equal("Hello all", chat.Get_ChatList("world")[0].getMessage());
+            Assert.Equal(string.Empty, chat.chatInput.value);
+            Assert.Equal("1", badge.text);
+            Assert.True(badge.gameObject.activeSelf);
+            chat.SetIsShowChat(true);
+            Assert.False(badge.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void OpeningTheGiftBoxAsksTheServerAgainAndShowsItsList()
         {
             Connect();
