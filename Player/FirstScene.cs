@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Sfs2X;
+using UnityEngine;
+
+namespace Player
+{
+    /// <summary>
+    /// The first scene, played as the Unity player would load it: the objects it holds, with the
+    /// game's own components and the references the scene sets on them. No scene of the game is
+    /// written; this is the host's part only.
+    /// </summary>
+    public static class FirstScene
+    {
+        public const string NEXT_SCENE = "Menu";
+
+        /// <summary>The game server stand-in in SERVER mode, else null.</summary>
+        public static GameServer.GameServer Server { get; private set; }
+
+        public static string ResourcesPath
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "Assets", "Resources"); }
+        }
+
+        public static void Load(bool clientMode)
+        {
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            if (!clientMode)
+            {
+                Server = new GameServer.GameServer(ResourcesPath);
+                SmartFox.Server = Server;
+                PlayerPrefs.SetString(Game_Update_Manager.HOST_KEY, Server.StartContentHost());
+            }
+
+            GameObject camera = new GameObject("Camera");
+            Inactive("Message_Popup_Panel", camera.transform).AddComponent<PopupPanel_Setting>();
+            camera.transform.Find("Message_Popup_Panel").gameObject.SetActive(true);
+
+            GameObject service = Inactive("Game_Service_Manager", null);
+            service.AddComponent<Game_Service_Manager>().game_mode = clientMode ? Game_Service_Manager.GAME_MODE.CLIENT : Game_Service_Manager.GAME_MODE.SERVER;
+            service.GetComponent<Game_Service_Manager>().main_service = service.AddComponent<MainSystem_Service>();
+            foreach (Type type in new Type[] {
+                typeof(AccountSystem_Register_Service), typeof(AccountSystem_Login_Service), typeof(BattleSystem_Service),
+                typeof(CharacterSystem_Service), typeof(ChatSystem_Service), typeof(CraftSystem_Service), typeof(DailyLogInSystem_Service),
+                typeof(DungeonSystem_Service), typeof(EventSystem_Service), typeof(FileContentSystem_Service), typeof(FriendSystem_Service),
+                typeof(GiftSystem_Service), typeof(GuildSystem_Service), typeof(ImmortalBossSystem_Service), typeof(InventorySystem_Service),
+                typeof(ItemCodeSystem_Service), typeof(LearnSkillSystem_Service), typeof(NotificationSystem_Service), typeof(OfferingSystem_Service),
+                typeof(QuestSystem_Service), typeof(ShopSystem_Service), typeof(TutorialSystem_Service), typeof(RequestServerStatusSystem_Service) })
+            {
+                new GameObject(type.Name).AddComponent(type).transform.SetParent(service.transform, false);
+            }
+
+            GameObject system = Inactive("Game_System_Manager", null);
+            Game_System_Manager manager = system.AddComponent<Game_System_Manager>();
+            manager.load_resource_manager = system.AddComponent<Load_Resource_Manager>();
+            system.AddComponent<TutorialController>();
+            system.AddComponent<AutoPlayController>();
+            system.AddComponent<Game_Time_Manager>();
+            system.AddComponent<GameInstantiateUtility>();
+            system.AddComponent<Atlas_Guild_Controller>();
+            system.AddComponent<AddBuff_Manual>();
+            manager.preload = system.AddComponent<Preload>();
+            manager.monetize_manager = system.AddComponent<CompleteProject.Monetize_Manager>();
+            manager.pvpai_manager = Child<PvPAiManager>(system);
+            manager.eventData_manager = Child<EventDataManager>(system);
+            manager.quest_manager = Child<QuestManager>(system);
+            manager.reward_manager = Child<RewardManager>(system);
+            manager.treasure_manager = Child<TreasureManager>(system);
+            manager.monsterGroup_manager = Child<MonsterGroupManager>(system);
+            manager.dungeon_manager = Child<DungeonManager>(system);
+            manager.statusEffect_manager = Child<StatusEffectManager>(system);
+            manager.condition_manager = Child<ConditionManager>(system);
+            manager.craft_manager = Child<CraftManager>(system);
+            manager.talent_manager = Child<TalentManager>(system);
+            manager.skill_manager = Child<SkillManager>(system);
+            manager.item_manager = Child<ItemManager>(system);
+            manager.character_manager = Child<CharacterManager>(system);
+            manager.learnedSkill_manager = Child<LearnedSkillManager>(system);
+            manager.learnedTalent_manager = Child<LearnedTalentManager>(system);
+            manager.shop_manager = Child<ShopManager>(system);
+            manager.itemPack_manager = Child<ItemPackManager>(system);
+            manager.story_manager = Child<StoryManager>(system);
+            Child<UserDataManager>(system);
+            InventoryManager inventory = Child<InventoryManager>(system);
+            inventory._prototype = Prefab<InventoryItem>();
+            inventory._itemManager = manager.item_manager;
+            StatusEffectManager statusEffects = manager.statusEffect_manager;
+            statusEffects._prototype = Prefab<StatusEffect>();
+            statusEffects._prototype_status = Prefab<Status>();
+            statusEffects.statusManager = Child<StatusManager>(system);
+            statusEffects.buffEffectManager = Child<BuffEffectManager>(system);
+            statusEffects.buffEffectManager._prototype = Prefab<BuffEffect>();
+            statusEffects._list = new List<StatusEffect>();
+            Child<BagItemManager>(system)._prototype = Prefab<BagItem>();
+
+            GameObject update = Inactive("Game_Update_Manager", null);
+            update.AddComponent<Game_Update_Manager>();
+            GameObject bar = new GameObject("Game_Update_Bar");
+            Game_Update_Bar_Controller barController = bar.AddComponent<Game_Update_Bar_Controller>();
+            barController.Bar = new GameObject("Bar").AddComponent<UISprite>();
+            barController.Label_Progress = new GameObject("Label_Progress").AddComponent<UILabel>();
+            barController.ProgressBar = new GameObject("ProgressBar");
+            barController.Bar.transform.SetParent(barController.ProgressBar.transform, false);
+            barController.Label_Progress.transform.SetParent(bar.transform, false);
+            barController.ProgressBar.transform.SetParent(bar.transform, false);
+
+            new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>();
+            new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>();
+            new GameObject("Game_ResourcePool_Manager").AddComponent<Game_ResourcePool_Manager>();
+            new GameObject("Game_Analytics_Manager").AddComponent<Game_Analytic_Manager>();
+            GameObject notification = new GameObject("Game_Notification");
+            notification.AddComponent<Game_Notification_Manager>();
+            notification.AddComponent<QuestNotificationController>();
+
+            // Objects become active together, as a loaded scene's do: every Awake sees them all.
+            service.SetActive(true);
+            system.SetActive(true);
+            update.SetActive(true);
+        }
+
+        public static void Unload()
+        {
+            if (Server != null && Server.Web != null)
+            {
+                Server.Web.Dispose();
+            }
+            SmartFox.Server = null;
+            Server = null;
+        }
+
+        private static GameObject Inactive(string name, Transform parent)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+
+        private static T Child<T>(GameObject parent) where T : Component
+        {
+            GameObject child = new GameObject(typeof(T).Name);
+            child.transform.SetParent(parent.transform, false);
+            return child.AddComponent<T>();
+        }
+
+        /// <summary>A prefab: an inactive object outside every scene that the game copies with Instantiate.</summary>
+        private static T Prefab<T>() where T : Component
+        {
+            GameObject prefab = new GameObject(typeof(T).Name);
+            prefab.SetActive(false);
+            Object.DontDestroyOnLoad(prefab);
+            return prefab.AddComponent<T>();
+        }
+    }
+}
