@@ -797,7 +797,7 @@ public class Character_Action : MonoBehaviour
     /// <summary>
     /// Applies a monster hit; it does nothing once the battle has ended.
     /// </summary>
-    public void getHit(int dmg, string attackElement, string attackType, Monster_Action currentMonster, string attackID, bool isDrop)
+    public void getHit(int dmg, string attackElement, string attackType, Monster_Action currentMonster, string attackID = "", bool isDrop = false)
     {
         if (CheckEndBattleCondition()) return;
 

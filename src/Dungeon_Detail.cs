@@ -275,7 +275,7 @@ public class Dungeon_Detail : MonoBehaviour
                 if (map_difficulty_controller == null)
                     map_difficulty_controller = GameObject.Find("UI_Panel(Right side)/Mode_Selection").GetComponent<Map_Difficulty_Controller>();
 
-                if (map_difficulty_controller.game_mode == GameConstants.GAME_MODE.NORMAL)
+                if (map_difficulty_controller.game_mode == Map_Difficulty_Controller.Game_Mode.Normal)
                 {
                     stageId += "0";
                 }

@@ -731,7 +731,7 @@ public class GameInstantiateUtility : MonoBehaviour
 		return newSphere.GetComponent<Sphere_Bonus>();
 	}
 
-	public static GameObject CreateParticleEffectInBattle(string particleName, Vector3 globalPos, Vector3 globalAngles, Transform newParent, Vector3 localPos, Vector3 localAngles)
+	public static GameObject CreateParticleEffectInBattle(string particleName, Vector3 globalPos, Vector3 globalAngles, Transform newParent = null, Vector3 localPos = default(Vector3), Vector3 localAngles = default(Vector3))
 	{
 		GameObject resultParticleObj = null;
 

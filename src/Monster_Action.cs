@@ -828,7 +828,7 @@ public class Monster_Action : MonoBehaviour
         ownDamageHitPoint = 0;
     }
 
-    public void getHit(float time, bool isDrop)
+    public void getHit(float time, bool isDrop = true)
     {
         GetDamage(isDrop, Player.currentDamageAllMonster[number - 1], false, false, true);
     }

@@ -126,7 +126,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	ash.sendCompleteAchievement(achieveId);
     }
 
-	private void onGetQuestList(bool result, string description, List<Quest> questList) {
+	private void onGetQuestList(bool result, string description, List<com.pelroFen.chaosSphere.common.networkObject.Quest> questList) {
     	if(result) {
     		character_manager.editPlayerCharacterQuestWithQuestList(questList);
 
@@ -144,7 +144,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	}
     }
 
-    private void onGetAchievementList(bool result, string description, List<Quest> achievementList) {
+    private void onGetAchievementList(bool result, string description, List<com.pelroFen.chaosSphere.common.networkObject.Quest> achievementList) {
     	if(result) {
     		user_manager.editPlayerCharacterAchievementWithAchievementList(achievementList);
 
@@ -160,7 +160,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	Loading(0);
     }
 
-    private void CompleteQuestResult(Quest completeQuest, ArrayList changeGiftList, long exp = 0, long jexp = 0) {
+    private void CompleteQuestResult(com.pelroFen.chaosSphere.common.networkObject.Quest completeQuest, ArrayList changeGiftList, long exp = 0, long jexp = 0) {
     	// Experience is applied only when either value is positive, so a reply with zero for both
     	// leaves the stored experience unchanged.
     	if(exp > 0 || jexp > 0) {
@@ -170,7 +170,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	character_manager.editPlayerCharacterQuestWithQuest(completeQuest);
     }
 
-    private void CompleteAchievementResult(Quest completeQuest, ArrayList changeGiftList) {
+    private void CompleteAchievementResult(com.pelroFen.chaosSphere.common.networkObject.Quest completeQuest, ArrayList changeGiftList) {
     	user_manager.editUserGiftWithChangedGiftList(changeGiftList);
     	user_manager.editPlayerCharacterAchievementWithAchievement(completeQuest);
     }
@@ -214,7 +214,7 @@ public class QuestSystem_Service : MonoBehaviour {
     /// <summary>
     /// Sent by the server without a request, so the loading overlay is not touched here.
     /// </summary>
-    private void onClaimableQuestRs(bool result, string description, int characterId, Quest quest) {
+    private void onClaimableQuestRs(bool result, string description, int characterId, com.pelroFen.chaosSphere.common.networkObject.Quest quest) {
     	if(result) {
     		addLog("ClaimableQuestRs success.");
     		addLog("characterId :" + characterId);
@@ -228,7 +228,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	}
     }
 
-    private void onClaimableAchievementRs(bool result, string description, Quest quest) {
+    private void onClaimableAchievementRs(bool result, string description, com.pelroFen.chaosSphere.common.networkObject.Quest quest) {
     	if(result) {
     		addLog("ClaimableAchievementRs success.");
     		addLog("achievement :" + quest.ToString());

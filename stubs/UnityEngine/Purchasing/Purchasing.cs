@@ -55,6 +55,7 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
     }
 
     public class ProductDefinition
@@ -178,6 +179,17 @@ namespace UnityEngine.Purchasing
             }
 
             public ProductCollection products { get; private set; }
+
+            public void InitiatePurchase(string productId)
+            {
+                Product product = products.WithID(productId);
+                if (product == null)
+                {
+                    Engine.AtEndOfFrame(delegate { listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable); });
+                    return;
+                }
+                InitiatePurchase(product);
+            }
 
             public void InitiatePurchase(Product product)
             {
