@@ -55,6 +55,14 @@ public class CharacterManager : MonoBehaviour
 		return status;
 	}
 
+	private Status NewStatusWithXmlNode(Transform parent, XmlNode statusNode)
+	{
+		Status parsed = Manager<StatusManager>().createWithXmlNode(statusNode);
+		Status status = NewStatus(parent, parsed);
+		Destroy(parsed.gameObject);
+		return status;
+	}
+
 	private PlayerCharacter NewPlayerCharacter(string id)
 	{
 		GameObject characterObject = new GameObject("PlayerCharacter-" + id);
@@ -120,7 +128,7 @@ public class CharacterManager : MonoBehaviour
 			{
 				if (child.Name == "STATUS")
 				{
-					Status baseStatus = NewStatus(character.transform, Manager<StatusManager>().createWithXmlNode(child));
+					Status baseStatus = NewStatusWithXmlNode(character.transform, child);
 					baseStatusList[character] = baseStatus;
 					character._status = NewStatus(character.transform, baseStatus);
 				}
@@ -199,7 +207,7 @@ public class CharacterManager : MonoBehaviour
 			{
 				if (child.Name == "STATUS")
 				{
-					monster._status = NewStatus(monsterObject.transform, Manager<StatusManager>().createWithXmlNode(child));
+					monster._status = NewStatusWithXmlNode(monsterObject.transform, child);
 				}
 				else if (child.Name == "DROP_ITEM")
 				{
@@ -1075,9 +1083,9 @@ public class CharacterManager : MonoBehaviour
 
 	#region Status
 	/// <summary>
-	/// CLIENT mode: the current character's status is its table base status plus the status of
-	/// the lasting ("always") effects of its worn items (the spheres set in them included) and of
-	/// its learned talents, within the caps. A character without a table base status (from the server) keeps its own.
+	/// CLIENT mode: the current character's status is its table base status with what its worn
+	/// items and learned talents add (Character_Stat_Calculate), within the caps. A character
+	/// without a table base status (one from the server) keeps the status the server gave.
 	/// </summary>
 	public void CalculateStatusWithEquipment()
 	{
@@ -1088,31 +1096,7 @@ public class CharacterManager : MonoBehaviour
 			return;
 		}
 		Status status = NewStatus(character.transform, baseStatus);
-		StatusEffectManager statusEffect_manager = Manager<StatusEffectManager>();
-		List<string> statusEffectIdList = new List<string>();
-		foreach (InventoryItem inventoryItem in character._equipmentItemList)
-		{
-			Item item = Get_Item(inventoryItem);
-			if (item != null)
-			{
-				statusEffectIdList.AddRange(item._statusEffectList);
-			}
-		}
-		foreach (Talent talent in character._learnTalentList)
-		{
-			foreach (object statusEffectId in talent._status_effect_list)
-			{
-				statusEffectIdList.Add(statusEffectId.ToString());
-			}
-		}
-		foreach (string statusEffectId in statusEffectIdList)
-		{
-			StatusEffect statusEffect = statusEffect_manager.Find_StatusEffect(statusEffectId);
-			if (statusEffect != null && statusEffect._duration_type == "always")
-			{
-				status.PlusNewStatus(statusEffect._status);
-			}
-		}
+		Character_Stat_Calculate.Plus_EquipmentAndTalentStatus(status, character, Manager<ItemManager>(), Manager<StatusEffectManager>());
 		status.CheckStatusWithCap();
 		Destroy(character._status.gameObject);
 		character._status = status;
