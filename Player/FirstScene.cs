@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using com.pelroFen.chaosSphere.client;
 using Sfs2X;
 using UnityEngine;
 
@@ -27,6 +28,9 @@ namespace Player
         {
             Engine.Reset();
             PlayerPrefs.DeleteAll();
+            // A new player process starts with no network client: drop one left by an earlier run.
+            NetworkManager.getSingleton().initialize(true);
+            SmartFox.Server = null;
             if (!clientMode)
             {
                 Server = new GameServer.GameServer(ResourcesPath);
@@ -153,7 +157,7 @@ namespace Player
         {
             GameObject prefab = new GameObject(typeof(T).Name);
             prefab.SetActive(false);
-            Object.DontDestroyOnLoad(prefab);
+            UnityEngine.Object.DontDestroyOnLoad(prefab);
             return prefab.AddComponent<T>();
         }
     }
