@@ -127,12 +127,6 @@ namespace Tests
             Assert.Contains("diamond_pack_1", store.receiptId);
         }
 
-#if LOGIN_CLASSES_BUILT
-        // These run once Assembly-CSharp builds the login service and the controllers around it,
-        // which wait on five files outside this area (Character_Attack's short getHit calls,
-        // QuestSystem_Service's two Quest types, DungeonSystem_Service's `if (dungeon)`,
-        // Dungeon_Detail's enum comparison, Roulette_Controller's particle call): then drop this #if.
-        // With those mended they pass.
         /// <summary>The first scene's network side: the services under Game_Service_Manager, connected to the server stand-in.</summary>
         private void Connect()
         {
@@ -289,6 +283,5 @@ namespace Tests
             Assert.False(users.GetCurrentUserData().resetGiftbox);
             Assert.Empty(giftbox.Get_GiftList());
         }
-#endif
     }
 }
