@@ -1,11 +1,13 @@
+using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
 /// A dungeon (_name is a localization key) and its stages. A stage id is the dungeon id, two
 /// digits of stage number, a mode digit (0 normal, 1 hard) and a time digit (0 day, 1 night);
-/// _groupId is the id without the time digit.
+/// _groupId is the id without the time digit. A dungeon is a component on its own object under
+/// DungeonManager.
 /// </summary>
-public class Dungeon
+public class Dungeon : MonoBehaviour
 {
 	public string _id;
 	public string _name;

@@ -11,7 +11,7 @@ public class DungeonManager : MonoBehaviour
 	{
 		foreach (XmlNode _element in GameDataUtility.getRowsFromXml(_xml, "DUNGEON"))
 		{
-			Dungeon dungeon = new Dungeon();
+			Dungeon dungeon = new GameObject().AddComponent<Dungeon>();
 			dungeon._id = GameDataUtility.getAttributeFromXmlNode(_element, "ID", string.Empty);
 			dungeon._name = GameDataUtility.getAttributeFromXmlNode(_element, "NAME", string.Empty);
 			dungeon._type = GameDataUtility.getAttributeFromXmlNode(_element, "TYPE", string.Empty);
@@ -21,6 +21,8 @@ public class DungeonManager : MonoBehaviour
 			{
 				dungeon._stage_list.Add(createStageWithXml(_stageElement));
 			}
+			dungeon.gameObject.name = "Dungeon-" + dungeon._id;
+			dungeon.transform.parent = this.transform;
 			_list.Add(dungeon);
 		}
 		yield return null;
