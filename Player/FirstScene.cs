@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using com.pelroFen.chaosSphere.client;
 using Sfs2X;
 using UnityEngine;
@@ -39,8 +40,13 @@ namespace Player
             }
 
             GameObject camera = new GameObject("Camera");
-            Inactive("Message_Popup_Panel", camera.transform).AddComponent<PopupPanel_Setting>();
-            camera.transform.Find("Message_Popup_Panel").gameObject.SetActive(true);
+            GameObject popup = Inactive("Message_Popup_Panel", camera.transform);
+            Child<UILabel>(popup, "Title_Label");
+            Child<UILabel>(popup, "Message_Label");
+            Child<UIButton>(popup, "OK_Button");
+            Child<UIButton>(popup, "Cancel_Button");
+            popup.AddComponent<PopupPanel_Setting>();
+            popup.SetActive(true);
 
             GameObject service = Inactive("Game_Service_Manager", null);
             service.AddComponent<Game_Service_Manager>().game_mode = clientMode ? Game_Service_Manager.GAME_MODE.CLIENT : Game_Service_Manager.GAME_MODE.SERVER;
@@ -113,10 +119,14 @@ namespace Player
             new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>();
             new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>();
             new GameObject("Game_ResourcePool_Manager").AddComponent<Game_ResourcePool_Manager>();
-            new GameObject("Game_Analytics_Manager").AddComponent<Game_Analytic_Manager>();
+            GameObject analytics = new GameObject("Game_Analytics_Manager");
+            analytics.AddComponent<Game_Analytic_Manager>();
             GameObject notification = new GameObject("Game_Notification");
-            notification.AddComponent<Game_Notification_Manager>();
+            Game_Notification_Manager notificationManager = notification.AddComponent<Game_Notification_Manager>();
+            notificationManager.announceLabel = Child<UILabel>(notification, "Announce_Label");
             notification.AddComponent<QuestNotificationController>();
+
+            Wire(service, system, update, notification, analytics);
 
             // Objects become active together, as a loaded scene's do: every Awake sees them all.
             service.SetActive(true);
@@ -134,6 +144,36 @@ namespace Player
             Server = null;
         }
 
+        /// <summary>
+        /// The references the scene sets in the inspector: each empty public field of a first-scene
+        /// script that holds one of the game's scripts gets the one of that type the scene holds.
+        /// </summary>
+        private static void Wire(params GameObject[] roots)
+        {
+            List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+            foreach (GameObject root in roots)
+            {
+                foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>(true))
+                {
+                    if (script.GetType().Assembly == typeof(Game_System_Manager).Assembly)
+                    {
+                        scripts.Add(script);
+                    }
+                }
+            }
+            foreach (MonoBehaviour script in scripts)
+            {
+                foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    MonoBehaviour match = scripts.Find(other => field.FieldType.IsInstanceOfType(other));
+                    if (match != null && (UnityEngine.Object)field.GetValue(script) == null)
+                    {
+                        field.SetValue(script, match);
+                    }
+                }
+            }
+        }
+
         private static GameObject Inactive(string name, Transform parent)
         {
             GameObject go = new GameObject(name);
@@ -145,9 +185,9 @@ namespace Player
             return go;
         }
 
-        private static T Child<T>(GameObject parent) where T : Component
+        private static T Child<T>(GameObject parent, string name = null) where T : Component
         {
-            GameObject child = new GameObject(typeof(T).Name);
+            GameObject child = new GameObject(name ?? typeof(T).Name);
             child.transform.SetParent(parent.transform, false);
             return child.AddComponent<T>();
         }
