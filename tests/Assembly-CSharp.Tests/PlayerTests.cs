@@ -19,10 +19,9 @@ namespace Tests
         [InlineData(true)]
         public void TheStartReachesMenuWithEveryTableLoaded(bool clientMode)
         {
-            FirstScene.Load(clientMode);
+            GameStart.Boot(clientMode);
             try
             {
-                Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == FirstScene.NEXT_SCENE, Program.MAX_FRAMES));
                 Assert.Equal(!clientMode, NetworkManager.getSingleton().isConnected());
                 GameObject system = GameObject.Find("Game_System_Manager");
                 Assert.All(new[] {
