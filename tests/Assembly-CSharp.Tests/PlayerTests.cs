@@ -1,19 +1,17 @@
-using System.Collections;
 using com.pelroFen.chaosSphere.client;
-using Player;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
 {
     public class PlayerTests
     {
-        private static int Rows<T>(GameObject system, System.Func<T, ICollection> list) where T : Component
+        private static T M<T>(GameObject system) where T : Component
         {
-            return list(system.GetComponentInChildren<T>()).Count;
+            return system.GetComponentInChildren<T>();
         }
 
+        /// <summary>The start in each mode: connected or offline, every table built into its manager, then Menu.</summary>
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -24,20 +22,35 @@ namespace Tests
             {
                 Assert.Equal(!clientMode, NetworkManager.getSingleton().isConnected());
                 GameObject system = GameObject.Find("Game_System_Manager");
-                Assert.All(new[] {
-                    Rows<ItemManager>(system, m => m._list), Rows<SkillManager>(system, m => m._list), Rows<TalentManager>(system, m => m._list),
-                    Rows<ConditionManager>(system, m => m._list), Rows<ConditionManager>(system, m => m._groupList), Rows<CraftManager>(system, m => m._list),
-                    Rows<DungeonManager>(system, m => m._list), Rows<MonsterGroupManager>(system, m => m._list), Rows<TreasureManager>(system, m => m._list),
-                    Rows<QuestManager>(system, m => m._list), Rows<RewardManager>(system, m => m._list), Rows<EventDataManager>(system, m => m._list),
-                    Rows<ShopManager>(system, m => m._list), Rows<ItemPackManager>(system, m => m._list), Rows<PvPAiManager>(system, m => m._list),
-                    Rows<StatusEffectManager>(system, m => m._list), Rows<CharacterManager>(system, m => m._monsterList),
-                    Rows<CharacterManager>(system, m => m.legendList) }, rows => Assert.True(rows > 0));
-                Assert.Equal(clientMode, Rows<UserDataManager>(system, m => m._list) > 0);
-                Assert.True(Localization.Exists("label_checking_content"));
+                Assert.Equal(4, M<PvPAiManager>(system)._list.Count);
+                Assert.Equal(4, M<EventDataManager>(system)._list.Count);
+                Assert.Equal(3, M<QuestManager>(system)._list.Count);
+                Assert.Equal(6, M<RewardManager>(system)._list.Count);
+                Assert.Equal(4, M<TreasureManager>(system)._list.Count);
+                Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
+                Assert.Equal(4, M<DungeonManager>(system)._list.Count);
+                Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
+                Assert.Equal(16, M<ConditionManager>(system)._list.Count);
+                Assert.NotEmpty(M<ConditionManager>(system)._groupList);
+                Assert.Equal(3, M<CraftManager>(system)._list.Count);
+                Assert.Equal(8, M<TalentManager>(system)._list.Count);
+                Assert.Equal(13, M<SkillManager>(system)._list.Count);
+                Assert.Equal(18, M<ItemManager>(system)._list.Count);
+                Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
+                Assert.Equal(4, M<ShopManager>(system)._list.Count);
+                Assert.Equal(2, system.GetComponent<CompleteProject.Monetize_Manager>().productList.Count);
+                Assert.True(M<StoryManager>(system).HaveSceneId("0000_intro_belphegor_battle"));
+                Assert.Equal("Great Sword", Localization.GetWithEngLanguage("item_name_greatsword"));
+                CharacterManager characters = M<CharacterManager>(system);
+                Assert.Equal(4, characters._monsterList.Count);
+                Assert.Equal("2102011", characters.legendList[0]._learnSkillList[0]._id);
+                // Only the offline mode reads the user and player tables.
+                Assert.Equal(clientMode ? 1 : 0, M<UserDataManager>(system)._list.Count);
+                Assert.Equal(clientMode ? 2 : 0, characters._playerList.Count);
             }
             finally
             {
-                FirstScene.Unload();
+                Player.FirstScene.Unload();
             }
         }
     }
