@@ -1,0 +1,175 @@
+using com.pelroFen.chaosSphere.client;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Server = GameServer.GameServer;
+
+namespace Tests
+{
+    /// <summary>Jobs 1-12: the start, the account and the characters, from the Player's boot.</summary>
+    public class Jobs11Tests : System.IDisposable
+    {
+        private Server server;
+
+        private static readonly Application.LogCallback log = (c, st, t) => System.IO.File.AppendAllText("/tmp/j11/log", t + ": " + c + "\n");
+
+        public Jobs11Tests()
+        {
+            Application.logMessageReceived += log;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= log;
+            Player.FirstScene.Unload();
+        }
+
+        private static T Make<T>(string path) where T : Component
+        {
+            Transform parent = null;
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
+        }
+
+        private static string Scene()
+        {
+            return SceneManager.GetActiveScene().name;
+        }
+
+        /// <summary>Boots to Menu and logs in as a guest from the login popup; the game goes on to Class_select.</summary>
+        private Login_Extra BootAndLogin()
+        {
+            server = GameStart.Boot(false);
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            Engine.Step();
+            login.OnClickGuestLogin();
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            return login;
+        }
+
+        /// <summary>
+        /// Class_select's part for the camp and creation views: MainCamera (HomeCameraController),
+        /// the creation panel under UI_Root/Camera (Character_Custom_Manager, Select_char on the
+        /// confirm button), the selected-character panel and the chat overlay.
+        /// </summary>
+        private static HomeCameraController ClassSelect()
+        {
+            Assert.Equal("Class_select", Scene());
+            string panel = "UI_Root/Camera/Anchor/Create_Character_Panel/";
+            foreach (string label in new[] { "Character_Profile_Panel/Character_name", "Character_Profile_Panel/detail", "PlayerNameFrame/Name_Button/Label", "TutorialDecisionFrame/Name_Header" })
+            {
+                Make<UILabel>(panel + label);
+            }
+            foreach (string sprite in new[] { "Male_portrait", "Male_portrait/Leg", "Female_portrait", "Female_portrait/Leg", "Character_Profile_Panel/Character_Profile/Gender_icon" })
+            {
+                Make<UISprite>(panel + sprite);
+            }
+            Make<UILabel>(panel + "Create_Char_Option_Panel/Class_Label");
+            Make<UILabel>(panel + "Create_Char_Option_Panel/Explain_Label");
+            Make<Transform>(panel + "Create_Char_Option_Panel/Back");
+            Make<Transform>(panel + "Create_Char_Option_Panel/Cover");
+            Make<Transform>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor");
+            Make<Character_Custom_Manager>("UI_Root/Camera");
+            Make<UILabel>("Message_Box/Frame/Inner_Frame/Body");
+            Make<UIWidget>("Black_fade");
+            Make<Transform>("Paticle_Select_Char");
+            Make<UILabel>("Select_Character_Panel/Name_Button/Label");
+            Make<UISprite>("Select_Character_Panel/Job_Icon");
+            Make<UIInput>("Delete_Button/Frame/Textbox");
+            Make<HomeButtonController>("Delete_Button/Confirm").ButtonNum = 7;
+            Make<HomeButtonController>("Select_Character_Panel/Play_Button").ButtonNum = 5;
+            Select_char confirm = Make<Select_char>(panel + "PlayerNameFrame/CONFIRM_Button");
+            confirm.skipTutorialButton = Make<Transform>(panel + "TutorialDecisionFrame/Skip_Button").gameObject;
+            if (GameObject.FindWithTag("Chat") == null)
+            {
+                Chat_Controller chat = Make<Chat_Controller>("Chat/Chat_Panel");
+                ChatUIController overlay = Make<ChatUIController>("Chat");
+                overlay.gameObject.tag = "Chat";
+                overlay.chatController = chat;
+                overlay.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
+            }
+            HomeCameraController camp = Make<HomeCameraController>("MainCamera");
+            Engine.Run(10);
+            return camp;
+        }
+
+        /// <summary>The player clicks a slot, picks a job and gender, types a name and confirms.</summary>
+        private static void Create(HomeCameraController camp, string name, int job, int sex)
+        {
+            GameObject slot = camp.Get_SlotList().Find(s => s.name.StartsWith("Empty_Slot"));
+            slot.SendMessage("OnClick");
+            Custom_Char_Button jobButton = Make<Custom_Char_Button>("UI_Root/Camera/Anchor/Create_Character_Panel/Create_Char_Option_Panel/Job" + job);
+            jobButton.button_num = job;
+            Custom_Char_Button sexButton = Make<Custom_Char_Button>("UI_Root/Camera/Anchor/Create_Character_Panel/Create_Char_Option_Panel/Sex" + sex);
+            sexButton.isSexButton = true;
+            sexButton.button_num = sex;
+            Engine.Step();
+            jobButton.SendMessage("OnClick");
+            sexButton.SendMessage("OnClick");
+            Type(name);
+        }
+
+        private static void Type(string name)
+        {
+            GameObject.Find("PlayerNameFrame/Name_Button/Label").GetComponent<UILabel>().text = name;
+            GameObject.Find("PlayerNameFrame/CONFIRM_Button").SendMessage("OnClick");
+        }
+
+        [Fact]
+        public void CreatingTheFirstCharacterStoresItOnTheServerAndStartsTheTutorialBattle()
+        {
+            BootAndLogin();
+            HomeCameraController camp = ClassSelect();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            Assert.Empty(characters._playerList);
+
+            Create(camp, "Ar", 2, 2);
+            Engine.Run(5);
+            Assert.Equal(Localization.Get("label_msg_nameshort"), GameObject.Find("Message_Box/Frame/Inner_Frame/Body").GetComponent<UILabel>().text);
+            Assert.Empty(characters._playerList);
+
+            Type("Aria");
+
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading", 300));
+            Assert.Equal("Battle", PlayerPrefs.GetString("Next_Scene"));
+            // The tutorial battle is played with the legend character in the new one's place.
+            Assert.Equal("001", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+            PlayerCharacter created = characters.legendList[1];
+            Assert.Equal("Aria", created._name);
+            Assert.Equal("mage", created._job);
+            Assert.Equal("female", created._gender);
+        }
+
+        [Fact]
+        public void ChoosingACharacterInTheCampTakesItHome()
+        {
+            BootAndLogin();
+            HomeCameraController camp = ClassSelect();
+            Create(camp, "Aria", 2, 2);
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading", 300));
+            // Back in the camp later: the list comes from the server again.
+            GameStart.Service<CharacterSystem_Service>().sendRequestCharacterList();
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            camp = ClassSelect();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            Assert.Equal("Aria", characters._playerList[0]._name);
+
+            camp.Get_SlotList()[0].SendMessage("OnClick");
+            Assert.Equal("LV 1 Aria", GameObject.Find("Select_Character_Panel/Name_Button/Label").GetComponent<UILabel>().text);
+            GameObject.Find("Select_Character_Panel/Play_Button").SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => camp.finishTranToHome, 300));
+            Assert.Equal(0, characters.characterIndex);
+            Assert.Equal("30", characters.GetCurrentPlayerCharacter()._current_energy);
+        }
+    }
+}
