@@ -49,6 +49,7 @@ namespace Tests
         private Login_Extra BootAndLogin()
         {
             server = GameStart.Boot(false);
+            ScenePopup();
             Login_Extra login = Make<Login_Extra>("Login_Popup");
             Engine.Step();
             login.OnClickGuestLogin();
@@ -64,6 +65,7 @@ namespace Tests
         private static HomeCameraController ClassSelect()
         {
             Assert.Equal("Class_select", Scene());
+            ScenePopup();
             string panel = "UI_Root/Camera/Anchor/Create_Character_Panel/";
             foreach (string label in new[] { "Character_Profile_Panel/Character_name", "Character_Profile_Panel/detail", "PlayerNameFrame/Name_Button/Label", "TutorialDecisionFrame/Name_Header" })
             {
@@ -149,17 +151,42 @@ namespace Tests
             Assert.Equal("female", created._gender);
         }
 
-        [Fact]
-        public void ChoosingACharacterInTheCampTakesItHome()
+        /// <summary>Logged in with one character made in the camp (its tutorial battle left at once), back in the camp.</summary>
+        private HomeCameraController CampWithCharacter()
         {
             BootAndLogin();
             HomeCameraController camp = ClassSelect();
             Create(camp, "Aria", 2, 2);
             Assert.True(Engine.RunUntil(() => Scene() == "Loading", 300));
-            // Back in the camp later: the list comes from the server again.
             GameStart.Service<CharacterSystem_Service>().sendRequestCharacterList();
             Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
-            camp = ClassSelect();
+            return ClassSelect();
+        }
+
+        private static PopupPanel_Setting Popup()
+        {
+            return GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
+        }
+
+        /// <summary>The scene's own message popup, under the scene's UI camera.</summary>
+        private static void ScenePopup()
+        {
+            if (GameObject.Find("Camera/Message_Popup_Panel") == null)
+            {
+                foreach (string child in new[] { "Title_Label", "Message_Label" })
+                {
+                    Make<UILabel>("UI_Root/Camera/Message_Popup_Panel/" + child);
+                }
+                Make<UIButton>("UI_Root/Camera/Message_Popup_Panel/OK_Button");
+                Make<UIButton>("UI_Root/Camera/Message_Popup_Panel/Cancel_Button");
+                Make<PopupPanel_Setting>("UI_Root/Camera/Message_Popup_Panel");
+            }
+        }
+
+        [Fact]
+        public void ChoosingACharacterInTheCampTakesItHome()
+        {
+            HomeCameraController camp = CampWithCharacter();
             CharacterManager characters = GameStart.Manager<CharacterManager>();
             Assert.Equal("Aria", characters._playerList[0]._name);
 
@@ -170,6 +197,52 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => camp.finishTranToHome, 300));
             Assert.Equal(0, characters.characterIndex);
             Assert.Equal("30", characters.GetCurrentPlayerCharacter()._current_energy);
+        }
+    
+        [Fact]
+        public void DeletingACharacterNeedsItsNameTypedThenFreesItsSlot()
+        {
+            HomeCameraController camp = CampWithCharacter();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            camp.Get_SlotList()[0].SendMessage("OnClick");
+            UIInput confirmName = GameObject.Find("Delete_Button/Frame/Textbox").GetComponent<UIInput>();
+
+            confirmName.value = "Arya";
+            GameObject.Find("Delete_Button/Confirm").SendMessage("OnClick");
+            Assert.Equal(Notification_Popup_Message.CheckMessage("invalidName"), Popup().GetMessage());
+            Assert.Single(characters._playerList);
+
+            confirmName.value = "Aria";
+            GameObject.Find("Delete_Button/Confirm").SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => characters._playerList.Count == 0, 300));
+            Engine.Run(10);
+            Assert.Equal(new[] { "Empty_Slot1", "Empty_Slot2", "Empty_Slot3", "Lock_Slot4" }, camp.Get_SlotList().ConvertAll(x => x.name));
+            Assert.Empty(server.Accounts[0].Heroes);
+        }
+
+        [Fact]
+        public void ALockedSlotIsBoughtWithDiamondsOnlyWhenThereAreEnough()
+        {
+            BootAndLogin();
+            HomeCameraController camp = ClassSelect();
+            UserDataManager users = GameStart.Manager<UserDataManager>();
+            Assert.Equal("Lock_Slot4", camp.Get_SlotList()[3].name);
+
+            camp.Get_SlotList()[3].SendMessage("OnClick");
+            Popup().okButton.gameObject.SendMessage("OnClick");
+            Engine.Run(20);
+            Assert.Equal("3", users.GetCurrentUserData()._maxCharacterSlot);
+
+            server.Accounts[0].Gem = 150;
+            camp.Get_SlotList()[3].SendMessage("OnClick");
+            Assert.Equal(Localization.Get("label_msg_buycharacterslot"), Popup().GetMessage());
+            Popup().okButton.gameObject.SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => users.GetCurrentUserData()._maxCharacterSlot == "4", 300));
+            Engine.Run(10);
+            Assert.Equal("Empty_Slot4", camp.Get_SlotList()[3].name);
+            Assert.Equal(50, server.Accounts[0].Gem);
         }
     }
 }
