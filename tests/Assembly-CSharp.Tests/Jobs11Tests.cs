@@ -244,5 +244,103 @@ namespace Tests
             Assert.Equal("Empty_Slot4", camp.Get_SlotList()[3].name);
             Assert.Equal(50, server.Accounts[0].Gem);
         }
+    
+        /// <summary>The option panel of the home lobby: every object its inspector fields name, made under it.</summary>
+        private static Option_Controller Options()
+        {
+            GameObject panel = new GameObject("Option_Panel");
+            Option_Controller options = panel.AddComponent<Option_Controller>();
+            foreach (System.Reflection.FieldInfo field in typeof(Option_Controller).GetFields())
+            {
+                if (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType))
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.parent = panel.transform;
+                    System.Type type = field.FieldType == typeof(Collider) ? typeof(BoxCollider) : field.FieldType;
+                    field.SetValue(options, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
+                }
+            }
+            Make<Transform>("Option_Panel/ACCOUNT_Panel/Itemcode");
+            Engine.Step();
+            return options;
+        }
+
+        [Fact]
+        public void LoggingOutFromTheOptionsGoesBackToMenuAndForgetsTheLogin()
+        {
+            BootAndLogin();
+            ClassSelect();
+            UserDataManager users = GameStart.Manager<UserDataManager>();
+            Assert.NotEmpty(users._list);
+
+            Options().Logout();
+
+            Assert.True(Engine.RunUntil(() => Scene() == "Menu", 300));
+            Assert.Equal("offline", PlayerPrefs.GetString("PlayerStatus"));
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("LoginType"));
+            Assert.Empty(users._list);
+            Assert.True(NetworkManager.getSingleton().isConnected());
+        }
+
+        [Fact]
+        public void FacebookLoginFromTheLoginPopupLogsInWithTheFacebookIdentity()
+        {
+            server = GameStart.Boot(false);
+            ScenePopup();
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            Engine.Step();
+
+            login.OnClickFacebookLogin();
+
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            Assert.Equal("facebook", PlayerPrefs.GetString("LoginType"));
+            Assert.Equal(Facebook.Unity.AccessToken.CurrentAccessToken.UserId, server.Accounts[0].SocialId);
+            Assert.Equal(Facebook.Unity.AccessToken.CurrentAccessToken.UserId, PlayerPrefs.GetString("SocialId"));
+        }
+
+        [Fact]
+        public void LinkingFacebookToAGuestLetsTheFacebookLoginReachTheSameAccount()
+        {
+            HomeCameraController camp = CampWithCharacter();
+            Option_Controller options = Options();
+            Assert.True(options.Facebook_Button.enabled);
+
+            options.Facebook_Connect();
+
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("LoginType") == "facebook", 300));
+            Assert.False(options.Facebook_Button.enabled);
+            options.Logout();
+            Assert.True(Engine.RunUntil(() => Scene() == "Menu", 300));
+            ScenePopup();
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            Engine.Step();
+            login.OnClickFacebookLogin();
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            Assert.Single(server.Accounts);
+            Assert.Equal("Aria", GameStart.Manager<CharacterManager>()._playerList[0]._name);
+        }
+
+        [Fact]
+        public void ForgottenPasswordIsAskedForInThePreGameZone()
+        {
+            server = GameStart.Boot(false);
+            ScenePopup();
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            login.forgetUsernameInput = Make<UIInput>("Login_Popup/Forget/Username");
+            Engine.Step();
+            server.Accounts.Add(new GameServer.Account { Id = 99, Name = "hero42" });
+            login.forgetUsernameInput.value = "hero42";
+
+            login.OnClickForgetPassword();
+
+            Assert.True(Engine.RunUntil(() => Popup().isShow, 300));
+            Assert.Equal(Notification_Popup_Message.CheckMessage("forgetPasswordSuccess"), Popup().GetMessage());
+            // The service leaves the pre-game zone after a success, so a second request logs in there again.
+            Popup().cancelButton.gameObject.SendMessage("OnClick");
+            login.forgetUsernameInput.value = "nobody1";
+            login.OnClickForgetPassword();
+            Assert.True(Engine.RunUntil(() => Popup().isShow, 300));
+            Assert.Equal(Notification_Popup_Message.CheckMessage("invalidUsernameOrPassword"), Popup().GetMessage());
+        }
     }
 }
