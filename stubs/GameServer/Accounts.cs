@@ -217,7 +217,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
                 if (h.Energy >= MAX_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, REFILL_GEM);
+                SpendGem(h.Account, ENERGY_REFILL_GEM);
                 h.Energy = MAX_ENERGY;
                 h.LastEnergy = Now;
                 SFSObject r = Ok();

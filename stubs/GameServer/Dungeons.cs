@@ -16,7 +16,7 @@ namespace GameServer
     {
         public const int PATH_LENGTH = 12;
         public const int GUILD_BOSS_ENTRIES = 3;
-        public const int DAILY_QUOTA = 3;
+        public const int DAILY_QUOTA = 5; // the client's MAXDAILYENERGY
         private static readonly string[] BLOCK_EVENTS = { "battle", "treasure_chest", "shrine", "none", "none", "fishing_game", "none", "mining_game" };
 
         internal static string BlockId(int column)
@@ -207,7 +207,7 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 if (h.DailyQuota >= DAILY_QUOTA) throw new Refusal("quotaFull");
-                SpendGem(h.Account, REFILL_GEM);
+                SpendGem(h.Account, DAILY_RESET_GEM);
                 h.DailyQuota = DAILY_QUOTA;
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);

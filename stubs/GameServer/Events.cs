@@ -188,7 +188,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
                 if (h.TournamentEnergy >= MAX_EVENT_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, REFILL_GEM);
+                SpendGem(h.Account, EVENT_REFILL_GEM);
                 h.TournamentEnergy = MAX_EVENT_ENERGY;
                 h.LastTournamentEnergy = Now;
                 SFSObject r = Ok();
@@ -284,7 +284,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
                 if (h.PvpEnergy >= MAX_EVENT_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, REFILL_GEM);
+                SpendGem(h.Account, EVENT_REFILL_GEM);
                 h.PvpEnergy = MAX_EVENT_ENERGY;
                 h.LastPvpEnergy = Now;
                 SFSObject r = Ok();

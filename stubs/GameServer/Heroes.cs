@@ -23,10 +23,15 @@ namespace GameServer
     {
         public const int START_GOLD = 500;
         public const int MAX_ENERGY = 30;
-        public const int ENERGY_MINUTES = 6;
-        public const int MAX_EVENT_ENERGY = 5;
-        public const int EVENT_ENERGY_MINUTES = 30;
+        // the client's GameConstantUtility (WAITSEC, MAXPVPENERGY/MAXTOWERENERGY, WAITTOWERSEC) and
+        // the prices its refill popups name (label_use30diamond, label_use100diamond, label_use50diamondResetDaily)
+        public const int ENERGY_MINUTES = 30;
+        public const int MAX_EVENT_ENERGY = 6;
+        public const int EVENT_ENERGY_MINUTES = 60;
         public const int REFILL_GEM = 10;
+        public const int ENERGY_REFILL_GEM = 30;
+        public const int EVENT_REFILL_GEM = 100;
+        public const int DAILY_RESET_GEM = 50;
         public const int SLOT_GEM = 20;
         public const int CHARACTER_SLOT_GEM = 100;
         public const int SLOT_STEP = 5;

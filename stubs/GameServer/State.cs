@@ -67,7 +67,7 @@ namespace GameServer
         public int ImmortalScore;
         public string Tutorial = "00101";
         public int CommandSphere;
-        public int DailyQuota = 3;
+        public int DailyQuota = GameServer.DAILY_QUOTA;
         public DateTime LastActive;
         public readonly List<Inventory> Inventory = new List<Inventory>();
         public readonly Dictionary<int, int> Skills = new Dictionary<int, int>();

@@ -342,5 +342,71 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => Popup().isShow, 300));
             Assert.Equal(Notification_Popup_Message.CheckMessage("invalidUsernameOrPassword"), Popup().GetMessage());
         }
+    
+        /// <summary>The chosen character at home (the camp's first slot, its play button).</summary>
+        private HomeCameraController Home(HomeCameraController camp)
+        {
+            camp.Get_SlotList()[0].SendMessage("OnClick");
+            GameObject.Find("Select_Character_Panel/Play_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => camp.finishTranToHome, 300));
+            return camp;
+        }
+
+        /// <summary>A currency or energy tab of the home panel, of the inspector type given.</summary>
+        private static ShowMoneyAndDiamond Tab(string name, int type)
+        {
+            string path = "UI_Root/Camera/Anchor/Home_Panel/" + name;
+            Make<UILabel>(path + "/Label");
+            Make<UILabel>(path + "/Time_Frame/Time_Label");
+            Make<ShowEnergyTime>(path + "/Time_Frame/Time_Label");
+            for (int i = 1; i <= 6; i++)
+            {
+                Make<UISprite>(path + "/Icon_Energy_" + i + "_Active");
+            }
+            ShowMoneyAndDiamond tab = Make<ShowMoneyAndDiamond>(path);
+            tab.type = type;
+            Engine.Step();
+            return tab;
+        }
+
+        private static string Text(ShowMoneyAndDiamond tab, string child = "Label")
+        {
+            return tab.transform.Find(child).GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void EnergyTabCountsDownToTheNextPointAndRefillsWithDiamonds()
+        {
+            HomeCameraController camp = CampWithCharacter();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.Energy = 20;
+            hero.LastEnergy = server.Now.AddMinutes(-45);
+            Home(camp);
+            ShowMoneyAndDiamond energy = Tab("Energy_Tab", 2);
+            ShowMoneyAndDiamond diamonds = Tab("Diamond_Tab", 0);
+
+            energy.SetValue();
+            diamonds.SetValue();
+            Assert.Equal("21/30", Text(energy));
+            Assert.Equal("50", Text(diamonds));
+            Engine.Run(100);
+            Assert.Matches("^1[45]:[0-9]{2}$", Text(energy, "Time_Frame/Time_Label"));
+
+            energy.SendMessage("OnClick");
+            Assert.StartsWith(Localization.Get("label_use30diamond") + "30", Popup().GetMessage());
+            Popup().okButton.gameObject.SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => Text(energy) == "30/30", 300));
+            Assert.Equal("20", Text(diamonds));
+            Assert.Equal(Localization.Get("label_max"), Text(energy, "Time_Frame/Time_Label"));
+            Assert.Equal(30, hero.Energy);
+
+            // Not enough diamonds for the next refill: the server's refusal shows in the popup.
+            hero.Energy = 3;
+            energy.SendMessage("OnClick");
+            Popup().okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => Popup().GetMessage() == Notification_Popup_Message.CheckMessage("notEnoughGem"), 300));
+            Assert.Equal("20", Text(diamonds));
+        }
     }
 }
