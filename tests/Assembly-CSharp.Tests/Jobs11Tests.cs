@@ -408,5 +408,33 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => Popup().GetMessage() == Notification_Popup_Message.CheckMessage("notEnoughGem"), 300));
             Assert.Equal("20", Text(diamonds));
         }
+    
+        [Theory]
+        [InlineData(4, 100)]
+        [InlineData(5, 100)]
+        [InlineData(6, 50)]
+        public void PvpTowerAndDailyTabsRefillThroughTheirOwnSystems(int type, int price)
+        {
+            HomeCameraController camp = CampWithCharacter();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.PvpEnergy = 2;
+            hero.TournamentEnergy = 2;
+            hero.DailyQuota = 1;
+            server.Accounts[0].Gem = 200;
+            Home(camp);
+            ShowMoneyAndDiamond tab = Tab("Energy_Tab", type);
+            ShowMoneyAndDiamond diamonds = Tab("Diamond_Tab", 0);
+            tab.SetValue();
+            diamonds.SetValue();
+            System.Func<string> shown = () => type == 6 ? Text(tab) : (tab.transform.Find("Icon_Energy_6_Active").GetComponent<UISprite>().alpha == 1f ? "full" : "not full");
+            Assert.Equal(type == 6 ? "1/5" : "not full", shown());
+
+            tab.SendMessage("OnClick");
+            Popup().okButton.gameObject.SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => Text(diamonds) == (200 - price).ToString(), 300));
+            Assert.Equal(type == 6 ? "5/5" : "full", shown());
+            Assert.Equal(new[] { 6, 6, 5 }[type - 4], new[] { hero.PvpEnergy, hero.TournamentEnergy, hero.DailyQuota }[type - 4]);
+        }
     }
 }
