@@ -11,16 +11,8 @@ namespace Tests
     {
         private Server server;
 
-        private static readonly Application.LogCallback log = (c, st, t) => System.IO.File.AppendAllText("/tmp/j11/log", t + ": " + c + "\n");
-
-        public Jobs11Tests()
-        {
-            Application.logMessageReceived += log;
-        }
-
         public void Dispose()
         {
-            Application.logMessageReceived -= log;
             Player.FirstScene.Unload();
         }
 
@@ -435,6 +427,42 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => Text(diamonds) == (200 - price).ToString(), 300));
             Assert.Equal(type == 6 ? "5/5" : "full", shown());
             Assert.Equal(new[] { 6, 6, 5 }[type - 4], new[] { hero.PvpEnergy, hero.TournamentEnergy, hero.DailyQuota }[type - 4]);
+        }
+    
+        [Fact]
+        public void ALostConnectionReconnectsLogsInAgainAndChoosesTheSameCharacter()
+        {
+            HomeCameraController camp = Home(CampWithCharacter());
+            Game_Time_Manager clock = GameStart.Manager<Game_Time_Manager>();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.LastActive = System.DateTime.MinValue;
+
+            // The server stops answering the keep-alive: the client drops the link, then connects and logs in by itself.
+            server.AnswerKeepAlive = false;
+            Assert.True(Engine.RunUntil(() => hero.LastActive != System.DateTime.MinValue, (int)(120f / Engine.FrameTime)));
+            server.AnswerKeepAlive = true;
+            Engine.Run(100);
+            Assert.True(NetworkManager.getSingleton().isLoggedIn());
+            Assert.Equal("online", PlayerPrefs.GetString("PlayerStatus"));
+            Assert.Equal("Class_select", Scene());
+            Assert.False(Popup().isShow);
+            Assert.Single(server.Accounts);
+            Assert.InRange((clock.Get_CurrentGameTime() - server.Now).TotalSeconds, -5, 5);
+        }
+
+        [Fact]
+        public void AKickedPlayerIsToldSoAndSentBackToMenu()
+        {
+            Home(CampWithCharacter());
+
+            Assert.True(server.Kick(PlayerPrefs.GetString("DeviceId"), "kick"));
+
+            Assert.True(Engine.RunUntil(() => Popup().isShow, 100));
+            Assert.Equal(Localization.Get("label_msg_disconnectfromserver"), Popup().GetMessage());
+            Popup().cancelButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => Scene() == "Menu", 100));
+            Assert.Equal("offline", PlayerPrefs.GetString("PlayerStatus"));
+            Assert.True(Engine.RunUntil(() => NetworkManager.getSingleton().isConnected(), 100));
         }
     }
 }
