@@ -464,5 +464,30 @@ namespace Tests
             Assert.Equal("offline", PlayerPrefs.GetString("PlayerStatus"));
             Assert.True(Engine.RunUntil(() => NetworkManager.getSingleton().isConnected(), 100));
         }
+    
+        [Fact]
+        public void OfflineTheCampPlaysAndDeletesTheTablesCharactersWithoutTheServer()
+        {
+            GameStart.Boot(true);
+            SceneManager.LoadScene("Class_select");
+            HomeCameraController camp = ClassSelect();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            int owned = characters._playerList.Count;
+            Assert.True(owned > 1);
+
+            camp.Get_SlotList()[1].SendMessage("OnClick");
+            GameObject.Find("Select_Character_Panel/Play_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => camp.finishTranToHome, 300));
+            Assert.Equal(1, characters.characterIndex);
+
+            camp.TransitionToCampFromHome();
+            camp.Get_SlotList()[0].SendMessage("OnClick");
+            string deleted = characters._playerList[0]._id;
+            GameObject.Find("Delete_Button/Confirm").SendMessage("OnClick");
+            Engine.Run(10);
+            Assert.Equal(owned - 1, characters._playerList.Count);
+            Assert.DoesNotContain(characters._playerList, c => c._id == deleted);
+            Assert.Equal("Empty_Slot" + owned, camp.Get_SlotList()[owned - 1].name);
+        }
     }
 }
