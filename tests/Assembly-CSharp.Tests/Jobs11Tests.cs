@@ -489,5 +489,30 @@ namespace Tests
             Assert.DoesNotContain(characters._playerList, c => c._id == deleted);
             Assert.Equal("Empty_Slot" + owned, camp.Get_SlotList()[owned - 1].name);
         }
+    
+        [Fact]
+        public void TheUpdateBarShowsTheCheckTheDownloadAndTheExtractionInTurn()
+        {
+            Player.FirstScene.Load(false);
+            UILabel progress = GameObject.Find("Game_Update_Bar/Label_Progress").GetComponent<UILabel>();
+            System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+            for (int frame = 0; frame < Player.Program.MAX_FRAMES && Scene() != "Menu"; frame++)
+            {
+                Engine.Step();
+                if (progress != null && (shown.Count == 0 || shown[shown.Count - 1] != progress.text))
+                {
+                    shown.Add(progress.text);
+                }
+            }
+
+            // The localization table is read last of all, so the bar may show its keys until then.
+            System.Func<string, string, bool> shows = (text, key) => text.StartsWith(key) || text.StartsWith(Localization.Get(key));
+            Assert.Equal("Menu", Scene());
+            Assert.True(shows(shown[0], "label_checking_content"));
+            int downloaded = shown.FindIndex(text => shows(text, "label_downloading_data") && text.EndsWith(" 100%"));
+            Assert.True(downloaded > 1);
+            Assert.True(shows(shown[downloaded + 1], "label_extracting_data"));
+            Assert.True(shown.Count - downloaded > 30);
+        }
     }
 }

@@ -204,6 +204,10 @@ namespace UnityEngine.SceneManagement
         {
             activeScene = new Scene(FirstSceneName);
             additiveScenes.Clear();
+            // a new run has no scripts listening yet
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
         }
     }
 }
