@@ -514,5 +514,25 @@ namespace Tests
             Assert.True(shows(shown[downloaded + 1], "label_extracting_data"));
             Assert.True(shown.Count - downloaded > 30);
         }
+    
+        [Theory]
+        [InlineData("walk", "Dungeon")]
+        [InlineData("battle", "Battle")]
+        public void ACharacterLeftInsideAStageIsChosenBackIntoItAtItsBlock(string playState, string scene)
+        {
+            HomeCameraController camp = CampWithCharacter();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.Run = new GameServer.StageRun { StageId = 1010100, Column = 4, Steps = 2, PlayState = playState };
+            hero.Run.SubStages.Add(101010001);
+
+            camp.Get_SlotList()[0].SendMessage("OnClick");
+            GameObject.Find("Select_Character_Panel/Play_Button").SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading", 300));
+            Assert.Equal(scene, PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("Walkway(0,4)", PlayerPrefs.GetString("Current_Floor"));
+            Assert.Equal(2, PlayerPrefs.GetInt("RemainMove"));
+            Assert.Equal("101010001", GameStart.Manager<CharacterManager>().GetCurrentPlayerCharacter()._currentSubStage);
+        }
     }
 }
