@@ -71,6 +71,8 @@ namespace Tests
             Make<UILabel>(panel + "Create_Char_Option_Panel/Explain_Label");
             Make<Transform>(panel + "Create_Char_Option_Panel/Back");
             Make<Transform>(panel + "Create_Char_Option_Panel/Cover");
+            Make<UIWidget>(panel + "PlayerNameFrame");
+            Make<UIWidget>(panel + "TutorialDecisionFrame");
             Make<Transform>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor");
             Make<Character_Custom_Manager>("UI_Root/Camera");
             Make<UILabel>("Message_Box/Frame/Inner_Frame/Body");
@@ -533,6 +535,28 @@ namespace Tests
             Assert.Equal("Walkway(0,4)", PlayerPrefs.GetString("Current_Floor"));
             Assert.Equal(2, PlayerPrefs.GetInt("RemainMove"));
             Assert.Equal("101010001", GameStart.Manager<CharacterManager>().GetCurrentPlayerCharacter()._currentSubStage);
+        }
+    
+        [Fact]
+        public void ASecondCharacterOffersToSkipTheTutorialAndSkippingReturnsToTheCamp()
+        {
+            HomeCameraController camp = CampWithCharacter();
+
+            Create(camp, "Bran", 1, 1);
+
+            Assert.True(Engine.RunUntil(() => GameObject.Find("TutorialDecisionFrame/Name_Header").GetComponent<UILabel>().text == "Bran", 300));
+            Engine.Run(20);
+            Assert.Equal(1f, GameObject.Find("TutorialDecisionFrame").GetComponent<UIWidget>().alpha);
+            Assert.Equal("Class_select", Scene());
+            GameServer.Hero bran = server.Accounts[0].Heroes[1];
+            Assert.Equal("warrior", bran.Job);
+
+            GameObject.Find("PlayerNameFrame/CONFIRM_Button").GetComponent<Select_char>().SkipTutorial();
+
+            Assert.True(Engine.RunUntil(() => bran.Tutorial == "00301", 300));
+            Assert.True(Engine.RunUntil(() => GameObject.Find("MainCamera") == null, 300));
+            Assert.Equal("Class_select", Scene());
+            Assert.Equal(2, GameStart.Manager<CharacterManager>()._playerList.Count);
         }
     }
 }
