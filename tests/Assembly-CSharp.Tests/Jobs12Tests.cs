@@ -52,6 +52,21 @@ namespace Tests
             return characters;
         }
 
+        /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
+        /// The effect pool it would fill has no prefabs here (no art ships), so its request is dropped.</summary>
+        private static bool ThroughLoading(string next)
+        {
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading" || Scene() == next, 600));
+            if (Scene() == "Loading")
+            {
+                Assert.Equal(next, PlayerPrefs.GetString("Next_Scene"));
+                PlayerPrefs.SetString("LoadResourceType", string.Empty);
+                Make<UILabel>("Progress_BAR");
+                Make<LoadingScene>("Loading").Content_Label = Make<UILabel>("Loading/Tip");
+            }
+            return Engine.RunUntil(() => Scene() == next, 600);
+        }
+
         /// <summary>A dungeon button of the Map scene's carousel (the mapdungeon bundle's STAGE_ prefab).</summary>
         private static Select_Dungeon DungeonButton(string id, Transform grid)
         {
@@ -84,5 +99,31 @@ namespace Tests
             Assert.False(GameStart.Service<DungeonSystem_Service>().CheckHardMode(101));
         }
 
+
+        /// <summary>In Select_Stage with stage 1010100 of dungeon 101 chosen, clicks Enter; runs to the Dungeon scene.</summary>
+        private Enter_Dungeon EnterStage(CharacterManager characters)
+        {
+            GameSceneUtility.LoadScene("Select_Stage");
+            Engine.Step();
+            characters.GetCurrentPlayerCharacter()._currentDungeon = "101";
+            characters.GetCurrentPlayerCharacter()._currentStage = "1010100";
+            Enter_Dungeon enter = Make<Enter_Dungeon>("Stage_Info_Panel/Detail/Enter_Button");
+            Engine.Step();
+            enter.gameObject.SendMessage("OnClick");
+            return enter;
+        }
+
+        [Fact]
+        public void EnteringAStageSpendsItsEnergyAndOpensTheDungeon()
+        {
+            CharacterManager characters = BootWithCharacter();
+            int energy = int.Parse(characters.GetCurrentPlayerCharacter()._current_energy);
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+
+            Assert.Equal(energy - 1, int.Parse(characters.GetCurrentPlayerCharacter()._current_energy));
+            Assert.StartsWith("101010", characters.GetCurrentPlayerCharacter()._currentStage);
+            Assert.Equal("Walkway(0,0)", PlayerPrefs.GetString("Current_Floor"));
+        }
     }
 }
