@@ -116,8 +116,10 @@ namespace Player
             barController.Label_Progress.transform.SetParent(bar.transform, false);
             barController.ProgressBar.transform.SetParent(bar.transform, false);
 
-            new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>();
-            new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>();
+            Game_Music_Manager music = Audio(new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>(), typeof(Game_Music_Manager.AudioIndex));
+            music.Clip[(int)Game_Music_Manager.AudioIndex.TITLE].name = "01_main_title";
+            music.Music_Source01.clip = music.Clip[(int)Game_Music_Manager.AudioIndex.TITLE];
+            Audio(new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>(), typeof(Game_Sound_Manager.AudioIndex));
             new GameObject("Game_ResourcePool_Manager").AddComponent<Game_ResourcePool_Manager>();
             GameObject analytics = new GameObject("Game_Analytics_Manager");
             analytics.AddComponent<Game_Analytic_Manager>();
@@ -172,6 +174,25 @@ namespace Player
                     }
                 }
             }
+        }
+
+        /// <summary>An audio manager's sources (one child each) and its clip list, a clip for each of its sounds.</summary>
+        private static T Audio<T>(T manager, Type sounds) where T : MonoBehaviour
+        {
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (field.FieldType == typeof(AudioSource))
+                {
+                    field.SetValue(manager, Child<AudioSource>(manager.gameObject, field.Name));
+                }
+            }
+            List<AudioClip> clips = new List<AudioClip>();
+            foreach (string name in Enum.GetNames(sounds))
+            {
+                clips.Add(new AudioClip { name = name });
+            }
+            typeof(T).GetField("Clip").SetValue(manager, clips);
+            return manager;
         }
 
         private static GameObject Inactive(string name, Transform parent)

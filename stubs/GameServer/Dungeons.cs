@@ -172,7 +172,7 @@ namespace GameServer
                         int group = st.Int("GROUP_ID", st.Id);
                         if (!open.Contains(group) && Check(h, st.Ints("CONDITION_LIST")) == "success") open.Add(group);
                     }
-                    list.Add(new Dungeon(d.Id, open));
+                    if (open.Count > 0) list.Add(new Dungeon(d.Id, open));
                 }
                 SFSObject r = Ok();
                 r.PutSFSArray("dungeonList", Array(list));

@@ -41,14 +41,12 @@ namespace Tests
         /// <summary>Boots, logs in as a guest and plays a new swordsman chosen on the server.</summary>
         private CharacterManager BootWithCharacter()
         {
-            Application.logMessageReceived += (m, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/j12/log.txt", t + ": " + m + "\n" + st + "\n"); };
             server = GameStart.Boot(false);
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device-j12");
             Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Tester", "male", "warrior");
             CharacterManager characters = GameStart.Manager<CharacterManager>();
             Engine.RunUntil(() => characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Tester", 300);
-            System.IO.File.AppendAllText("/tmp/j12/log.txt", "STATE " + characters._playerList.Count + " " + characters.characterIndex + " " + string.Join(",", characters._playerList.Select(x => x._id + ":" + x._name)) + " scene " + Scene() + "\n");
             return characters;
         }
 
@@ -67,15 +65,17 @@ namespace Tests
             return Engine.RunUntil(() => Scene() == next, 600);
         }
 
-        /// <summary>A dungeon button of the Map scene's carousel (the mapdungeon bundle's STAGE_ prefab).</summary>
-        private static Select_Dungeon DungeonButton(string id, Transform grid)
+        /// <summary>The mapdungeon bundle's STAGE_ prefab (a blank placeholder here) given its button parts.</summary>
+        private static void DungeonPrefab(string id)
         {
-            Select_Dungeon button = new GameObject("STAGE_" + id).AddComponent<Select_Dungeon>();
-            button.transform.parent = grid;
-            new GameObject("Lock_Key").transform.parent = button.transform;
-            new GameObject("Lock_Chain").transform.parent = button.transform;
-            button.dungeonID = id;
-            return button;
+            GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("mapdungeon_prefab_bundle", "STAGE_" + id, typeof(GameObject)).GetAsset<GameObject>();
+            if (prefab.GetComponent<Select_Dungeon>() == null)
+            {
+                prefab.AddComponent<Select_Dungeon>().dungeonID = id;
+                prefab.AddComponent<BoxCollider>();
+                new GameObject("Lock_Key").transform.parent = prefab.transform;
+                new GameObject("Lock_Chain").transform.parent = prefab.transform;
+            }
         }
 
         [Fact]
@@ -90,10 +90,16 @@ namespace Tests
             setup.blackfade = new GameObject("Black_fade");
             setup.dungeonType = new[] { "story" };
             setup.isSetLastDun = true;
-            Select_Dungeon first = DungeonButton("101", setup.dungeonGrid.transform);
-            Select_Dungeon locked = DungeonButton("202", setup.dungeonGrid.transform);
-            Assert.True(Engine.RunUntil(() => first.isUnlock, 200));
+            foreach (string id in new[] { "101", "201", "202" })
+            {
+                DungeonPrefab(id);
+            }
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_202") != null, 200));
+            Engine.Step();
+            Select_Dungeon first = GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_101").GetComponent<Select_Dungeon>();
+            Select_Dungeon locked = GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_202").GetComponent<Select_Dungeon>();
 
+            Assert.True(first.isUnlock);
             Assert.False(first.transform.Find("Lock_Key").gameObject.activeSelf);
             Assert.False(locked.isUnlock);
             Assert.False(GameStart.Service<DungeonSystem_Service>().CheckHardMode(101));
@@ -124,6 +130,40 @@ namespace Tests
             Assert.Equal(energy - 1, int.Parse(characters.GetCurrentPlayerCharacter()._current_energy));
             Assert.StartsWith("101010", characters.GetCurrentPlayerCharacter()._currentStage);
             Assert.Equal("Walkway(0,0)", PlayerPrefs.GetString("Current_Floor"));
+        }
+
+        /// <summary>The Dungeon scene's board parts the walk reaches: the player (as Prepare_Player_Setting leaves it
+        /// with the character's buffs) and the clock behind the GO button.</summary>
+        private static GO_Button Board(CharacterManager characters)
+        {
+            Make<UIButton>("UI_Panel/RightSide_UI_Panel/GO_Button/GO/Effect_Walk_Glow");
+            Make<UISprite>("Clock_Panel");
+            Make<Clock_Random>("Pivot_compass");
+            Player_Moving player = Make<Player_Moving>("Player_Panel/Player");
+            typeof(Player_Moving).GetField("_buffDataList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(player, characters.GetCurrentPlayerCharacter()._buffDataList);
+            GameStart.Service<DungeonSystem_Service>().SetPlayerInDungeon(player);
+            GO_Button go = Make<GO_Button>("UI_Panel/RightSide_UI_Panel/GO_Button");
+            Engine.Step();
+            return go;
+        }
+
+        [Fact]
+        public void TheClockSettlesOnTheStepsTheServerRolled()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            GO_Button go = Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+
+            go.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => clock.dice != -1, 600));
+
+            Assert.True(dungeons.Get_Moving());
+            Assert.InRange(dungeons.currentRandomStep, 1, 6);
+            Assert.Equal(dungeons.currentRandomStep, clock.dice);
         }
     }
 }
