@@ -38,7 +38,7 @@ namespace Tests
             return SceneManager.GetActiveScene().name;
         }
 
-        /// <summary>Boots, logs in as a guest and plays a new swordsman chosen on the server.</summary>
+        /// <summary>Boots, logs in as a guest and plays a new warrior chosen on the server, with the home's chat overlay.</summary>
         private CharacterManager BootWithCharacter()
         {
             server = GameStart.Boot(false);
@@ -46,7 +46,11 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Tester", "male", "warrior");
             CharacterManager characters = GameStart.Manager<CharacterManager>();
-            Engine.RunUntil(() => characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Tester", 300);
+            ChatUIController chat = Make<ChatUIController>("Chat");
+            chat.gameObject.tag = "Chat";
+            chat.chatController = Make<Chat_Controller>("Chat/Chat_Panel");
+            chat.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
+            Assert.True(Engine.RunUntil(() => characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Tester", 300));
             return characters;
         }
 
@@ -164,6 +168,43 @@ namespace Tests
             Assert.True(dungeons.Get_Moving());
             Assert.InRange(dungeons.currentRandomStep, 1, 6);
             Assert.Equal(dungeons.currentRandomStep, clock.dice);
+        }
+
+        /// <summary>Enters a stage and walks the board (the clock's server roll, as the GO button asks) until a battle block.</summary>
+        private CharacterManager IntoBattle()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            for (int walk = 0; walk < 12 && (dungeons.currentWalkResultData == null || dungeons.currentWalkResultData.getPlayState() != "battle"); walk++)
+            {
+                dungeons.sendRandomWalkStep(clock);
+                Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
+            }
+            Assert.Equal("battle", dungeons.currentWalkResultData.getBlockEvent());
+            return characters;
+        }
+
+        [Fact]
+        public void ABattleWonOnTheBoardPaysItsMonstersGoldAndExp()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            long exp = long.Parse(hero._exp);
+
+            battles.sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Assert.NotEmpty(hero._currentMonsterGroup);
+            Assert.Equal("battle", PlayerPrefs.GetString("Current_State"));
+
+            Make<Character_Action>("MainCharacter");
+            battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
+            Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 100));
+            Assert.True(hero._currentGoldInStage > 0);
         }
     }
 }

@@ -146,23 +146,30 @@ namespace UnityEngine.SceneManagement
                 additiveScenes.Clear();
                 activeScene = scene;
                 Time.levelLoadTime = Time.time;
-                if (sceneUnloaded != null)
-                {
-                    sceneUnloaded(previous);
-                }
-                if (activeSceneChanged != null)
-                {
-                    activeSceneChanged(previous, scene);
-                }
+                Raise(sceneUnloaded, previous);
+                Raise(activeSceneChanged, previous, scene);
             }
             else if (!IsLoaded(sceneName))
             {
                 additiveScenes.Add(sceneName);
             }
             Debug.Log("Scene loaded: " + sceneName);
-            if (sceneLoaded != null)
+            Raise(sceneLoaded, scene, mode);
+        }
+
+        /// <summary>Calls each listener; one that throws is logged, as the engine does, and the rest still run.</summary>
+        private static void Raise(Delegate listeners, params object[] args)
+        {
+            foreach (Delegate listener in listeners == null ? new Delegate[0] : listeners.GetInvocationList())
             {
-                sceneLoaded(scene, mode);
+                try
+                {
+                    listener.DynamicInvoke(args);
+                }
+                catch (System.Reflection.TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
             }
         }
 
