@@ -1,0 +1,210 @@
+using System.Linq;
+using com.pelroFen.chaosSphere.client;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Server = GameServer.GameServer;
+
+namespace Tests
+{
+    /// <summary>Jobs 13-26: dungeons, the board, battles, minigames, story and tutorial, from the Player's boot.</summary>
+    public class Jobs12Tests : System.IDisposable
+    {
+        private Server server;
+
+        public void Dispose()
+        {
+            Player.FirstScene.Unload();
+        }
+
+        private static T Make<T>(string path) where T : Component
+        {
+            Transform parent = null;
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
+        }
+
+        private static string Scene()
+        {
+            return SceneManager.GetActiveScene().name;
+        }
+
+        /// <summary>Boots, logs in as a guest and plays a new warrior chosen on the server, with the home's chat overlay.</summary>
+        private CharacterManager BootWithCharacter()
+        {
+            server = GameStart.Boot(false);
+            GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device-j12");
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Tester", "male", "warrior");
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            ChatUIController chat = Make<ChatUIController>("Chat");
+            chat.gameObject.tag = "Chat";
+            chat.chatController = Make<Chat_Controller>("Chat/Chat_Panel");
+            chat.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
+            Assert.True(Engine.RunUntil(() => characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Tester", 300));
+            return characters;
+        }
+
+        /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
+        /// The effect pool it would fill has no prefabs here (no art ships), so its request is dropped.</summary>
+        private static bool ThroughLoading(string next)
+        {
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading" || Scene() == next, 600));
+            if (Scene() == "Loading")
+            {
+                Assert.Equal(next, PlayerPrefs.GetString("Next_Scene"));
+                PlayerPrefs.SetString("LoadResourceType", string.Empty);
+                Make<UILabel>("Progress_BAR");
+                Make<LoadingScene>("Loading").Content_Label = Make<UILabel>("Loading/Tip");
+            }
+            return Engine.RunUntil(() => Scene() == next, 600);
+        }
+
+        /// <summary>The mapdungeon bundle's STAGE_ prefab (a blank placeholder here) given its button parts.</summary>
+        private static void DungeonPrefab(string id)
+        {
+            GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("mapdungeon_prefab_bundle", "STAGE_" + id, typeof(GameObject)).GetAsset<GameObject>();
+            if (prefab.GetComponent<Select_Dungeon>() == null)
+            {
+                prefab.AddComponent<Select_Dungeon>().dungeonID = id;
+                prefab.AddComponent<BoxCollider>();
+                new GameObject("Lock_Key").transform.parent = prefab.transform;
+                new GameObject("Lock_Chain").transform.parent = prefab.transform;
+            }
+        }
+
+        [Fact]
+        public void MapUnlocksTheDungeonsWhoseStagesTheServerOpens()
+        {
+            BootWithCharacter();
+            GameSceneUtility.LoadScene("Map");
+            Engine.Step();
+            Setup_Dungeon setup = new GameObject("Setup_Dungeon").AddComponent<Setup_Dungeon>();
+            setup.dungeonScroll = Make<Dungeon_Scroll_Controller>("Dungeon_Scroll");
+            setup.dungeonGrid = Make<UIGrid>("Dungeon_Scroll/UIGrid");
+            setup.blackfade = new GameObject("Black_fade");
+            setup.dungeonType = new[] { "story" };
+            setup.isSetLastDun = true;
+            foreach (string id in new[] { "101", "201", "202" })
+            {
+                DungeonPrefab(id);
+            }
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_202") != null, 200));
+            Engine.Step();
+            Select_Dungeon first = GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_101").GetComponent<Select_Dungeon>();
+            Select_Dungeon locked = GameObject.Find("Dungeon_Scroll/UIGrid/STAGE_202").GetComponent<Select_Dungeon>();
+
+            Assert.True(first.isUnlock);
+            Assert.False(first.transform.Find("Lock_Key").gameObject.activeSelf);
+            Assert.False(locked.isUnlock);
+            Assert.False(GameStart.Service<DungeonSystem_Service>().CheckHardMode(101));
+        }
+
+
+        /// <summary>In Select_Stage with stage 1010100 of dungeon 101 chosen, clicks Enter; runs to the Dungeon scene.</summary>
+        private Enter_Dungeon EnterStage(CharacterManager characters)
+        {
+            GameSceneUtility.LoadScene("Select_Stage");
+            Engine.Step();
+            characters.GetCurrentPlayerCharacter()._currentDungeon = "101";
+            characters.GetCurrentPlayerCharacter()._currentStage = "1010100";
+            Enter_Dungeon enter = Make<Enter_Dungeon>("Stage_Info_Panel/Detail/Enter_Button");
+            Engine.Step();
+            enter.gameObject.SendMessage("OnClick");
+            return enter;
+        }
+
+        [Fact]
+        public void EnteringAStageSpendsItsEnergyAndOpensTheDungeon()
+        {
+            CharacterManager characters = BootWithCharacter();
+            int energy = int.Parse(characters.GetCurrentPlayerCharacter()._current_energy);
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+
+            Assert.Equal(energy - 1, int.Parse(characters.GetCurrentPlayerCharacter()._current_energy));
+            Assert.StartsWith("101010", characters.GetCurrentPlayerCharacter()._currentStage);
+            Assert.Equal("Walkway(0,0)", PlayerPrefs.GetString("Current_Floor"));
+        }
+
+        /// <summary>The Dungeon scene's board parts the walk reaches: the player (as Prepare_Player_Setting leaves it
+        /// with the character's buffs) and the clock behind the GO button.</summary>
+        private static GO_Button Board(CharacterManager characters)
+        {
+            Make<UIButton>("UI_Panel/RightSide_UI_Panel/GO_Button/GO/Effect_Walk_Glow");
+            Make<UISprite>("Clock_Panel");
+            Make<Clock_Random>("Pivot_compass");
+            Player_Moving player = Make<Player_Moving>("Player_Panel/Player");
+            typeof(Player_Moving).GetField("_buffDataList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(player, characters.GetCurrentPlayerCharacter()._buffDataList);
+            GameStart.Service<DungeonSystem_Service>().SetPlayerInDungeon(player);
+            GO_Button go = Make<GO_Button>("UI_Panel/RightSide_UI_Panel/GO_Button");
+            Engine.Step();
+            return go;
+        }
+
+        [Fact]
+        public void TheClockSettlesOnTheStepsTheServerRolled()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            GO_Button go = Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+
+            go.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => clock.dice != -1, 600));
+
+            Assert.True(dungeons.Get_Moving());
+            Assert.InRange(dungeons.currentRandomStep, 1, 6);
+            Assert.Equal(dungeons.currentRandomStep, clock.dice);
+        }
+
+        /// <summary>Enters a stage and walks the board (the clock's server roll, as the GO button asks) until a battle block.</summary>
+        private CharacterManager IntoBattle()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            for (int walk = 0; walk < 12 && (dungeons.currentWalkResultData == null || dungeons.currentWalkResultData.getPlayState() != "battle"); walk++)
+            {
+                dungeons.sendRandomWalkStep(clock);
+                Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
+            }
+            Assert.Equal("battle", dungeons.currentWalkResultData.getBlockEvent());
+            return characters;
+        }
+
+        [Fact]
+        public void ABattleWonOnTheBoardPaysItsMonstersGoldAndExp()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            long exp = long.Parse(hero._exp);
+
+            battles.sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Assert.NotEmpty(hero._currentMonsterGroup);
+            Assert.Equal("battle", PlayerPrefs.GetString("Current_State"));
+
+            Make<Character_Action>("MainCharacter");
+            battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
+            Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 100));
+            Assert.True(hero._currentGoldInStage > 0);
+        }
+    }
+}
