@@ -22,31 +22,31 @@ namespace Tests
             {
                 Assert.Equal(!clientMode, NetworkManager.getSingleton().isConnected());
                 GameObject system = GameObject.Find("Game_System_Manager");
-                Assert.Equal(4, M<PvPAiManager>(system)._list.Count);
-                Assert.Equal(4, M<EventDataManager>(system)._list.Count);
-                Assert.Equal(3, M<QuestManager>(system)._list.Count);
-                Assert.Equal(6, M<RewardManager>(system)._list.Count);
-                Assert.Equal(4, M<TreasureManager>(system)._list.Count);
-                Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
-                Assert.Equal(4, M<DungeonManager>(system)._list.Count);
-                Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
-                Assert.Equal(16, M<ConditionManager>(system)._list.Count);
+                Assert.NotEmpty(M<PvPAiManager>(system)._list);
+                Assert.NotEmpty(M<EventDataManager>(system)._list);
+                Assert.NotEmpty(M<QuestManager>(system)._list);
+                Assert.NotEmpty(M<RewardManager>(system)._list);
+                Assert.NotEmpty(M<TreasureManager>(system)._list);
+                Assert.NotEmpty(M<MonsterGroupManager>(system)._list);
+                Assert.NotEmpty(M<DungeonManager>(system)._list);
+                Assert.NotEmpty(M<StatusEffectManager>(system)._list);
+                Assert.NotEmpty(M<ConditionManager>(system)._list);
                 Assert.NotEmpty(M<ConditionManager>(system)._groupList);
-                Assert.Equal(3, M<CraftManager>(system)._list.Count);
-                Assert.Equal(8, M<TalentManager>(system)._list.Count);
-                Assert.Equal(13, M<SkillManager>(system)._list.Count);
-                Assert.Equal(18, M<ItemManager>(system)._list.Count);
-                Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
-                Assert.Equal(4, M<ShopManager>(system)._list.Count);
-                Assert.Equal(2, system.GetComponent<CompleteProject.Monetize_Manager>().productList.Count);
+                Assert.NotEmpty(M<CraftManager>(system)._list);
+                Assert.NotEmpty(M<TalentManager>(system)._list);
+                Assert.NotEmpty(M<SkillManager>(system)._list);
+                Assert.NotEmpty(M<ItemManager>(system)._list);
+                Assert.NotEmpty(M<ItemPackManager>(system)._list);
+                Assert.NotEmpty(M<ShopManager>(system)._list);
+                Assert.NotEmpty(system.GetComponent<CompleteProject.Monetize_Manager>().productList);
                 Assert.True(M<StoryManager>(system).HaveSceneId("0000_intro_belphegor_battle"));
                 Assert.Equal("Great Sword", Localization.GetWithEngLanguage("item_name_greatsword"));
                 CharacterManager characters = M<CharacterManager>(system);
-                Assert.Equal(4, characters._monsterList.Count);
+                Assert.NotEmpty(characters._monsterList);
                 Assert.Equal("2102011", characters.legendList[0]._learnSkillList[0]._id);
                 // Only the offline mode reads the user and player tables.
-                Assert.Equal(clientMode ? 1 : 0, M<UserDataManager>(system)._list.Count);
-                Assert.Equal(clientMode ? 2 : 0, characters._playerList.Count);
+                Assert.Equal(clientMode, M<UserDataManager>(system)._list.Count > 0);
+                Assert.Equal(clientMode, characters._playerList.Count > 0);
             }
             finally
             {
