@@ -16,12 +16,14 @@ namespace Tests
         {
             Engine.Reset();
             server = GameStart.Boot(false);
-            Application.logMessageReceived += (m, st, t) => System.IO.File.AppendAllText("/tmp/j13/log.txt", t + " " + m + "\n" + (t == LogType.Exception ? st + "\n" : ""));
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", "mage");
-            Engine.RunUntil(() => false, 100);
-            System.IO.File.AppendAllText("/tmp/j13/log.txt", "HEROES " + server.Accounts[0].Heroes.Count + " scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + "\n");
+            GameObject popup = new GameObject("Message_Popup_Panel");
+            popup.transform.parent = new GameObject("Camera").transform;
+            new GameObject("Message_Label").AddComponent<UILabel>().transform.parent = popup.transform;
+            new GameObject("Cancel_Button").AddComponent<UIButton>().transform.parent = popup.transform;
+            popup.AddComponent<PopupPanel_Setting>();
             CharacterManager characters = GameStart.Manager<CharacterManager>();
             Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > characters.characterIndex && characters.GetCurrentPlayerCharacter()._name == "Mira", 500));
             hero = server.Accounts[0].Heroes[0];
@@ -71,6 +73,63 @@ namespace Tests
             Run();
             Assert.Equal("5", Me._max_bag_slot);
             Assert.Equal("30", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+        }
+
+        private static string PopupText()
+        {
+            return GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().messageLabel.text;
+        }
+
+        [Fact]
+        public void ExpandTheInventoryUntilTheGemsRunOutAndDiscardAnItem()
+        {
+            Start();
+            Give(6000100);
+            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
+            inventory.sendDropItem(hero.Id, "9000", "1");
+            Run();
+            Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "6000100");
+            Assert.Empty(hero.Inventory);
+            inventory.sendBuyInventorySlot(hero.Id);
+            inventory.sendBuyInventorySlot(hero.Id);
+            inventory.sendBuyInventorySlot(hero.Id);
+            Run();
+            Assert.Equal("40", Me._max_inventory_slot);
+            Assert.Equal("10", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), PopupText());
+        }
+
+        [Fact]
+        public void StorageListsBuysASlotAndMovesItemsBothWays()
+        {
+            Start();
+            Give(7000100);
+            GameObject panel = new GameObject("Storage");
+            All_Storage_Controller storage = panel.AddComponent<All_Storage_Controller>();
+            storage.storageGrid = new GameObject("Grid").AddComponent<UIGrid>();
+            storage.storagePanel = new GameObject("Panel").AddComponent<UIPanel>();
+            storage.storageMaxSlot = new GameObject("MaxSlot").AddComponent<UILabel>();
+            storage.backupList = new GameObject("Backup").transform;
+            storage.diamondAmount = new GameObject("Gem").AddComponent<ShowMoneyAndDiamond>();
+            new GameObject("Label").AddComponent<UILabel>().transform.parent = storage.diamondAmount.transform;
+            storage.SetStorageList();
+            Run();
+            Assert.Equal("0/30", storage.storageMaxSlot.text);
+            storage.BuyStorageSlot();
+            Run();
+            Assert.Equal("0/35", storage.storageMaxSlot.text);
+            Assert.Equal("30", storage.diamondAmount.transform.Find("Label").GetComponent<UILabel>().text);
+
+            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
+            inventory.sendMoveItemFromInvenotryToStorage(new System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.InventoryAmount> { new com.pelroFen.chaosSphere.common.networkObject.InventoryAmount(9000, 1) });
+            Run();
+            UserData user = GameStart.Manager<UserDataManager>().GetCurrentUserData();
+            Assert.Equal(7000100, Assert.Single(user._storageList).getItemId());
+            Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "7000100");
+            inventory.sendMoveitemFromStorageToInventory(new System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.InventoryAmount> { new com.pelroFen.chaosSphere.common.networkObject.InventoryAmount(user._storageList[0].getStorageId(), 1) });
+            Run();
+            Assert.Empty(user._storageList);
+            Assert.Contains(Me._inventoryItemList, i => i._item_id == "7000100");
         }
     }
 }
