@@ -227,17 +227,20 @@ namespace GameServer
                 return r;
             });
 
-            // skills (Resource_Skill, Resource_Talent): a combo is learned when its learn conditions hold and
-            // goes up a level (NEXT_LV_ID) for the next level's gold price, or gems; a talent level takes a job point
+            // skills (Resource_Skill, Resource_Talent): learned skills and talents are kept by their current level's
+            // group id (a skill's value: its use count; a talent's: its level); a combo is learned at level 1 when its
+            // learn conditions hold, and the client asks for the next level's group id (NEXT_LV_ID) to upgrade it, for
+            // that level's gold price or gems; a talent level (1 learns it) takes a job point
             On("learnCombo", (s, p) =>
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
                 Row skill = LevelRow("Skill", "SKILL", group, 1);
                 if (skill == null) throw new Refusal("skillNotFound");
-                if (h.Skills.ContainsKey(group)) throw new Refusal("alreadyLearned");
+                group = skill.Int("SKILL_GROUP_ID");
+                if (Learned(h.Skills, "Skill", "SKILL", skill) != 0) throw new Refusal("alreadyLearned");
                 Require(h, skill.Ints("LEARN_CONDITION_LIST"));
-                h.Skills[group] = 1;
+                h.Skills[group] = 0;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
                 r.PutInt("jobPoint", h.JobPoint);
@@ -247,9 +250,10 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
-                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills);
+                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills, out int from);
                 SpendGold(h, next.Int("GOLD_PRICE"));
-                h.Skills[group]++;
+                h.Skills.Remove(from);
+                h.Skills[group] = 0;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
                 r.PutInt("currentGold", h.Gold);
@@ -259,9 +263,10 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
-                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills);
+                Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills, out int from);
                 SpendGem(h.Account, Math.Max(1, next.Int("GOLD_PRICE") / GOLD_PER_GEM));
-                h.Skills[group]++;
+                h.Skills.Remove(from);
+                h.Skills[group] = 0;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
                 r.PutInt("currentGem", h.Account.Gem);
@@ -271,12 +276,22 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 int group = p.GetInt("talentGroupId");
-                Row next = h.Talents.ContainsKey(group) ? NextLevel(h, "Talent", "TALENT", group, h.Talents) : LevelRow("Talent", "TALENT", group, 1);
-                if (next == null) throw new Refusal("talentNotFound");
-                Require(h, next.Ints("LEARN_CONDITION_LIST"));
+                Row next = Content.Rows("Talent", "TALENT").FirstOrDefault(x => x.Int("TALENT_GROUP_ID") == group);
+                if (next == null || next.Int("LEVEL") < 1) throw new Refusal("talentNotFound");
+                int from = 0;
+                if (next.Int("LEVEL") > 1)
+                {
+                    next = NextLevel(h, "Talent", "TALENT", group, h.Talents, out from);
+                }
+                else
+                {
+                    if (Learned(h.Talents, "Talent", "TALENT", next) != 0) throw new Refusal("alreadyLearned");
+                    Require(h, next.Ints("LEARN_CONDITION_LIST"));
+                }
                 if (h.JobPoint < 1) throw new Refusal("notEnoughJobPoint");
                 h.JobPoint--;
-                h.Talents[group] = h.Talents.ContainsKey(group) ? h.Talents[group] + 1 : 1;
+                h.Talents.Remove(from);
+                h.Talents[group] = next.Int("LEVEL");
                 SFSObject r = Ok();
                 r.PutInt("talentGroupId", group);
                 r.PutInt("jobPoint", h.JobPoint);
@@ -290,7 +305,7 @@ namespace GameServer
                 h.Talents.Clear();
                 h.JobPoint += refund;
                 SFSObject r = Ok();
-                r.PutInt("refundSkillPoint", refund);
+                r.PutInt("refundSkillPoint", h.JobPoint);
                 return r;
             });
 
@@ -329,13 +344,25 @@ namespace GameServer
             return Content.Rows(table, element).FirstOrDefault(x => x.Int("GROUP_ID") == line && x.Int("LEVEL", 1) == level);
         }
 
-        /// <summary>The next level's row of a learned skill or talent, once its learn conditions hold.</summary>
-        private Row NextLevel(Hero h, string table, string element, int id, Dictionary<int, int> learned)
+        /// <summary>The learned group id on the same line (GROUP_ID) as a row, or 0.</summary>
+        private int Learned(Dictionary<int, int> learned, string table, string element, Row row)
         {
-            int level;
-            if (!learned.TryGetValue(id, out level)) throw new Refusal("skillNotLearned");
-            Row next = LevelRow(table, element, id, level + 1);
-            if (next == null) throw new Refusal("maxLevel");
+            string key = element == "SKILL" ? "SKILL_GROUP_ID" : "TALENT_GROUP_ID";
+            return Content.Rows(table, element).Where(x => x.Int("GROUP_ID") == row.Int("GROUP_ID") && learned.ContainsKey(x.Int(key))).Select(x => x.Int(key)).FirstOrDefault();
+        }
+
+        /// <summary>The row of the group id asked for, the level after a learned one on its line, once its learn
+        /// conditions hold.</summary>
+        private Row NextLevel(Hero h, string table, string element, int id, Dictionary<int, int> learned, out int from)
+        {
+            string key = element == "SKILL" ? "SKILL_GROUP_ID" : "TALENT_GROUP_ID";
+            Row next = Content.Rows(table, element).FirstOrDefault(x => x.Int(key) == id);
+            if (next == null) throw new Refusal("skillNotFound");
+            int learnedId = Learned(learned, table, element, next);
+            if (learnedId == 0) throw new Refusal("skillNotLearned");
+            Row current = Content.Rows(table, element).First(x => x.Int(key) == learnedId);
+            from = learnedId;
+            if (current.Str("NEXT_LV_ID") != next.Str(key)) throw new Refusal("maxLevel");
             Require(h, next.Ints("LEARN_CONDITION_LIST"));
             return next;
         }

@@ -131,5 +131,30 @@ namespace Tests
             Assert.Empty(user._storageList);
             Assert.Contains(Me._inventoryItemList, i => i._item_id == "7000100");
         }
+
+        [Fact]
+        public void LearnAComboAtTheStartUpgradeItAndLearnThenResetATalent()
+        {
+            Start();
+            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
+            skills.CheckLearnSkill();
+            Run();
+            Assert.True(skills.Get_FinishLearnSkill());
+            Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
+            hero.Level = hero.JobLevel = 5;
+            skills.sendUpgradeCombo("22012", null);
+            Run();
+            Assert.Equal("300", Me._gold);
+            Assert.Equal(new[] { 22012 }, hero.Skills.Keys);
+            hero.JobPoint = 1;
+            skills.sendUpgradeTalent("201011", null);
+            Run();
+            Assert.True(skills.Get_FinishUpgradeTalent());
+            Assert.Equal("0", Me._skill_point);
+            skills.sendResetskill(null);
+            Run();
+            Assert.Equal("1", Me._skill_point);
+            Assert.Empty(hero.Talents);
+        }
     }
 }

@@ -139,7 +139,7 @@ namespace Tests
             Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
             Assert.Equal(16, M<ConditionManager>(system)._list.Count);
             Assert.Equal(3, M<CraftManager>(system)._list.Count);
-            Assert.Equal(8, M<TalentManager>(system)._list.Count);
+            Assert.Equal(12, M<TalentManager>(system)._list.Count);
             Assert.Equal(13, M<SkillManager>(system)._list.Count);
             Assert.Equal(18, M<ItemManager>(system)._list.Count);
             Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
