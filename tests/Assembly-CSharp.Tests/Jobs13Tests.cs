@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using com.pelroFen.chaosSphere.common.networkObject;
 using UnityEngine;
 using Xunit;
 using Server = GameServer.GameServer;
@@ -16,6 +18,7 @@ namespace Tests
         {
             Engine.Reset();
             server = GameStart.Boot(false);
+            if (System.Environment.GetEnvironmentVariable("J13LOG") != null) Application.logMessageReceived += (m, st, t) => System.IO.File.AppendAllText("/tmp/j13/log.txt", t + " " + m + "\n" + (t == LogType.Exception ? st + "\n" : ""));
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", "mage");
@@ -49,7 +52,7 @@ namespace Tests
         {
             foreach (int itemId in itemIds)
             {
-                hero.Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000 + hero.Inventory.Count, itemId, "", 1, false, new System.Collections.ArrayList()));
+                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count, itemId, "", 1, false, new System.Collections.ArrayList()));
             }
             GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
             Run();
@@ -121,12 +124,12 @@ namespace Tests
             Assert.Equal("30", storage.diamondAmount.transform.Find("Label").GetComponent<UILabel>().text);
 
             InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
-            inventory.sendMoveItemFromInvenotryToStorage(new System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.InventoryAmount> { new com.pelroFen.chaosSphere.common.networkObject.InventoryAmount(9000, 1) });
+            inventory.sendMoveItemFromInvenotryToStorage(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
             Run();
             UserData user = GameStart.Manager<UserDataManager>().GetCurrentUserData();
             Assert.Equal(7000100, Assert.Single(user._storageList).getItemId());
             Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "7000100");
-            inventory.sendMoveitemFromStorageToInventory(new System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.InventoryAmount> { new com.pelroFen.chaosSphere.common.networkObject.InventoryAmount(user._storageList[0].getStorageId(), 1) });
+            inventory.sendMoveitemFromStorageToInventory(new List<InventoryAmount> { new InventoryAmount(user._storageList[0].getStorageId(), 1) });
             Run();
             Assert.Empty(user._storageList);
             Assert.Contains(Me._inventoryItemList, i => i._item_id == "7000100");
@@ -155,6 +158,69 @@ namespace Tests
             Run();
             Assert.Equal("1", Me._skill_point);
             Assert.Empty(hero.Talents);
+        }
+
+        private static List<ItemAmount> One(int itemId)
+        {
+            return new List<ItemAmount> { new ItemAmount(itemId, 1) };
+        }
+
+        [Fact]
+        public void NpcShopListsItsItemsSellsForGoldAndBuysBackUntilTheGoldRunsOut()
+        {
+            Start();
+            Give(1000500);
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("item");
+            Run();
+            Assert.True(shop.Get_FinishGetShop());
+            Assert.Equal(new[] { 1 }, shop.Get_CurrentShopIdList());
+            Assert.Contains(shop.GetCurrentShopItemList(), x => x.getItemId() == 6000100);
+            shop.sendSellItem(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+            Run();
+            Assert.Equal("900", Me._gold);
+            Assert.Empty(Me._inventoryItemList);
+            shop.sendBuyItem(new List<ItemAmount> { new ItemAmount(1000200, 10) }, 0);
+            Run();
+            Assert.Equal("900", Me._gold);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGold"), PopupText());
+            shop.sendBuyItem(One(1000200), 0);
+            Run();
+            Assert.True(shop.Get_FinishBuyItem());
+            Assert.Equal("800", Me._gold);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "1000200");
+        }
+
+        [Fact]
+        public void PvpShopSellsForMedalsIntoTheGiftBox()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("pvp");
+            Run();
+            Assert.Equal(5, shop.Get_CurrentShopId());
+            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughMedal"), PopupText());
+            hero.Medal = 7;
+            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal("2", Me._pvpMedal);
+            Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+        }
+
+        [Fact]
+        public void CostumeShopSellsForGemsIntoTheGiftBox()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("costume");
+            Run();
+            Assert.Equal(6, shop.Get_CurrentShopId());
+            shop.sendBuyItemWithGem(One(4000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
         }
     }
 }
