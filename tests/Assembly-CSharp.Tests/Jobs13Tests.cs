@@ -222,5 +222,61 @@ namespace Tests
             Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
             Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
         }
+
+        /// <summary>A labelled child object with a T on it.</summary>
+        private static T Child<T>(Transform parent, string path) where T : Component
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() ?? parent.gameObject.AddComponent<T>();
+        }
+
+        [Fact]
+        public void HomeCashShopBuysAGemPackIntoTheGiftBoxAndCancelsAnUnpaidStorePack()
+        {
+            Start();
+            // The home screen of Class_select: the item pack icon, its currency tabs, the gift box button and the popup.
+            Transform camera = new GameObject("UI_Root").transform;
+            Child<UILabel>(camera, "Camera/Message_Popup_Panel/Message_Label");
+            Child<UIButton>(camera, "Camera/Message_Popup_Panel/OK_Button");
+            Child<UIButton>(camera, "Camera/Message_Popup_Panel/Cancel_Button");
+            PopupPanel_Setting popup = Child<PopupPanel_Setting>(camera, "Camera/Message_Popup_Panel");
+            Transform home = Child<Transform>(camera, "Camera/Anchor/Home_Panel");
+            GiftboxNotificationIcon inbox = Child<GiftboxNotificationIcon>(home, "Right_Anchor/Right_Panel/Button_Inbox");
+            inbox.giftboxNoti = Child<UILabel>(inbox.transform, "Badge/Label");
+            Child<UILabel>(home, "Left_Anchor/Top_Panel/Money_Tab/Label");
+            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Money_Tab").type = 1;
+            UILabel gems = Child<UILabel>(home, "Left_Anchor/Top_Panel/Diamond_Tab/Label");
+            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Diamond_Tab").type = 0;
+            Child<Transform>(home, "Left_Anchor/Left_Panel/ItemPackIcon/BannerSpecialShopButton");
+            CashShop_Controller cashShop = Child<CashShop_Controller>(home, "Left_Anchor/Left_Panel/ItemPackIcon");
+            Run();
+            cashShop.Get_ItemPackList();
+            Run();
+            Assert.True(cashShop.GetFinishShop());
+            Assert.Equal(new[] { 7 }, GameStart.Service<ShopSystem_Service>().Get_CurrentShopIdList());
+
+            cashShop.BuyItemPack(new ShopItemPack(108, -1, -1, "gem", 10), 3);
+            Run();
+            Assert.Equal("40", gems.text);
+            Assert.Equal("1", inbox.giftboxNoti.text);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("buySuccess_giftbox"), popup.messageLabel.text);
+
+            cashShop.PreBuyItemPack(new ShopItemPack(101, -1, -1, "cash", 99), 3);
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("buyFail"), popup.messageLabel.text);
+            Assert.Empty(hero.Account.Reserved);
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("BuyItemPackWithCashProcess_Status"));
+            Assert.Single(hero.Account.Gifts);
+        }
     }
 }

@@ -143,7 +143,7 @@ namespace Tests
             Assert.Equal(13, M<SkillManager>(system)._list.Count);
             Assert.Equal(19, M<ItemManager>(system)._list.Count);
             Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
-            Assert.Equal(6, M<ShopManager>(system)._list.Count);
+            Assert.Equal(7, M<ShopManager>(system)._list.Count);
             Component monetize = system.GetComponent("Monetize_Manager");
             Assert.Equal(2, ((IList)monetize.GetType().GetField("productList").GetValue(monetize)).Count);
             Assert.True(M<StoryManager>(system).HaveSceneId("0000_intro_belphegor_battle"));
