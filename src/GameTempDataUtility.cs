@@ -21,7 +21,7 @@ public class GameTempDataUtility
 
 	/// <summary>
 	/// A level-10 character of the given job wearing the starting weapon and armor of that job
-	/// (items 1000j00 and 2000j00) and knowing its first combo (skill group 2j0101).
+	/// (items 1000j00 and 2000j00) and knowing its first combo (skill group 2j011).
 	/// </summary>
 	private static CharacterData CreateCharacterData(int characterId, string name, int jobIndex)
 	{
@@ -32,7 +32,7 @@ public class GameTempDataUtility
 			new Inventory(1, 1000000 + job * 100, string.Empty, 1, true, new ArrayList()),
 			new Inventory(2, 2000000 + job * 100, string.Empty, 1, true, new ArrayList())
 		};
-		ArrayList learnedSkill = new ArrayList() { new LearnedSkill(int.Parse("2" + job + "0101"), 0, new ArrayList()) };
+		ArrayList learnedSkill = new ArrayList() { new LearnedSkill(int.Parse("2" + job + "011"), 0, new ArrayList()) };
 		return new CharacterData(characterId, name, 10, "Male", JobName(job), 5, 100f, 100f, 100f, 100f, 100f, 100f,
 			0f, 0, 0f, 0, string.Empty, 0f, baseStatus, equipment, learnedSkill, new ArrayList());
 	}

@@ -273,7 +273,10 @@ namespace GameServer
                 List<Inventory> changed = new List<Inventory>();
                 foreach (Row it in pack.Children("ITEM_IN_PACK"))
                 {
-                    if (it.Int("ITEM_ID") != 0) changed.AddRange(AddItem(h, it.Int("ITEM_ID"), Math.Max(1, it.Int("ITEM_AMOUNT", 1))));
+                    int id = it.Int("ITEM_ID"), amount = Math.Max(1, it.Int("ITEM_AMOUNT", 1));
+                    // the pack's offering stones are offered at once, one sphere each
+                    if (Content.ItemType(id) == "offering_stone") for (int i = 0; i < amount; i++) changed.AddRange(Offer(h, id));
+                    else if (id != 0) changed.AddRange(AddItem(h, id, amount));
                 }
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);
@@ -343,8 +346,9 @@ namespace GameServer
         private List<Inventory> Offer(Hero h, int stone)
         {
             Row t = Roll(Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == "offering" && (stone == 0 || x.Int("VALUE") == stone || x.Int("VALUE") == 0)));
-            if (t == null || t.Int("ITEM_ID") == 0) throw new Refusal("invalidItemId");
-            return AddItem(h, t.Int("ITEM_ID"), Math.Max(1, t.Int("ITEM_AMOUNT", 1)));
+            Row item = t == null ? null : Roll(t.Children("ITEM"));
+            if (item == null) throw new Refusal("invalidItemId");
+            return AddItem(h, item.Id, Math.Max(1, item.Int("AMOUNT", 1)));
         }
 
         private Row Recipe(ISFSObject p)

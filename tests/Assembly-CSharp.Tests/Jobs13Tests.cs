@@ -47,12 +47,13 @@ namespace Tests
             Engine.RunUntil(() => false, 30);
         }
 
-        /// <summary>Items the server gives the character, fetched by the game's inventory request.</summary>
+        /// <summary>Items the server gives the character (n * 10000000 + id: n of them), fetched by the game's inventory request.</summary>
         private void Give(params int[] itemIds)
         {
             foreach (int itemId in itemIds)
             {
-                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count, itemId, "", 1, false, new System.Collections.ArrayList()));
+                int amount = itemId > 10000000 ? itemId / 10000000 : 1;
+                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count, itemId % 10000000, "", amount, false, new System.Collections.ArrayList()));
             }
             GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
             Run();
@@ -277,6 +278,85 @@ namespace Tests
             Assert.Empty(hero.Account.Reserved);
             Assert.Equal(string.Empty, PlayerPrefs.GetString("BuyItemPackWithCashProcess_Status"));
             Assert.Single(hero.Account.Gifts);
+        }
+
+        private int Amount(string itemId)
+        {
+            return Me._inventoryItemList.Where(x => x._item_id == itemId).Sum(x => int.Parse(x._amount));
+        }
+
+        [Fact]
+        public void MissingMaterialsBoughtWithGemsUntilTheGemsRunOut()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.SetMaterialShopId();
+            shop.sendBuyLackIngredientWithGem(new List<ItemAmount> { new ItemAmount(7000100, 3), new ItemAmount(7000200, 2) });
+            Run();
+            Assert.Equal("45", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(3, Amount("7000100"));
+            Assert.Equal(2, Amount("7000200"));
+            shop.sendBuyLackIngredientWithGem(new List<ItemAmount> { new ItemAmount(7000200, 46) });
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), PopupText());
+            Assert.Equal(2, Amount("7000200"));
+        }
+
+        [Fact]
+        public void CraftWithABlacksmithToolThenRefineUseTheRecipesMaterialsAndGold()
+        {
+            Start();
+            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 1000100, 7000100);
+            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
+            craft.sendCraftItem("301", "9000100", null);
+            Run();
+            Assert.True(craft.Get_FinishCraftItem());
+            Assert.Equal("450", Me._gold);
+            Assert.Equal(0, Amount("8000100") + Amount("7000200") + Amount("9000100"));
+            Assert.Equal(1, Amount("7000100"));
+            Assert.Equal(hero.Inventory.Any(x => x.getItemId() == 1000500), Amount("1000500") == 1);
+            craft.sendRefineItem("302", "", "9004", null);
+            Run();
+            Assert.True(craft.Get_FinishRefineItem());
+            Assert.Equal("420", Me._gold);
+            Assert.Equal(0, Amount("7000100"));
+            Assert.Equal(hero.Inventory.Single(x => x.getInventoryId() == 9004).getItemId().ToString(), Me._inventoryItemList.Single(x => x._slot_id == "9004")._item_id);
+        }
+
+        [Fact]
+        public void AlchemyTurnsThreeSpheresIntoABetterOne()
+        {
+            Start();
+            Give(30000000 + 5000100);
+            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
+            craft.sendAlchemyItem("303", null, "alchemy");
+            Run();
+            Assert.True(craft.Get_FinishCraftItem());
+            Assert.Equal("480", Me._gold);
+            Assert.Equal(0, Amount("5000100"));
+            Assert.Equal(1, Amount("5000200"));
+        }
+
+        [Fact]
+        public void OfferingAStoneAndAMultiOfferingWithGemsRevealSpheres()
+        {
+            Start();
+            Give(8008400);
+            OfferingSystem_Service offering = GameStart.Service<OfferingSystem_Service>();
+            offering.sendOfferSphere("8008400", null);
+            Run();
+            Assert.Equal(0, Amount("8008400"));
+            Assert.Equal(1, Me._inventoryItemList.Count(x => x._item_id.StartsWith("7")));
+
+            Camera_Offering multi = new GameObject("Camera_Offering").AddComponent<Camera_Offering>();
+            multi.resultLabelList = Enumerable.Range(0, 5).Select(i => new GameObject("Result" + i).AddComponent<UILabel>()).ToArray();
+            Run();
+            multi.OfferingWithDiamonds();
+            Engine.RunUntil(() => false, 200);
+            Assert.Equal("30", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(5, multi.Get_OfferingSphereList().Count);
+            Assert.All(multi.resultLabelList, label => Assert.Contains(label.text, new[] { GameWordingUtility.Get_ItemLocalize("item_name_spirit_sphere", "1"), GameWordingUtility.Get_ItemLocalize("item_name_god_sphere", "1") }));
+            Assert.Equal(6, Me._inventoryItemList.Count(x => x._item_id.StartsWith("7")));
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Tests
             Assert.Equal(4, M<EventDataManager>(system)._list.Count);
             Assert.Equal(3, M<QuestManager>(system)._list.Count);
             Assert.Equal(6, M<RewardManager>(system)._list.Count);
-            Assert.Equal(4, M<TreasureManager>(system)._list.Count);
+            Assert.Equal(6, M<TreasureManager>(system)._list.Count);
             Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
             Assert.Equal(4, M<DungeonManager>(system)._list.Count);
             Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
@@ -141,8 +141,8 @@ namespace Tests
             Assert.Equal(3, M<CraftManager>(system)._list.Count);
             Assert.Equal(12, M<TalentManager>(system)._list.Count);
             Assert.Equal(13, M<SkillManager>(system)._list.Count);
-            Assert.Equal(19, M<ItemManager>(system)._list.Count);
-            Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
+            Assert.Equal(23, M<ItemManager>(system)._list.Count);
+            Assert.Equal(8, M<ItemPackManager>(system)._list.Count);
             Assert.Equal(7, M<ShopManager>(system)._list.Count);
             Component monetize = system.GetComponent("Monetize_Manager");
             Assert.Equal(2, ((IList)monetize.GetType().GetField("productList").GetValue(monetize)).Count);
