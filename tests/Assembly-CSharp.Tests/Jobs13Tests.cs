@@ -18,7 +18,6 @@ namespace Tests
         {
             Engine.Reset();
             server = GameStart.Boot(false);
-            if (System.Environment.GetEnvironmentVariable("J13LOG") != null) Application.logMessageReceived += (m, st, t) => System.IO.File.AppendAllText("/tmp/j13/log.txt", t + " " + m + "\n" + (t == LogType.Exception ? st + "\n" : ""));
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", "mage");
@@ -151,7 +150,7 @@ namespace Tests
             Assert.Equal("300", Me._gold);
             Assert.Equal(new[] { 22012 }, hero.Skills.Keys);
             hero.JobPoint = 1;
-            skills.sendUpgradeTalent("201011", null);
+            skills.sendUpgradeTalent("20111", null);
             Run();
             Assert.True(skills.Get_FinishUpgradeTalent());
             Assert.Equal("0", Me._skill_point);

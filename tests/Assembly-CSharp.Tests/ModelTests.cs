@@ -121,7 +121,7 @@ namespace Tests
                 new Inventory(12L, 2000200, "", 1, false, new ArrayList()),
                 new Inventory(13L, 6000100, "", 1, true, new ArrayList()),
                 new Inventory(14L, 5000100, "", 1, true, new ArrayList()) });
-            sent.setLearnedSkillList(new ArrayList { new LearnedSkill(22011, 1, new ArrayList { 201011 }) });
+            sent.setLearnedSkillList(new ArrayList { new LearnedSkill(22011, 1, new ArrayList { 20111 }) });
             sent.setActiveStatusEffectList(new ArrayList());
             sent.setQuestList(new ArrayList());
             SFSObject reply = SFSObject.NewInstance();
