@@ -25,6 +25,7 @@ namespace Tests
             popup.transform.parent = new GameObject("Camera").transform;
             new GameObject("Message_Label").AddComponent<UILabel>().transform.parent = popup.transform;
             new GameObject("Cancel_Button").AddComponent<UIButton>().transform.parent = popup.transform;
+            new GameObject("OK_Button").AddComponent<UIButton>().transform.parent = popup.transform;
             popup.AddComponent<PopupPanel_Setting>();
             CharacterManager characters = GameStart.Manager<CharacterManager>();
             Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > characters.characterIndex && characters.GetCurrentPlayerCharacter()._name == "Mira", 500));
@@ -62,6 +63,34 @@ namespace Tests
         public void EquipGearAndASphereThenBuyABagSlot()
         {
             Start();
+            // The Status scene's equipment panel: four worn slots and six bag slots, with their parts, and its gem tab.
+            Transform panel = new GameObject("UI Root").transform;
+            All_Equipment_Controller equipment = Child<All_Equipment_Controller>(panel, "Camera/All_Inventory/Character_Equipment_Panel");
+            string[] slots = { "Weapon_Slot0/EquipmentSlot", "Armor_Slot1/EquipmentSlot", "Accessory_Slot2/EquipmentSlot", "Costume_Slot3/EquipmentSlot",
+                "BagSlot1/BagSlot", "BagSlot2/BagSlot", "BagSlot3/BagSlot", "BagSlot4/BagSlot", "BagSlot5/BagSlot", "BagSlot6/BagSlot" };
+            foreach (string slot in slots)
+            {
+                Transform t = Child<UIButton>(equipment.transform, slot).transform;
+                foreach (string part in new[] { "ItemSprite", "ItemFrame", "ItemTypeIcon", "SphereSlot1", "SphereSlot2", "SphereSlot3", "SphereSlot1/Sphere", "SphereSlot2/Sphere", "SphereSlot3/Sphere" }) Child<UISprite>(t, part);
+                foreach (string part in new[] { "ItemRefineLevel", "ItemLevel", "ItemAmount" }) Child<UILabel>(t, part);
+                Child<UISprite>(t.parent, "Lock");
+                Child<UILabel>(t.parent, "ItemName");
+                for (int i = 1; i <= 3; i++) Child<SetRenderQueue>(t, "FrameEffectList/FrameEffect" + i);
+            }
+            equipment.diamondAmount = Child<ShowMoneyAndDiamond>(panel, "Camera/All_Inventory/Diamond_Tab");
+            UILabel gems = Child<UILabel>(equipment.diamondAmount.transform, "Label");
+            equipment.SetAllEquipment();
+            Assert.Equal(0f, equipment.bagSlotList[3].itemLock.alpha);
+            Assert.Equal(1f, equipment.bagSlotList[4].itemLock.alpha);
+
+            equipment.ShowPopupBuyBagSlot("BagSlot5");
+            GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().okButton.gameObject.SendMessage("OnClick");
+            Run();
+            Assert.Equal("5", Me._max_bag_slot);
+            Assert.Equal(0f, equipment.bagSlotList[4].itemLock.alpha);
+            Assert.Equal(1f, equipment.bagSlotList[5].itemLock.alpha);
+            Assert.Equal("30", gems.text);
+
             Give(1000200, 5000100);
             InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
             inventory.EquipItem(hero.Id, 9000, 0, false);
@@ -72,10 +101,6 @@ namespace Tests
             Run();
             Assert.True(inventory.Get_FinishEquipSphere());
             Assert.Contains("9001", Me._equipmentItemList.Find(i => i._item_id == "1000200")._extension_SlotList);
-            inventory.sendBuyBagSlot(hero.Id);
-            Run();
-            Assert.Equal("5", Me._max_bag_slot);
-            Assert.Equal("30", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
         }
 
         private static string PopupText()
