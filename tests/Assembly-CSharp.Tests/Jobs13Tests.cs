@@ -113,17 +113,30 @@ namespace Tests
         {
             Start();
             Give(6000100);
-            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
-            inventory.sendDropItem(hero.Id, "9000", "1");
+            // The Status scene's inventory panel with its slot count and gem tab.
+            All_Inventory_Controller panel = Child<All_Inventory_Controller>(new GameObject("UI Root").transform, "Camera/All_Inventory");
+            panel.inventoryMaxSlot = Child<UILabel>(panel.transform, "MaxSlot");
+            panel.inventoryGrid = Child<UIGrid>(panel.transform, "Panel/Grid");
+            panel.inventoryPanel = Child<UIPanel>(panel.transform, "Panel");
+            panel.backupList = Child<Transform>(panel.transform, "BackupList");
+            panel.diamondAmount = Child<ShowMoneyAndDiamond>(panel.transform, "Diamond_Tab");
+            UILabel gems = Child<UILabel>(panel.diamondAmount.transform, "Label");
+            panel.AddItemFromInventoryToGrid();
+            Assert.Equal("1/30", panel.inventoryMaxSlot.text);
+
+            GameStart.Service<InventorySystem_Service>().sendDropItem(hero.Id, "9000", "1");
             Run();
-            Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "6000100");
+            Assert.Equal("0/30", panel.inventoryMaxSlot.text);
             Assert.Empty(hero.Inventory);
-            inventory.sendBuyInventorySlot(hero.Id);
-            inventory.sendBuyInventorySlot(hero.Id);
-            inventory.sendBuyInventorySlot(hero.Id);
-            Run();
-            Assert.Equal("40", Me._max_inventory_slot);
-            Assert.Equal("10", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            PopupPanel_Setting popup = GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
+            for (int i = 0; i < 3; i++)
+            {
+                panel.ShowPopupBuyInventorySlot();
+                popup.okButton.gameObject.SendMessage("OnClick");
+                Run();
+            }
+            Assert.Equal("0/40", panel.inventoryMaxSlot.text);
+            Assert.Equal("10", gems.text);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), PopupText());
         }
 
