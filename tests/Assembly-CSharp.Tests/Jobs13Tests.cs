@@ -14,13 +14,13 @@ namespace Tests
         private GameServer.Hero hero;
 
         /// <summary>The game booted, a guest logged in with a new mage chosen, as the Menu and Class_select scenes do it.</summary>
-        private void Start()
+        private void Start(string job = "mage")
         {
             Engine.Reset();
             server = GameStart.Boot(false);
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
-            GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", "mage");
+            GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", job);
             GameObject popup = new GameObject("Message_Popup_Panel");
             popup.transform.parent = new GameObject("Camera").transform;
             new GameObject("Message_Label").AddComponent<UILabel>().transform.parent = popup.transform;
@@ -342,8 +342,16 @@ namespace Tests
         [Fact]
         public void CraftWithABlacksmithToolThenRefineUseTheRecipesMaterialsAndGold()
         {
-            Start();
+            Start("warrior");
+            CraftAndRefine_Manager rules = new GameObject("CraftAndRefine_Manager").AddComponent<CraftAndRefine_Manager>();
+            Run();
+            CraftItem greatsword = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "301");
+            CraftItem refine = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "302");
+            Assert.Equal("blacksmithToolNotEnought", rules.CanCraft(greatsword, "9000100", false));
+            Assert.NotEqual("success", rules.CanCraft(greatsword, string.Empty, false));
             Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 1000100, 7000100);
+            Assert.Equal("success", rules.CanCraft(greatsword, "9000100", false));
+
             CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
             craft.sendCraftItem("301", "9000100", null);
             Run();
@@ -352,6 +360,7 @@ namespace Tests
             Assert.Equal(0, Amount("8000100") + Amount("7000200") + Amount("9000100"));
             Assert.Equal(1, Amount("7000100"));
             Assert.Equal(hero.Inventory.Any(x => x.getItemId() == 1000500), Amount("1000500") == 1);
+            Assert.Equal("success", rules.CanCraft(refine, string.Empty, true));
             craft.sendRefineItem("302", "", "9004", null);
             Run();
             Assert.True(craft.Get_FinishRefineItem());
