@@ -373,7 +373,12 @@ namespace Tests
         public void AlchemyTurnsThreeSpheresIntoABetterOne()
         {
             Start();
+            AlchemyAndFusion_Manager rules = new GameObject("AlchemyAndFusion_Manager").AddComponent<AlchemyAndFusion_Manager>();
+            Run();
+            CraftItem flameSphere = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "303");
+            Assert.NotEqual("success", rules.CanAlchemy(flameSphere));
             Give(30000000 + 5000100);
+            Assert.Equal("success", rules.CanAlchemy(flameSphere));
             CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
             craft.sendAlchemyItem("303", null, "alchemy");
             Run();
