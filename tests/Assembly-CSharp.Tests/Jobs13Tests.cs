@@ -182,11 +182,27 @@ namespace Tests
             Run();
             Assert.True(skills.Get_FinishLearnSkill());
             Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
+            skills.sendLearnSkill("32011");
+            Run();
+            // The pause panel's combo list shows the learned combo unlocked.
+            LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
+            detail.skillSprite = Child<UISprite>(detail.transform, "Icon");
+            detail.skillName = Child<UILabel>(detail.transform, "Name");
+            detail.skillCP = Child<UILabel>(detail.transform, "CP");
+            detail.skillDesc = Child<UILabel>(detail.transform, "Desc");
+            detail.skillUnlock = Child<UISprite>(detail.transform, "Unlock").gameObject;
+            LearnSkillUIController comboList = new GameObject("ComboList").AddComponent<LearnSkillUIController>();
+            comboList.learnSkillDetailList = new[] { detail };
+            comboList.atlas_controller = comboList.gameObject.AddComponent<Atlas_SkillIcon_Controller>();
+            Run();
+            Assert.Equal(GameWordingUtility.Get_NormalLocalize("skill_name_mage_passive_1"), detail.skillName.text);
+            Assert.Equal("3201", detail.skillSprite.spriteName);
+            Assert.False(detail.skillUnlock.activeSelf);
             hero.Level = hero.JobLevel = 5;
             skills.sendUpgradeCombo("22012", null);
             Run();
             Assert.Equal("300", Me._gold);
-            Assert.Equal(new[] { 22012 }, hero.Skills.Keys);
+            Assert.Equal(new[] { 22012, 32011 }, hero.Skills.Keys.OrderBy(x => x));
             hero.JobPoint = 1;
             skills.sendUpgradeTalent("20111", null);
             Run();
