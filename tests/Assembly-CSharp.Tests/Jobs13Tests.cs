@@ -13,7 +13,8 @@ namespace Tests
         private Server server;
         private GameServer.Hero hero;
 
-        /// <summary>The game booted, a guest logged in with a new mage chosen, as the Menu and Class_select scenes do it.</summary>
+        /// <summary>The game booted, a guest logged in and a new character of the job chosen, as the Menu and Class_select
+        /// scenes do it; the scene's message popup.</summary>
         private void Start(string job = "mage")
         {
             Engine.Reset();
@@ -32,14 +33,9 @@ namespace Tests
             hero = server.Accounts[0].Heroes[0];
         }
 
-        private CharacterManager Characters
-        {
-            get { return GameStart.Manager<CharacterManager>(); }
-        }
-
         private PlayerCharacter Me
         {
-            get { return Characters.GetCurrentPlayerCharacter(); }
+            get { return GameStart.Manager<CharacterManager>().GetCurrentPlayerCharacter(); }
         }
 
         private static void Run()
