@@ -24,8 +24,15 @@ namespace GameServer
                 r.PutUtfString("serverTime", Time(Now));
                 return r;
             });
-            On("clientLogMessage", (s, p) => Ok());
+            On("clientLogMessage", (s, p) =>
+            {
+                ClientLogs.Add(p.GetUtfString("log") ?? "");
+                return Ok();
+            });
         }
+
+        /// <summary>The log lines clients sent (clientLogMessage).</summary>
+        public readonly List<string> ClientLogs = new List<string>();
 
         private static bool IsPreZone(string zone)
         {

@@ -450,6 +450,9 @@ namespace Tests
             Assert.False(Popup().isShow);
             Assert.Single(server.Accounts);
             Assert.InRange((clock.Get_CurrentGameTime() - server.Now).TotalSeconds, -5, 5);
+            GameStart.Service<ShopSystem_Service>().sendClientLogMessageButton("back after a reconnect");
+            Engine.Run(5);
+            Assert.Equal(new[] { "back after a reconnect" }, server.ClientLogs);
         }
 
         [Fact]
@@ -557,6 +560,29 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => GameObject.Find("MainCamera") == null, 300));
             Assert.Equal("Class_select", Scene());
             Assert.Equal(2, GameStart.Manager<CharacterManager>()._playerList.Count);
+        }
+    
+        [Fact]
+        public void RegisteringATakenNameShowsTheRefusalAndStaysOffline()
+        {
+            server = GameStart.Boot(false);
+            ScenePopup();
+            server.Accounts.Add(new GameServer.Account { Id = 99, Name = "hero42" });
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
+            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
+            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            Engine.Step();
+            login.registerUsernameInput.value = "hero42";
+            login.registerPasswordInput.value = "secret42";
+            login.registerEmailInput.value = "hero42@example.com";
+
+            login.OnClickRegister();
+
+            Assert.True(Engine.RunUntil(() => Popup().isShow, 300));
+            Assert.Equal(Notification_Popup_Message.CheckMessage("duplicateUsername"), Popup().GetMessage());
+            Assert.Single(server.Accounts);
+            Assert.NotEqual("online", PlayerPrefs.GetString("PlayerStatus"));
         }
     }
 }
