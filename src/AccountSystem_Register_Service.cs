@@ -121,7 +121,7 @@ public class AccountSystem_Register_Service : MonoBehaviour
 				loginExtra.SetImData (imUsername, imPassword);
 				loginExtra.Call_ImlLogin_Service ();
 			}
-
+			isLogin = false;
 		}
 
 		Loading (0);

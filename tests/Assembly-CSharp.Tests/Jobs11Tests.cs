@@ -584,5 +584,32 @@ namespace Tests
             Assert.Single(server.Accounts);
             Assert.NotEqual("online", PlayerPrefs.GetString("PlayerStatus"));
         }
+    
+        [Fact]
+        public void RegisteringAfterAskingForAPasswordLogsTheNewAccountIn()
+        {
+            server = GameStart.Boot(false);
+            ScenePopup();
+            server.Accounts.Add(new GameServer.Account { Id = 99, Name = "hero42" });
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            login.forgetUsernameInput = Make<UIInput>("Login_Popup/Forget/Username");
+            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
+            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
+            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            Engine.Step();
+            login.forgetUsernameInput.value = "hero42";
+            login.OnClickForgetPassword();
+            Assert.True(Engine.RunUntil(() => Popup().isShow, 300));
+            Popup().cancelButton.gameObject.SendMessage("OnClick");
+            Engine.Run(5);
+            login.registerUsernameInput.value = "hero43";
+            login.registerPasswordInput.value = "secret43";
+            login.registerEmailInput.value = "hero43@example.com";
+
+            login.OnClickRegister();
+
+            Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
+            Assert.Equal("hero43", PlayerPrefs.GetString("Username"));
+        }
     }
 }
