@@ -24,11 +24,12 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>An event shop's LEVEL is the kind of its banner (Event_Controller, Special_Dungeon_TradeItem), not a level to reach.</summary>
         private Row Shop(Hero h, int shopId)
         {
             Row shop = Content.Find("Shop", "SHOP", shopId);
             if (shop == null || !ShopOpen(shop)) throw new Refusal("shopNotFound");
-            if (h.Level < shop.Int("LEVEL", 0)) throw new Refusal("conditionNotMet:min_level");
+            if (shop.Str("TYPE") != "event" && h.Level < shop.Int("LEVEL", 0)) throw new Refusal("conditionNotMet:min_level");
             return shop;
         }
 
@@ -109,7 +110,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 string type = p.GetUtfString("shopType");
                 SFSObject r = Ok();
-                r.PutSFSArray("shopIdList", Array(Content.Rows("Shop", "SHOP").Where(x => x.Str("TYPE") == type && ShopOpen(x) && h.Level >= x.Int("LEVEL", 0)).Select(x => (object)x.Id)));
+                r.PutSFSArray("shopIdList", Array(Content.Rows("Shop", "SHOP").Where(x => x.Str("TYPE") == type && ShopOpen(x) && (type == "event" || h.Level >= x.Int("LEVEL", 0))).Select(x => (object)x.Id)));
                 return r;
             });
             On("getShopItemList", (s, p) =>
@@ -340,42 +341,45 @@ namespace GameServer
             return gifts;
         }
 
-        /// <summary>Trades the exchange items an entry asks for: for that entry, or for a random entry of the shop.</summary>
+        /// <summary>Trades the exchange items an entry asks for; a random exchange is sent the tokens it pays (a currency of the
+        /// shop's entries) and draws one prize from the shop's exchange_random treasure. What is got goes to the gift box
+        /// (the client shows buySuccess_giftbox and reads a draw's prize from changedGiftList).</summary>
         private SFSObject Exchange(Session s, ISFSObject p, bool random)
         {
             Hero h = Me(s, p);
             Row shop = Shop(h, p.GetInt("shopId"));
             List<Inventory> changed = new List<Inventory>();
             List<Gift> gifts = new List<Gift>();
-            foreach (ItemAmount it in ItemAmounts(p, "exchangeItemList"))
+            List<ItemAmount> sent = ItemAmounts(p, "exchangeItemList");
+            if (sent.Count == 0 || sent.Any(it => it.getAmount() <= 0)) throw new Refusal("invalidItemId");
+            if (random)
+            {
+                Row t = Content.Rows("Treasure", "TREASURE").FirstOrDefault(x => x.Str("TYPE") == "exchange_random" && x.Int("VALUE") == shop.Id);
+                if (t == null || sent.Any(it => !shop.Children("ITEM").Any(e => ExchangeCost(e).Any(c => c.getItemId() == it.getItemId())))) throw new Refusal("invalidItemId");
+                if (sent.Any(it => Count(h, it.getItemId()) < it.getAmount())) throw new Refusal("conditionNotMet:own_item");
+                foreach (ItemAmount it in sent) changed.AddRange(TakeItem(h, it.getItemId(), it.getAmount()));
+                ItemAmount prize = Open(t, true).Items.FirstOrDefault();
+                if (prize != null)
+                {
+                    gifts.Add(GiveGift(h.Account, prize.getItemId(), prize.getAmount(), 0, 0, "shop"));
+                    SFSObject bc = SFSObject.NewInstance();
+                    bc.PutUtfString("characterName", h.Name);
+                    bc.PutInt("itemId", prize.getItemId());
+                    s.Later(() => Broadcast("exchangeRandomItemBc", bc, null));
+                }
+            }
+            foreach (ItemAmount it in random ? new List<ItemAmount>() : sent)
             {
                 Row entry = Entry(shop, it.getItemId(), null);
                 List<ItemAmount> cost = ExchangeCost(entry);
-                if (cost.Count == 0 || it.getAmount() <= 0) throw new Refusal("invalidItemId");
+                if (cost.Count == 0) throw new Refusal("invalidItemId");
                 foreach (ItemAmount c in cost)
                 {
                     if (Count(h, c.getItemId()) < c.getAmount() * it.getAmount()) throw new Refusal("conditionNotMet:own_item");
                 }
                 Count(h, shop.Id, entry, "i", it.getAmount());
                 foreach (ItemAmount c in cost) changed.AddRange(TakeItem(h, c.getItemId(), c.getAmount() * it.getAmount()));
-                int itemId = it.getItemId();
-                if (random)
-                {
-                    Row t = Roll(Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == "exchange_random" && x.Int("VALUE") == shop.Id));
-                    if (t != null) itemId = t.Int("ITEM_ID");
-                    SFSObject bc = SFSObject.NewInstance();
-                    bc.PutUtfString("characterName", h.Name);
-                    bc.PutInt("itemId", itemId);
-                    s.Later(() => Broadcast("exchangeRandomItemBc", bc, null));
-                }
-                try
-                {
-                    changed.AddRange(AddItem(h, itemId, it.getAmount()));
-                }
-                catch (Refusal)
-                {
-                    gifts.Add(GiveGift(h.Account, itemId, it.getAmount(), 0, 0, "shop"));
-                }
+                gifts.Add(GiveGift(h.Account, it.getItemId(), it.getAmount(), 0, 0, "shop"));
             }
             SFSObject r = Ok();
             r.PutSFSArray("changedInventoryList", Array(changed.Distinct()));

@@ -1,0 +1,146 @@
+using System.Collections.Generic;
+using com.pelroFen.chaosSphere.client;
+using com.pelroFen.chaosSphere.client.messageHandler;
+using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
+using com.pelroFen.chaosSphere.common.networkObject;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Server = GameServer.GameServer;
+
+namespace Tests
+{
+    /// <summary>Jobs 54-59: events and their shops, announcements, options, sharing, banners and the developer tools.</summary>
+    public class Jobs15Tests : System.IDisposable
+    {
+        private Server server;
+
+        public void Dispose()
+        {
+            Player.FirstScene.Unload();
+        }
+
+        private static T Make<T>(string path) where T : Component
+        {
+            Transform parent = null;
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
+        }
+
+        /// <summary>Boots to Menu, logs in as a guest, creates a warrior and plays it (the home checks skipped).</summary>
+        private CharacterManager BootAndPlay()
+        {
+            server = GameStart.Boot(false);
+            Make<Login_Extra>("Login_Popup");
+            Engine.Step();
+            GameObject.Find("Login_Popup").GetComponent<Login_Extra>().OnClickGuestLogin();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Class_select", 300));
+            PlayerPrefs.SetInt("ReconnectCheck", 1);
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            ((CharacterSystemHandler)NetworkManager.getSingleton().getSystemHandler(SystemHandlerType.CHARACTER_SYSTEM_HANDLER)).sendCreateCharacter("Hero15", "male", "warrior");
+            Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Hero15", 300));
+            return characters;
+        }
+
+        private static PopupPanel_Setting Popup()
+        {
+            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
+            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
+            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
+            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
+        }
+
+        /// <summary>The server gives the playing character some items; choosing it again brings them to the client.</summary>
+        private void Give(CharacterManager characters, int itemId, int amount)
+        {
+            server.Accounts[0].Heroes[0].Inventory.Add(new Inventory(990000 + itemId % 1000 + amount, itemId, string.Empty, amount, false, new System.Collections.ArrayList()));
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(int.Parse(characters.GetCurrentPlayerCharacter()._id));
+            Assert.True(Engine.RunUntil(() => GameStart.Manager<InventoryManager>().FindAllItemAmount(itemId.ToString(), characters.GetCurrentPlayerCharacter()._inventoryItemList) >= amount, 300));
+        }
+
+        private static Back_to_map Lockable(string name)
+        {
+            Back_to_map button = Make<Back_to_map>("Home_Panel/" + name);
+            button.lockObject = Make<Transform>("Home_Panel/" + name + "/Lock").gameObject;
+            return button;
+        }
+
+        [Fact]
+        public void TheEventListUnlocksTheButtonsOfTheEventsTheServerRunsAndLeavesAnEndedOneLocked()
+        {
+            CharacterManager characters = BootAndPlay();
+            server.EndEvent(4);
+            Event_Controller events = Make<Event_Controller>("Home_Panel/Event");
+            events.eventButton = new Button_Home_Lock[0];
+            events.pvpEvent = Lockable("PVP");
+            events.towerEvent = Lockable("Tower");
+            events.dungeonEvent = Lockable("Dungeon");
+            events.immortalEvent = Lockable("Immortal");
+            events.eventShopParent = Make<UIGrid>("Home_Panel/EventShop/Scroll/Grid").gameObject;
+            events.eventShopFrame = Make<UISprite>("Home_Panel/EventShopFrame");
+            Engine.Step();
+
+            events.Get_EventList();
+            Assert.True(Engine.RunUntil(() => events.CheckFinishGetEvent(), 300));
+
+            Assert.False(events.pvpEvent.lockObject.activeSelf);
+            Assert.False(events.towerEvent.lockObject.activeSelf);
+            Assert.False(events.dungeonEvent.lockObject.activeSelf);
+            Assert.True(events.immortalEvent.lockObject.activeSelf);
+            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._currentGameEventList.Count);
+        }
+
+        private EventShop_Controller TradingShop()
+        {
+            Popup();
+            Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count");
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = GameObject.Find("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count").GetComponent<UILabel>();
+            EventShop_Controller shop = Make<EventShop_Controller>("EventShop");
+            shop.shopId = 4;
+            shop.collectedItemIdList = new[] { "7000100" };
+            Make<UILabel>("EventShop/Content/Scroll_View/Collected/Item1/amount");
+            foreach (string row in new[] { "Item01", "Item02" })
+            {
+                Make<BoxCollider>("EventShop/Content/Scroll_View/Reward/" + row + "/Button");
+                Make<UISprite>("EventShop/Content/Scroll_View/Reward/" + row + "/Button");
+                Make<UILabel>("EventShop/Content/Scroll_View/Reward/" + row + "/Button/AmountText");
+                Make<UIEventTrigger>("EventShop/Content/Scroll_View/Reward/" + row);
+                Make<EventItemDetail_Setting>("EventShop/Content/Scroll_View/Reward/" + row).itemId = row == "Item01" ? 5000100 : 9000100;
+            }
+            Make<Transform>("EventShop/Content/Scroll_View/Reward/Background");
+            return shop;
+        }
+
+        [Fact]
+        public void ExchangingInTheEventShopTradesTheCollectedItemsForAGiftAndRefusesWhenTooFewAreCollected()
+        {
+            CharacterManager characters = BootAndPlay();
+            Give(characters, 7000100, 7);
+            EventShop_Controller shop = TradingShop();
+            UILabel collected = GameObject.Find("EventShop/Content/Scroll_View/Collected/Item1/amount").GetComponent<UILabel>();
+
+            shop.Get_ItemList();
+            Assert.True(Engine.RunUntil(() => collected.text == "x 7", 300));
+
+            shop.ExchangeItem(5000100);
+            Assert.True(Engine.RunUntil(() => collected.text == "x 2" && GameStart.Service<ShopSystem_Service>().Get_FinishExchangeItem(), 300));
+            Assert.Equal(5000100, server.Accounts[0].Gifts[0].getItemId());
+            Assert.Equal("1", GameObject.Find("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count").GetComponent<UILabel>().text);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("buySuccess_giftbox"), GameObject.Find("Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
+
+            shop.ExchangeItem(5000100);
+            Engine.Step();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("invalidAmount"), GameObject.Find("Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
+            Assert.Single(server.Accounts[0].Gifts);
+        }
+    }
+}
