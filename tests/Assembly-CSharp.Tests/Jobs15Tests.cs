@@ -142,5 +142,43 @@ namespace Tests
             Assert.Equal(Notification_Popup_Message.CheckMessage("invalidAmount"), GameObject.Find("Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
             Assert.Single(server.Accounts[0].Gifts);
         }
+
+        [Fact]
+        public void TradingATokenInTheSpecialDungeonDrawsAPrizeIntoTheGiftBoxAndTheTickerTellsEveryone()
+        {
+            CharacterManager characters = BootAndPlay();
+            Give(characters, 7000100, 1);
+            Make<UILabel>("UI_Root/Camera/Message_Popup_Panel/Message_Label");
+            Make<PopupPanel_Setting>("UI_Root/Camera/Message_Popup_Panel");
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count");
+            Make<Atlas_ItemIcon_Controller>("MainCamera");
+            Special_Dungeon_TradeItem trade = Make<Special_Dungeon_TradeItem>("SpecialDungeon");
+            trade.tradeItemIdList = new[] { 7000100 };
+            trade.BlackFade = Make<UISprite>("SpecialDungeon/BlackFade").gameObject;
+            trade.Effect = Make<Transform>("SpecialDungeon/Effect").gameObject;
+            trade.ItemDescFrame = Make<UISprite>("SpecialDungeon/DescFrame").gameObject;
+            trade.ItemFrame = Make<UISprite>("SpecialDungeon/Frame");
+            trade.ItemSprite = Make<UISprite>("SpecialDungeon/Frame/Icon");
+            trade.ItemDesc = Make<UILabel>("SpecialDungeon/DescFrame/Desc");
+            trade.buttonText = Make<UILabel>("SpecialDungeon/Trade/Label");
+            trade.SetShopId(4);
+            Assert.True(trade.SelectDungeonType());
+            Assert.EndsWith("[1]", trade.buttonText.text);
+            UILabel ticker = GameObject.Find("Game_Notification/Announce_Label").GetComponent<UILabel>();
+
+            trade.SelectTradeFirstItem();
+            Assert.True(Engine.RunUntil(() => trade.buttonText.text.EndsWith("[0]"), 600));
+
+            Gift prize = Assert.Single(server.Accounts[0].Gifts);
+            Assert.Contains(prize.getItemId(), new[] { 5000200, 6000100 });
+            Item item = GameStart.Manager<ItemManager>().Find_Item(prize.getItemId().ToString());
+            Assert.Equal(GameWordingUtility.Get_ItemLocalize(item._name, item._lv) + " x" + prize.getAmount(), trade.ItemDesc.text);
+            Assert.Contains("Hero15", ticker.text);
+            Assert.Contains(GameWordingUtility.Get_ItemLocalize(item._name, item._lv), ticker.text);
+
+            // The token is spent: a second trade is stopped before it reaches the server.
+            trade.SelectTradeFirstItem();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notOwnItem"), GameObject.Find("UI_Root/Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
+        }
     }
 }
