@@ -180,5 +180,50 @@ namespace Tests
             trade.SelectTradeFirstItem();
             Assert.Equal(Notification_Popup_Message.CheckMessage("notOwnItem"), GameObject.Find("UI_Root/Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
         }
+
+        [Fact]
+        public void UsingACollabStampGivesItsVoucherCodeAndSpendsTheStamp()
+        {
+            CharacterManager characters = BootAndPlay();
+            Give(characters, 9500100, 2);
+            Make<UILabel>("UI_Root/Camera/Message_Popup_Panel/Message_Label");
+            Make<PopupPanel_Setting>("UI_Root/Camera/Message_Popup_Panel");
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox");
+            Make<Atlas_ItemIcon_Controller>("MainCamera");
+            // The stamp's reveal prefab, as the asset bundle holds it.
+            GameObject stamp = AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopreward_prefab_bundle", "Event_CollabReward_9500100", typeof(GameObject)).GetAsset<GameObject>();
+            stamp.AddComponent<UISprite>();
+            stamp.AddComponent<UIButton>();
+            stamp.AddComponent<BoxCollider>();
+            new GameObject("Amount").AddComponent<UILabel>().transform.parent = new GameObject("Frame").transform;
+            GameObject.Find("Frame").transform.parent = stamp.transform;
+            stamp.AddComponent<CollabEventShop_DrawRewardDetail_Setting>();
+            CollabEventShop_Controller collab = Make<CollabEventShop_Controller>("Collab");
+            collab.collectionIdList = new[] { "9500100" };
+            collab.collectionIdAmountList = new[] { 1 };
+            collab.collectionNotiTextList = new List<UILabel> { Make<UILabel>("Collab/Book/Badge/Count") };
+            collab.collectionNotiAllText = Make<UILabel>("Collab/Badge/Count");
+            Make<BoxCollider>("Collab/Draw");
+            collab.useDrawTokenObjectInButtonList = new List<GameObject> { Make<Transform>("Collab/Draw/Token0").gameObject };
+            collab.eventShopDurationText = Make<UILabel>("Collab/Duration");
+            collab.eventShopNameText = Make<UILabel>("Collab/Name");
+            collab.collectionWarningPanel = Make<UISprite>("Collab/Warning").gameObject;
+            collab.collectionUsePanel = Make<Transform>("Collab/Use").gameObject;
+            collab.revealCollectionItem_frame = Make<Transform>("Collab/Use/Frame").gameObject;
+            collab.revealCollectionItem_code = Make<UILabel>("Collab/Use/Frame/Code/Label");
+            collab.revealCollectionItem_timer = Make<UILabel>("Collab/Use/Frame/Timer");
+            collab.revealCollectionItem_warning = Make<UISprite>("Collab/Use/Frame/Warning").gameObject;
+            collab.revealCollectionItem_button = Make<UISprite>("Collab/Use/Frame/Close").gameObject;
+            collab.SetShopId(4);
+            Assert.Equal("2", collab.collectionNotiAllText.text);
+
+            collab.UseCollectionItem("9500100");
+            collab.ConfirmUseCollectionItem();
+            Assert.True(Engine.RunUntil(() => collab.revealCollectionItem_code.text != string.Empty, 300));
+
+            Assert.StartsWith("V9500100-", collab.revealCollectionItem_code.text);
+            Assert.Equal(1, GameStart.Manager<InventoryManager>().FindAllItemAmount("9500100", characters.GetCurrentPlayerCharacter()._inventoryItemList));
+            Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Find(x => x.getItemId() == 9500100).getAmount());
+        }
     }
 }

@@ -141,7 +141,7 @@ namespace Tests
             Assert.Equal(3, M<CraftManager>(system)._list.Count);
             Assert.Equal(8, M<TalentManager>(system)._list.Count);
             Assert.Equal(13, M<SkillManager>(system)._list.Count);
-            Assert.Equal(18, M<ItemManager>(system)._list.Count);
+            Assert.Equal(19, M<ItemManager>(system)._list.Count);
             Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
             Assert.Equal(4, M<ShopManager>(system)._list.Count);
             Component monetize = system.GetComponent("Monetize_Manager");
