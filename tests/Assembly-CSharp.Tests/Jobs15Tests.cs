@@ -97,6 +97,14 @@ namespace Tests
             Assert.False(events.dungeonEvent.lockObject.activeSelf);
             Assert.True(events.immortalEvent.lockObject.activeSelf);
             Assert.Equal(3, characters.GetCurrentPlayerCharacter()._currentGameEventList.Count);
+
+            // The open event shop comes up as a banner that opens that shop.
+            AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopbanner_prefab_bundle", "Event_Button_4", typeof(GameObject)).GetAsset<GameObject>().AddComponent<EventShop_Button>();
+            events.GetEventShop();
+            Assert.True(Engine.RunUntil(() => events.eventShopFrame.alpha == 1, 300));
+            Transform banner = events.eventShopParent.transform.Find("Event_Button_4");
+            Assert.NotNull(banner.GetComponent<EventShop_Button>());
+            Assert.True(events.eventShopParent.transform.parent.parent.gameObject.activeSelf);
         }
 
         private EventShop_Controller TradingShop()
