@@ -233,5 +233,37 @@ namespace Tests
             Assert.Equal(1, GameStart.Manager<InventoryManager>().FindAllItemAmount("9500100", characters.GetCurrentPlayerCharacter()._inventoryItemList));
             Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Find(x => x.getItemId() == 9500100).getAmount());
         }
+
+        [Fact]
+        public void EventNewsAndTheClosingWarningRunInTheTickerAndAnEventsResultGiftsReachTheGiftList()
+        {
+            CharacterManager characters = BootAndPlay();
+            server.Accounts[0].Heroes[0].PvpScore = 30;
+            UILabel ticker = GameObject.Find("Game_Notification/Announce_Label").GetComponent<UILabel>();
+            List<string> shown = new List<string>();
+
+            server.StartEvent(1);
+            server.EndEvent(1);
+            server.CloseServer("Closing at noon", false);
+            Game_Notification_Manager notices = GameObject.Find("Game_Notification").GetComponent<Game_Notification_Manager>();
+            notices.showTime = 0.5f;
+            Assert.True(Engine.RunUntil(() => notices.Get_AnnounceCount() == 4, 100));
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (ticker.text != string.Empty && !shown.Contains(ticker.text))
+                {
+                    shown.Add(ticker.text);
+                }
+                return ticker.text == "Closing at noon";
+            }, 5000));
+
+            Item sphere = GameStart.Manager<ItemManager>().Find_Item("5000100");
+            Assert.Equal(new[] { "event_name_pvp",
+                "[FFFF00FF]event_name_pvp [ " + GameWordingUtility.Get_ItemLocalize(sphere._name, sphere._lv) + " x1 " + GameWordingUtility.Get_NormalLocalize("label_diamond") + " x20 ][-]",
+                "Closing at noon" }, shown);
+            List<Gift> gifts = GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList;
+            Assert.Contains(gifts, g => g.getItemId() == 5000100);
+            Assert.Contains(gifts, g => g.getGem() == 20);
+        }
     }
 }
