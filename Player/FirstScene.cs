@@ -116,8 +116,17 @@ namespace Player
             barController.Label_Progress.transform.SetParent(bar.transform, false);
             barController.ProgressBar.transform.SetParent(bar.transform, false);
 
-            new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>();
-            new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>();
+            foreach (MonoBehaviour audio in new MonoBehaviour[] { new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>(), new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>() })
+            {
+                // Their audio sources, one child each, as the scene holds them.
+                foreach (FieldInfo field in audio.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (field.FieldType == typeof(AudioSource))
+                    {
+                        field.SetValue(audio, Child<AudioSource>(audio.gameObject, field.Name));
+                    }
+                }
+            }
             new GameObject("Game_ResourcePool_Manager").AddComponent<Game_ResourcePool_Manager>();
             GameObject analytics = new GameObject("Game_Analytics_Manager");
             analytics.AddComponent<Game_Analytic_Manager>();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using com.pelroFen.chaosSphere.client;
 using com.pelroFen.chaosSphere.client.messageHandler;
 using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
@@ -15,8 +16,11 @@ namespace Tests
     {
         private Server server;
 
+        private readonly string language = Localization.language;
+
         public void Dispose()
         {
+            Localization.language = language;
             Player.FirstScene.Unload();
         }
 
@@ -264,6 +268,93 @@ namespace Tests
             List<Gift> gifts = GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList;
             Assert.Contains(gifts, g => g.getItemId() == 5000100);
             Assert.Contains(gifts, g => g.getGem() == 20);
+        }
+
+        /// <summary>The option screen: each public button object and collider, named as PressButton knows them.</summary>
+        private static Option_Controller OptionScreen()
+        {
+            Option_Controller options = Make<Option_Controller>("Option");
+            foreach (System.Reflection.FieldInfo field in typeof(Option_Controller).GetFields())
+            {
+                if (field.FieldType == typeof(GameObject))
+                {
+                    field.SetValue(options, Make<UISprite>("Option/" + field.Name).gameObject);
+                }
+                else if (field.FieldType == typeof(Collider))
+                {
+                    field.SetValue(options, Make<BoxCollider>("Option/" + field.Name));
+                }
+            }
+            options.HPSlider = Make<UISlider>("Option/HPSlider");
+            options.HPValue_Text = Make<UILabel>("Option/HPSlider/Value");
+            Make<Transform>("Option/ACCOUNT_Panel/Itemcode");
+            return options;
+        }
+
+        private static void Press(Option_Controller options, string button)
+        {
+            options.PressButton(new GameObject(button));
+        }
+
+        [Fact]
+        public void OptionsApplyWhatIsStoredAndEachButtonStoresAndAppliesItsChoice()
+        {
+            CharacterManager characters = BootAndPlay();
+            PlayerPrefs.SetInt("CurrentQualitySetting", 3);
+            GameQualitySetting menu = Make<GameQualitySetting>("Menu_Quality");
+            menu.isMenu = true;
+            Engine.Step();
+            Assert.Equal(8, QualitySettings.GetQualityLevel());
+            int fullWidth = PlayerPrefs.GetInt("OriginalScreenWidth");
+            Assert.Equal(fullWidth / 2, Screen.width);
+            GameQualitySetting high = Make<GameQualitySetting>("Quality_High");
+            Engine.Step();
+            high.gameObject.SendMessage("OnClick");
+            Assert.Equal(6, QualitySettings.GetQualityLevel());
+            Assert.Equal(fullWidth, Screen.width);
+            Assert.Equal(1, PlayerPrefs.GetInt("CurrentQualitySetting"));
+
+            PlayerPrefs.SetString("option_framerate", "normal");
+            PlayerPrefs.SetString("option_graphic", "normal");
+            PlayerPrefs.SetString("autopotion_hp_value", "30");
+            PlayerPrefs.SetString("autocombo", "atk");
+            PlayerPrefs.SetString("LoginType", "guest");
+            Option_Controller options = OptionScreen();
+            Engine.Step();
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal(7, QualitySettings.GetQualityLevel());
+            Assert.Equal(fullWidth / 2, Screen.width);
+            Assert.Equal(0.3f, options.HPSlider.value, 3);
+            Assert.Equal("atk", PlayerPrefs.GetString("autocombo"));
+            Assert.True(options.Facebook_Button.enabled);
+
+            Press(options, "Graphic_Button02");
+            Press(options, "Framerate_Button02");
+            Press(options, "Music_Button01");
+            Press(options, "SFX_Button01");
+            Press(options, "Stimeout_Button02");
+            Press(options, "Guard_Noti_01");
+            Press(options, "Auto_Potion_01");
+            Press(options, "AutoBattle_ComboOption_01");
+            Press(options, "Credit");
+            options.UpdateHPValue(0.456f);
+            Assert.Equal(6, QualitySettings.GetQualityLevel());
+            Assert.Equal(fullWidth, Screen.width);
+            Assert.Equal(60, Application.targetFrameRate);
+            Assert.Equal(0f, GameObject.Find("Game_Music_Manager").GetComponent<Game_Music_Manager>().Music_Source01.volume);
+            Assert.Equal(0f, GameObject.Find("Game_Sound_Manager").GetComponent<Game_Sound_Manager>().SFX_Combo_Manager.volume);
+            Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+            Assert.False(options.Combo_Setting_Collier_AllCombo.enabled);
+            Assert.True(options.Credit.activeSelf);
+            Assert.Equal("46%", options.HPValue_Text.text);
+            Assert.Equal(new[] { "high", "high", "off", "off", "on", "off", "off", "off", "46" },
+                new[] { "option_graphic", "option_framerate", "option_music", "option_sfx", "option_timeout", "blocknoti", "autopotion", "autocombo", "autopotion_hp_value" }.Select(PlayerPrefs.GetString));
+
+            // A new language logs the player out to the menu, keeping the login type.
+            Press(options, "Language_Button01");
+            Assert.Equal("THAI", Localization.language);
+            Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 300));
+            Assert.Equal("guest", PlayerPrefs.GetString("LoginType"));
         }
     }
 }
