@@ -356,5 +356,63 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Menu", 300));
             Assert.Equal("guest", PlayerPrefs.GetString("LoginType"));
         }
+
+        [Fact]
+        public void SharingAScreenshotSignsInToFacebookPostsThePhotoAndPutsTheShareButtonBack()
+        {
+            Engine.Reset();
+            ShareScreenshotFacebook share = Make<ShareScreenshotFacebook>("UI_Root/Camera/Share_Button");
+            share.transform.localPosition = new Vector3(400, -200, 0);
+            share.Critical_Flash = new GameObject("Critical_Flash");
+            UISprite left = Make<UISprite>("UI_Root/Camera/Left_UI_Panel");
+            Make<UISprite>("UI_Root/Camera/Top_UI_Panel");
+            UISprite shot = Make<UISprite>("UI_Root/Camera/SS_Component");
+            int posted = Facebook.Unity.FB.Posted.Count;
+            Engine.Step();
+
+            share.OnClick();
+            Engine.RunUntil(() => share.transform.localPosition.x < -1000, 10);
+            Assert.True(Facebook.Unity.FB.IsLoggedIn);
+            Assert.True(Engine.RunUntil(() => share.transform.localPosition == new Vector3(400, -200, 0), 300));
+            Assert.Equal("me/photos", Facebook.Unity.FB.Posted[posted]);
+            Assert.True(Engine.RunUntil(() => left.alpha == 1 && shot.alpha == 0, 100));
+        }
+
+        [Fact]
+        public void NoticeBannersOpenTheirLinkRememberHideTodayAndComeBackWhenShownAgain()
+        {
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            GameObject board = new GameObject("NoticeBoard");
+            board.SetActive(false);
+            GameObject first = Make<UISprite>("NoticeBoard/Banner1").gameObject;
+            GameObject second = Make<UISprite>("NoticeBoard/Banner2").gameObject;
+            NoticeBannerController notices = board.AddComponent<NoticeBannerController>();
+            typeof(NoticeBannerController).GetField("bannerList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(notices, new List<GameObject> { first, second, null });
+            List<string> log = new List<string>();
+            Application.LogCallback record = (condition, trace, type) => log.Add(condition);
+            Application.logMessageReceived += record;
+            try
+            {
+                notices.HideSubBanner(first);
+                board.SetActive(true);
+                Assert.True(first.activeSelf);
+
+                notices.CallURLLink("https://example.com/news");
+                notices.CallURLLink("NONE");
+                notices.CallURLLink(string.Empty);
+                Assert.Single(log, x => x.StartsWith("Application.OpenURL"));
+                Assert.Contains("Application.OpenURL https://example.com/news", log);
+            }
+            finally
+            {
+                Application.logMessageReceived -= record;
+            }
+
+            notices.HideSubBanner(second);
+            Assert.False(second.activeSelf);
+            notices.CloseAllDay();
+            Assert.Equal(System.DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("NoticeBoardCloseDate"));
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): no network is reached. Init succeeds
 // at once; a login signs in one local identity (a fixed user id and token); FB.API answers from
-// that identity (id and name as JSON, a blank picture); app links are empty; Canvas payments
+// that identity (id and name as JSON, a blank picture) and keeps the paths posted to; app links are empty; Canvas payments
 // answer unpaid; app events are kept in a list.
 using System.Collections.Generic;
 using UnityEngine;
@@ -98,6 +98,14 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null; }
         }
 
+        /// <summary>The graph paths posted to so far while logged in (e.g. "me/photos").</summary>
+        public static IList<string> Posted
+        {
+            get { return posted; }
+        }
+
+        private static readonly List<string> posted = new List<string>();
+
         /// <summary>The app events logged so far (name only).</summary>
         public static IList<string> LoggedEvents
         {
@@ -140,6 +148,10 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
         {
+            if (method == HttpMethod.POST && IsLoggedIn)
+            {
+                posted.Add(query);
+            }
             Answer(query, callback);
         }
 
