@@ -676,6 +676,11 @@ public class Simulation_MonsterDrop : MonoBehaviour
 		list.Sort();
 		for (int i = 0; i < list.Count; i++)
 		{
+			if (list[i] == "gold" || list[i] == "diamond")
+			{
+				text = text + "Get \t" + list[i] + " x" + treasureItemList[list[i]] + "\n";
+				continue;
+			}
 			Item item = this.atlas_controller.Get_ItemWithItemId(list[i]);
 			// Shows the sell value for the whole count of the item, at a quarter of its gold
 			// price.

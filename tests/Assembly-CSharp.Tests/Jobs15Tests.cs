@@ -414,5 +414,122 @@ namespace Tests
             notices.CloseAllDay();
             Assert.Equal(System.DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("NoticeBoardCloseDate"));
         }
+
+        [Fact]
+        public void TheBattleShortcutPutsTheTypedCharacterAndStageIntoABattleAndTheFpsReadoutShowsTheRealRate()
+        {
+            CharacterManager characters = BootAndPlay();
+            Make<UILabel>("ShortCutBattle_Panel/Frame01/char_label").text = "0";
+            Make<UILabel>("ShortCutBattle_Panel/Frame02/stage_label").text = "101010001";
+            Make<UILabel>("ShortCutBattle_Panel/Frame03/boss_label").text = "boss";
+            Make<UILabel>("ShortCutBattle_Panel/Frame04/place_label").text = "Forest";
+            Shortcut_to_battle shortcut = Make<Shortcut_to_battle>("ShortCutBattle_Panel");
+
+            shortcut.ShortcutTrigger();
+            PlayerCharacter hero = characters._playerList[0];
+            Assert.Equal(new[] { "101", "1010100", "101010001", "boss", "20000" }, new[] { hero._currentDungeon, hero._currentStage, hero._currentSubStage, hero._currentBattleType, hero._currentHitpoint });
+            Assert.Equal(hero._learnSkillList.Count, hero._learnSkillCountList.Count);
+            Assert.Equal("Battle", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("Forest", PlayerPrefs.GetString("Place_name"));
+            Assert.Equal("101010001", PlayerPrefs.GetString("short_stage"));
+
+            // The readout counts real frames, whatever the battle's time scale.
+            Check_FPS_Realtime fps = Make<UILabel>("FPS_Label").gameObject.AddComponent<Check_FPS_Realtime>();
+            fps.isShow = true;
+            Time.timeScale = 0.5f;
+            try
+            {
+                Assert.True(Engine.RunUntil(() => fps.GetComponent<UILabel>().text != string.Empty, 100));
+                Assert.Equal("FPS : " + Mathf.RoundToInt(Time.timeScale / Time.deltaTime), fps.GetComponent<UILabel>().text);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+        }
+
+        [Fact]
+        public void TheDropSimulatorCountsWhatTheStagesPlaysDropAndNamesAWrongDungeon()
+        {
+            server = GameStart.Boot(false);
+            GameStart.Manager<Game_System_Manager>().isSimulation = true;
+            GameObject tool = new GameObject("Simulation");
+            tool.SetActive(false);
+            Simulation_MonsterDrop simulator = tool.AddComponent<Simulation_MonsterDrop>();
+            tool.AddComponent<Atlas_ItemIcon_Controller>();
+            simulator.type = Simulation_MonsterDrop.checkType.dungeon;
+            simulator.dungeonSimulationCanvas = Make<Canvas>("Simulation/Canvas");
+            foreach (System.Reflection.FieldInfo field in typeof(Simulation_MonsterDrop).GetFields())
+            {
+                if (field.FieldType == typeof(UnityEngine.UI.InputField) || field.FieldType == typeof(UnityEngine.UI.Text) || field.FieldType == typeof(UnityEngine.UI.Toggle))
+                {
+                    field.SetValue(simulator, Make<Transform>("Simulation/Canvas/" + field.Name).gameObject.AddComponent(field.FieldType));
+                }
+            }
+            simulator.dayOrNightToggleGroup = Make<UnityEngine.UI.ToggleGroup>("Simulation/Canvas/DayNight");
+            simulator.normalOrHardToggleGroupl = Make<UnityEngine.UI.ToggleGroup>("Simulation/Canvas/Mode");
+            UnityEngine.UI.Toggle day = Make<UnityEngine.UI.Toggle>("Simulation/Canvas/DayNight/Day_Toggle");
+            day.group = simulator.dayOrNightToggleGroup;
+            day.isOn = true;
+            UnityEngine.UI.Toggle normal = Make<UnityEngine.UI.Toggle>("Simulation/Canvas/Mode/Normal_Toggle");
+            normal.group = simulator.normalOrHardToggleGroupl;
+            normal.isOn = true;
+            simulator.dungeonSimulationCanvas.gameObject.SetActive(false);
+            tool.SetActive(true);
+            Assert.True(Engine.RunUntil(() => simulator.dungeonSimulationCanvas.gameObject.activeSelf, 300));
+
+            simulator.SetDefaultValue();
+            simulator.dungeonInputField.text = "101";
+            simulator.stageInputField.text = "10101";
+            simulator.repeatPlayTimeInputField.text = "3";
+            simulator.SimulateDungeon();
+
+            // Three plays of four battles with the stage's two-monster group, and one boss a play.
+            Assert.StartsWith("<===== Fighting Summary =====>\nWin 24 Monsters\n", simulator.summaryText.text);
+            Assert.Contains("Win 3 Boss\n", simulator.summaryText.text);
+            Assert.Contains("||===== Play Round 3=====||", simulator.progressText.text);
+
+            simulator.dungeonInputField.text = "999";
+            simulator.SimulateDungeon();
+            Assert.Equal("Don't have any Dungeon", simulator.summaryText.text);
+            simulator.ClearValue();
+            Assert.Equal(string.Empty, simulator.stageInputField.text);
+        }
+
+        [Fact]
+        public void TheNetworkLogWindowAndTheAnalyticsRecordWhatThePlayerDoesOnlyWhenSwitchedOn()
+        {
+            server = GameStart.Boot(false);
+            Game_Analytic_Manager analytics = GameObject.Find("Game_Analytics_Manager").GetComponent<Game_Analytic_Manager>();
+            analytics.Analytic = analytics.gameObject.AddComponent<GoogleAnalyticsV3>();
+            Make<Login_Extra>("Login_Popup");
+            Engine.Step();
+            GameObject.Find("Login_Popup").GetComponent<Login_Extra>().OnClickGuestLogin();
+            Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
+            analytics.StageEvent("Chapter 1", Game_Analytic_Manager.Dungeon_Action.Clear, "3");
+            Assert.Empty(analytics.Analytic.screens);
+            Assert.Empty(analytics.Analytic.events);
+
+            analytics.isUseAnalytic = true;
+            GameStart.Service<CharacterSystem_Service>().sendRequestCharacterList();
+            Assert.True(Engine.RunUntil(() => analytics.Analytic.screens.Count > 0, 300));
+            analytics.ChangeScene(Game_Analytic_Manager.Scene.Battle, "3");
+            analytics.StageEvent("Chapter 1", Game_Analytic_Manager.Dungeon_Action.Defeat, "3");
+            Assert.Equal(new[] { "Character Select", "Battle 3" }, analytics.Analytic.screens);
+            Assert.Equal(new[] { "Chapter 1/Defeat/Stage 3/1" }, analytics.Analytic.events);
+
+            // The developer's log window shows each request the game sends.
+            UITextList log = Make<UITextList>("Camera/LogWindow_Panel/LogWindow/LogArea");
+            NetworkManager.getSingleton().setLogInTextBoxMode(true);
+            try
+            {
+                GameStart.Service<CharacterSystem_Service>().sendRequestCharacterList();
+                Assert.Contains(log.Paragraphs, x => x.Contains("sendGetCharacterList"));
+            }
+            finally
+            {
+                NetworkManager.getSingleton().setLogInTextBoxMode(false);
+            }
+        }
     }
 }
