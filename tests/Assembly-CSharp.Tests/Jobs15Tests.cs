@@ -350,6 +350,12 @@ namespace Tests
             Assert.Equal(new[] { "high", "high", "off", "off", "on", "off", "off", "off", "46" },
                 new[] { "option_graphic", "option_framerate", "option_music", "option_sfx", "option_timeout", "blocknoti", "autopotion", "autocombo", "autopotion_hp_value" }.Select(PlayerPrefs.GetString));
 
+            // The item code entry shows only while the server has codes open (none are here).
+            GameObject itemCode = GameObject.Find("Option/ACCOUNT_Panel/Itemcode");
+            options.CheckItemCodeButton();
+            Assert.True(Engine.RunUntil(() => !itemCode.activeSelf, 300));
+            Assert.Equal("close", GameStart.Service<ItemCodeSystem_Service>().GetItemCodeStatus());
+
             // A new language logs the player out to the menu, keeping the login type.
             Press(options, "Language_Button01");
             Assert.Equal("THAI", Localization.language);
