@@ -78,11 +78,9 @@ namespace Tests
             return button;
         }
 
-        [Fact]
-        public void TheEventListUnlocksTheButtonsOfTheEventsTheServerRunsAndLeavesAnEndedOneLocked()
+        /// <summary>The home screen's event part: the mode buttons with their locks and the event shop banner strip.</summary>
+        private static Event_Controller EventHome()
         {
-            CharacterManager characters = BootAndPlay();
-            server.EndEvent(4);
             Event_Controller events = Make<Event_Controller>("Home_Panel/Event");
             events.eventButton = new Button_Home_Lock[0];
             events.pvpEvent = Lockable("PVP");
@@ -92,6 +90,15 @@ namespace Tests
             events.eventShopParent = Make<UIGrid>("Home_Panel/EventShop/Scroll/Grid").gameObject;
             events.eventShopFrame = Make<UISprite>("Home_Panel/EventShopFrame");
             Engine.Step();
+            return events;
+        }
+
+        [Fact]
+        public void TheEventListUnlocksTheButtonsOfTheEventsTheServerRunsAndLeavesAnEndedOneLocked()
+        {
+            CharacterManager characters = BootAndPlay();
+            server.EndEvent(4);
+            Event_Controller events = EventHome();
 
             events.Get_EventList();
             Assert.True(Engine.RunUntil(() => events.CheckFinishGetEvent(), 300));
@@ -536,6 +543,23 @@ namespace Tests
             {
                 NetworkManager.getSingleton().setLogInTextBoxMode(false);
             }
+        }
+
+        [Fact]
+        public void OfflineTheHomeScreenUnlocksPvpAndTheTowerWithoutAskingForEvents()
+        {
+            GameStart.Boot(true);
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            characters.characterIndex = 0;
+            Event_Controller events = EventHome();
+
+            events.Get_EventList();
+            Engine.Step();
+            Assert.False(events.pvpEvent.lockObject.activeSelf);
+            Assert.False(events.towerEvent.lockObject.activeSelf);
+            Assert.True(events.dungeonEvent.lockObject.activeSelf);
+            Assert.True(events.immortalEvent.lockObject.activeSelf);
+            Assert.False(events.CheckFinishGetEvent());
         }
     }
 }
