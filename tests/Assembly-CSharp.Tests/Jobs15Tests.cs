@@ -118,25 +118,29 @@ namespace Tests
             Assert.True(events.eventShopParent.transform.parent.parent.gameObject.activeSelf);
         }
 
-        private EventShop_Controller TradingShop()
+        /// <summary>The trading shop's banner button and the shop prefab it opens (kept under an inactive holder, as a prefab is).</summary>
+        private EventShop_Button TradingShopBanner()
         {
             Popup();
-            Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count");
-            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = GameObject.Find("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count").GetComponent<UILabel>();
-            EventShop_Controller shop = Make<EventShop_Controller>("EventShop");
-            shop.shopId = 4;
-            shop.collectedItemIdList = new[] { "7000100" };
-            Make<UILabel>("EventShop/Content/Scroll_View/Collected/Item1/amount");
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count");
+            Make<Transform>("Prefabs").gameObject.SetActive(false);
+            Make<EventShop_Controller>("Prefabs/EventShop").collectedItemIdList = new[] { "7000100" };
+            Make<UILabel>("Prefabs/EventShop/Content/Scroll_View/Collected/Item1/amount");
             foreach (string row in new[] { "Item01", "Item02" })
             {
-                Make<BoxCollider>("EventShop/Content/Scroll_View/Reward/" + row + "/Button");
-                Make<UISprite>("EventShop/Content/Scroll_View/Reward/" + row + "/Button");
-                Make<UILabel>("EventShop/Content/Scroll_View/Reward/" + row + "/Button/AmountText");
-                Make<UIEventTrigger>("EventShop/Content/Scroll_View/Reward/" + row);
-                Make<EventItemDetail_Setting>("EventShop/Content/Scroll_View/Reward/" + row).itemId = row == "Item01" ? 5000100 : 9000100;
+                string path = "Prefabs/EventShop/Content/Scroll_View/Reward/" + row;
+                Make<BoxCollider>(path + "/Button");
+                Make<UISprite>(path + "/Button");
+                Make<UILabel>(path + "/Button/AmountText");
+                Make<UIEventTrigger>(path);
+                Make<EventItemDetail_Setting>(path).itemId = row == "Item01" ? 5000100 : 9000100;
             }
-            Make<Transform>("EventShop/Content/Scroll_View/Reward/Background");
-            return shop;
+            Make<Transform>("Prefabs/EventShop/Content/Scroll_View/Reward/Background");
+            EventShop_Button banner = Make<EventShop_Button>("Home_Panel/EventShop/Scroll/Grid/Event_Button_4");
+            banner.eventShopType = EventShop_Button.EventShopType.tradingEventShop;
+            banner.Object_to_create = GameObject.Find("Prefabs/EventShop");
+            banner.SetEventShopId(4);
+            return banner;
         }
 
         [Fact]
@@ -144,10 +148,10 @@ namespace Tests
         {
             CharacterManager characters = BootAndPlay();
             Give(characters, 7000100, 7);
-            EventShop_Controller shop = TradingShop();
-            UILabel collected = GameObject.Find("EventShop/Content/Scroll_View/Collected/Item1/amount").GetComponent<UILabel>();
-
-            shop.Get_ItemList();
+            TradingShopBanner().gameObject.SendMessage("OnClick");
+            EventShop_Controller shop = GameObject.Find("UI_Root/Camera").GetComponentInChildren<EventShop_Controller>();
+            Assert.Equal(4, shop.shopId);
+            UILabel collected = shop.transform.Find("Content/Scroll_View/Collected/Item1/amount").GetComponent<UILabel>();
             Assert.True(Engine.RunUntil(() => collected.text == "x 7", 300));
 
             shop.ExchangeItem(5000100);
