@@ -204,22 +204,21 @@ namespace Tests
             Assert.Equal(Notification_Popup_Message.CheckMessage("notOwnItem"), GameObject.Find("UI_Root/Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
         }
 
-        [Fact]
-        public void UsingACollabStampGivesItsVoucherCodeAndSpendsTheStamp()
+        /// <summary>The collab event screen: stamp books, the draw tab and the reveal windows, and the reward prefabs it loads.</summary>
+        private static CollabEventShop_Controller CollabShop()
         {
-            CharacterManager characters = BootAndPlay();
-            Give(characters, 9500100, 2);
             Make<UILabel>("UI_Root/Camera/Message_Popup_Panel/Message_Label");
             Make<PopupPanel_Setting>("UI_Root/Camera/Message_Popup_Panel");
-            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox");
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Badge/Count");
             Make<Atlas_ItemIcon_Controller>("MainCamera");
             // The stamp's reveal prefab, as the asset bundle holds it.
             GameObject stamp = AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopreward_prefab_bundle", "Event_CollabReward_9500100", typeof(GameObject)).GetAsset<GameObject>();
             stamp.AddComponent<UISprite>();
             stamp.AddComponent<UIButton>();
             stamp.AddComponent<BoxCollider>();
-            new GameObject("Amount").AddComponent<UILabel>().transform.parent = new GameObject("Frame").transform;
-            GameObject.Find("Frame").transform.parent = stamp.transform;
+            GameObject stampFrame = new GameObject("Frame");
+            stampFrame.transform.parent = stamp.transform;
+            new GameObject("Amount").AddComponent<UILabel>().transform.parent = stampFrame.transform;
             stamp.AddComponent<CollabEventShop_DrawRewardDetail_Setting>();
             CollabEventShop_Controller collab = Make<CollabEventShop_Controller>("Collab");
             collab.collectionIdList = new[] { "9500100" };
@@ -237,6 +236,37 @@ namespace Tests
             collab.revealCollectionItem_timer = Make<UILabel>("Collab/Use/Frame/Timer");
             collab.revealCollectionItem_warning = Make<UISprite>("Collab/Use/Frame/Warning").gameObject;
             collab.revealCollectionItem_button = Make<UISprite>("Collab/Use/Frame/Close").gameObject;
+            GameObject normal = AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopreward_prefab_bundle", "Event_NormalReward_0", typeof(GameObject)).GetAsset<GameObject>();
+            normal.AddComponent<UISprite>();
+            normal.AddComponent<UIButton>();
+            new GameObject("Icon").AddComponent<UISprite>().transform.parent = normal.transform;
+            GameObject frame = new GameObject("Frame");
+            frame.transform.parent = normal.transform;
+            new GameObject("Amount").AddComponent<UILabel>().transform.parent = frame.transform;
+            collab.drawTokenIdList = new[] { "9000100" };
+            collab.ownDrawTokenAmountTextList = new List<UILabel> { Make<UILabel>("Collab/Draw/Own") };
+            Make<UISprite>("Collab/Draw/Token0/Token");
+            Make<UILabel>("Collab/Draw/Token0/Token/Label");
+            collab.drawRewardLockPanel = Make<Transform>("Collab/Draw/Lock").gameObject;
+            collab.drawRewardLevel5PanelParent = Make<Transform>("Collab/Draw/Level5").gameObject;
+            collab.drawRewardLevel6PanelParent = Make<Transform>("Collab/Draw/Level6").gameObject;
+            collab.drawRewardCloseShopTimeText = Make<UILabel>("Collab/Draw/Ends");
+            collab.drawRewardResultPanel = Make<Transform>("Collab/Reveal").gameObject;
+            collab.revealDrawItem_frame = Make<UISprite>("Collab/Reveal/Frame");
+            collab.revealDrawItem_whiteFade = Make<UISprite>("Collab/Reveal/White");
+            collab.revealDrawItem_header = Make<UISprite>("Collab/Reveal/Header");
+            collab.revealDrawItem_button = Make<UISprite>("Collab/Reveal/Button");
+            collab.revealDrawItem_warning = Make<UILabel>("Collab/Reveal/Warning");
+            collab.revealDrawItem_particle = Make<Transform>("Collab/Reveal/Particle").gameObject;
+            return collab;
+        }
+
+        [Fact]
+        public void UsingACollabStampGivesItsVoucherCodeAndSpendsTheStamp()
+        {
+            CharacterManager characters = BootAndPlay();
+            Give(characters, 9500100, 2);
+            CollabEventShop_Controller collab = CollabShop();
             collab.SetShopId(4);
             Assert.Equal("2", collab.collectionNotiAllText.text);
 
@@ -564,6 +594,31 @@ namespace Tests
             Assert.True(events.dungeonEvent.lockObject.activeSelf);
             Assert.True(events.immortalEvent.lockObject.activeSelf);
             Assert.False(events.CheckFinishGetEvent());
+        }
+
+        [Fact]
+        public void DrawingInTheCollabShopSpendsTheTokenRevealsThePrizeAndRefusesWithoutTokens()
+        {
+            CharacterManager characters = BootAndPlay();
+            Give(characters, 9000100, 1);
+            CollabEventShop_Controller collab = CollabShop();
+            ShopSystem_Service shops = GameStart.Service<ShopSystem_Service>();
+            collab.SetShopId(4);
+            Assert.True(Engine.RunUntil(() => shops.Get_FinishGetShop(), 300));
+            collab.SetDrawShopId();
+            Assert.True(Engine.RunUntil(() => collab.drawRewardLevel5PanelParent.transform.Find("Event_Reward_5000200") != null, 300));
+            Assert.False(collab.drawRewardLockPanel.activeSelf);
+            Assert.Equal("1", collab.ownDrawTokenAmountTextList[0].text);
+            Assert.Equal("1", GameObject.Find("Collab/Draw/Token0/Token/Label").GetComponent<UILabel>().text);
+
+            collab.DrawItem();
+            Assert.True(Engine.RunUntil(() => collab.drawRewardResultPanel.transform.Find("Reveal_Reward_5000200") != null, 300));
+            Assert.Equal(5000200, Assert.Single(server.Accounts[0].Gifts).getItemId());
+            Assert.Equal(0, GameStart.Manager<InventoryManager>().FindAllItemAmount("9000100", characters.GetCurrentPlayerCharacter()._inventoryItemList));
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Game_Notification/Announce_Label").GetComponent<UILabel>().text.Contains("Hero15"), 100));
+
+            collab.DrawItem();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("invalidAmount"), GameObject.Find("UI_Root/Camera/Message_Popup_Panel/Message_Label").GetComponent<UILabel>().text);
         }
     }
 }

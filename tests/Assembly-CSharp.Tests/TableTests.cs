@@ -133,7 +133,7 @@ namespace Tests
             Assert.Equal(4, M<EventDataManager>(system)._list.Count);
             Assert.Equal(3, M<QuestManager>(system)._list.Count);
             Assert.Equal(7, M<RewardManager>(system)._list.Count);
-            Assert.Equal(5, M<TreasureManager>(system)._list.Count);
+            Assert.Equal(6, M<TreasureManager>(system)._list.Count);
             Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
             Assert.Equal(4, M<DungeonManager>(system)._list.Count);
             Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
@@ -143,7 +143,7 @@ namespace Tests
             Assert.Equal(13, M<SkillManager>(system)._list.Count);
             Assert.Equal(19, M<ItemManager>(system)._list.Count);
             Assert.Equal(4, M<ItemPackManager>(system)._list.Count);
-            Assert.Equal(4, M<ShopManager>(system)._list.Count);
+            Assert.Equal(5, M<ShopManager>(system)._list.Count);
             Component monetize = system.GetComponent("Monetize_Manager");
             Assert.Equal(2, ((IList)monetize.GetType().GetField("productList").GetValue(monetize)).Count);
             Assert.True(M<StoryManager>(system).HaveSceneId("0000_intro_belphegor_battle"));
