@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.pelroFen.chaosSphere.client;
+using com.pelroFen.chaosSphere.client.messageHandler;
+using com.pelroFen.chaosSphere.client.messageHandler.characterSystem;
+using com.pelroFen.chaosSphere.common.networkObject;
+using GameServer;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Server = GameServer.GameServer;
+
+namespace Tests
+{
+    /// <summary>Gifts, codes, daily logins, quests and the social features, from the Player's start.</summary>
+    public class Jobs14Tests
+    {
+        private Server server;
+
+        private static CharacterManager Characters
+        {
+            get { return GameStart.Manager<CharacterManager>(); }
+        }
+
+        private static PlayerCharacter Me
+        {
+            get { return Characters.GetCurrentPlayerCharacter(); }
+        }
+
+        private static T Make<T>(string path) where T : Component
+        {
+            Transform parent = null;
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
+        }
+
+        private static void Until(System.Func<bool> condition, int frames = 300)
+        {
+            Assert.True(Engine.RunUntil(condition, frames));
+        }
+
+        /// <summary>
+        /// The Player's start, a guest login through the login service (to Class_select), and a new
+        /// character made through the handler and chosen through the character service.
+        /// </summary>
+        private void Play(string name = "Aria", string job = "mage")
+        {
+            Engine.Reset();
+            server = GameStart.Boot(false);
+            GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device-" + name);
+            Until(() => SceneManager.GetActiveScene().name == "Class_select");
+            NetworkManager network = NetworkManager.getSingleton();
+            var handler = (CharacterSystemHandler)network.getSystemHandler(SystemHandlerType.CHARACTER_SYSTEM_HANDLER);
+            var listener = (CharacterSystemListener)network.getSystemListener(SystemListenerType.CHARACTER_SYSTEM_LISTENER);
+            int id = 0;
+            listener.setOnCreateCharacterRs(delegate (bool result, string description, int characterId) { id = characterId; });
+            handler.sendCreateCharacter(name, "female", job);
+            Until(() => id > 0);
+            CharacterSystem_Service service = GameStart.Service<CharacterSystem_Service>();
+            service.initialize();
+            Characters.createAndAddPlayerCharacterToListWithCharacterId(id.ToString());
+            PlayerPrefs.SetInt("ReconnectCheck", 1);
+            service.sendChooseCharacter(id);
+            Until(() => Characters.characterIndex >= 0 && Me._name == name);
+        }
+
+        /// <summary>Another player on the server: an account with one chosen character, through a session of its own.</summary>
+        private Hero Other(string name, string job = "warrior")
+        {
+            ISFSSession session = server.Open(bytes => { });
+            SFSObject login = SFSObject.NewInstance();
+            login.PutUtfString("loginType", "guest");
+            session.Receive(new LoginRequest("device-" + name, "", NetworkConstant.CHAOS_SPHERE_GAME_ZONE, login).Message.ToBinary());
+            SFSObject create = SFSObject.NewInstance();
+            create.PutUtfString("name", name);
+            create.PutUtfString("gender", "male");
+            create.PutUtfString("job", job);
+            session.Receive(new ExtensionRequest("createCharacter", create).Message.ToBinary());
+            Hero hero = server.Accounts.SelectMany(a => a.Heroes).First(h => h.Name == name);
+            SFSObject choose = SFSObject.NewInstance();
+            choose.PutInt("characterId", hero.Id);
+            session.Receive(new ExtensionRequest("chooseCharacter", choose).Message.ToBinary());
+            return hero;
+        }
+
+        private Account MyAccount
+        {
+            get { return server.Accounts.First(a => a.Heroes.Any(h => h.Id.ToString() == Me._id)); }
+        }
+
+        private static PopupPanel_Setting Popup
+        {
+            get { return GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>(); }
+        }
+
+        [Fact]
+        public void TakingAGiftFromTheGiftBoxCreditsItAndRemovesItsRow()
+        {
+            Play();
+            GiftboxUIController giftbox = Make<GiftboxUIController>("UI_Root/Camera/Anchor/Home_Panel/Inbox_Panel");
+            MyAccount.Gifts.Add(new Gift(900001, 0, "admin", 0, 700, 0, 0, 0, Server.Time(server.Now.AddDays(3)), 0));
+            int gold = int.Parse(Me._gold);
+            Engine.Step();
+            giftbox.OpenGiftbox();
+            Until(() => giftbox.Get_FinishUpdateItemInList());
+            Assert.Single(giftbox.Get_GiftList());
+
+            giftbox.TakeGift(giftbox.Get_GiftList()[0]);
+
+            Until(() => giftbox.Get_GiftList().Count == 0);
+            Assert.Equal(gold + 700, int.Parse(Me._gold));
+            Assert.Empty(MyAccount.Gifts);
+        }
+    }
+}
