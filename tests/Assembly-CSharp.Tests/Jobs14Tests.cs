@@ -62,6 +62,12 @@ namespace Tests
             server = GameStart.Boot(false);
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device-" + name);
             Until(() => SceneManager.GetActiveScene().name == "Class_select");
+            // The scene's own popup (the first scene's went with it).
+            Make<UILabel>("Camera/Message_Popup_Panel/Title_Label");
+            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
+            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
+            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
+            Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
             NetworkManager network = NetworkManager.getSingleton();
             var handler = (CharacterSystemHandler)network.getSystemHandler(SystemHandlerType.CHARACTER_SYSTEM_HANDLER);
             var listener = (CharacterSystemListener)network.getSystemListener(SystemListenerType.CHARACTER_SYSTEM_LISTENER);
@@ -123,6 +129,66 @@ namespace Tests
             Until(() => giftbox.Get_GiftList().Count == 0);
             Assert.Equal(gold + 700, int.Parse(Me._gold));
             Assert.Empty(MyAccount.Gifts);
+        }
+    
+        /// <summary>The home panel's currency tabs and inbox button that a reward refreshes.</summary>
+        private static void HomeTabs()
+        {
+            string top = "UI_Root/Camera/Anchor/Home_Panel/Left_Anchor/Top_Panel/";
+            Make<UILabel>(top + "Energy_Tab/Label");
+            Make<UILabel>(top + "Energy_Tab/Time_Frame/Time_Label");
+            Make<ShowEnergyTime>(top + "Energy_Tab/Time_Frame/Time_Label");
+            Make<ShowMoneyAndDiamond>(top + "Energy_Tab").type = 2;
+            Make<UILabel>(top + "Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>(top + "Money_Tab").type = 1;
+            Make<UILabel>(top + "Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>(top + "Diamond_Tab").type = 0;
+            Make<GiftboxNotificationIcon>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox").giftboxNoti = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Noti/Label");
+        }
+
+        /// <summary>A reward panel (QuestRewardUIController) with the reward slot prefab the project ships.</summary>
+        private static QuestRewardUIController RewardPanel(string path)
+        {
+            Make<Atlas_ItemIcon_Controller>("Camera");
+            QuestRewardUIController panel = Make<QuestRewardUIController>(path);
+            GameObject slot = new GameObject("RewardItemInList");
+            slot.AddComponent<UISprite>();
+            new GameObject("Label").AddComponent<UILabel>().transform.parent = slot.transform;
+            slot.AddComponent<RewardDetailSetting>();
+            Engine.Step();
+            typeof(QuestRewardUIController).GetField("REWARDSLOT", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(panel, slot);
+            return panel;
+        }
+
+        [Fact]
+        public void AnOpenItemCodeSystemShowsTheCodeButtonAndACodeGivesItsRewardToTheGiftBoxOnce()
+        {
+            Play();
+            Option_Controller option = Make<Option_Controller>("UI_Root/Camera/Anchor/Option_Panel");
+            option.ACCOUNT_Panel = Make<Transform>("UI_Root/Camera/Anchor/Option_Panel/Account").gameObject;
+            GameObject codeButton = Make<Transform>("UI_Root/Camera/Anchor/Option_Panel/Account/Itemcode").gameObject;
+            codeButton.SetActive(false);
+            HomeTabs();
+            ItemCodeUIController codes = Make<ItemCodeUIController>("UI_Root/Camera/Anchor/ItemCode_Panel");
+            codes.itemCodeInput = Make<UIInput>("UI_Root/Camera/Anchor/ItemCode_Panel/Input");
+            RewardPanel("UI_Root/Camera/Anchor/ItemCode_Panel/Reward_Panel");
+            Engine.Step();
+
+            option.CheckItemCodeButton();
+            Until(() => codeButton.activeSelf);
+
+            codes.ClaimRewardFromItemCode("WELCOME14");
+            Until(() => GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Count == 1);
+            GameObject slot = GameObject.Find("UI_Root/Camera/Anchor/ItemCode_Panel/Reward_Panel/RewardSlot0-gold");
+            Assert.NotNull(slot);
+            Assert.EndsWith(" x1000", slot.transform.Find("Label").GetComponent<UILabel>().text);
+            Assert.Equal("1", GameObject.Find("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Inbox/Noti/Label").GetComponent<UILabel>().text);
+
+            // The same code again is refused with the server's message.
+            codes.ClaimRewardFromItemCode("WELCOME14");
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("alreadyClaimed"), Popup.GetMessage());
+            Assert.Single(MyAccount.Gifts);
         }
     }
 }
