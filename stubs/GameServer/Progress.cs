@@ -193,7 +193,10 @@ namespace GameServer
                     List<ChoosableItem> choices = new List<ChoosableItem>();
                     foreach (Row t in Content.Rows("Treasure", "TREASURE").Where(x => x.Str("TYPE") == "daily_login"))
                     {
-                        choices.Add(new ChoosableItem(t.Int("ITEM_ID"), t.Int("ITEM_AMOUNT", t.Int("ITEM_ID") == 0 ? 0 : 1), t.Int("GOLD"), t.Int("GEM")));
+                        // a chest row of the table: its gold, its gems and each of its items are a choice
+                        if (t.Int("GOLD") > 0) choices.Add(new ChoosableItem(0, 0, t.Int("GOLD"), 0));
+                        if (t.Int("GEM") > 0) choices.Add(new ChoosableItem(0, 0, 0, t.Int("GEM")));
+                        foreach (Row i in t.Children("ITEM")) choices.Add(new ChoosableItem(i.Int("ID"), Math.Max(1, i.Int("AMOUNT", 1)), 0, 0));
                     }
                     if (choices.Count == 0) choices.Add(new ChoosableItem(0, 0, 100 * a.ConsecutiveLogin, 0));
                     a.DailyChoice = choices[Roll(0, choices.Count)];

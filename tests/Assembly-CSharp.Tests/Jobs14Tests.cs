@@ -190,5 +190,54 @@ namespace Tests
             Assert.Equal(Notification_Popup_Message.CheckMessage("alreadyClaimed"), Popup.GetMessage());
             Assert.Single(MyAccount.Gifts);
         }
+    
+        /// <summary>What the inspector sets on a script's serialized private field.</summary>
+        private static void Inspector(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+        }
+
+        [Fact]
+        public void TheDailyLoginChestShowsTodaysRewardAndThePickedChestPutsItInTheGiftBox()
+        {
+            Play();
+            Make<Atlas_ItemIcon_Controller>("MainCamera");
+            string path = "UI_Root/Camera/Anchor/Home_Panel/Daily_Login_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            Daily_Login_Controller daily = panel.AddComponent<Daily_Login_Controller>();
+            daily.boxList = new UISprite[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Make<BoxCollider>(path + "/Box" + i);
+                Make<UIButton>(path + "/Box" + i);
+                Make<UISprite>(path + "/Box" + i);
+                daily.boxList[i] = Make<UISprite>(path + "/Box" + i + "/Sprite");
+            }
+            daily.Reward_Rank = Make<UISprite>(path + "/Reward_Rank");
+            daily.Reward_Item = Make<UISprite>(path + "/Reward_Rank/Reward_Item");
+            Make<BoxCollider>(path + "/Name_Frame");
+            Make<UISprite>(path + "/Name_Frame");
+            daily.Item_Name = Make<UILabel>(path + "/Name_Frame/Item_Name");
+            daily.Days = Make<UILabel>(path + "/Days");
+            Instantiate_Object_Child next = panel.AddComponent<Instantiate_Object_Child>();
+            next.Object_to_create = new GameObject("Daily_Login2_Template");
+            next.Parent_Object = Make<Transform>("UI_Root/Camera/Anchor/Home_Panel").gameObject;
+            next.Object_Name = "Daily_Login2_Panel";
+            panel.SetActive(true);
+
+            Until(() => daily.Item_Name.text != "");
+            Assert.Equal("Gold x 300", daily.Item_Name.text);
+            Assert.Equal("Item_chest_common", daily.boxList[2].spriteName);
+            Assert.False(daily.Item_Name.parent.GetComponent<Collider>().enabled);
+            daily.Click_On_Treasure(daily.boxList[1].transform.parent.gameObject);
+            Engine.Run(100);
+            daily.GetReward();
+
+            Until(() => GameObject.Find("UI_Root/Camera/Anchor/Home_Panel/Daily_Login2_Panel") != null);
+            Gift gift = GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Single();
+            Assert.Equal(300, gift.getGold());
+            Until(() => daily == null, 1000);
+        }
     }
 }
