@@ -205,7 +205,8 @@ namespace GameServer
                     r.PutSFSArray("choosableItemList", Array(choices));
                     r.PutInt("consecutiveLogin", a.ConsecutiveLogin);
                 }
-                r.PutInt("plutusDayCount", a.PlutusDayCount);
+                // today's day of a running Plutus pack (day 1 came with the purchase), -1 when none runs
+                r.PutInt("plutusDayCount", a.PlutusPackId == 0 ? -1 : a.PlutusDayCount + 2);
                 r.PutInt("idItemPack", a.PlutusPackId);
                 return r;
             });

@@ -81,6 +81,7 @@ namespace GameServer
             {
                 a.PlutusPackId = packId;
                 a.PlutusDayCount = 0;
+                a.PlutusClaimedDay = Now;
             }
             return gifts;
         }

@@ -197,10 +197,9 @@ namespace Tests
             target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
         }
 
-        [Fact]
-        public void TheDailyLoginChestShowsTodaysRewardAndThePickedChestPutsItInTheGiftBox()
+        /// <summary>The home panel's daily login chest panel (Daily_Login_Controller), opened.</summary>
+        private static Daily_Login_Controller DailyChest()
         {
-            Play();
             Make<Atlas_ItemIcon_Controller>("MainCamera");
             string path = "UI_Root/Camera/Anchor/Home_Panel/Daily_Login_Panel";
             GameObject panel = Make<Transform>(path).gameObject;
@@ -225,6 +224,14 @@ namespace Tests
             next.Parent_Object = Make<Transform>("UI_Root/Camera/Anchor/Home_Panel").gameObject;
             next.Object_Name = "Daily_Login2_Panel";
             panel.SetActive(true);
+            return daily;
+        }
+
+        [Fact]
+        public void TheDailyLoginChestShowsTodaysRewardAndThePickedChestPutsItInTheGiftBox()
+        {
+            Play();
+            Daily_Login_Controller daily = DailyChest();
 
             Until(() => daily.Item_Name.text != "");
             Assert.Equal("Gold x 300", daily.Item_Name.text);
@@ -238,6 +245,91 @@ namespace Tests
             Gift gift = GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Single();
             Assert.Equal(300, gift.getGold());
             Until(() => daily == null, 1000);
+        }
+    
+        [Fact]
+        public void TheLoginCalendarClaimsTodaysGiftByItselfAndMarksTheDaysUpToToday()
+        {
+            Play();
+            Make<Atlas_ItemIcon_Controller>("MainCamera");
+            string path = "UI_Root/Camera/Anchor/Home_Panel/Daily_Login2_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            Daily_Login2_Controller calendar = panel.AddComponent<Daily_Login2_Controller>();
+            GameObject slot = new GameObject("DailySlot");
+            DailyLoginSlotDetail detail = slot.AddComponent<DailyLoginSlotDetail>();
+            foreach (string sprite in new[] { "itemIcon", "itemFrame", "collectedIcon" })
+            {
+                GameObject child = new GameObject(sprite);
+                child.transform.parent = slot.transform;
+                Inspector(detail, sprite, child.AddComponent<UISprite>());
+            }
+            foreach (string label in new[] { "dayLabel", "amountLabel" })
+            {
+                GameObject child = new GameObject(label);
+                child.transform.parent = slot.transform;
+                Inspector(detail, label, child.AddComponent<UILabel>());
+            }
+            Inspector(calendar, "DAILYSLOT", slot);
+            Inspector(calendar, "closeCollider", Make<BoxCollider>(path + "/Close"));
+            Inspector(calendar, "getRewardItemFrame", Make<UISprite>(path + "/Gift_Frame"));
+            Inspector(calendar, "getRewardItemIcon", Make<UISprite>(path + "/Gift_Frame/Icon"));
+            Inspector(calendar, "getRewardItemNameFrame", Make<UISprite>(path + "/Name_Frame"));
+            Inspector(calendar, "getRewardItemName", Make<UILabel>(path + "/Name_Frame/Name"));
+            Inspector(calendar, "startUseDate", "2020-01-01");
+            Inspector(calendar, "maxIcon", 3);
+            Inspector(calendar, "maxIconInRow", 7);
+            Inspector(calendar, "maxRow", 2);
+            Inspector(calendar, "size", 1f);
+            panel.SetActive(true);
+
+            Until(() => GameStart.Service<DailyLogInSystem_Service>().GetFinishDailyLogin());
+            Assert.EndsWith(" x500", Make<UILabel>(path + "/Name_Frame/Name").text);
+            Assert.True(Make<BoxCollider>(path + "/Close").enabled);
+            Assert.Equal(1f, Make<UISprite>(path + "/RewardSlot0-1/collectedIcon").alpha);
+            Assert.Equal(0f, Make<UISprite>(path + "/RewardSlot1-2/collectedIcon").alpha);
+            Assert.Equal("x5", Make<UILabel>(path + "/RewardSlot1-2/amountLabel").text);
+            Assert.Equal(500, GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Single().getGold());
+        }
+
+        [Fact]
+        public void ARunningPlutusPackShowsTodayOnItsPanelAndClaimingItGivesThatDaysGifts()
+        {
+            Play();
+            Account account = MyAccount;
+            account.PlutusPackId = 301;
+            account.PlutusDayCount = 0;
+            account.PlutusClaimedDay = server.Now.AddDays(-1);
+            Daily_Login_Controller daily = DailyChest();
+            Until(() => daily.Item_Name.text != "");
+            Assert.True(GameStart.Service<DailyLogInSystem_Service>().GetShowPlutus());
+
+            string path = "UI_Root/Camera/Anchor/Home_Panel/Plutus_Daily_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            PlutusLoginController plutus = panel.AddComponent<PlutusLoginController>();
+            for (int i = 1; i <= 14; i++)
+            {
+                string day = path + "/Item_List_day_" + i.ToString("00");
+                Make<UIButton>(day);
+                Make<UISprite>(day + "/Sprite");
+                Make<UILabel>(day + "/DayLabel");
+                Make<UILabel>(day + "/WordLabel");
+            }
+            plutus.giftParticle = Make<Transform>(path + "/Gift_Particle").gameObject;
+            Make<UILabel>(path + "/Reward_Panel/Close_Button/Label");
+            panel.SetActive(true);
+            plutus.rewardUIController = RewardPanel(path + "/Reward_Panel");
+            Assert.Equal("Plutus_Daily02", Make<UISprite>(path + "/Item_List_day_01/Sprite").spriteName);
+            Assert.True(plutus.giftParticle.activeSelf);
+
+            Make<UIButton>(path + "/Item_List_day_02").gameObject.SendMessage("OnClick");
+
+            Until(() => GameObject.Find(path + "/Reward_Panel/RewardSlot0-gem") != null);
+            Assert.EndsWith(" x10", GameObject.Find(path + "/Reward_Panel/RewardSlot0-gem/Label").GetComponent<UILabel>().text);
+            Assert.Equal("Plutus_Daily02", Make<UISprite>(path + "/Item_List_day_02/Sprite").spriteName);
+            Assert.Contains(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList, g => g.getGem() == 10 && g.getItemId() == 6000100);
+            Assert.Equal(1, account.PlutusDayCount);
         }
     }
 }
