@@ -132,8 +132,8 @@ namespace Tests
             Assert.Equal(4, M<PvPAiManager>(system)._list.Count);
             Assert.Equal(4, M<EventDataManager>(system)._list.Count);
             Assert.Equal(3, M<QuestManager>(system)._list.Count);
-            Assert.Equal(6, M<RewardManager>(system)._list.Count);
-            Assert.Equal(4, M<TreasureManager>(system)._list.Count);
+            Assert.Equal(7, M<RewardManager>(system)._list.Count);
+            Assert.Equal(5, M<TreasureManager>(system)._list.Count);
             Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
             Assert.Equal(4, M<DungeonManager>(system)._list.Count);
             Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
