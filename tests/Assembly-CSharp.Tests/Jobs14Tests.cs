@@ -331,5 +331,41 @@ namespace Tests
             Assert.Contains(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList, g => g.getGem() == 10 && g.getItemId() == 6000100);
             Assert.Equal(1, account.PlutusDayCount);
         }
+    
+        private Hero MyHero
+        {
+            get { return server.Accounts.SelectMany(a => a.Heroes).First(h => h.Id.ToString() == Me._id); }
+        }
+
+        [Fact]
+        public void AQuestThatBecomesClaimableIsAnnouncedAndClaimingItFromTheQuestTabGivesItsReward()
+        {
+            Play();
+            QuestNotificationController notice = GameObject.Find("Game_Notification").GetComponent<QuestNotificationController>();
+            notice.questLabel = Make<UILabel>("Game_Notification/Quest_Panel/Label");
+            Quest_Tab_Controller tab = Make<Quest_Tab_Controller>("UI_Root/Camera/Anchor/Home_Panel/Quest_Panel");
+            Engine.Step();
+            tab.OpenQuestTab(false);
+            Until(() => tab.Get_QuestList().Count == 3);
+            Assert.All(tab.Get_QuestList(), q => Assert.Equal("in_progress", q.getStatus()));
+
+            // The first stage is cleared: the next reply is followed by the claimable push.
+            MyHero.Cleared.Add(2010100);
+            tab.OpenQuestTab(false);
+            Until(() => notice.questLabel.text != "");
+            Assert.EndsWith(GameWordingUtility.Get_NormalLocalize("quest_name_clear_201"), notice.questLabel.text);
+            tab.OpenQuestTab(false);
+            Until(() => tab.Get_QuestList().Exists(q => q.getQuestId() == 701 && q.getStatus() == "complete"));
+
+            tab.ClaimQuest(701);
+
+            Until(() => tab.Get_QuestList().Exists(q => q.getQuestId() == 701 && q.getStatus() == "claimed"));
+            Assert.Equal("50", Me._exp);
+            Assert.Equal(new[] { 1000100, 2000100 }, GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Select(g => g.getItemId()).OrderBy(x => x));
+            // Claimed once: a second claim is refused with the server's message.
+            tab.ClaimQuest(701);
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("noCompletedQuest"), Popup.GetMessage());
+        }
     }
 }
