@@ -84,6 +84,14 @@ namespace Tests
         }
 
         /// <summary>Another player on the server: an account with one chosen character, through a session of its own.</summary>
+        private readonly Dictionary<int, ISFSSession> others = new Dictionary<int, ISFSSession>();
+
+        /// <summary>Another player's request, through that player's session.</summary>
+        private void Send(Hero hero, string cmd, SFSObject parameters)
+        {
+            others[hero.Id].Receive(new ExtensionRequest(cmd, parameters).Message.ToBinary());
+        }
+
         private Hero Other(string name, string job = "warrior")
         {
             ISFSSession session = server.Open(bytes => { });
@@ -99,6 +107,7 @@ namespace Tests
             SFSObject choose = SFSObject.NewInstance();
             choose.PutInt("characterId", hero.Id);
             session.Receive(new ExtensionRequest("chooseCharacter", choose).Message.ToBinary());
+            others[hero.Id] = session;
             return hero;
         }
 
@@ -366,6 +375,106 @@ namespace Tests
             tab.ClaimQuest(701);
             Until(() => Popup.isShow);
             Assert.Equal(Notification_Popup_Message.CheckMessage("noCompletedQuest"), Popup.GetMessage());
+        }
+    
+        /// <summary>The friend panel of the home panel, with its tabs and the FriendSlot row prefab.</summary>
+        private static FriendUIController FriendPanel()
+        {
+            Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Friend/Notice/Label");
+            string path = "UI_Root/Camera/Anchor/Home_Panel/Friend_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            Make<UILabel>(path + "/Header/FriendAmount");
+            foreach (string tab in new[] { "FriendList", "FriendAdd", "FriendRequest" })
+            {
+                Make<UIPanel>(path + "/" + tab + "_Panel/Scroll View");
+                Make<UIScrollView>(path + "/" + tab + "_Panel/Scroll View");
+                Make<UIGrid>(path + "/" + tab + "_Panel/Scroll View");
+            }
+            Make<Transform>(path + "/BackupList");
+            Make<UILabel>(path + "/Ranking_Button_Panel/Request/Notice/Label");
+            FriendUIController friends = panel.AddComponent<FriendUIController>();
+
+            GameObject slot = new GameObject("FriendSlot");
+            FriendDetailSetting row = slot.AddComponent<FriendDetailSetting>();
+            row.friendNameText = Child<UILabel>(slot, "Name");
+            row.friendLevelText = Child<UILabel>(slot, "Level");
+            row.friendActiveTimeText = Child<UILabel>(slot, "Active");
+            row.friendSprite = Child<UISprite>(slot, "Icon");
+            row.visitButton = Child<UIButton>(slot, "Visit");
+            row.firstButton = Child<UIButton>(slot, "First");
+            row.secondButton = Child<UIButton>(slot, "Second");
+            row.firstButtonText = Child<UILabel>(row.firstButton.gameObject, "Label");
+            row.secondButtonText = Child<UILabel>(row.secondButton.gameObject, "Label");
+            panel.SetActive(true);
+            Inspector(friends, "FRIENDSLOT", slot);
+            return friends;
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child.AddComponent<T>();
+        }
+
+        private static FriendDetailSetting Row(FriendUIController friends, string tab, int index)
+        {
+            Transform grid = friends.transform.Find(tab + "_Panel/Scroll View");
+            return index < grid.childCount ? grid.GetChild(index).GetComponent<FriendDetailSetting>() : null;
+        }
+
+        private static void Click(UIButton button)
+        {
+            EventDelegate.Execute(button.onClick);
+        }
+
+        [Fact]
+        public void FriendsAreFoundAskedAcceptedListedAndDeletedFromTheFriendPanel()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            Hero cara = Other("Cara");
+            FriendUIController friends = FriendPanel();
+            UILabel amount = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Friend_Panel/Header/FriendAmount");
+            Until(() => amount.text == "(0/50)");
+
+            // Search by name, then ask the one found.
+            friends.Get_SearchCharacterList("Borin");
+            Until(() => Row(friends, "FriendAdd", 0) != null);
+            Assert.Equal("Borin", Row(friends, "FriendAdd", 0).friendNameText.text);
+            Click(Row(friends, "FriendAdd", 0).firstButton);
+            Until(() => Popup.isShow);
+            Assert.Equal(Localization.Get("label_addfriend_success"), Popup.GetMessage());
+            Assert.Contains(int.Parse(Me._id), borin.FriendRequests);
+
+            // Cara asks us: the request tab lists her with its badge; accepting makes her a friend.
+            SFSObject ask = SFSObject.NewInstance();
+            ask.PutInt("requesterId", cara.Id);
+            ask.PutInt("requesteeId", int.Parse(Me._id));
+            Send(cara, "addFriend", ask);
+            friends.Get_IncomingFriendList();
+            Until(() => Row(friends, "FriendRequest", 0) != null);
+            UILabel badge = Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Friend_Panel/Ranking_Button_Panel/Request/Notice/Label");
+            Assert.Equal("1", badge.text);
+            Assert.Equal("Cara", Row(friends, "FriendRequest", 0).friendNameText.text);
+            Click(Row(friends, "FriendRequest", 0).secondButton);
+            Until(() => Popup.GetMessage() == Localization.Get("label_acceptlfriend_success"));
+            friends.Get_FriendList();
+            Until(() => amount.text == "(1/50)");
+            Assert.Equal("Cara", Row(friends, "FriendList", 0).friendNameText.text);
+
+            // Delete her from the friend list.
+            Click(Row(friends, "FriendList", 0).firstButton);
+            Until(() => Popup.GetMessage() == Localization.Get("label_delfriend_success"));
+            Assert.Empty(cara.Friends);
+            friends.Get_FriendList();
+            Until(() => amount.text == "(0/50)");
+
+            // Random players to ask: others than us and our friends.
+            friends.Get_RandomCharacterList();
+            Until(() => Row(friends, "FriendAdd", 1) != null && Row(friends, "FriendAdd", 1).gameObject.activeInHierarchy);
+            Assert.DoesNotContain("Aria", new[] { Row(friends, "FriendAdd", 0).friendNameText.text, Row(friends, "FriendAdd", 1).friendNameText.text });
         }
     }
 }
