@@ -476,5 +476,72 @@ namespace Tests
             Until(() => Row(friends, "FriendAdd", 1) != null && Row(friends, "FriendAdd", 1).gameObject.activeInHierarchy);
             Assert.DoesNotContain("Aria", new[] { Row(friends, "FriendAdd", 0).friendNameText.text, Row(friends, "FriendAdd", 1).friendNameText.text });
         }
+    
+        /// <summary>The Visit scene's panel: the labels, sprites, buttons and equipment slots VisitCharacterController finds.</summary>
+        private static VisitCharacterController VisitScene()
+        {
+            Make<Atlas_ItemIcon_Controller>("UI Root/Camera");
+            Make<UISprite>("Black_fade");
+            string root = "Visit_Panel/Visit/";
+            GameObject panel = Make<Transform>("Visit_Panel").gameObject;
+            List<string> labels = new List<string> { "Left_UI_Panel/Header_Panel/CharacterName", "Left_UI_Panel/Header_Panel/Level", "Left_UI_Panel/Header_Panel/JobLevel" };
+            foreach (string stat in new[] { "HP", "MP", "Attack", "Defense", "CriticalChance", "CriticalDamage" })
+                labels.Add("All_Status/Status_Primary_Panel/Header/" + stat + "/Amount");
+            foreach (string drop in new[] { "HearthC_Status", "ManaC_Status" })
+                labels.AddRange(new[] { "All_Status/Status_Primary_Panel/" + drop + "/TextDropRate", "All_Status/Status_Primary_Panel/" + drop + "/TextDropAmount" });
+            foreach (string element in new[] { "FIRE", "WATER", "EARTH", "WIND", "LIGHT", "DARK" })
+                foreach (string part in new[] { "Chance", "Damage", "Defence" })
+                    labels.Add("All_Status/Status_Element_Panel/" + element + "_Element/" + part + "/Text");
+            foreach (string resist in new[] { "POISON", "STUN", "SILENT", "SLEEP", "EXHAUTED", "VULNERABLE" })
+                labels.Add("All_Status/Status_Resistant_Panel/" + resist + "_Resist/Chance/Text");
+            foreach (string label in labels)
+                Make<UILabel>(root + label);
+            Make<UISprite>(root + "Left_UI_Panel/Header_Panel/Job_sprite");
+            foreach (string button in new[] { "Add_Friend_Button", "Delete_Button", "PVP_Button" })
+                Make<UIButton>(root + "Left_UI_Panel/" + button);
+            foreach (string slot in new[] { "Weapon_Slot0", "Armor_Slot1", "Accessory_Slot2", "Costume_Slot3" })
+            {
+                string path = root + "All_Status/Status_Primary_Panel/EquipmentFrame/" + slot + "/EquipmentSlot/";
+                Make<UIButton>(path.TrimEnd('/'));
+                foreach (string sprite in new[] { "ItemSprite", "ItemFrame", "ItemTypeIcon", "SphereSlot1/Sphere", "SphereSlot2/Sphere", "SphereSlot3/Sphere", "SphereSlot1", "SphereSlot2", "SphereSlot3" })
+                    Make<UISprite>(path + sprite);
+                foreach (string label in new[] { "ItemRefineLevel", "ItemLevel", "ItemAmount" })
+                    Make<UILabel>(path + label);
+                for (int k = 1; k <= 3; k++)
+                    Make<SetRenderQueue>(path + "FrameEffectList/FrameEffect" + k);
+            }
+            return panel.AddComponent<VisitCharacterController>();
+        }
+
+        private static GameObject VisitButton(string name)
+        {
+            return GameObject.Find("Visit_Panel").transform.Find("Visit/Left_UI_Panel/" + name).gameObject;
+        }
+
+        [Fact]
+        public void VisitingAPlayerFromTheFriendPanelShowsThatPlayerAndOffersToAddThem()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            FriendUIController friends = FriendPanel();
+            friends.Get_SearchCharacterList("Borin");
+            Until(() => Row(friends, "FriendAdd", 0) != null);
+
+            Click(Row(friends, "FriendAdd", 0).visitButton);
+
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal("Visit", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Contains(Characters.friendList, f => f._name == "Borin");
+            GameSceneUtility.LoadScene(PlayerPrefs.GetString("Next_Scene"));
+            Engine.Step();
+            VisitCharacterController visit = VisitScene();
+            Engine.Step();
+            Assert.Equal("Borin", GameObject.Find("Visit_Panel/Visit/Left_UI_Panel/Header_Panel/CharacterName").GetComponent<UILabel>().text);
+            Assert.Equal("Lv.1", GameObject.Find("Visit_Panel/Visit/Left_UI_Panel/Header_Panel/Level").GetComponent<UILabel>().text);
+            Until(() => VisitButton("Add_Friend_Button").activeSelf && !VisitButton("PVP_Button").activeSelf);
+
+            visit.AddFriend();
+            Until(() => borin.FriendRequests.Contains(int.Parse(Me._id)));
+        }
     }
 }
