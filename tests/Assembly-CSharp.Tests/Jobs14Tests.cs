@@ -543,5 +543,62 @@ namespace Tests
             visit.AddFriend();
             Until(() => borin.FriendRequests.Contains(int.Parse(Me._id)));
         }
+    
+        /// <summary>The Battle scene's PvP result panel.</summary>
+        private static PVP_Result_Controller PvpResult()
+        {
+            string path = "UI_Root/Camera/Anchor/PVP_Result_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            PVP_Result_Controller result = panel.AddComponent<PVP_Result_Controller>();
+            result.Header_Victory = Make<UISprite>(path + "/Header_Victory").gameObject;
+            result.Header_Defeat = Make<UISprite>(path + "/Header_Defeat").gameObject;
+            result.Button_Panel = Make<UISprite>(path + "/Button_Panel").gameObject;
+            result.Total_Score_Label = Make<UILabel>(path + "/Total_Score_Label");
+            result.Add_Score_Label = Make<UILabel>(path + "/Add_Score_Label");
+            result.Total_Score_Text = Make<UILabel>(path + "/Total_Score_Text");
+            result.Rankup_Panel = Make<UISprite>(path + "/Rankup_Panel").gameObject;
+            result.Rankup_RankName = Make<UISprite>(path + "/Rankup_Panel/RankName").gameObject;
+            result.Rankup_Continue = Make<UISprite>(path + "/Rankup_Panel/Continue").gameObject;
+            result.Rankup_Effect = Make<UISprite>(path + "/Rankup_Panel/Effect").gameObject;
+            result.Rankup_RankLabel = Make<UILabel>(path + "/Rankup_Panel/RankLabel");
+            result.Rankup_Header = Make<UILabel>(path + "/Rankup_Panel/Header");
+            result.Rankup_Badge = Make<UISprite>(path + "/Rankup_Panel/Badge");
+            // hidden until a result shows them
+            foreach (GameObject hidden in new[] { result.Header_Victory, result.Header_Defeat, result.Button_Panel })
+                hidden.GetComponent<UISprite>().alpha = 0f;
+            Engine.Step();
+            return result;
+        }
+
+        [Fact]
+        public void AFriendlyDuelStartsFromTheFriendListOncePvpIsUnlockedAndEndsWithTheResultPanel()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyHero.Friends.Add(borin.Id);
+            borin.Friends.Add(MyHero.Id);
+            FriendUIController friends = FriendPanel();
+            Until(() => Row(friends, "FriendList", 0) != null);
+
+            Click(Row(friends, "FriendList", 0).secondButton);
+            Assert.Equal("You must unlock PVP.", Popup.GetMessage());
+
+            Me._tutorialProgress = "03202";
+            Click(Row(friends, "FriendList", 0).secondButton);
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal("Battle", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("pvp", Me._currentPlayMode);
+            Assert.Equal("Borin", Characters._pvpEnemyList.Single()._name);
+            Assert.Equal("friend_pvp", MyHero.Battle);
+
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            PVP_Result_Controller result = PvpResult();
+            result.EndBattle("win", false);
+            Until(() => result.Button_Panel.GetComponent<UISprite>().alpha == 1f, 500);
+            Assert.Equal(1f, result.Header_Victory.GetComponent<UISprite>().alpha);
+            Assert.Equal(0f, result.Header_Defeat.GetComponent<UISprite>().alpha);
+            Assert.Equal("", MyHero.Battle);
+        }
     }
 }
