@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using com.pelroFen.chaosSphere.client;
 using Sfs2X;
@@ -116,8 +117,8 @@ namespace Player
             barController.Label_Progress.transform.SetParent(bar.transform, false);
             barController.ProgressBar.transform.SetParent(bar.transform, false);
 
-            new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>();
-            new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>();
+            Audio(new GameObject("Game_Music_Manager").AddComponent<Game_Music_Manager>(), typeof(Game_Music_Manager.AudioIndex));
+            Audio(new GameObject("Game_Sound_Manager").AddComponent<Game_Sound_Manager>(), typeof(Game_Sound_Manager.AudioIndex));
             new GameObject("Game_ResourcePool_Manager").AddComponent<Game_ResourcePool_Manager>();
             GameObject analytics = new GameObject("Game_Analytics_Manager");
             analytics.AddComponent<Game_Analytic_Manager>();
@@ -142,6 +143,19 @@ namespace Player
             }
             SmartFox.Server = null;
             Server = null;
+        }
+
+        /// <summary>
+        /// A music or sound manager's inspector references: an AudioSource child for each source
+        /// field, and one clip for each member of its AudioIndex, in order, named after it.
+        /// </summary>
+        private static void Audio(Component manager, Type index)
+        {
+            foreach (FieldInfo field in manager.GetType().GetFields().Where(f => f.FieldType == typeof(AudioSource)))
+            {
+                field.SetValue(manager, Child<AudioSource>(manager.gameObject, field.Name));
+            }
+            manager.GetType().GetField("Clip").SetValue(manager, Enum.GetNames(index).Select(n => new AudioClip { name = n }).ToList());
         }
 
         /// <summary>

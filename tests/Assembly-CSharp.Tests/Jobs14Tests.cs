@@ -566,6 +566,7 @@ namespace Tests
             // hidden until a result shows them
             foreach (GameObject hidden in new[] { result.Header_Victory, result.Header_Defeat, result.Button_Panel })
                 hidden.GetComponent<UISprite>().alpha = 0f;
+            result.Rankup_Continue.transform.localScale = Vector3.zero;
             Engine.Step();
             return result;
         }
@@ -599,6 +600,37 @@ namespace Tests
             Assert.Equal(1f, result.Header_Victory.GetComponent<UISprite>().alpha);
             Assert.Equal(0f, result.Header_Defeat.GetComponent<UISprite>().alpha);
             Assert.Equal("", MyHero.Battle);
+        }
+    
+        [Fact]
+        public void ARankedMatchTakesAnEnergyAndAnOpponentAndItsWinRaisesTheScoreOnTheResultPanel()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            EventSystem_Service events = GameStart.Service<EventSystem_Service>();
+            // The PVP scene's lobby (its VS intro needs the scene's models: left inactive here).
+            GameObject lobby = new GameObject("PVP_UI");
+            lobby.SetActive(false);
+            events.SetPvpController(lobby.AddComponent<PVP_UI_Controller>());
+            int energy = MyHero.PvpEnergy;
+
+            events.sendStartPvPBattle("normal");
+
+            Until(() => Characters._pvpEnemyList.Count == 1);
+            Assert.Equal("Borin", Characters._pvpEnemyList[0]._name);
+            Assert.Equal(borin.Id, events.GetPvpEnemyId());
+            Assert.Equal(energy - 1, MyHero.PvpEnergy);
+            PVP_Result_Controller result = PvpResult();
+            result.EndBattle("win", true);
+            // From second place to first: the badge changes, and the player continues from the rank panel.
+            Until(() => result.Rankup_Continue.transform.localScale == Vector3.one, 3000);
+            Assert.Equal("RANK UP", result.Rankup_Header.text);
+            result.SetFinishRankup();
+            Until(() => result.Button_Panel.GetComponent<UISprite>().alpha == 1f, 800);
+            Assert.Equal("15", Me._pvpScore);
+            Assert.Equal("15", result.Total_Score_Label.text);
+            Assert.Equal(1f, result.Header_Victory.GetComponent<UISprite>().alpha);
+            Assert.Equal(15, MyHero.PvpScore);
         }
     }
 }
