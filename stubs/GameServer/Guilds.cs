@@ -266,7 +266,7 @@ namespace GameServer
                 GuildState g = MyGuild(Me(s, p));
                 DateTime before;
                 string cursor = p.GetUtfString("guildHistoryTime");
-                List<GuildHistory> older = DateTime.TryParse(cursor, out before) ? g.History.Where(x => DateTime.Parse(x.getTime()) < before).ToList() : g.History.ToList();
+                List<GuildHistory> older = DateTime.TryParse(cursor, out before) ? g.History.Where(x => DateTime.Parse(x.getTime()) <= before).ToList() : g.History.ToList();
                 int count = Math.Max(1, p.GetInt("historyCount"));
                 SFSObject r = Ok();
                 r.PutSFSArray("guildHistories", Array(older.Skip(Math.Max(0, older.Count - count))));

@@ -632,5 +632,55 @@ namespace Tests
             Assert.Equal(1f, result.Header_Victory.GetComponent<UISprite>().alpha);
             Assert.Equal(15, MyHero.PvpScore);
         }
+    
+        [Fact]
+        public void AGuildIsFoundedEditedJoinedOnRequestListedRankedAndAMemberKickedThroughTheGuildService()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyAccount.Gem = 150;
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            // No Guild scene is built: the service keeps what its results change (its controller calls fail unseen).
+            UserDataManager users = GameStart.Manager<UserDataManager>();
+
+            guild.sendCreateGuild("Ab", new GuildEmblem());
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("invalidName"), Popup.GetMessage());
+            guild.sendCreateGuild("Knights", new GuildEmblem());
+            Until(() => Me._guild != null);
+            Assert.Equal("Knights", Me._guild.getName());
+            Assert.Equal("50", users.GetCurrentUserData()._gem);
+
+            guild.sendEditGuild("n", "Welcome all", new GuildEmblem());
+            Until(() => borin.Account.Heroes.Count > 0 && server.Accounts.SelectMany(a => a.Heroes).First(h => h.Id == MyHero.Id).Guild.Notice == "Welcome all");
+
+            SFSObject ask = SFSObject.NewInstance();
+            ask.PutInt("characterId", borin.Id);
+            ask.PutInt("guildId", Me._guild.getGuildId());
+            Send(borin, "requestJoinGuild", ask);
+            guild.sendGetGuildRequesterList();
+            Until(() => guild.Get_FinishGetRequest());
+            Assert.Equal("Borin", guild.GetGuildRequest().Single().getBriefCharacter().getName());
+
+            guild.sendReplyRequestGuild(borin.Id, "accept");
+            Until(() => borin.Guild != null);
+            guild.sendGetGuildMemberList();
+            Until(() => guild.Get_FinishGetMember());
+            Assert.Equal(new[] { "Aria", "Borin" }, guild.GetGuildMember().Select(m => m.getBriefCharacter().getName()));
+            Assert.Equal("master", guild.GetGuildMember()[0].getRole());
+
+            guild.sendGetGuildRankList("power");
+            Until(() => guild.GetGuildRank("power") != null);
+            Assert.Equal("Knights", guild.GetGuildRank("power")[0].getGuild().getName());
+            guild.sendGetGuildHistoryList(10);
+            Until(() => guild.GetGuildHistory() != null && guild.GetGuildHistory().Count == 2);
+            Assert.Equal("Borin joined", guild.GetGuildHistory()[1].getMessage());
+            guild.sendGetGuildBossInfo();
+            Until(() => guild.GetGuildBossInfo() != null);
+
+            guild.sendKickOutOfGuild(borin.Id);
+            Until(() => borin.Guild == null);
+            Until(() => guild.GetGuildMember().Count == 1);
+        }
     }
 }
