@@ -45,7 +45,7 @@ namespace GameServer
         private static List<ChatMessage> Page(List<ChatMessage> all, string cursor, int count)
         {
             DateTime before;
-            IEnumerable<ChatMessage> older = DateTime.TryParse(cursor, out before) ? all.Where(m => DateTime.Parse(m.getChatTime()) < before) : all;
+            IEnumerable<ChatMessage> older = DateTime.TryParse(cursor, out before) ? all.Where(m => DateTime.Parse(m.getChatTime()) <= before) : all;
             List<ChatMessage> list = older.ToList();
             return list.Skip(Math.Max(0, list.Count - Math.Max(1, count))).ToList();
         }

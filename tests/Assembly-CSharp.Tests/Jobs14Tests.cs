@@ -682,5 +682,64 @@ namespace Tests
             Until(() => borin.Guild == null);
             Until(() => guild.GetGuildMember().Count == 1);
         }
+    
+        [Fact]
+        public void APrivateChatOpensByNameAndCarriesBothSidesAndTheGuildChatReachesTheGuild()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            Chat_Controller chat = Make<Chat_Controller>("Chat/Chat_Panel");
+            chat.chatInput = Make<UIInput>("Chat/Chat_Panel/Input");
+            UILabel badge = Make<UILabel>("UI_Root/Chat_Button/Noti");
+            chat.SetNotiObject(badge);
+            Engine.Step();
+            string channel = "person_" + borin.Id;
+
+            chat.AddPersonChat("Borin");
+            Until(() => chat.currentChannel == channel);
+            Assert.Equal("Borin", chat.Get_PersonChatList().Single().getGuildCharacter().getBriefCharacter().getName());
+            chat.SetIsShowChat(true);
+            chat.chatInput.value = "Hi Borin";
+            chat.OnClickSend();
+            Until(() => chat.Get_ChatList(channel).Count == 1);
+            Assert.Equal("Hi Borin", chat.Get_ChatList(channel)[0].getMessage());
+            SFSObject reply = SFSObject.NewInstance();
+            reply.PutInt("speakerId", borin.Id);
+            reply.PutInt("listenerId", MyHero.Id);
+            reply.PutUtfString("message", "Hello Aria");
+            Send(borin, "sendPrivateChat", reply);
+            Until(() => chat.Get_ChatList(channel).Count == 2);
+            Assert.Equal("Borin", chat.Get_ChatList(channel)[1].getGuildCharacter().getBriefCharacter().getName());
+
+            // A guild of two: what one member says reaches the other, shown on the badge while another channel shows.
+            MyAccount.Gem = 100;
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            guild.sendCreateGuild("Knights", new GuildEmblem());
+            Until(() => Me._guild != null);
+            SFSObject ask = SFSObject.NewInstance();
+            ask.PutInt("characterId", borin.Id);
+            ask.PutInt("guildId", Me._guild.getGuildId());
+            Send(borin, "requestJoinGuild", ask);
+            guild.sendGetGuildRequesterList();
+            Until(() => guild.Get_FinishGetRequest());
+            guild.sendReplyRequestGuild(borin.Id, "accept");
+            Until(() => borin.Guild != null);
+            chat.ChangeChannel("guild");
+            chat.chatInput.value = "For the guild";
+            chat.OnClickSend();
+            Until(() => chat.Get_ChatList("guild").Count == 1);
+            chat.ChangeChannel("world");
+            int noti = chat.Get_NotiCount();
+            SFSObject word = SFSObject.NewInstance();
+            word.PutInt("characterId", borin.Id);
+            word.PutUtfString("message", "Aye");
+            Send(borin, "sendGuildChat", word);
+            Until(() => chat.Get_ChatList("guild").Count == 2);
+            Assert.Equal("Aye", chat.Get_ChatList("guild")[1].getMessage());
+            Assert.Equal(noti + 1, chat.Get_NotiCount());
+            chat.GetGuildChatData();
+            Until(() => chat.GetFinishGetGuildData());
+            Assert.Equal(new[] { "For the guild", "Aye" }, chat.Get_ChatList("guild").Select(c => c.getMessage()));
+        }
     }
 }
