@@ -741,5 +741,46 @@ namespace Tests
             Until(() => chat.GetFinishGetGuildData());
             Assert.Equal(new[] { "For the guild", "Aye" }, chat.Get_ChatList("guild").Select(c => c.getMessage()));
         }
+    
+        [Fact]
+        public void TheImmortalBossPanelShowsTheSumOfAllScoresItsMilestonesAndTheRankings()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyHero.ImmortalScore = 650000;
+            borin.ImmortalScore = 50000;
+            string path = "UI_Root/Camera/Anchor/Immortal_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            for (int i = 1; i <= 21; i++)
+            {
+                string slot = path + "/Ranking/Ranking_Panel/Scroll View/Ranking" + i;
+                Make<UISprite>(slot + "/Rank_icon");
+                foreach (string label in new[] { "Rank_icon/label_rank", "Inner_Frame/label_player_level", "Inner_Frame/label_player_name", "Inner_Frame/label_score" })
+                    Make<UILabel>(slot + "/" + label);
+                Make<UISprite>(slot + "/Player_icon_frame/Player_Icon");
+                Make<Transform>(slot + "/Your_rank_base");
+                Make<RankingSlotDetail_Setting>(slot);
+            }
+            Immortal_Display_Controller display = panel.AddComponent<Immortal_Display_Controller>();
+            display.Total_Score_Front = Make<UILabel>(path + "/Total_Front");
+            display.Total_Score_Back = Make<UILabel>(path + "/Total_Back");
+            UISprite[] checks = new UISprite[8];
+            for (int i = 1; i <= 8; i++)
+            {
+                typeof(Immortal_Display_Controller).GetField("MileStone_Score_0" + i).SetValue(display, Make<UILabel>(path + "/MileStone_0" + i));
+                checks[i - 1] = Make<UISprite>(path + "/MileStone_0" + i + "/Check");
+                typeof(Immortal_Display_Controller).GetField("MileStone_Check_0" + i).SetValue(display, checks[i - 1]);
+            }
+            Engine.Step();
+
+            display.GetAllScore();
+
+            Until(() => display.Total_Score_Front.text == "700000 pts");
+            Assert.Equal(new[] { 1f, 1f, 0f, 0f, 0f, 0f, 0f, 0f }, checks.Select(c => c.alpha));
+            display.Get_ScoreAndRanking();
+            Assert.Equal("Aria", Make<UILabel>(path + "/Ranking/Ranking_Panel/Scroll View/Ranking1/Inner_Frame/label_player_name").text);
+            Assert.Equal("Borin", Make<UILabel>(path + "/Ranking/Ranking_Panel/Scroll View/Ranking2/Inner_Frame/label_player_name").text);
+            Assert.False(GameObject.Find(path).transform.Find("Ranking/Ranking_Panel/Scroll View/Ranking3").gameObject.activeSelf);
+        }
     }
 }
