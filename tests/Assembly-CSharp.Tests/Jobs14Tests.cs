@@ -782,5 +782,25 @@ namespace Tests
             Assert.Equal("Borin", Make<UILabel>(path + "/Ranking/Ranking_Panel/Scroll View/Ranking2/Inner_Frame/label_player_name").text);
             Assert.False(GameObject.Find(path).transform.Find("Ranking/Ranking_Panel/Scroll View/Ranking3").gameObject.activeSelf);
         }
+    
+        [Fact]
+        public void AnAchievementReachedIsAnnouncedAndClaimingItFromTheAchievementTabPutsItsRewardInTheGiftBox()
+        {
+            Play();
+            QuestNotificationController notice = GameObject.Find("Game_Notification").GetComponent<QuestNotificationController>();
+            Quest_Tab_Controller tab = Make<Quest_Tab_Controller>("UI_Root/Camera/Anchor/Home_Panel/Quest_Panel");
+            Engine.Step();
+            MyHero.Level = 5;
+            tab.OpenQuestTab(true);
+            Until(() => GameStart.Manager<UserDataManager>().GetCurrentUserData()._achievementList.Exists(q => q.getQuestId() == 704 && q.getStatus() == "complete"));
+            Assert.True(notice.Get_CompleteQuestCount() >= 1);
+
+            tab.ClaimQuest(704);
+
+            Until(() => GameStart.Manager<UserDataManager>().GetCurrentUserData()._achievementList.Exists(q => q.getQuestId() == 704 && q.getStatus() == "claimed"));
+            Gift gift = GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList.Single();
+            Assert.Equal(6000100, gift.getItemId());
+            Assert.Equal(3, gift.getAmount());
+        }
     }
 }

@@ -131,8 +131,8 @@ namespace Tests
             GameObject system = CreateResource(mode, isSimulation);
             Assert.Equal(4, M<PvPAiManager>(system)._list.Count);
             Assert.Equal(4, M<EventDataManager>(system)._list.Count);
-            Assert.Equal(3, M<QuestManager>(system)._list.Count);
-            Assert.Equal(7, M<RewardManager>(system)._list.Count);
+            Assert.Equal(4, M<QuestManager>(system)._list.Count);
+            Assert.Equal(8, M<RewardManager>(system)._list.Count);
             Assert.Equal(5, M<TreasureManager>(system)._list.Count);
             Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
             Assert.Equal(4, M<DungeonManager>(system)._list.Count);
