@@ -802,5 +802,28 @@ namespace Tests
             Assert.Equal(6000100, gift.getItemId());
             Assert.Equal(3, gift.getAmount());
         }
+    
+        [Fact]
+        public void TheGuildBossRaidIsEnteredOnlyFromAGuildAndTakesOneOfTheDaysEntries()
+        {
+            Play();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            dungeons.sendEnterGuildBossStage();
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notInGuild"), Popup.GetMessage());
+
+            MyAccount.Gem = 100;
+            GameStart.Service<GuildSystem_Service>().sendCreateGuild("Knights", new GuildEmblem());
+            Until(() => Me._guild != null);
+            dungeons.sendEnterGuildBossStage();
+
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal("Dungeon", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("guildboss", Me._currentPlayMode);
+            Assert.Equal("211", Me._currentDungeon);
+            Assert.StartsWith("211010", Me._currentStage);
+            Assert.Equal(1, MyHero.GuildBossEnter);
+            Assert.Equal("guild_boss", MyHero.Battle);
+        }
     }
 }
