@@ -12,7 +12,6 @@ namespace GameServer
 {
     public partial class GameServer
     {
-        public const int GOLD_PER_GEM = 20;
         private static readonly string[] JOBS = { "warrior", "mage", "ranger", "thief" };
 
         private void RegisterCommon()
@@ -271,7 +270,7 @@ namespace GameServer
                 Hero h = Me(s, p);
                 int group = p.GetInt("skillGroupId");
                 Row next = NextLevel(h, "Skill", "SKILL", group, h.Skills, out int from);
-                SpendGem(h.Account, Math.Max(1, next.Int("GOLD_PRICE") / GOLD_PER_GEM));
+                SpendGem(h.Account, next.Int("LEVEL") * 100); // the price LearnSkill_Controller shows: target level x 100
                 h.Skills.Remove(from);
                 h.Skills[group] = 0;
                 SFSObject r = Ok();

@@ -210,6 +210,23 @@ namespace Tests
             Assert.Empty(hero.Talents);
         }
 
+        [Fact]
+        public void UpgradeAComboWithGemsAtTheShownPriceLeavesTheGold()
+        {
+            Start();
+            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
+            skills.CheckLearnSkill();
+            Run();
+            hero.Level = hero.JobLevel = 5;
+            hero.Account.Gem = 250;
+            skills.sendUpgradeComboWithGem("22012", null);
+            Run();
+            Assert.Equal("50", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal("500", Me._gold);
+            Assert.Contains(22012, hero.Skills.Keys);
+            Assert.DoesNotContain(22011, hero.Skills.Keys);
+        }
+
         private static List<ItemAmount> One(int itemId)
         {
             return new List<ItemAmount> { new ItemAmount(itemId, 1) };
@@ -278,7 +295,7 @@ namespace Tests
         {
             foreach (string name in path.Split('/'))
             {
-                Transform found = parent.Find(name);
+                Transform found = parent == null ? GameObject.Find(name)?.transform : parent.Find(name);
                 if (found == null)
                 {
                     found = new GameObject(name).transform;
@@ -398,6 +415,68 @@ namespace Tests
             Assert.Equal("480", Me._gold);
             Assert.Equal(0, Amount("5000100"));
             Assert.Equal(1, Amount("5000200"));
+        }
+
+        [Fact]
+        public void FusionOfThreeFreeSpheresGivesTheNextSphere()
+        {
+            Start();
+            // The alchemy scene: its canvas, the mode toggle switched to fusion, the material plate and the cutscene cameras.
+            Transform camera = Child<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
+            camera.gameObject.AddComponent<Camera>();
+            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label", "Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Rank", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Child<UILabel>(label.StartsWith("Camera_") ? null : camera, label);
+            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Button_SPHERE", "Button_RESTORATION", "Button_STATUS", "Button_ELEMENT", "Button_RESISTANCE", "Indication_Flag" }) Child<UIButton>(camera, button);
+            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Result_Sprite", "Camera_Alchemy/2DCamera/UI Root/Item_Frame", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Sprite" }) Child<UISprite>(sprite.StartsWith("Camera_") ? null : camera, sprite);
+            Child<PopupPanel_Setting>(camera, "Message_Popup_Panel");
+            Child<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
+            Child<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
+            Child<ItemDetail_Setting>(camera, "Inventory_Misc_Detail_Panel");
+            Child<ItemDetail_Setting>(camera, "Inventory_Equipment_Detail_Panel");
+            Child<Transform>(camera, "Item_Panel/BackupList");
+            Child<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
+            Child<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
+            Transform plate = Child<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
+            Child<UISprite>(plate, "ItemIcon");
+            Child<UISprite>(plate, "Circle");
+            for (int i = 1; i <= 3; i++)
+            {
+                Child<UISprite>(plate, "Recipe" + i);
+                Child<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
+                Child<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
+                Child<UIButton>(plate, "Recipe" + i + "_add_button");
+            }
+            plate.gameObject.AddComponent<Craft_Controller_Material>();
+            Craft_Controller_Selector mode = Child<Craft_Controller_Selector>(camera, "UI_Panel/Alchemy_MODE");
+            mode.craft_page = Craft_Controller_Selector.Craft_Page.Alchemy;
+            mode.craft_select = Craft_Controller_Selector.Craft_Select.ALCHEMY;
+            mode.makeFoodFilter = new GameObject("Filter");
+            Child<Camera>(null, "Camera_Fusion/CAM/M_camera/Fusion_Cam");
+            Child<Camera>(null, "Camera_Alchemy/Camera");
+            Child<Camera>(null, "Camera_Alchemy/2DCamera");
+            GameObject function = new GameObject("AlchemyFunction");
+            function.AddComponent<AlchemyAndFusion_Manager>();
+            Alchemy_Controller alchemy = function.AddComponent<Alchemy_Controller>();
+            alchemy.eventButton = new Button_Home_Lock[0];
+            alchemy.statusNoticeLabel = Child<UILabel>(camera, "Status/Label");
+            alchemy.townshopNotice = Child<UILabel>(camera, "Town/Label");
+            alchemy.blacksmithNotice = Child<UILabel>(camera, "Smith/Label");
+            alchemy.itemshopNotice = Child<UILabel>(camera, "Shop/Label");
+            Run();
+
+            // The player turns the toggle to fusion, gets three fire spheres, picks them on the list (its rows are a prefab
+            // this machine lacks, so the test does what the row's click does) and presses fuse.
+            mode.gameObject.SendMessage("OnClick");
+            Run();
+            Assert.Equal(Craft_Controller_Selector.Craft_Select.FUSION, mode.craft_select);
+            Give(30000000 + 5000100);
+            alchemy.SetCraftItemData(alchemy.GetCraftItemBySphereId("5000100"), Me._inventoryItemList.Find(x => x._item_id == "5000100"));
+            alchemy.StartAlchemyItem();
+            Run();
+            Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishCraftItem());
+            Assert.Equal(0, Amount("5000100"));
+            Assert.Equal(1, Amount("5000200"));
+            Assert.Equal("480", Me._gold);
+            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_flame_sphere", "2"), GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label").GetComponent<UILabel>().text);
         }
 
         [Fact]
