@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Sits on a battle monster and turns its table row (or, for a PvP enemy, the enemy character)
-/// into the whole-number stats and attack list Monster_Action reads. A PvP enemy's first attack is
-/// its plain attack, id "1"; its learned combos follow.
+/// into the whole-number stats and attack list Monster_Action reads. The first attack is the plain
+/// attack, id "1" (attack index 0 is the basic attack); the monster's skills or the PvP enemy's
+/// learned combos follow.
 /// </summary>
 public class Monster_Stat_Calculate : MonoBehaviour
 {
@@ -60,6 +61,7 @@ public class Monster_Stat_Calculate : MonoBehaviour
 		Stat_Exp_Job = ToInt(monster._exp_job);
 		Stat_Gold = ToInt(monster._gold);
 		List<Monster_Skill> skillList = new List<Monster_Skill>();
+		skillList.Add(CreateSkill("1", "attack", "Attack", "attack", 1, ToInt(monster._status._atk_min), Stat_Attack_Error, 1));
 		foreach (Skill skill in monster._skillList)
 		{
 			Status skillStatus = skill._status;

@@ -181,9 +181,9 @@ namespace GameServer
             b.setMaxMp(mp);
             b.setAtk(atk);
             b.setDef(def);
-            b.setCriRate(criRate / 100f);
-            b.setCriDmg(1.5f);
-            b.setFireDmg(fireDmg / 100f);
+            b.setCriRate(criRate);
+            b.setCriDmg(150f);
+            b.setFireDmg(fireDmg);
             return b;
         }
 
@@ -234,7 +234,7 @@ namespace GameServer
             Guild guild = h.Guild == null ? null : GuildOf(h.Guild);
             return new FullCharacterData(h.Id, h.Name, h.Level, h.JobLevel, h.JobPoint, h.Exp, h.JobExp, h.Gender, h.Job,
                 h.Energy, Time(h.LastEnergy), MAX_ENERGY, h.Hp, h.Mp, h.MaxInventorySlot, h.MaxBagSlot,
-                0.2f, 0.2f, 0.2f, 0.2f, 0.1f, 0.1f, h.Gold, h.TournamentScore, 0.05f, 0, 0.05f, 0,
+                20f, 20f, 20f, 20f, 10f, 10f, h.Gold, h.TournamentScore, 5f, 0, 5f, 0,
                 new ArrayList(h.Cleared), b, new ArrayList(h.Inventory), Learned(h), new ArrayList(), new ArrayList(h.Quests.Values),
                 StageOf(h), Time(h.LastActive), 0f, h.PvpScore, h.Medal, h.ImmortalScore, h.PvpEnergy, Time(h.LastPvpEnergy),
                 PvpRank(h).ToString(), h.TournamentEnergy, Time(h.LastTournamentEnergy), h.Tutorial, h.CommandSphere,
@@ -244,8 +244,8 @@ namespace GameServer
         internal CharacterData Data(Hero h)
         {
             ArrayList equipped = new ArrayList(h.Inventory.Where(i => i.isEquipStatus()).ToList());
-            return new CharacterData(h.Id, h.Name, h.Level, h.Gender, h.Job, h.JobLevel, 0.2f, 0.2f, 0.2f, 0.2f, 0.1f, 0.1f,
-                0.05f, 0, 0.05f, 0, Time(h.LastActive), 0f, Status(h), equipped, Learned(h), new ArrayList());
+            return new CharacterData(h.Id, h.Name, h.Level, h.Gender, h.Job, h.JobLevel, 20f, 20f, 20f, 20f, 10f, 10f,
+                5f, 0, 5f, 0, Time(h.LastActive), 0f, Status(h), equipped, Learned(h), new ArrayList());
         }
 
         // ---- inventory ----

@@ -206,5 +206,96 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 100));
             Assert.True(hero._currentGoldInStage > 0);
         }
+
+        /// <summary>The Battle scene's fighters: the hero (stats from the character) and the server's first monster
+        /// (stats from the monster table), the sphere panel and the damage calculator.</summary>
+        private static Calculate_Damage Fighters(PlayerCharacter hero, out Character_Action player, out Monster_Action monster)
+        {
+            Make<GenSphere>("Sphere_Panel");
+            player = Make<Character_Action>("MainCharacter");
+            monster = new GameObject("Monster_1").AddComponent<Monster_Action>();
+            monster.gameObject.AddComponent<Monster_Stat_Calculate>();
+            monster.Monster_ID = hero._currentMonsterGroup[0].getMonsterId().ToString();
+            monster.number = 1;
+            monster._buffDataList = new System.Collections.Generic.List<BuffData>();
+            Calculate_Damage damage = Make<Calculate_Damage>("Calculate_Damage");
+            Engine.Step();
+            player.Calculate_Status();
+            player.currentHitPoint = player.Stat_Hitpoint;
+            player.AllMonster = new System.Collections.Generic.List<Monster_Action> { monster };
+            player.Monster = monster;
+            player.winElement = new int[1];
+            player.isCalculateElement = false;
+            monster.Setup_Monster_FromMonsterList();
+            return damage;
+        }
+
+        [Fact]
+        public void AFightWithATableMonsterEndsWhenOneSideFalls()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Character_Action player;
+            Monster_Action monster;
+            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
+            player.Stat_Critical_chance = 0;
+            Assert.True(monster.Hit_point > 0 && monster.Attack_min[0] > 0);
+
+            int rounds = 0;
+            while (monster.current_hitpoint > 0 && player.currentHitPoint > 0 && rounds++ < 1000)
+            {
+                damage.Calculate_Player_Damage(string.Empty, monster);
+                int hit = player.currentDamageAllMonster[0];
+                Assert.InRange(hit, System.Math.Max(1, player.Stat_Attack * (100 - player.Stat_Attack_Error) / 100 - monster.Defence),
+                    System.Math.Max(1, player.Stat_Attack * (100 + player.Stat_Attack_Error) / 100 - monster.Defence));
+                monster.current_hitpoint -= hit;
+                if (monster.current_hitpoint <= 0)
+                {
+                    break;
+                }
+                int taken = damage.Calculate_Monster_Damage(0, monster);
+                Assert.True(taken >= 1);
+                player.currentHitPoint -= taken;
+            }
+            Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
+        }
+
+        [Fact]
+        public void DamageFollowsCriticalDefenceAndElementRules()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Character_Action player;
+            Monster_Action monster;
+            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
+            player.Stat_Attack = 200;
+            player.Stat_Attack_Error = 0;
+            monster.Defence = 10;
+
+            // a critical hit multiplies the attack by the critical damage percent before the defence
+            player.Stat_Critical_chance = 100;
+            player.Stat_Critical_damage = 150;
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(200 * 150 / 100 - 10, player.currentDamageAllMonster[0]);
+            Assert.True(player.isCritical);
+
+            // a defence above the attack still lets 1 through
+            player.Stat_Critical_chance = 0;
+            monster.Defence = 100000;
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(1, player.currentDamageAllMonster[0]);
+
+            // the monster's element meets the hero's defence against it, then the flat defence
+            monster.Attack_min[0] = 100;
+            monster.Attack_max[0] = 0;
+            monster.element = "fire";
+            player.Stat_Fire_DEF = 50;
+            player.Stat_Defence = 5;
+            Assert.Equal(100 * 50 / 100 - 5, damage.Calculate_Monster_Damage(0, monster));
+            monster.element = "water";
+            Assert.Equal(100 - 5, damage.Calculate_Monster_Damage(0, monster));
+        }
     }
 }
