@@ -54,6 +54,15 @@ namespace Tests
             return characters;
         }
 
+        /// <summary>The scene's message popup.</summary>
+        private static PopupPanel_Setting Popup()
+        {
+            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
+            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
+            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
+            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
+        }
+
         /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
         /// The effect pool it would fill has no prefabs here (no art ships), so its request is dropped.</summary>
         private static bool ThroughLoading(string next)
@@ -296,6 +305,69 @@ namespace Tests
             Assert.Equal(100 * 50 / 100 - 5, damage.Calculate_Monster_Damage(0, monster));
             monster.element = "water";
             Assert.Equal(100 - 5, damage.Calculate_Monster_Damage(0, monster));
+        }
+
+        [Fact]
+        public void LeavingTheStageEndsTheRunAndReturnsHome()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Assert.NotNull(server.Accounts[0].Heroes[0].Run);
+
+            Minigame_Button confirm = Make<Minigame_Button>("Dungeon_PopUp_Panel/OK_Button");
+            confirm.id = 4;
+            Engine.Step();
+            confirm.gameObject.SendMessage("OnPress", false);
+            Assert.True(ThroughLoading("Class_select"));
+
+            Assert.Null(server.Accounts[0].Heroes[0].Run);
+            Assert.Equal("Dungeon", PlayerPrefs.GetString("LastScene"));
+        }
+
+        [Fact]
+        public void ADailyDungeonUnlocksForItsDiamondsAndRefusesWithTooFew()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Daily_Dungeon");
+            Engine.Step();
+            GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("mapdungeon_prefab_bundle", "STAGE_401", typeof(GameObject)).GetAsset<GameObject>();
+            if (prefab.transform.Find("STAGE_401_01") == null)
+            {
+                Select_Dungeon button = new GameObject("STAGE_401_01").AddComponent<Select_Dungeon>();
+                button.transform.parent = prefab.transform;
+                button.dungeonID = "401";
+                button.isDaily = true;
+                new GameObject("Lock_Key").transform.parent = button.transform;
+                new GameObject("Lock_Chain").transform.parent = button.transform;
+            }
+            Setup_Dungeon setup = new GameObject("Setup_Dungeon").AddComponent<Setup_Dungeon>();
+            setup.dungeonScroll = Make<Dungeon_Scroll_Controller>("Dungeon_Scroll");
+            setup.dungeonGrid = Make<UIGrid>("Dungeon_Scroll/UIGrid");
+            setup.blackfade = new GameObject("Black_fade");
+            setup.dungeonType = new[] { "daily" };
+            setup.isDaily = true;
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("STAGE_401_01") != null && dungeons.Get_FinishGetDungeonList(), 100));
+            Engine.Step();
+            Select_Dungeon daily = GameObject.Find("STAGE_401_01").GetComponent<Select_Dungeon>();
+            Assert.False(daily.isUnlock);
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+            server.Accounts[0].Gem = 10;
+
+            daily.gameObject.SendMessage("OnClick");
+            Assert.Equal(GameWordingUtility.Get_NormalLocalize("label_use50diamondUnlockDaily"), popup.transform.Find("Message_Label").GetComponent<UILabel>().text);
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == Notification_Popup_Message.CheckMessage("notEnoughGem"), 100));
+            Assert.False(daily.isUnlock);
+
+            server.Accounts[0].Gem = 60;
+            daily.gameObject.SendMessage("OnClick");
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => daily.isUnlock, 100));
+            Assert.Equal("10", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Contains(dungeons.GetCurrentDungeon(), d => d.getDungeonId() == 401);
         }
     }
 }
