@@ -591,7 +591,8 @@ namespace GameServer
         {
             Hero h = Me(s, p);
             StageRun run = Run(h);
-            if (h.Hp > 0) throw new Refusal("notDead");
+            // the hero falls on the client, which reports no hit points before it asks to revive
+            if (run.PlayState != "battle") throw new Refusal("notInBattle");
             if (run.ReviveCount >= 3) throw new Refusal("exceedReviveLimit");
             if (payGem) SpendGem(h.Account, REFILL_GEM * (run.ReviveCount + 1));
             run.ReviveCount++;

@@ -369,5 +369,26 @@ namespace Tests
             Assert.Equal("10", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
             Assert.Contains(dungeons.GetCurrentDungeon(), d => d.getDungeonId() == 401);
         }
+
+        [Fact]
+        public void RevivingInBattleCostsMoreDiamondsEachTimeAndOffersDiamondsWhenShort()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            battles.sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Make<Character_Action>("MainCharacter");
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+            server.Accounts[0].Gem = 25;
+
+            battles.sendRevive();
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._currentReviveCount == 1, 100));
+            Assert.Equal("15", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+
+            battles.sendRevive();
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == GameWordingUtility.Get_PopupWording("buyGem"), 100));
+            Assert.Equal(1, characters.GetCurrentPlayerCharacter()._currentReviveCount);
+        }
     }
 }
