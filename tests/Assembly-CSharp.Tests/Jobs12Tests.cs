@@ -390,5 +390,24 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == GameWordingUtility.Get_PopupWording("buyGem"), 100));
             Assert.Equal(1, characters.GetCurrentPlayerCharacter()._currentReviveCount);
         }
+
+        [Fact]
+        public void TutorialProgressIsStoredOnTheServerAndAMalformedStepRefused()
+        {
+            CharacterManager characters = BootWithCharacter();
+            TutorialSystem_Service tutorial = GameStart.Service<TutorialSystem_Service>();
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+
+            tutorial.sendUpdateTutorialProgress("00401");
+            Assert.True(Engine.RunUntil(() => tutorial.Get_UpdateTutorial(), 100));
+            Assert.Equal("00401", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+            Assert.Equal("00401", server.Accounts[0].Heroes[0].Tutorial);
+
+            tutorial.sendUpdateTutorialProgress("401");
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == Notification_Popup_Message.CheckMessage("invalidTutorialProgress"), 100));
+            Assert.False(tutorial.Get_UpdateTutorial());
+            Assert.Equal("00401", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+        }
     }
 }
