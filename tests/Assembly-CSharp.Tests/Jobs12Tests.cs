@@ -122,8 +122,11 @@ namespace Tests
         /// <summary>In Select_Stage with stage 1010100 of dungeon 101 chosen, clicks Enter; runs to the Dungeon scene.</summary>
         private Enter_Dungeon EnterStage(CharacterManager characters)
         {
-            GameSceneUtility.LoadScene("Select_Stage");
-            Engine.Step();
+            if (Scene() != "Select_Stage")
+            {
+                GameSceneUtility.LoadScene("Select_Stage");
+                Engine.Step();
+            }
             characters.GetCurrentPlayerCharacter()._currentDungeon = "101";
             characters.GetCurrentPlayerCharacter()._currentStage = "1010100";
             Enter_Dungeon enter = Make<Enter_Dungeon>("Stage_Info_Panel/Detail/Enter_Button");
@@ -408,6 +411,26 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == Notification_Popup_Message.CheckMessage("invalidTutorialProgress"), 100));
             Assert.False(tutorial.Get_UpdateTutorial());
             Assert.Equal("00401", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+        }
+
+        [Fact]
+        public void EnteringWithoutEnergyOffersARefillThatLetsThePlayerIn()
+        {
+            CharacterManager characters = BootWithCharacter();
+            server.Accounts[0].Heroes[0].Energy = 0;
+            GameSceneUtility.LoadScene("Select_Stage");
+            Engine.Step();
+            PopupPanel_Setting popup = Popup();
+            ShowMoneyAndDiamond energyTab = new GameObject("Energy_Tab").AddComponent<ShowMoneyAndDiamond>();
+            energyTab.type = 2;
+            energyTab.transform.parent = Make<Transform>("UI Root (2D)/Camera/Anchor/UI_Panel(Left side)");
+            EnterStage(characters);
+
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text ==
+                Localization.Get("label_use30diamond") + characters.GetCurrentPlayerCharacter()._max_energy + Localization.Get("label_energy"), 100));
+            Assert.Equal("Select_Stage", Scene());
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
         }
     }
 }
