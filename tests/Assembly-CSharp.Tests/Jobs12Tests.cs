@@ -188,16 +188,23 @@ namespace Tests
             CharacterManager characters = BootWithCharacter();
             EnterStage(characters);
             Assert.True(ThroughLoading("Dungeon"));
+            WalkToBattle(characters);
+            Assert.Equal("battle", GameStart.Service<DungeonSystem_Service>().currentWalkResultData.getBlockEvent());
+            return characters;
+        }
+
+        private static void WalkToBattle(CharacterManager characters)
+        {
             Board(characters);
             Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
             DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            dungeons.currentWalkResultData = null;
             for (int walk = 0; walk < 12 && (dungeons.currentWalkResultData == null || dungeons.currentWalkResultData.getPlayState() != "battle"); walk++)
             {
                 dungeons.sendRandomWalkStep(clock);
                 Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
             }
-            Assert.Equal("battle", dungeons.currentWalkResultData.getBlockEvent());
-            return characters;
+            Assert.Equal("battle", dungeons.currentWalkResultData.getPlayState());
         }
 
         [Fact]
@@ -431,6 +438,43 @@ namespace Tests
             Assert.Equal("Select_Stage", Scene());
             popup.okButton.gameObject.SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
+        }
+
+        [Fact]
+        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Treasure_Continue_pick openMore = null;
+            for (int fight = 0; fight < 10 && (hero._bossTreasure == null || hero._bossTreasure.Count == 0); fight++)
+            {
+                bool boss = dungeons.currentWalkResultData.getBlockEvent() == "boss";
+                battles.sendStartBattle();
+                Assert.True(ThroughLoading("Battle"));
+                Make<Character_Action>("MainCharacter");
+                openMore = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
+                string exp = hero._exp;
+                battles.sendWinBattle(int.Parse(hero._status._hp), 0, boss);
+                Assert.True(Engine.RunUntil(() => hero._exp != exp, 100));
+                if (!boss)
+                {
+                    GameSceneUtility.LoadScene("Dungeon");
+                    Engine.Step();
+                    WalkToBattle(characters);
+                }
+            }
+            Assert.True(Engine.RunUntil(() => hero._bossTreasure != null && hero._bossTreasure.Count > 0, 100));
+            Assert.NotEmpty(hero._bossTreasure);
+            Assert.Equal(1, openMore.count);
+
+            // another chest, as the OpenMore button (id 2) asks, is paid for in diamonds
+            int gem = server.Accounts[0].Gem;
+            battles.sendPickReward();
+            Assert.True(Engine.RunUntil(() => GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem != gem.ToString(), 100));
+            Assert.True(server.Accounts[0].Gem < gem);
+            Assert.Equal(server.Accounts[0].Gem.ToString(), GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
         }
     }
 }
