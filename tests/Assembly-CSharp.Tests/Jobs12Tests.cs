@@ -476,5 +476,51 @@ namespace Tests
             Assert.True(server.Accounts[0].Gem < gem);
             Assert.Equal(server.Accounts[0].Gem.ToString(), GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
         }
+
+        [Fact]
+        public void AMinigamePaysOneCatchForEachWinFlag()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            string game = null;
+            for (int walk = 0; walk < 30 && game == null; walk++)
+            {
+                dungeons.sendRandomWalkStep(clock);
+                Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
+                string ev = dungeons.currentWalkResultData.getBlockEvent();
+                if (ev == "mining_game" || ev == "fishing_game")
+                {
+                    game = ev;
+                }
+                else if (ev == "battle")
+                {
+                    battles.sendStartBattle();
+                    Assert.True(ThroughLoading("Battle"));
+                    Make<Character_Action>("MainCharacter");
+                    string exp = hero._exp;
+                    battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
+                    Assert.True(Engine.RunUntil(() => hero._exp != exp, 100));
+                    GameSceneUtility.LoadScene("Dungeon");
+                    Engine.Step();
+                    Board(characters);
+                    clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+                }
+            }
+            Assert.NotNull(game);
+            Make<Minigame_Mining>("MiniGame_Mining");
+            Make<Minigame_Fishing>("MiniGame_Fishing");
+            int before = hero._collectedItem.Sum(x => x.getAmount());
+
+            dungeons.sendStartPlayMiniGame(game);
+            Engine.Run(5);
+            dungeons.sendEndPlayMiniGame(game, new[] { true, false, true });
+            Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 2, 100));
+        }
     }
 }
