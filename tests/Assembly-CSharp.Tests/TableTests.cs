@@ -133,7 +133,7 @@ namespace Tests
             Assert.Equal(4, M<EventDataManager>(system)._list.Count);
             Assert.Equal(3, M<QuestManager>(system)._list.Count);
             Assert.Equal(6, M<RewardManager>(system)._list.Count);
-            Assert.Equal(4, M<TreasureManager>(system)._list.Count);
+            Assert.Equal(6, M<TreasureManager>(system)._list.Count);
             Assert.Equal(4, M<MonsterGroupManager>(system)._list.Count);
             Assert.Equal(4, M<DungeonManager>(system)._list.Count);
             Assert.Equal(7, M<StatusEffectManager>(system)._list.Count);
