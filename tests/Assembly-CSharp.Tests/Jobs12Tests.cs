@@ -522,5 +522,25 @@ namespace Tests
             dungeons.sendEndPlayMiniGame(game, new[] { true, false, true });
             Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 2, 100));
         }
+
+        [Fact]
+        public void TheSpeedButtonDoublesTheBattleClockAndRemembersIt()
+        {
+            BootWithCharacter();
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
+            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
+            Engine.Step();
+
+            button.ToggleSpeed2XButton();
+            Assert.Equal(GameTimeUtility.SPEED2XBATTLETIME, Time.timeScale);
+            Assert.Equal(1, PlayerPrefs.GetInt("ButtonSpeed2X"));
+            Assert.Equal(1f, button.speed2XButton.alpha);
+
+            button.ToggleSpeed2XButton();
+            Assert.Equal(GameTimeUtility.DEFAULTBATTLETIME, GameTimeUtility.GetBattleTimeScale());
+            Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
+        }
     }
 }
