@@ -421,7 +421,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EnteringWithoutEnergyOffersARefillThatLetsThePlayerIn()
+        public void EnteringWithoutEnergyShowsTheRefillOfferWhichRefills()
         {
             CharacterManager characters = BootWithCharacter();
             server.Accounts[0].Heroes[0].Energy = 0;
