@@ -1,0 +1,425 @@
+using System.Collections.Generic;
+using System.Linq;
+using com.pelroFen.chaosSphere.common.networkObject;
+using UnityEngine;
+using Xunit;
+using Server = GameServer.GameServer;
+
+namespace Tests
+{
+    /// <summary>Equipment, inventory, storage, skills, shops, crafting and offering from the start.</summary>
+    public class Jobs13Tests
+    {
+        private Server server;
+        private GameServer.Hero hero;
+
+        /// <summary>The game booted, a guest logged in and a new character of the job chosen, as the Menu and Class_select
+        /// scenes do it; the scene's message popup.</summary>
+        private void Start(string job = "mage")
+        {
+            Engine.Reset();
+            server = GameStart.Boot(false);
+            GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
+            Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
+            GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", job);
+            GameObject popup = new GameObject("Message_Popup_Panel");
+            popup.transform.parent = new GameObject("Camera").transform;
+            new GameObject("Message_Label").AddComponent<UILabel>().transform.parent = popup.transform;
+            new GameObject("Cancel_Button").AddComponent<UIButton>().transform.parent = popup.transform;
+            new GameObject("OK_Button").AddComponent<UIButton>().transform.parent = popup.transform;
+            popup.AddComponent<PopupPanel_Setting>();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > characters.characterIndex && characters.GetCurrentPlayerCharacter()._name == "Mira", 500));
+            hero = server.Accounts[0].Heroes[0];
+        }
+
+        private PlayerCharacter Me
+        {
+            get { return GameStart.Manager<CharacterManager>().GetCurrentPlayerCharacter(); }
+        }
+
+        private static void Run()
+        {
+            Engine.RunUntil(() => false, 30);
+        }
+
+        /// <summary>Items the server gives the character (n * 10000000 + id: n of them), fetched by the game's inventory request.</summary>
+        private void Give(params int[] itemIds)
+        {
+            foreach (int itemId in itemIds)
+            {
+                int amount = itemId > 10000000 ? itemId / 10000000 : 1;
+                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count, itemId % 10000000, "", amount, false, new System.Collections.ArrayList()));
+            }
+            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
+            Run();
+        }
+
+        [Fact]
+        public void EquipGearAndASphereThenBuyABagSlot()
+        {
+            Start();
+            // The Status scene's equipment panel: four worn slots and six bag slots, with their parts, and its gem tab.
+            Transform panel = new GameObject("UI Root").transform;
+            All_Equipment_Controller equipment = Child<All_Equipment_Controller>(panel, "Camera/All_Inventory/Character_Equipment_Panel");
+            string[] slots = { "Weapon_Slot0/EquipmentSlot", "Armor_Slot1/EquipmentSlot", "Accessory_Slot2/EquipmentSlot", "Costume_Slot3/EquipmentSlot",
+                "BagSlot1/BagSlot", "BagSlot2/BagSlot", "BagSlot3/BagSlot", "BagSlot4/BagSlot", "BagSlot5/BagSlot", "BagSlot6/BagSlot" };
+            foreach (string slot in slots)
+            {
+                Transform t = Child<UIButton>(equipment.transform, slot).transform;
+                foreach (string part in new[] { "ItemSprite", "ItemFrame", "ItemTypeIcon", "SphereSlot1", "SphereSlot2", "SphereSlot3", "SphereSlot1/Sphere", "SphereSlot2/Sphere", "SphereSlot3/Sphere" }) Child<UISprite>(t, part);
+                foreach (string part in new[] { "ItemRefineLevel", "ItemLevel", "ItemAmount" }) Child<UILabel>(t, part);
+                Child<UISprite>(t.parent, "Lock");
+                Child<UILabel>(t.parent, "ItemName");
+                for (int i = 1; i <= 3; i++) Child<SetRenderQueue>(t, "FrameEffectList/FrameEffect" + i);
+            }
+            equipment.diamondAmount = Child<ShowMoneyAndDiamond>(panel, "Camera/All_Inventory/Diamond_Tab");
+            UILabel gems = Child<UILabel>(equipment.diamondAmount.transform, "Label");
+            equipment.SetAllEquipment();
+            Assert.Equal(0f, equipment.bagSlotList[3].itemLock.alpha);
+            Assert.Equal(1f, equipment.bagSlotList[4].itemLock.alpha);
+
+            equipment.ShowPopupBuyBagSlot("BagSlot5");
+            GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().okButton.gameObject.SendMessage("OnClick");
+            Run();
+            Assert.Equal("5", Me._max_bag_slot);
+            Assert.Equal(0f, equipment.bagSlotList[4].itemLock.alpha);
+            Assert.Equal(1f, equipment.bagSlotList[5].itemLock.alpha);
+            Assert.Equal("30", gems.text);
+
+            Give(1000200, 5000100);
+            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
+            inventory.EquipItem(hero.Id, 9000, 0, false);
+            Run();
+            Assert.True(inventory.Get_FinishEquipItem());
+            Assert.Contains(Me._equipmentItemList, i => i._item_id == "1000200");
+            inventory.sendEquipSphere(hero.Id, 9001, 9000, 0, false);
+            Run();
+            Assert.True(inventory.Get_FinishEquipSphere());
+            Assert.Contains("9001", Me._equipmentItemList.Find(i => i._item_id == "1000200")._extension_SlotList);
+        }
+
+        private static string PopupText()
+        {
+            return GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().messageLabel.text;
+        }
+
+        [Fact]
+        public void ExpandTheInventoryUntilTheGemsRunOutAndDiscardAnItem()
+        {
+            Start();
+            Give(6000100);
+            // The Status scene's inventory panel with its slot count and gem tab.
+            All_Inventory_Controller panel = Child<All_Inventory_Controller>(new GameObject("UI Root").transform, "Camera/All_Inventory");
+            panel.inventoryMaxSlot = Child<UILabel>(panel.transform, "MaxSlot");
+            panel.inventoryGrid = Child<UIGrid>(panel.transform, "Panel/Grid");
+            panel.inventoryPanel = Child<UIPanel>(panel.transform, "Panel");
+            panel.backupList = Child<Transform>(panel.transform, "BackupList");
+            panel.diamondAmount = Child<ShowMoneyAndDiamond>(panel.transform, "Diamond_Tab");
+            UILabel gems = Child<UILabel>(panel.diamondAmount.transform, "Label");
+            panel.AddItemFromInventoryToGrid();
+            Assert.Equal("1/30", panel.inventoryMaxSlot.text);
+
+            GameStart.Service<InventorySystem_Service>().sendDropItem(hero.Id, "9000", "1");
+            Run();
+            Assert.Equal("0/30", panel.inventoryMaxSlot.text);
+            Assert.Empty(hero.Inventory);
+            PopupPanel_Setting popup = GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
+            for (int i = 0; i < 3; i++)
+            {
+                panel.ShowPopupBuyInventorySlot();
+                popup.okButton.gameObject.SendMessage("OnClick");
+                Run();
+            }
+            Assert.Equal("0/40", panel.inventoryMaxSlot.text);
+            Assert.Equal("10", gems.text);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), PopupText());
+        }
+
+        [Fact]
+        public void StorageListsBuysASlotAndMovesItemsBothWays()
+        {
+            Start();
+            Give(7000100);
+            GameObject panel = new GameObject("Storage");
+            All_Storage_Controller storage = panel.AddComponent<All_Storage_Controller>();
+            storage.storageGrid = new GameObject("Grid").AddComponent<UIGrid>();
+            storage.storagePanel = new GameObject("Panel").AddComponent<UIPanel>();
+            storage.storageMaxSlot = new GameObject("MaxSlot").AddComponent<UILabel>();
+            storage.backupList = new GameObject("Backup").transform;
+            storage.diamondAmount = new GameObject("Gem").AddComponent<ShowMoneyAndDiamond>();
+            new GameObject("Label").AddComponent<UILabel>().transform.parent = storage.diamondAmount.transform;
+            storage.SetStorageList();
+            Run();
+            Assert.Equal("0/30", storage.storageMaxSlot.text);
+            storage.BuyStorageSlot();
+            Run();
+            Assert.Equal("0/35", storage.storageMaxSlot.text);
+            Assert.Equal("30", storage.diamondAmount.transform.Find("Label").GetComponent<UILabel>().text);
+
+            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
+            inventory.sendMoveItemFromInvenotryToStorage(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+            Run();
+            UserData user = GameStart.Manager<UserDataManager>().GetCurrentUserData();
+            Assert.Equal(7000100, Assert.Single(user._storageList).getItemId());
+            Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "7000100");
+            inventory.sendMoveitemFromStorageToInventory(new List<InventoryAmount> { new InventoryAmount(user._storageList[0].getStorageId(), 1) });
+            Run();
+            Assert.Empty(user._storageList);
+            Assert.Contains(Me._inventoryItemList, i => i._item_id == "7000100");
+        }
+
+        [Fact]
+        public void LearnAComboAtTheStartUpgradeItAndLearnThenResetATalent()
+        {
+            Start();
+            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
+            skills.CheckLearnSkill();
+            Run();
+            Assert.True(skills.Get_FinishLearnSkill());
+            Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
+            skills.sendLearnSkill("32011");
+            Run();
+            // The pause panel's combo list shows the learned combo unlocked.
+            LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
+            detail.skillSprite = Child<UISprite>(detail.transform, "Icon");
+            detail.skillName = Child<UILabel>(detail.transform, "Name");
+            detail.skillCP = Child<UILabel>(detail.transform, "CP");
+            detail.skillDesc = Child<UILabel>(detail.transform, "Desc");
+            detail.skillUnlock = Child<UISprite>(detail.transform, "Unlock").gameObject;
+            LearnSkillUIController comboList = new GameObject("ComboList").AddComponent<LearnSkillUIController>();
+            comboList.learnSkillDetailList = new[] { detail };
+            comboList.atlas_controller = comboList.gameObject.AddComponent<Atlas_SkillIcon_Controller>();
+            Run();
+            Assert.Equal(GameWordingUtility.Get_NormalLocalize("skill_name_mage_passive_1"), detail.skillName.text);
+            Assert.Equal("3201", detail.skillSprite.spriteName);
+            Assert.False(detail.skillUnlock.activeSelf);
+            hero.Level = hero.JobLevel = 5;
+            skills.sendUpgradeCombo("22012", null);
+            Run();
+            Assert.Equal("300", Me._gold);
+            Assert.Equal(new[] { 22012, 32011 }, hero.Skills.Keys.OrderBy(x => x));
+            hero.JobPoint = 1;
+            skills.sendUpgradeTalent("20111", null);
+            Run();
+            Assert.True(skills.Get_FinishUpgradeTalent());
+            Assert.Equal("0", Me._skill_point);
+            skills.sendResetskill(null);
+            Run();
+            Assert.Equal("1", Me._skill_point);
+            Assert.Empty(hero.Talents);
+        }
+
+        private static List<ItemAmount> One(int itemId)
+        {
+            return new List<ItemAmount> { new ItemAmount(itemId, 1) };
+        }
+
+        [Fact]
+        public void NpcShopListsItsItemsSellsForGoldAndBuysBackUntilTheGoldRunsOut()
+        {
+            Start();
+            Give(1000500);
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("item");
+            Run();
+            Assert.True(shop.Get_FinishGetShop());
+            Assert.Equal(new[] { 1 }, shop.Get_CurrentShopIdList());
+            Assert.Contains(shop.GetCurrentShopItemList(), x => x.getItemId() == 6000100);
+            shop.sendSellItem(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+            Run();
+            Assert.Equal("900", Me._gold);
+            Assert.Empty(Me._inventoryItemList);
+            shop.sendBuyItem(new List<ItemAmount> { new ItemAmount(1000200, 10) }, 0);
+            Run();
+            Assert.Equal("900", Me._gold);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGold"), PopupText());
+            shop.sendBuyItem(One(1000200), 0);
+            Run();
+            Assert.True(shop.Get_FinishBuyItem());
+            Assert.Equal("800", Me._gold);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "1000200");
+        }
+
+        [Fact]
+        public void PvpShopSellsForMedalsIntoTheGiftBox()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("pvp");
+            Run();
+            Assert.Equal(5, shop.Get_CurrentShopId());
+            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughMedal"), PopupText());
+            hero.Medal = 7;
+            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal("2", Me._pvpMedal);
+            Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+        }
+
+        [Fact]
+        public void CostumeShopSellsForGemsIntoTheGiftBox()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.sendGetAvailableShopList("costume");
+            Run();
+            Assert.Equal(6, shop.Get_CurrentShopId());
+            shop.sendBuyItemWithGem(One(4000100), shop.Get_CurrentShopId());
+            Run();
+            Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+        }
+
+        /// <summary>A labelled child object with a T on it.</summary>
+        private static T Child<T>(Transform parent, string path) where T : Component
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform found = parent.Find(name);
+                if (found == null)
+                {
+                    found = new GameObject(name).transform;
+                    found.parent = parent;
+                }
+                parent = found;
+            }
+            return parent.GetComponent<T>() ?? parent.gameObject.AddComponent<T>();
+        }
+
+        [Fact]
+        public void HomeCashShopBuysAGemPackIntoTheGiftBoxAndCancelsAnUnpaidStorePack()
+        {
+            Start();
+            // The home screen of Class_select: the item pack icon, its currency tabs, the gift box button and the popup.
+            Transform camera = new GameObject("UI_Root").transform;
+            Child<UILabel>(camera, "Camera/Message_Popup_Panel/Message_Label");
+            Child<UIButton>(camera, "Camera/Message_Popup_Panel/OK_Button");
+            Child<UIButton>(camera, "Camera/Message_Popup_Panel/Cancel_Button");
+            PopupPanel_Setting popup = Child<PopupPanel_Setting>(camera, "Camera/Message_Popup_Panel");
+            Transform home = Child<Transform>(camera, "Camera/Anchor/Home_Panel");
+            GiftboxNotificationIcon inbox = Child<GiftboxNotificationIcon>(home, "Right_Anchor/Right_Panel/Button_Inbox");
+            inbox.giftboxNoti = Child<UILabel>(inbox.transform, "Badge/Label");
+            Child<UILabel>(home, "Left_Anchor/Top_Panel/Money_Tab/Label");
+            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Money_Tab").type = 1;
+            UILabel gems = Child<UILabel>(home, "Left_Anchor/Top_Panel/Diamond_Tab/Label");
+            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Diamond_Tab").type = 0;
+            Child<Transform>(home, "Left_Anchor/Left_Panel/ItemPackIcon/BannerSpecialShopButton");
+            CashShop_Controller cashShop = Child<CashShop_Controller>(home, "Left_Anchor/Left_Panel/ItemPackIcon");
+            Run();
+            cashShop.Get_ItemPackList();
+            Run();
+            Assert.True(cashShop.GetFinishShop());
+            Assert.Equal(new[] { 7 }, GameStart.Service<ShopSystem_Service>().Get_CurrentShopIdList());
+
+            cashShop.BuyItemPack(new ShopItemPack(108, -1, -1, "gem", 10), 3);
+            Run();
+            Assert.Equal("40", gems.text);
+            Assert.Equal("1", inbox.giftboxNoti.text);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("buySuccess_giftbox"), popup.messageLabel.text);
+
+            cashShop.PreBuyItemPack(new ShopItemPack(101, -1, -1, "cash", 99), 3);
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("buyFail"), popup.messageLabel.text);
+            Assert.Empty(hero.Account.Reserved);
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("BuyItemPackWithCashProcess_Status"));
+            Assert.Single(hero.Account.Gifts);
+        }
+
+        private int Amount(string itemId)
+        {
+            return Me._inventoryItemList.Where(x => x._item_id == itemId).Sum(x => int.Parse(x._amount));
+        }
+
+        [Fact]
+        public void MissingMaterialsBoughtWithGemsUntilTheGemsRunOut()
+        {
+            Start();
+            ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
+            shop.SetMaterialShopId();
+            shop.sendBuyLackIngredientWithGem(new List<ItemAmount> { new ItemAmount(7000100, 3), new ItemAmount(7000200, 2) });
+            Run();
+            Assert.Equal("45", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(3, Amount("7000100"));
+            Assert.Equal(2, Amount("7000200"));
+            shop.sendBuyLackIngredientWithGem(new List<ItemAmount> { new ItemAmount(7000200, 46) });
+            Run();
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), PopupText());
+            Assert.Equal(2, Amount("7000200"));
+        }
+
+        [Fact]
+        public void CraftWithABlacksmithToolThenRefineUseTheRecipesMaterialsAndGold()
+        {
+            Start("warrior");
+            CraftAndRefine_Manager rules = new GameObject("CraftAndRefine_Manager").AddComponent<CraftAndRefine_Manager>();
+            Run();
+            CraftItem greatsword = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "301");
+            CraftItem refine = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "302");
+            Assert.Equal("blacksmithToolNotEnought", rules.CanCraft(greatsword, "9000100", false));
+            Assert.NotEqual("success", rules.CanCraft(greatsword, string.Empty, false));
+            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 1000100, 7000100);
+            Assert.Equal("success", rules.CanCraft(greatsword, "9000100", false));
+
+            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
+            craft.sendCraftItem("301", "9000100", null);
+            Run();
+            Assert.True(craft.Get_FinishCraftItem());
+            Assert.Equal("450", Me._gold);
+            Assert.Equal(0, Amount("8000100") + Amount("7000200") + Amount("9000100"));
+            Assert.Equal(1, Amount("7000100"));
+            Assert.Equal(hero.Inventory.Any(x => x.getItemId() == 1000500), Amount("1000500") == 1);
+            Assert.Equal("success", rules.CanCraft(refine, string.Empty, true));
+            craft.sendRefineItem("302", "", "9004", null);
+            Run();
+            Assert.True(craft.Get_FinishRefineItem());
+            Assert.Equal("420", Me._gold);
+            Assert.Equal(0, Amount("7000100"));
+            Assert.Equal(hero.Inventory.Single(x => x.getInventoryId() == 9004).getItemId().ToString(), Me._inventoryItemList.Single(x => x._slot_id == "9004")._item_id);
+        }
+
+        [Fact]
+        public void AlchemyTurnsThreeSpheresIntoABetterOne()
+        {
+            Start();
+            AlchemyAndFusion_Manager rules = new GameObject("AlchemyAndFusion_Manager").AddComponent<AlchemyAndFusion_Manager>();
+            Run();
+            CraftItem flameSphere = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "303");
+            Assert.NotEqual("success", rules.CanAlchemy(flameSphere));
+            Give(30000000 + 5000100);
+            Assert.Equal("success", rules.CanAlchemy(flameSphere));
+            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
+            craft.sendAlchemyItem("303", null, "alchemy");
+            Run();
+            Assert.True(craft.Get_FinishCraftItem());
+            Assert.Equal("480", Me._gold);
+            Assert.Equal(0, Amount("5000100"));
+            Assert.Equal(1, Amount("5000200"));
+        }
+
+        [Fact]
+        public void OfferingAStoneAndAMultiOfferingWithGemsRevealSpheres()
+        {
+            Start();
+            Give(8008400);
+            OfferingSystem_Service offering = GameStart.Service<OfferingSystem_Service>();
+            offering.sendOfferSphere("8008400", null);
+            Run();
+            Assert.Equal(0, Amount("8008400"));
+            Assert.Equal(1, Me._inventoryItemList.Count(x => x._item_id.StartsWith("7")));
+
+            Camera_Offering multi = new GameObject("Camera_Offering").AddComponent<Camera_Offering>();
+            multi.resultLabelList = Enumerable.Range(0, 5).Select(i => new GameObject("Result" + i).AddComponent<UILabel>()).ToArray();
+            Run();
+            multi.OfferingWithDiamonds();
+            Engine.RunUntil(() => false, 200);
+            Assert.Equal("30", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Equal(5, multi.Get_OfferingSphereList().Count);
+            Assert.All(multi.resultLabelList, label => Assert.Contains(label.text, new[] { GameWordingUtility.Get_ItemLocalize("item_name_spirit_sphere", "1"), GameWordingUtility.Get_ItemLocalize("item_name_god_sphere", "1") }));
+            Assert.Equal(6, Me._inventoryItemList.Count(x => x._item_id.StartsWith("7")));
+        }
+    }
+}
