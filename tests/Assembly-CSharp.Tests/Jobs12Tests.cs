@@ -136,11 +136,14 @@ namespace Tests
         }
 
         [Fact]
-        public void EnteringAStageSpendsItsEnergyAndOpensTheDungeon()
+        public void EnteringAStageSpendsItsEnergyPlaysItsStoryAndOpensTheDungeon()
         {
             CharacterManager characters = BootWithCharacter();
             int energy = int.Parse(characters.GetCurrentPlayerCharacter()._current_energy);
             EnterStage(characters);
+            // the first entry plays the chapter's story before the dungeon loads
+            Assert.True(Engine.RunUntil(() => GameObject.Find("StoryObject-0101_before") != null, 100));
+            Assert.Equal("Select_Stage", Scene());
             Assert.True(ThroughLoading("Dungeon"));
 
             Assert.Equal(energy - 1, int.Parse(characters.GetCurrentPlayerCharacter()._current_energy));
