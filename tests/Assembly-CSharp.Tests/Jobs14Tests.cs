@@ -825,5 +825,41 @@ namespace Tests
             Assert.Equal(1, MyHero.GuildBossEnter);
             Assert.Equal("guild_boss", MyHero.Battle);
         }
+    
+        [Fact]
+        public void TheGuildBossRaidEndsWithItsDamageAddedToTheMemberAndTheGuildScoreAndReturnsToTheGuild()
+        {
+            Play();
+            MyAccount.Gem = 100;
+            GameStart.Service<GuildSystem_Service>().sendCreateGuild("Knights", new GuildEmblem());
+            Until(() => Me._guild != null);
+            GameStart.Service<DungeonSystem_Service>().sendEnterGuildBossStage();
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal(Me._currentStage, MyHero.Run.StageId.ToString());
+            // The Dungeon scene's walk reaches the boss at once (Player_Moving), then the Battle scene; the home's chat overlay goes along.
+            ChatUIController overlay = Make<ChatUIController>("Chat");
+            overlay.gameObject.tag = "Chat";
+            overlay.chatController = Make<Chat_Controller>("Chat/Chat_Panel");
+            overlay.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
+            GameStart.Service<BattleSystem_Service>().sendGuildBossStartBattle();
+            Until(() => PlayerPrefs.GetString("Next_Scene") == "Battle");
+            Assert.NotEmpty(Me._currentMonsterGroup);
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            GuildBoss_Controller boss = new GameObject("GuildBoss_Panel").AddComponent<GuildBoss_Controller>();
+            boss.AddScore(500, false);
+            boss.AddScore(100, true);
+
+            boss.EndGuildBossBattle();
+
+            Until(() => PlayerPrefs.GetString("Next_Scene") == "Guild");
+            Assert.Equal(700, MyHero.GuildScore);
+            Assert.Equal(700, MyHero.Guild.BossScore);
+            Assert.Equal("", MyHero.Battle);
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            guild.sendGetGuildBossInfo();
+            Until(() => guild.GetGuildBossInfo() != null);
+            Assert.Equal(700, guild.GetGuildBossInfo().getCurrentGuildScore());
+        }
     }
 }
