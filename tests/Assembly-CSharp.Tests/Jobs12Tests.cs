@@ -54,6 +54,15 @@ namespace Tests
             return characters;
         }
 
+        /// <summary>The scene's message popup.</summary>
+        private static PopupPanel_Setting Popup()
+        {
+            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
+            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
+            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
+            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
+        }
+
         /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
         /// The effect pool it would fill has no prefabs here (no art ships), so its request is dropped.</summary>
         private static bool ThroughLoading(string next)
@@ -113,8 +122,11 @@ namespace Tests
         /// <summary>In Select_Stage with stage 1010100 of dungeon 101 chosen, clicks Enter; runs to the Dungeon scene.</summary>
         private Enter_Dungeon EnterStage(CharacterManager characters)
         {
-            GameSceneUtility.LoadScene("Select_Stage");
-            Engine.Step();
+            if (Scene() != "Select_Stage")
+            {
+                GameSceneUtility.LoadScene("Select_Stage");
+                Engine.Step();
+            }
             characters.GetCurrentPlayerCharacter()._currentDungeon = "101";
             characters.GetCurrentPlayerCharacter()._currentStage = "1010100";
             Enter_Dungeon enter = Make<Enter_Dungeon>("Stage_Info_Panel/Detail/Enter_Button");
@@ -176,16 +188,23 @@ namespace Tests
             CharacterManager characters = BootWithCharacter();
             EnterStage(characters);
             Assert.True(ThroughLoading("Dungeon"));
+            WalkToBattle(characters);
+            Assert.Equal("battle", GameStart.Service<DungeonSystem_Service>().currentWalkResultData.getBlockEvent());
+            return characters;
+        }
+
+        private static void WalkToBattle(CharacterManager characters)
+        {
             Board(characters);
             Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
             DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            dungeons.currentWalkResultData = null;
             for (int walk = 0; walk < 12 && (dungeons.currentWalkResultData == null || dungeons.currentWalkResultData.getPlayState() != "battle"); walk++)
             {
                 dungeons.sendRandomWalkStep(clock);
                 Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
             }
-            Assert.Equal("battle", dungeons.currentWalkResultData.getBlockEvent());
-            return characters;
+            Assert.Equal("battle", dungeons.currentWalkResultData.getPlayState());
         }
 
         [Fact]
@@ -205,6 +224,303 @@ namespace Tests
             battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
             Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 100));
             Assert.True(hero._currentGoldInStage > 0);
+        }
+
+        /// <summary>The Battle scene's fighters: the hero (stats from the character) and the server's first monster
+        /// (stats from the monster table), the sphere panel and the damage calculator.</summary>
+        private static Calculate_Damage Fighters(PlayerCharacter hero, out Character_Action player, out Monster_Action monster)
+        {
+            Make<GenSphere>("Sphere_Panel");
+            player = Make<Character_Action>("MainCharacter");
+            monster = new GameObject("Monster_1").AddComponent<Monster_Action>();
+            monster.gameObject.AddComponent<Monster_Stat_Calculate>();
+            monster.Monster_ID = hero._currentMonsterGroup[0].getMonsterId().ToString();
+            monster.number = 1;
+            monster._buffDataList = new System.Collections.Generic.List<BuffData>();
+            Calculate_Damage damage = Make<Calculate_Damage>("Calculate_Damage");
+            Engine.Step();
+            player.Calculate_Status();
+            player.currentHitPoint = player.Stat_Hitpoint;
+            player.AllMonster = new System.Collections.Generic.List<Monster_Action> { monster };
+            player.Monster = monster;
+            player.winElement = new int[1];
+            player.isCalculateElement = false;
+            monster.Setup_Monster_FromMonsterList();
+            return damage;
+        }
+
+        [Fact]
+        public void AFightWithATableMonsterEndsWhenOneSideFalls()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Character_Action player;
+            Monster_Action monster;
+            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
+            player.Stat_Critical_chance = 0;
+            Assert.True(monster.Hit_point > 0 && monster.Attack_min[0] > 0);
+
+            int rounds = 0;
+            while (monster.current_hitpoint > 0 && player.currentHitPoint > 0 && rounds++ < 1000)
+            {
+                damage.Calculate_Player_Damage(string.Empty, monster);
+                int hit = player.currentDamageAllMonster[0];
+                Assert.InRange(hit, System.Math.Max(1, player.Stat_Attack * (100 - player.Stat_Attack_Error) / 100 - monster.Defence),
+                    System.Math.Max(1, player.Stat_Attack * (100 + player.Stat_Attack_Error) / 100 - monster.Defence));
+                monster.current_hitpoint -= hit;
+                if (monster.current_hitpoint <= 0)
+                {
+                    break;
+                }
+                int taken = damage.Calculate_Monster_Damage(0, monster);
+                Assert.True(taken >= 1);
+                player.currentHitPoint -= taken;
+            }
+            Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
+        }
+
+        [Fact]
+        public void DamageFollowsCriticalDefenceAndElementRules()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Character_Action player;
+            Monster_Action monster;
+            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
+            player.Stat_Attack = 200;
+            player.Stat_Attack_Error = 0;
+            monster.Defence = 10;
+
+            // a critical hit multiplies the attack by the critical damage percent before the defence
+            player.Stat_Critical_chance = 100;
+            player.Stat_Critical_damage = 150;
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(200 * 150 / 100 - 10, player.currentDamageAllMonster[0]);
+            Assert.True(player.isCritical);
+
+            // a defence above the attack still lets 1 through
+            player.Stat_Critical_chance = 0;
+            monster.Defence = 100000;
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(1, player.currentDamageAllMonster[0]);
+
+            // the monster's element meets the hero's defence against it, then the flat defence
+            monster.Attack_min[0] = 100;
+            monster.Attack_max[0] = 0;
+            monster.element = "fire";
+            player.Stat_Fire_DEF = 50;
+            player.Stat_Defence = 5;
+            Assert.Equal(100 * 50 / 100 - 5, damage.Calculate_Monster_Damage(0, monster));
+            monster.element = "water";
+            Assert.Equal(100 - 5, damage.Calculate_Monster_Damage(0, monster));
+        }
+
+        [Fact]
+        public void LeavingTheStageEndsTheRunAndReturnsHome()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Assert.NotNull(server.Accounts[0].Heroes[0].Run);
+
+            Minigame_Button confirm = Make<Minigame_Button>("Dungeon_PopUp_Panel/OK_Button");
+            confirm.id = 4;
+            Engine.Step();
+            confirm.gameObject.SendMessage("OnPress", false);
+            Assert.True(ThroughLoading("Class_select"));
+
+            Assert.Null(server.Accounts[0].Heroes[0].Run);
+            Assert.Equal("Dungeon", PlayerPrefs.GetString("LastScene"));
+        }
+
+        [Fact]
+        public void ADailyDungeonUnlocksForItsDiamondsAndRefusesWithTooFew()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Daily_Dungeon");
+            Engine.Step();
+            GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("mapdungeon_prefab_bundle", "STAGE_401", typeof(GameObject)).GetAsset<GameObject>();
+            if (prefab.transform.Find("STAGE_401_01") == null)
+            {
+                Select_Dungeon button = new GameObject("STAGE_401_01").AddComponent<Select_Dungeon>();
+                button.transform.parent = prefab.transform;
+                button.dungeonID = "401";
+                button.isDaily = true;
+                new GameObject("Lock_Key").transform.parent = button.transform;
+                new GameObject("Lock_Chain").transform.parent = button.transform;
+            }
+            Setup_Dungeon setup = new GameObject("Setup_Dungeon").AddComponent<Setup_Dungeon>();
+            setup.dungeonScroll = Make<Dungeon_Scroll_Controller>("Dungeon_Scroll");
+            setup.dungeonGrid = Make<UIGrid>("Dungeon_Scroll/UIGrid");
+            setup.blackfade = new GameObject("Black_fade");
+            setup.dungeonType = new[] { "daily" };
+            setup.isDaily = true;
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("STAGE_401_01") != null && dungeons.Get_FinishGetDungeonList(), 100));
+            Engine.Step();
+            Select_Dungeon daily = GameObject.Find("STAGE_401_01").GetComponent<Select_Dungeon>();
+            Assert.False(daily.isUnlock);
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+            server.Accounts[0].Gem = 10;
+
+            daily.gameObject.SendMessage("OnClick");
+            Assert.Equal(GameWordingUtility.Get_NormalLocalize("label_use50diamondUnlockDaily"), popup.transform.Find("Message_Label").GetComponent<UILabel>().text);
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == Notification_Popup_Message.CheckMessage("notEnoughGem"), 100));
+            Assert.False(daily.isUnlock);
+
+            server.Accounts[0].Gem = 60;
+            daily.gameObject.SendMessage("OnClick");
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => daily.isUnlock, 100));
+            Assert.Equal("10", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+            Assert.Contains(dungeons.GetCurrentDungeon(), d => d.getDungeonId() == 401);
+        }
+
+        [Fact]
+        public void RevivingInBattleCostsMoreDiamondsEachTimeAndOffersDiamondsWhenShort()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            battles.sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            Make<Character_Action>("MainCharacter");
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+            server.Accounts[0].Gem = 25;
+
+            battles.sendRevive();
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._currentReviveCount == 1, 100));
+            Assert.Equal("15", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+
+            battles.sendRevive();
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == GameWordingUtility.Get_PopupWording("buyGem"), 100));
+            Assert.Equal(1, characters.GetCurrentPlayerCharacter()._currentReviveCount);
+        }
+
+        [Fact]
+        public void TutorialProgressIsStoredOnTheServerAndAMalformedStepRefused()
+        {
+            CharacterManager characters = BootWithCharacter();
+            TutorialSystem_Service tutorial = GameStart.Service<TutorialSystem_Service>();
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+
+            tutorial.sendUpdateTutorialProgress("00401");
+            Assert.True(Engine.RunUntil(() => tutorial.Get_UpdateTutorial(), 100));
+            Assert.Equal("00401", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+            Assert.Equal("00401", server.Accounts[0].Heroes[0].Tutorial);
+
+            tutorial.sendUpdateTutorialProgress("401");
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == Notification_Popup_Message.CheckMessage("invalidTutorialProgress"), 100));
+            Assert.False(tutorial.Get_UpdateTutorial());
+            Assert.Equal("00401", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+        }
+
+        [Fact]
+        public void EnteringWithoutEnergyOffersARefillThatLetsThePlayerIn()
+        {
+            CharacterManager characters = BootWithCharacter();
+            server.Accounts[0].Heroes[0].Energy = 0;
+            GameSceneUtility.LoadScene("Select_Stage");
+            Engine.Step();
+            PopupPanel_Setting popup = Popup();
+            ShowMoneyAndDiamond energyTab = new GameObject("Energy_Tab").AddComponent<ShowMoneyAndDiamond>();
+            energyTab.type = 2;
+            energyTab.transform.parent = Make<Transform>("UI Root (2D)/Camera/Anchor/UI_Panel(Left side)");
+            EnterStage(characters);
+
+            Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text ==
+                Localization.Get("label_use30diamond") + characters.GetCurrentPlayerCharacter()._max_energy + Localization.Get("label_energy"), 100));
+            Assert.Equal("Select_Stage", Scene());
+            popup.okButton.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
+        }
+
+        [Fact]
+        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Treasure_Continue_pick openMore = null;
+            for (int fight = 0; fight < 10 && (hero._bossTreasure == null || hero._bossTreasure.Count == 0); fight++)
+            {
+                bool boss = dungeons.currentWalkResultData.getBlockEvent() == "boss";
+                battles.sendStartBattle();
+                Assert.True(ThroughLoading("Battle"));
+                Make<Character_Action>("MainCharacter");
+                openMore = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
+                string exp = hero._exp;
+                battles.sendWinBattle(int.Parse(hero._status._hp), 0, boss);
+                Assert.True(Engine.RunUntil(() => hero._exp != exp, 100));
+                if (!boss)
+                {
+                    GameSceneUtility.LoadScene("Dungeon");
+                    Engine.Step();
+                    WalkToBattle(characters);
+                }
+            }
+            Assert.True(Engine.RunUntil(() => hero._bossTreasure != null && hero._bossTreasure.Count > 0, 100));
+            Assert.NotEmpty(hero._bossTreasure);
+            Assert.Equal(1, openMore.count);
+
+            // another chest, as the OpenMore button (id 2) asks, is paid for in diamonds
+            int gem = server.Accounts[0].Gem;
+            battles.sendPickReward();
+            Assert.True(Engine.RunUntil(() => GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem != gem.ToString(), 100));
+            Assert.True(server.Accounts[0].Gem < gem);
+            Assert.Equal(server.Accounts[0].Gem.ToString(), GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
+        }
+
+        [Fact]
+        public void AMinigamePaysOneCatchForEachWinFlag()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            Assert.True(ThroughLoading("Dungeon"));
+            Board(characters);
+            Clock_Random clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            string game = null;
+            for (int walk = 0; walk < 30 && game == null; walk++)
+            {
+                dungeons.sendRandomWalkStep(clock);
+                Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
+                string ev = dungeons.currentWalkResultData.getBlockEvent();
+                if (ev == "mining_game" || ev == "fishing_game")
+                {
+                    game = ev;
+                }
+                else if (ev == "battle")
+                {
+                    battles.sendStartBattle();
+                    Assert.True(ThroughLoading("Battle"));
+                    Make<Character_Action>("MainCharacter");
+                    string exp = hero._exp;
+                    battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
+                    Assert.True(Engine.RunUntil(() => hero._exp != exp, 100));
+                    GameSceneUtility.LoadScene("Dungeon");
+                    Engine.Step();
+                    Board(characters);
+                    clock = GameObject.Find("Pivot_compass").GetComponent<Clock_Random>();
+                }
+            }
+            Assert.NotNull(game);
+            Make<Minigame_Mining>("MiniGame_Mining");
+            Make<Minigame_Fishing>("MiniGame_Fishing");
+            int before = hero._collectedItem.Sum(x => x.getAmount());
+
+            dungeons.sendStartPlayMiniGame(game);
+            Engine.Run(5);
+            dungeons.sendEndPlayMiniGame(game, new[] { true, false, true });
+            Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 2, 100));
         }
     }
 }
