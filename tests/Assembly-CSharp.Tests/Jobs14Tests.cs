@@ -861,5 +861,50 @@ namespace Tests
             Until(() => guild.GetGuildBossInfo() != null);
             Assert.Equal(700, guild.GetGuildBossInfo().getCurrentGuildScore());
         }
+    
+        [Fact]
+        public void TheTowerLobbyShowsTheRankTheTowerTakesAnEnergyAndItsWavesAddTheirScoresUntilTheRunEnds()
+        {
+            Play();
+            Hero borin = Other("Borin", "mage");
+            borin.TournamentScore = 300;
+            MyHero.TournamentScore = 100;
+            EventSystem_Service events = GameStart.Service<EventSystem_Service>();
+            string path = "UI_Root/Camera/Anchor/Tower_Panel";
+            GameObject lobby = Make<Transform>(path).gameObject;
+            lobby.SetActive(false);
+            TowerOfChampion_UI_Controller tower = lobby.AddComponent<TowerOfChampion_UI_Controller>();
+            tower.eventButton = new Button_Home_Lock[0];
+            tower.characterTowerRankNumberLabel = Make<UILabel>(path + "/My_Rank/Rank");
+            tower.Camera_Heroes = Make<Transform>(path + "/Camera_Heroes").gameObject;
+            tower.Champions = Make<Transform>(path + "/Champions").gameObject;
+            tower.Heroes_Panel = Make<UIPanel>(path + "/Heroes_Panel");
+            lobby.SetActive(true);
+            // The lobby's player model is art that doesn't ship: its start stops there; the ranking requests it then makes
+            // (own rank, then each class and all) are started as it starts them, and its player data set as it sets it.
+            Engine.Step();
+            typeof(TowerOfChampion_UI_Controller).GetField("playerData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(tower, Me);
+            events.SetTowerController(tower);
+            events.sendGetMyTournamentRank();
+            Until(() => !tower.Heroes_Panel.gameObject.activeSelf);
+            Assert.Equal("2", tower.characterTowerRankNumberLabel.text);
+            int energy = MyHero.TournamentEnergy;
+
+            tower.EnterTower();
+
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal("Battle", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("toc", Me._currentPlayMode);
+            Assert.Equal(energy - 1, MyHero.TournamentEnergy);
+            Assert.NotEmpty(Me._currentMonsterGroup);
+            // The Battle scene's tower (TowerOfChampion_Controller) reports a won wave with its score, then the lost one.
+            List<Monster> first = Me._currentMonsterGroup;
+            events.sendEndBattleTournament(100, 50, "win", 25, 1, "endWave");
+            Until(() => Me._currentMonsterGroup != first);
+            Assert.Equal(2, MyHero.TournamentWave);
+            events.sendEndBattleTournament(0, 0, "lose", 0, 2, "endTower");
+            Until(() => MyHero.Battle == "");
+            Assert.Equal(125, MyHero.TournamentScore);
+        }
     }
 }
