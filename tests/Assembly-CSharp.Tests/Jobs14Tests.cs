@@ -906,5 +906,76 @@ namespace Tests
             Until(() => MyHero.Battle == "");
             Assert.Equal(125, MyHero.TournamentScore);
         }
+    
+        [Fact]
+        public void AComposedEmblemFoundsTheGuildItsInfoShowsAMemberLeavingIsPushedAndOnlyAnEmptyGuildIsDisbanded()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyAccount.Gem = 150;
+            Make<Atlas_Guild_Controller>("Camera");
+            string path = "UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel";
+            Emblem_Setting_Controller emblem = Make<Emblem_Setting_Controller>(path);
+            foreach (string part in new[] { "Symbol", "Frame", "Ornament", "BG" })
+            {
+                typeof(Emblem_Setting_Controller).GetField(part + "_Panel").SetValue(emblem, Make<UIPanel>(path + "/" + part + "_Panel"));
+                typeof(Emblem_Setting_Controller).GetField("SP_" + part).SetValue(emblem, Make<UISprite>(path + "/Sample/" + part));
+                if (part != "BG")
+                {
+                    typeof(Emblem_Setting_Controller).GetField(part + "_Grid").SetValue(emblem, Make<UIGrid>(path + "/" + part + "_Panel/Grid"));
+                    typeof(Emblem_Setting_Controller).GetField("Selected_" + part).SetValue(emblem, Make<Transform>(path + "/" + part + "_Panel/Selected").gameObject);
+                }
+            }
+            emblem.RedValueText = Make<UILabel>(path + "/Red");
+            emblem.GreenValueText = Make<UILabel>(path + "/Green");
+            emblem.BlueValueText = Make<UILabel>(path + "/Blue");
+            emblem.REDslider = Make<UISlider>(path + "/Red/Slider");
+            emblem.GREENslider = Make<UISlider>(path + "/Green/Slider");
+            emblem.BLUEslider = Make<UISlider>(path + "/Blue/Slider");
+            Engine.Step();
+            emblem.SettingCreateEmblem();
+            Engine.Step();
+
+            // The player picks parts (the atlases' slots are art that doesn't ship: slots named as theirs are) and tints the symbol.
+            emblem.SelectSymbolObject(new GameObject("symbol_03"));
+            emblem.SelectFrameObject(new GameObject("frame_05"));
+            emblem.SelectOrnamentObject(new GameObject("NONE"));
+            emblem.SelectTab("Symbol_Button");
+            emblem.UpdateRedValue(1f);
+            emblem.UpdateGreenValue(0f);
+            emblem.UpdateBlueValue(0.5f);
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            guild.sendCreateGuild("Knights", emblem.Get_CreateGuildEmblem());
+            Until(() => Me._guild != null);
+            guild.sendGetGuildInfo(Me._guild.getGuildId());
+            Until(() => guild.GetGuildInfo() != null && guild.GetGuildInfo().getGuild().getName() == "Knights");
+            GuildEmblem shown = guild.GetGuildInfo().getGuild().getGuildEmblem();
+            Assert.Equal(new[] { 3, 0xFF0080, 5, 0 }, new[] { shown.getSymbolId(), shown.getSymbolColor(), shown.getFrameId(), shown.getOrnamentId() });
+            Assert.Equal("Aria", guild.GetGuildInfo().getGuild().getMaster());
+
+            // An open guild takes a requester at once; a guild with a member isn't disbanded.
+            guild.sendEditGuild("y", "", shown);
+            Until(() => MyHero.Guild.AutoAccept == "y");
+            SFSObject ask = SFSObject.NewInstance();
+            ask.PutInt("characterId", borin.Id);
+            ask.PutInt("guildId", Me._guild.getGuildId());
+            Send(borin, "requestJoinGuild", ask);
+            Until(() => Me._guild.getMemberCount() == 2);
+            guild.sendDeleteGuild();
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("guildNotEmpty"), Popup.GetMessage());
+
+            // The member's leaving is pushed to the master.
+            SFSObject leave = SFSObject.NewInstance();
+            leave.PutInt("characterId", borin.Id);
+            Send(borin, "leaveGuild", leave);
+            Until(() => Me._guild.getMemberCount() == 1);
+            Assert.Equal(1, guild.GetGuildInfo().getGuild().getMemberCount());
+            Assert.Null(borin.Guild);
+
+            guild.sendDeleteGuild();
+            Until(() => Me._guild == null);
+            Assert.Null(MyHero.Guild);
+        }
     }
 }
