@@ -977,5 +977,72 @@ namespace Tests
             Until(() => Me._guild == null);
             Assert.Null(MyHero.Guild);
         }
+    
+        [Fact]
+        public void AFriendlyDuelsOpponentFightsByItsPvpAiUntilOneSideFallsAndTheResultEndsTheBattle()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyHero.Friends.Add(borin.Id);
+            borin.Friends.Add(MyHero.Id);
+            FriendSystem_Service friends = GameStart.Service<FriendSystem_Service>();
+            // What the friend list's duel button sends (its scene change is the friend panel's, tested with the start).
+            friends.sendStartBattlePvpFriend(borin.Id);
+            Until(() => Characters._pvpEnemyList.Count == 1);
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            // The Battle scene's fighters: the hero and the friend as a PvP enemy (the scripts GameInstantiateUtility gives it).
+            Make<GenSphere>("Sphere_Panel");
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            Camera camera = Make<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<Monster_Projectile_Effect>();
+            camera.gameObject.AddComponent<Character_Attack>();
+            Calculate_Damage damage = camera.gameObject.AddComponent<Calculate_Damage>();
+            Make<UIRoot>("UI");
+            Make<Transform>("UI/Camera");
+            GameObject enemy = new GameObject("Monster_1");
+            Monster_Action monster = enemy.AddComponent<Monster_Action>();
+            enemy.AddComponent<Monster_Stat_Calculate>();
+            Monster_PvPAi ai = enemy.AddComponent<Monster_PvPAi>();
+            new GameObject("StatusEffectList").AddComponent<BuffData_Controller>().transform.parent = enemy.transform;
+            monster.isPvPEnemy = true;
+            monster.Monster_ID = borin.Id.ToString();
+            monster.Monster_name = "Borin";
+            monster.number = 1;
+            monster._buffDataList = new List<BuffData>();
+            Engine.Step();
+            player.Calculate_Status();
+            player.currentHitPoint = player.Stat_Hitpoint;
+            player.AllMonster = new List<Monster_Action> { monster };
+            player.Monster = monster;
+            player.winElement = new int[1];
+            player.isCalculateElement = false;
+            player.Stat_Critical_chance = 0;
+            monster.Setup_Monster_FromMonsterList();
+            monster.SetSelectAttack();
+            // The warrior's table actions: its plain attack and guard (no skill learned, so not its skill).
+            Until(() => ai.calculateAiDataList != null && ai.calculateAiDataList.Count > 0);
+            Assert.Equal(new[] { "1", "2" }, ai.calculateAiDataList.Select(a => a.id));
+
+            int rounds = 0;
+            while (monster.current_hitpoint > 0 && player.currentHitPoint > 0 && rounds++ < 1000)
+            {
+                damage.Calculate_Player_Damage(string.Empty, monster);
+                monster.current_hitpoint -= player.currentDamageAllMonster[0];
+                if (monster.current_hitpoint <= 0)
+                    break;
+                ai.RandomAttack();
+                Assert.Equal("1", ai.currentAtkAiDataList.Single().id);
+                Assert.InRange(monster.attack_random, 0, monster.Attack_id.Length - 1);
+                int taken = damage.Calculate_Monster_Damage(monster.attack_random, monster);
+                Assert.True(taken >= 1);
+                player.currentHitPoint -= taken;
+                monster.RandomAttack();
+            }
+            Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
+            friends.sendEndBattlePvpFriend(monster.current_hitpoint <= 0 ? "win" : "lose");
+            Until(() => MyHero.Battle == "");
+        }
     }
 }

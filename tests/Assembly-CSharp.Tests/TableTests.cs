@@ -160,7 +160,7 @@ namespace Tests
             foreach (string job in new[] { "warrior", "mage", "thief", "ranger" })
             {
                 PvPAiCharacter bot = M<PvPAiManager>(system)._list.Find(x => x._job == job);
-                PvPAiAction skillAction = bot.actionList.Find(x => x._type == "skill");
+                PvPAiAction skillAction = bot.actionList.Find(x => x._type == "atk" && x._id != "1");
                 Skill skill = M<SkillManager>(system)._list.Find(x => x._group_id == skillAction._id);
                 Assert.NotNull(M<SkillManager>(system)._list.Find(x => x._skill_group_id == skill._next_lv_id));
                 Assert.Equal("more-hp", skillAction._attributeList.Find(x => x._key == "successchancecondition")._conditionList[0]._key);
