@@ -907,14 +907,10 @@ namespace Tests
             Assert.Equal(125, MyHero.TournamentScore);
         }
     
-        [Fact]
-        public void AComposedEmblemFoundsTheGuildItsInfoShowsAMemberLeavingIsPushedAndOnlyAnEmptyGuildIsDisbanded()
+        /// <summary>The Guild scene's emblem editor (its sample emblem, part tabs and colour sliders).</summary>
+        private static Emblem_Setting_Controller EmblemPanel(string path)
         {
-            Play();
-            Hero borin = Other("Borin");
-            MyAccount.Gem = 150;
             Make<Atlas_Guild_Controller>("Camera");
-            string path = "UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel";
             Emblem_Setting_Controller emblem = Make<Emblem_Setting_Controller>(path);
             foreach (string part in new[] { "Symbol", "Frame", "Ornament", "BG" })
             {
@@ -932,6 +928,16 @@ namespace Tests
             emblem.REDslider = Make<UISlider>(path + "/Red/Slider");
             emblem.GREENslider = Make<UISlider>(path + "/Green/Slider");
             emblem.BLUEslider = Make<UISlider>(path + "/Blue/Slider");
+            return emblem;
+        }
+
+        [Fact]
+        public void AComposedEmblemFoundsTheGuildItsInfoShowsAMemberLeavingIsPushedAndOnlyAnEmptyGuildIsDisbanded()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyAccount.Gem = 150;
+            Emblem_Setting_Controller emblem = EmblemPanel("UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel");
             Engine.Step();
             emblem.SettingCreateEmblem();
             Engine.Step();
@@ -1043,6 +1049,76 @@ namespace Tests
             Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
             friends.sendEndBattlePvpFriend(monster.current_hitpoint <= 0 ? "win" : "lose");
             Until(() => MyHero.Battle == "");
+        }
+    
+        [Fact]
+        public void APlayerWithoutAGuildFindsGuildsOnTheJoinTabBySearchAndAtRandom()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            Hero cara = Other("Cara");
+            foreach (Hero master in new[] { borin, cara })
+            {
+                master.Account.Gem = 100;
+                SFSObject found = SFSObject.NewInstance();
+                found.PutInt("characterId", master.Id);
+                found.PutUtfString("guildName", master == borin ? "Knights" : "Ravens");
+                found.PutClass("guildEmblem", new GuildEmblem());
+                Send(master, "createGuild", found);
+            }
+            // The Guild scene: its currency tabs, emblem editor, panels and the join tab's list with its row prefab.
+            string path = "UI_Root/Camera/Anchor/Guild_Panel";
+            GameObject.Find("Game_System_Manager").AddComponent<Atlas_Guild_Controller>();
+            Make<UILabel>("Left_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
+            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
+            Emblem_Setting_Controller emblem = EmblemPanel(path + "/Create_Emblem_Panel");
+            GameObject scene = Make<Transform>(path).gameObject;
+            scene.SetActive(false);
+            Guild_Controller guild = scene.AddComponent<Guild_Controller>();
+            guild.Create_Emblem_Panel = emblem.gameObject;
+            guild.Guild_Option_Panel = Make<UISprite>(path + "/Option").gameObject;
+            guild.Main_Guild_Panel = Make<UISprite>(path + "/Main").gameObject;
+            guild.Join_Guild_Panel = Make<UISprite>(path + "/Join").gameObject;
+            guild.guildJoinSearchScrollPanel = Make<UIPanel>(path + "/Join/Search");
+            guild.guildJoinSearchGrid = Make<UIGrid>(path + "/Join/Search/Grid");
+            guild.joinBackupList = Make<Transform>(path + "/Join/Backup");
+            GameObject slot = new GameObject("GuildRankingSlot");
+            GuildRankingDetailSetting row = slot.AddComponent<GuildRankingDetailSetting>();
+            System.Func<string, UILabel> label = n => { UILabel l = new GameObject(n).AddComponent<UILabel>(); l.transform.parent = slot.transform; return l; };
+            row.rankingText = label("Rank");
+            row.guildNameText = label("Name");
+            row.guildLevelText = label("Level");
+            row.guildPowerText = label("Power");
+            row.guildMemberText = label("Member");
+            row.guildConditionText = label("Condition");
+            row.approveButtonText = label("Request");
+            row.approveButton = row.approveButtonText.gameObject.AddComponent<UIButton>();
+            row.infoButtonText = label("Info");
+            row.infoButton = row.infoButtonText.gameObject.AddComponent<UIButton>();
+            row.guildEmblem = new GameObject("Emblem").AddComponent<GuildIconDetailSetting>();
+            row.guildEmblem.transform.parent = slot.transform;
+            row.guildEmblem.emblemBackground = label("Background").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemSymbol = label("Symbol").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemFrame = label("Frame").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemOrnament = label("Ornament").gameObject.AddComponent<UISprite>();
+            guild.GUILDRANKINGSLOT = slot;
+            scene.SetActive(true);
+            Engine.Step();
+            Transform grid = guild.guildJoinSearchGrid.transform;
+
+            guild.SearchGuild("Kn");
+            Until(() => Popup.isShow);
+            Assert.Equal(Localization.Get("label_msg_invalidsearchstring"), Popup.GetMessage());
+            guild.SearchGuild("kni");
+            Until(() => grid.childCount == 1);
+            Assert.Equal("Knights", grid.GetChild(0).Find("Name").GetComponent<UILabel>().text);
+            Assert.True(grid.GetChild(0).Find("Request").gameObject.activeSelf);
+
+            guild.RandomGuild();
+            Until(() => grid.childCount == 2);
+            Assert.Equal(new[] { "Knights", "Ravens" }, Enumerable.Range(0, 2).Select(i => grid.GetChild(i).Find("Name").GetComponent<UILabel>().text).OrderBy(n => n));
         }
     }
 }
