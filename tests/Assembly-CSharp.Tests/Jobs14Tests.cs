@@ -1120,5 +1120,51 @@ namespace Tests
             Until(() => grid.childCount == 2);
             Assert.Equal(new[] { "Knights", "Ravens" }, Enumerable.Range(0, 2).Select(i => grid.GetChild(i).Find("Name").GetComponent<UILabel>().text).OrderBy(n => n));
         }
+    
+        [Fact]
+        public void TheTowerScorePanelLowersTheWavesRankAsItsGaugeEmptiesAndTheResultAddsTheScore()
+        {
+            Play();
+            string path = "UI/Camera/Anchor/Tower_Rank_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            Tower_Score_UI score = panel.AddComponent<Tower_Score_UI>();
+            foreach (string field in new[] { "Rank_S", "Rank_A", "Rank_B", "Rank_C", "Rank_D", "Rank_E", "Hurry_Label", "rankDown_Label", "Result_Panel", "Continue_Button" })
+                typeof(Tower_Score_UI).GetField(field).SetValue(score, Make<UISprite>(path + "/" + field).gameObject);
+            foreach (string field in new[] { "Result_Wave_Cleared", "Result_Score", "Result_total_score" })
+            {
+                Make<UILabel>(path + "/" + field + "/num");
+                typeof(Tower_Score_UI).GetField(field).SetValue(score, Make<Transform>(path + "/" + field).gameObject);
+            }
+            score.Wave_Num = Make<UILabel>(path + "/Wave");
+            score.Total_Score_Num = Make<UILabel>(path + "/Total");
+            score.Bonus_Score = Make<UILabel>(path + "/Bonus");
+            for (int i = 1; i <= 10; i++)
+                typeof(Tower_Score_UI).GetField("Result_Score_Wave_" + i.ToString("00")).SetValue(score, Make<UILabel>(path + "/Result_Panel/Wave" + i));
+            score.Time_Guage = Make<UISprite>(path + "/Gauge");
+            panel.SetActive(true);
+            Engine.Step();
+            Me._towerScore = "100";
+
+            // The first wave starts at rank S (10 + 5 points); 30 seconds empty the gauge and the rank drops to A.
+            score.SetStartData();
+            score.SetStartWave();
+            Assert.Equal("1", score.Wave_Num.text);
+            Assert.Equal(15, score.GetCurrentWaveScore());
+            score.StartCountdown();
+            Until(() => score.GetCurrentWaveScore() == 14, 5000);
+            score.Stop_Countdown();
+            Engine.Step();
+            Assert.Equal(14, score.GetCurrentWaveScore());
+            score.StartCoroutine(score.Finish_Wave());
+            Until(() => score.isFinishCalScore, 500);
+            Assert.Equal(14, score.GetScore());
+
+            // Defeated in that first wave: the result panel adds the run's score to the tower score.
+            score.StartCoroutine(score.Show_Result());
+            Until(() => Me._towerScore == "114");
+            Assert.Equal("114", GameObject.Find(path + "/Result_total_score/num").GetComponent<UILabel>().text);
+            Assert.Equal("DEFEATED", score.Result_Score_Wave_01.text);
+        }
     }
 }

@@ -90,7 +90,14 @@ public class UIWidget : UIRect
 
 public class UIBasicSprite : UIWidget
 {
-    public float fillAmount { get; set; } = 1f;
+    private float fill = 1f;
+
+    /// <summary>Kept between 0 and 1, as NGUI keeps it (an emptied gauge reads exactly 0).</summary>
+    public float fillAmount
+    {
+        get { return fill; }
+        set { fill = Mathf.Clamp01(value); }
+    }
 
     public Color gradientTop { get; set; } = Color.white;
 
