@@ -1166,5 +1166,34 @@ namespace Tests
             Assert.Equal("114", GameObject.Find(path + "/Result_total_score/num").GetComponent<UILabel>().text);
             Assert.Equal("DEFEATED", score.Result_Score_Wave_01.text);
         }
+    
+        [Fact]
+        public void TheWaveRouletteShowsTheRolledEffectsAndStopsOnTheOneTheServerChose()
+        {
+            Play();
+            // The Battle scene's roulette: six effect slots around the compass, and the tower controller it starts the next wave on.
+            string path = "UI/Camera/Anchor/Roulette_Panel";
+            UISprite[] slots = new UISprite[6];
+            for (int i = 1; i <= 6; i++)
+                slots[i - 1] = Make<UISprite>(path + "/SlotEffect" + i + "/Slot" + i);
+            Make<TowerOfChampion_Controller>("UI/Camera");
+            if (GameObject.Find("Game_System_Manager").GetComponent<AddBuff_Manual>() == null)
+                GameObject.Find("Game_System_Manager").AddComponent<AddBuff_Manual>();
+            Roulette_Controller roulette = Make<Roulette_Controller>(path + "/Pivot_compass");
+            Engine.Step();
+            List<StatusEffect> table = GameStart.Manager<StatusEffectManager>()._list;
+            List<int> rolled = Enumerable.Range(0, 6).Select(i => int.Parse(table[i % table.Count]._id)).ToList();
+
+            roulette.Setting_Effect(rolled, rolled[2]);
+
+            StatusEffect chosen = table[2 % table.Count];
+            string arrow = int.Parse(chosen._atr_value) > 0 ? "_up" : int.Parse(chosen._atr_value) < 0 ? "_down" : "";
+            Assert.Equal("battle_status_" + chosen._type + arrow, slots[2].spriteName);
+            // The wheel turns whole rounds and stops with the chosen slot (60 degrees a slot) under the pointer.
+            // (Its turns are given as degrees times 0.002778, about 1/360.)
+            for (int i = 0; i < 600; i++)
+                Engine.Step();
+            Assert.InRange(roulette.transform.localEulerAngles.z, 239f, 241f);
+        }
     }
 }
