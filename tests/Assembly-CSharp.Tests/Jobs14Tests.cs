@@ -825,5 +825,375 @@ namespace Tests
             Assert.Equal(1, MyHero.GuildBossEnter);
             Assert.Equal("guild_boss", MyHero.Battle);
         }
+    
+        [Fact]
+        public void TheGuildBossRaidEndsWithItsDamageAddedToTheMemberAndTheGuildScoreAndReturnsToTheGuild()
+        {
+            Play();
+            MyAccount.Gem = 100;
+            GameStart.Service<GuildSystem_Service>().sendCreateGuild("Knights", new GuildEmblem());
+            Until(() => Me._guild != null);
+            GameStart.Service<DungeonSystem_Service>().sendEnterGuildBossStage();
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal(Me._currentStage, MyHero.Run.StageId.ToString());
+            // The Dungeon scene's walk reaches the boss at once (Player_Moving), then the Battle scene; the home's chat overlay goes along.
+            ChatUIController overlay = Make<ChatUIController>("Chat");
+            overlay.gameObject.tag = "Chat";
+            overlay.chatController = Make<Chat_Controller>("Chat/Chat_Panel");
+            overlay.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
+            GameStart.Service<BattleSystem_Service>().sendGuildBossStartBattle();
+            Until(() => PlayerPrefs.GetString("Next_Scene") == "Battle");
+            Assert.NotEmpty(Me._currentMonsterGroup);
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            GuildBoss_Controller boss = new GameObject("GuildBoss_Panel").AddComponent<GuildBoss_Controller>();
+            boss.AddScore(500, false);
+            boss.AddScore(100, true);
+
+            boss.EndGuildBossBattle();
+
+            Until(() => PlayerPrefs.GetString("Next_Scene") == "Guild");
+            Assert.Equal(700, MyHero.GuildScore);
+            Assert.Equal(700, MyHero.Guild.BossScore);
+            Assert.Equal("", MyHero.Battle);
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            guild.sendGetGuildBossInfo();
+            Until(() => guild.GetGuildBossInfo() != null);
+            Assert.Equal(700, guild.GetGuildBossInfo().getCurrentGuildScore());
+        }
+    
+        [Fact]
+        public void TheTowerLobbyShowsTheRankTheTowerTakesAnEnergyAndItsWavesAddTheirScoresUntilTheRunEnds()
+        {
+            Play();
+            Hero borin = Other("Borin", "mage");
+            borin.TournamentScore = 300;
+            MyHero.TournamentScore = 100;
+            EventSystem_Service events = GameStart.Service<EventSystem_Service>();
+            string path = "UI_Root/Camera/Anchor/Tower_Panel";
+            GameObject lobby = Make<Transform>(path).gameObject;
+            lobby.SetActive(false);
+            TowerOfChampion_UI_Controller tower = lobby.AddComponent<TowerOfChampion_UI_Controller>();
+            tower.eventButton = new Button_Home_Lock[0];
+            tower.characterTowerRankNumberLabel = Make<UILabel>(path + "/My_Rank/Rank");
+            tower.Camera_Heroes = Make<Transform>(path + "/Camera_Heroes").gameObject;
+            tower.Champions = Make<Transform>(path + "/Champions").gameObject;
+            tower.Heroes_Panel = Make<UIPanel>(path + "/Heroes_Panel");
+            lobby.SetActive(true);
+            // The lobby's player model is art that doesn't ship: its start stops there; the ranking requests it then makes
+            // (own rank, then each class and all) are started as it starts them, and its player data set as it sets it.
+            Engine.Step();
+            typeof(TowerOfChampion_UI_Controller).GetField("playerData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(tower, Me);
+            events.SetTowerController(tower);
+            events.sendGetMyTournamentRank();
+            Until(() => !tower.Heroes_Panel.gameObject.activeSelf);
+            Assert.Equal("2", tower.characterTowerRankNumberLabel.text);
+            int energy = MyHero.TournamentEnergy;
+
+            tower.EnterTower();
+
+            Until(() => SceneManager.GetActiveScene().name == "Loading");
+            Assert.Equal("Battle", PlayerPrefs.GetString("Next_Scene"));
+            Assert.Equal("toc", Me._currentPlayMode);
+            Assert.Equal(energy - 1, MyHero.TournamentEnergy);
+            Assert.NotEmpty(Me._currentMonsterGroup);
+            // The Battle scene's tower (TowerOfChampion_Controller) reports a won wave with its score, then the lost one.
+            List<Monster> first = Me._currentMonsterGroup;
+            events.sendEndBattleTournament(100, 50, "win", 25, 1, "endWave");
+            Until(() => Me._currentMonsterGroup != first);
+            Assert.Equal(2, MyHero.TournamentWave);
+            events.sendEndBattleTournament(0, 0, "lose", 0, 2, "endTower");
+            Until(() => MyHero.Battle == "");
+            Assert.Equal(125, MyHero.TournamentScore);
+        }
+    
+        /// <summary>The Guild scene's emblem editor (its sample emblem, part tabs and colour sliders).</summary>
+        private static Emblem_Setting_Controller EmblemPanel(string path)
+        {
+            Make<Atlas_Guild_Controller>("Camera");
+            Emblem_Setting_Controller emblem = Make<Emblem_Setting_Controller>(path);
+            foreach (string part in new[] { "Symbol", "Frame", "Ornament", "BG" })
+            {
+                typeof(Emblem_Setting_Controller).GetField(part + "_Panel").SetValue(emblem, Make<UIPanel>(path + "/" + part + "_Panel"));
+                typeof(Emblem_Setting_Controller).GetField("SP_" + part).SetValue(emblem, Make<UISprite>(path + "/Sample/" + part));
+                if (part != "BG")
+                {
+                    typeof(Emblem_Setting_Controller).GetField(part + "_Grid").SetValue(emblem, Make<UIGrid>(path + "/" + part + "_Panel/Grid"));
+                    typeof(Emblem_Setting_Controller).GetField("Selected_" + part).SetValue(emblem, Make<Transform>(path + "/" + part + "_Panel/Selected").gameObject);
+                }
+            }
+            emblem.RedValueText = Make<UILabel>(path + "/Red");
+            emblem.GreenValueText = Make<UILabel>(path + "/Green");
+            emblem.BlueValueText = Make<UILabel>(path + "/Blue");
+            emblem.REDslider = Make<UISlider>(path + "/Red/Slider");
+            emblem.GREENslider = Make<UISlider>(path + "/Green/Slider");
+            emblem.BLUEslider = Make<UISlider>(path + "/Blue/Slider");
+            return emblem;
+        }
+
+        [Fact]
+        public void AComposedEmblemFoundsTheGuildItsInfoShowsAMemberLeavingIsPushedAndOnlyAnEmptyGuildIsDisbanded()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyAccount.Gem = 150;
+            Emblem_Setting_Controller emblem = EmblemPanel("UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel");
+            Engine.Step();
+            emblem.SettingCreateEmblem();
+            Engine.Step();
+
+            // The player picks parts (the atlases' slots are art that doesn't ship: slots named as theirs are) and tints the symbol.
+            emblem.SelectSymbolObject(new GameObject("symbol_03"));
+            emblem.SelectFrameObject(new GameObject("frame_05"));
+            emblem.SelectOrnamentObject(new GameObject("NONE"));
+            emblem.SelectTab("Symbol_Button");
+            emblem.UpdateRedValue(1f);
+            emblem.UpdateGreenValue(0f);
+            emblem.UpdateBlueValue(0.5f);
+            GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
+            guild.sendCreateGuild("Knights", emblem.Get_CreateGuildEmblem());
+            Until(() => Me._guild != null);
+            guild.sendGetGuildInfo(Me._guild.getGuildId());
+            Until(() => guild.GetGuildInfo() != null && guild.GetGuildInfo().getGuild().getName() == "Knights");
+            GuildEmblem shown = guild.GetGuildInfo().getGuild().getGuildEmblem();
+            Assert.Equal(new[] { 3, 0xFF0080, 5, 0 }, new[] { shown.getSymbolId(), shown.getSymbolColor(), shown.getFrameId(), shown.getOrnamentId() });
+            Assert.Equal("Aria", guild.GetGuildInfo().getGuild().getMaster());
+
+            // An open guild takes a requester at once; a guild with a member isn't disbanded.
+            guild.sendEditGuild("y", "", shown);
+            Until(() => MyHero.Guild.AutoAccept == "y");
+            SFSObject ask = SFSObject.NewInstance();
+            ask.PutInt("characterId", borin.Id);
+            ask.PutInt("guildId", Me._guild.getGuildId());
+            Send(borin, "requestJoinGuild", ask);
+            Until(() => Me._guild.getMemberCount() == 2);
+            guild.sendDeleteGuild();
+            Until(() => Popup.isShow);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("guildNotEmpty"), Popup.GetMessage());
+
+            // The member's leaving is pushed to the master.
+            SFSObject leave = SFSObject.NewInstance();
+            leave.PutInt("characterId", borin.Id);
+            Send(borin, "leaveGuild", leave);
+            Until(() => Me._guild.getMemberCount() == 1);
+            Assert.Equal(1, guild.GetGuildInfo().getGuild().getMemberCount());
+            Assert.Null(borin.Guild);
+
+            guild.sendDeleteGuild();
+            Until(() => Me._guild == null);
+            Assert.Null(MyHero.Guild);
+        }
+    
+        [Fact]
+        public void AFriendlyDuelsOpponentFightsByItsPvpAiUntilOneSideFallsAndTheResultEndsTheBattle()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            MyHero.Friends.Add(borin.Id);
+            borin.Friends.Add(MyHero.Id);
+            FriendSystem_Service friends = GameStart.Service<FriendSystem_Service>();
+            // What the friend list's duel button sends (its scene change is the friend panel's, tested with the start).
+            friends.sendStartBattlePvpFriend(borin.Id);
+            Until(() => Characters._pvpEnemyList.Count == 1);
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            // The Battle scene's fighters: the hero and the friend as a PvP enemy (the scripts GameInstantiateUtility gives it).
+            Make<GenSphere>("Sphere_Panel");
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            Camera camera = Make<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<Monster_Projectile_Effect>();
+            camera.gameObject.AddComponent<Character_Attack>();
+            Calculate_Damage damage = camera.gameObject.AddComponent<Calculate_Damage>();
+            Make<UIRoot>("UI");
+            Make<Transform>("UI/Camera");
+            GameObject enemy = new GameObject("Monster_1");
+            Monster_Action monster = enemy.AddComponent<Monster_Action>();
+            enemy.AddComponent<Monster_Stat_Calculate>();
+            Monster_PvPAi ai = enemy.AddComponent<Monster_PvPAi>();
+            new GameObject("StatusEffectList").AddComponent<BuffData_Controller>().transform.parent = enemy.transform;
+            monster.isPvPEnemy = true;
+            monster.Monster_ID = borin.Id.ToString();
+            monster.Monster_name = "Borin";
+            monster.number = 1;
+            monster._buffDataList = new List<BuffData>();
+            Engine.Step();
+            player.Calculate_Status();
+            player.currentHitPoint = player.Stat_Hitpoint;
+            player.AllMonster = new List<Monster_Action> { monster };
+            player.Monster = monster;
+            player.winElement = new int[1];
+            player.isCalculateElement = false;
+            player.Stat_Critical_chance = 0;
+            monster.Setup_Monster_FromMonsterList();
+            monster.SetSelectAttack();
+            // The warrior's table actions: its plain attack and guard (no skill learned, so not its skill).
+            Until(() => ai.calculateAiDataList != null && ai.calculateAiDataList.Count > 0);
+            Assert.Equal(new[] { "1", "2" }, ai.calculateAiDataList.Select(a => a.id));
+
+            int rounds = 0;
+            while (monster.current_hitpoint > 0 && player.currentHitPoint > 0 && rounds++ < 1000)
+            {
+                damage.Calculate_Player_Damage(string.Empty, monster);
+                monster.current_hitpoint -= player.currentDamageAllMonster[0];
+                if (monster.current_hitpoint <= 0)
+                    break;
+                ai.RandomAttack();
+                Assert.Equal("1", ai.currentAtkAiDataList.Single().id);
+                Assert.InRange(monster.attack_random, 0, monster.Attack_id.Length - 1);
+                int taken = damage.Calculate_Monster_Damage(monster.attack_random, monster);
+                Assert.True(taken >= 1);
+                player.currentHitPoint -= taken;
+                monster.RandomAttack();
+            }
+            Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
+            friends.sendEndBattlePvpFriend(monster.current_hitpoint <= 0 ? "win" : "lose");
+            Until(() => MyHero.Battle == "");
+        }
+    
+        [Fact]
+        public void APlayerWithoutAGuildFindsGuildsOnTheJoinTabBySearchAndAtRandom()
+        {
+            Play();
+            Hero borin = Other("Borin");
+            Hero cara = Other("Cara");
+            foreach (Hero master in new[] { borin, cara })
+            {
+                master.Account.Gem = 100;
+                SFSObject found = SFSObject.NewInstance();
+                found.PutInt("characterId", master.Id);
+                found.PutUtfString("guildName", master == borin ? "Knights" : "Ravens");
+                found.PutClass("guildEmblem", new GuildEmblem());
+                Send(master, "createGuild", found);
+            }
+            // The Guild scene: its currency tabs, emblem editor, panels and the join tab's list with its row prefab.
+            string path = "UI_Root/Camera/Anchor/Guild_Panel";
+            GameObject.Find("Game_System_Manager").AddComponent<Atlas_Guild_Controller>();
+            Make<UILabel>("Left_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
+            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
+            Emblem_Setting_Controller emblem = EmblemPanel(path + "/Create_Emblem_Panel");
+            GameObject scene = Make<Transform>(path).gameObject;
+            scene.SetActive(false);
+            Guild_Controller guild = scene.AddComponent<Guild_Controller>();
+            guild.Create_Emblem_Panel = emblem.gameObject;
+            guild.Guild_Option_Panel = Make<UISprite>(path + "/Option").gameObject;
+            guild.Main_Guild_Panel = Make<UISprite>(path + "/Main").gameObject;
+            guild.Join_Guild_Panel = Make<UISprite>(path + "/Join").gameObject;
+            guild.guildJoinSearchScrollPanel = Make<UIPanel>(path + "/Join/Search");
+            guild.guildJoinSearchGrid = Make<UIGrid>(path + "/Join/Search/Grid");
+            guild.joinBackupList = Make<Transform>(path + "/Join/Backup");
+            GameObject slot = new GameObject("GuildRankingSlot");
+            GuildRankingDetailSetting row = slot.AddComponent<GuildRankingDetailSetting>();
+            System.Func<string, UILabel> label = n => { UILabel l = new GameObject(n).AddComponent<UILabel>(); l.transform.parent = slot.transform; return l; };
+            row.rankingText = label("Rank");
+            row.guildNameText = label("Name");
+            row.guildLevelText = label("Level");
+            row.guildPowerText = label("Power");
+            row.guildMemberText = label("Member");
+            row.guildConditionText = label("Condition");
+            row.approveButtonText = label("Request");
+            row.approveButton = row.approveButtonText.gameObject.AddComponent<UIButton>();
+            row.infoButtonText = label("Info");
+            row.infoButton = row.infoButtonText.gameObject.AddComponent<UIButton>();
+            row.guildEmblem = new GameObject("Emblem").AddComponent<GuildIconDetailSetting>();
+            row.guildEmblem.transform.parent = slot.transform;
+            row.guildEmblem.emblemBackground = label("Background").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemSymbol = label("Symbol").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemFrame = label("Frame").gameObject.AddComponent<UISprite>();
+            row.guildEmblem.emblemOrnament = label("Ornament").gameObject.AddComponent<UISprite>();
+            guild.GUILDRANKINGSLOT = slot;
+            scene.SetActive(true);
+            Engine.Step();
+            Transform grid = guild.guildJoinSearchGrid.transform;
+
+            guild.SearchGuild("Kn");
+            Until(() => Popup.isShow);
+            Assert.Equal(Localization.Get("label_msg_invalidsearchstring"), Popup.GetMessage());
+            guild.SearchGuild("kni");
+            Until(() => grid.childCount == 1);
+            Assert.Equal("Knights", grid.GetChild(0).Find("Name").GetComponent<UILabel>().text);
+            Assert.True(grid.GetChild(0).Find("Request").gameObject.activeSelf);
+
+            guild.RandomGuild();
+            Until(() => grid.childCount == 2);
+            Assert.Equal(new[] { "Knights", "Ravens" }, Enumerable.Range(0, 2).Select(i => grid.GetChild(i).Find("Name").GetComponent<UILabel>().text).OrderBy(n => n));
+        }
+    
+        [Fact]
+        public void TheTowerScorePanelLowersTheWavesRankAsItsGaugeEmptiesAndTheResultAddsTheScore()
+        {
+            Play();
+            string path = "UI/Camera/Anchor/Tower_Rank_Panel";
+            GameObject panel = Make<Transform>(path).gameObject;
+            panel.SetActive(false);
+            Tower_Score_UI score = panel.AddComponent<Tower_Score_UI>();
+            foreach (string field in new[] { "Rank_S", "Rank_A", "Rank_B", "Rank_C", "Rank_D", "Rank_E", "Hurry_Label", "rankDown_Label", "Result_Panel", "Continue_Button" })
+                typeof(Tower_Score_UI).GetField(field).SetValue(score, Make<UISprite>(path + "/" + field).gameObject);
+            foreach (string field in new[] { "Result_Wave_Cleared", "Result_Score", "Result_total_score" })
+            {
+                Make<UILabel>(path + "/" + field + "/num");
+                typeof(Tower_Score_UI).GetField(field).SetValue(score, Make<Transform>(path + "/" + field).gameObject);
+            }
+            score.Wave_Num = Make<UILabel>(path + "/Wave");
+            score.Total_Score_Num = Make<UILabel>(path + "/Total");
+            score.Bonus_Score = Make<UILabel>(path + "/Bonus");
+            for (int i = 1; i <= 10; i++)
+                typeof(Tower_Score_UI).GetField("Result_Score_Wave_" + i.ToString("00")).SetValue(score, Make<UILabel>(path + "/Result_Panel/Wave" + i));
+            score.Time_Guage = Make<UISprite>(path + "/Gauge");
+            panel.SetActive(true);
+            Engine.Step();
+            Me._towerScore = "100";
+
+            // The first wave starts at rank S (10 + 5 points); 30 seconds empty the gauge and the rank drops to A.
+            score.SetStartData();
+            score.SetStartWave();
+            Assert.Equal("1", score.Wave_Num.text);
+            Assert.Equal(15, score.GetCurrentWaveScore());
+            score.StartCountdown();
+            Until(() => score.GetCurrentWaveScore() == 14, 5000);
+            score.Stop_Countdown();
+            Engine.Step();
+            Assert.Equal(14, score.GetCurrentWaveScore());
+            score.StartCoroutine(score.Finish_Wave());
+            Until(() => score.isFinishCalScore, 500);
+            Assert.Equal(14, score.GetScore());
+
+            // Defeated in that first wave: the result panel adds the run's score to the tower score.
+            score.StartCoroutine(score.Show_Result());
+            Until(() => Me._towerScore == "114");
+            Assert.Equal("114", GameObject.Find(path + "/Result_total_score/num").GetComponent<UILabel>().text);
+            Assert.Equal("DEFEATED", score.Result_Score_Wave_01.text);
+        }
+    
+        [Fact]
+        public void TheWaveRouletteShowsTheRolledEffectsAndStopsOnTheOneTheServerChose()
+        {
+            Play();
+            // The Battle scene's roulette: six effect slots around the compass, and the tower controller it starts the next wave on.
+            string path = "UI/Camera/Anchor/Roulette_Panel";
+            UISprite[] slots = new UISprite[6];
+            for (int i = 1; i <= 6; i++)
+                slots[i - 1] = Make<UISprite>(path + "/SlotEffect" + i + "/Slot" + i);
+            Make<TowerOfChampion_Controller>("UI/Camera");
+            if (GameObject.Find("Game_System_Manager").GetComponent<AddBuff_Manual>() == null)
+                GameObject.Find("Game_System_Manager").AddComponent<AddBuff_Manual>();
+            Roulette_Controller roulette = Make<Roulette_Controller>(path + "/Pivot_compass");
+            Engine.Step();
+            List<StatusEffect> table = GameStart.Manager<StatusEffectManager>()._list;
+            List<int> rolled = Enumerable.Range(0, 6).Select(i => int.Parse(table[i % table.Count]._id)).ToList();
+
+            roulette.Setting_Effect(rolled, rolled[2]);
+
+            StatusEffect chosen = table[2 % table.Count];
+            string arrow = int.Parse(chosen._atr_value) > 0 ? "_up" : int.Parse(chosen._atr_value) < 0 ? "_down" : "";
+            Assert.Equal("battle_status_" + chosen._type + arrow, slots[2].spriteName);
+            // The wheel turns whole rounds and stops with the chosen slot (60 degrees a slot) under the pointer.
+            // (Its turns are given as degrees times 0.002778, about 1/360.)
+            for (int i = 0; i < 600; i++)
+                Engine.Step();
+            Assert.InRange(roulette.transform.localEulerAngles.z, 239f, 241f);
+        }
     }
 }
