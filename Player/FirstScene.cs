@@ -99,6 +99,14 @@ namespace Player
             StatusEffectManager statusEffects = manager.statusEffect_manager;
             statusEffects._prototype = Prefab<StatusEffect>();
             statusEffects._prototype_status = Prefab<Status>();
+            // the status prefab holds 0 in every stat: a buff's stats are read as numbers (Calculate_Damage)
+            foreach (System.Reflection.FieldInfo stat in typeof(Status).GetFields())
+            {
+                if (stat.FieldType == typeof(string))
+                {
+                    stat.SetValue(statusEffects._prototype_status, "0");
+                }
+            }
             statusEffects.statusManager = Child<StatusManager>(system);
             statusEffects.buffEffectManager = Child<BuffEffectManager>(system);
             statusEffects.buffEffectManager._prototype = Prefab<BuffEffect>();

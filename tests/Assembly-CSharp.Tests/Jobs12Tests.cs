@@ -309,6 +309,15 @@ namespace Tests
             damage.Calculate_Player_Damage(string.Empty, monster);
             Assert.Equal(1, player.currentDamageAllMonster[0]);
 
+            // an active battle effect from the server (its id an int, looked up as a string) adds its attack for its turns
+            monster.Defence = 10;
+            CharacterManager manager = GameStart.Manager<CharacterManager>();
+            manager.editPlayerCharacterBuffDataWithActiveStatusEffectList(new System.Collections.ArrayList { new com.pelroFen.chaosSphere.common.networkObject.ActiveStatusEffect(1, 1100030, string.Empty, 0, 3) },
+                characters.GetCurrentPlayerCharacter(), true);
+            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._buffDataList[0]._times_remain);
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(200 + 20 - 10, player.currentDamageAllMonster[0]);
+
             // the monster's element meets the hero's defence against it, then the flat defence
             monster.Attack_min[0] = 100;
             monster.Attack_max[0] = 0;

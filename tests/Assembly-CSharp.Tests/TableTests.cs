@@ -109,7 +109,7 @@ namespace Tests
             ShopManager shops = M<ShopManager>(system);
             Item sword = items.Find_Item("1000500");
             Assert.Equal(new List<string> { "202", "203" }, sword._conditionList);
-            Assert.Equal("0100020", sword._statusEffectList[0]);
+            Assert.Equal("1100020", sword._statusEffectList[0]);
             Assert.Null(items.Find_Item("1234567"));
             Assert.All(shops._list, shop => Assert.All(shop._itemList, Assert.NotNull));
             Assert.All(shops._list, shop => Assert.All(shop._itemPackList, Assert.NotNull));
