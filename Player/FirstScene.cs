@@ -66,7 +66,8 @@ namespace Player
             Game_System_Manager manager = system.AddComponent<Game_System_Manager>();
             manager.load_resource_manager = system.AddComponent<Load_Resource_Manager>();
             system.AddComponent<TutorialController>();
-            system.AddComponent<AutoPlayController>();
+            AutoPlayController auto = system.AddComponent<AutoPlayController>();
+            auto.enableAuto = true;
             system.AddComponent<Game_Time_Manager>();
             system.AddComponent<GameInstantiateUtility>();
             system.AddComponent<Atlas_Guild_Controller>();
@@ -87,6 +88,7 @@ namespace Player
             manager.skill_manager = Child<SkillManager>(system);
             manager.item_manager = Child<ItemManager>(system);
             manager.character_manager = Child<CharacterManager>(system);
+            auto.characterManager = manager.character_manager;
             manager.learnedSkill_manager = Child<LearnedSkillManager>(system);
             manager.learnedTalent_manager = Child<LearnedTalentManager>(system);
             manager.shop_manager = Child<ShopManager>(system);

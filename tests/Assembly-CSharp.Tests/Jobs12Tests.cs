@@ -554,5 +554,42 @@ namespace Tests
             Assert.Equal(GameTimeUtility.DEFAULTBATTLETIME, GameTimeUtility.GetBattleTimeScale());
             Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
         }
+            [Fact]
+        public void TheAutoButtonStartsAutoBattleOnlyAfterTheTutorial()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            AutoPlayController auto = GameStart.Manager<AutoPlayController>();
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            auto.SetComponent(null, null, player);
+            characters.GetCurrentPlayerCharacter()._tutorialProgress = "00401";
+            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
+            button.autoButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Icon");
+            button.autoButton.alpha = 1f;
+            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
+            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/Auto_Button/Text");
+            button.Active_Particle = new GameObject("Active_Particle");
+            button.AutoCollider = new GameObject("AutoCollider");
+            button.chatButton = new GameObject("Chat_Button");
+            Engine.Run(3);
+
+            // before the tutorial's end the button stays hidden and a click does nothing
+            Assert.Equal(0f, button.autoButton.alpha);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto());
+
+            characters.GetCurrentPlayerCharacter()._tutorialProgress = "1200";
+            button.StartCoroutine("CheckButton");
+            Engine.Run(3);
+            Assert.Equal(0.5f, button.autoButton.alpha);
+            button.gameObject.SendMessage("OnClick");
+            Engine.Run(3);
+            Assert.True(auto.Get_ActiveAuto() && button.Get_ButtonActive());
+            Assert.Equal("battle", auto.currentMode);
+            Assert.Equal("runautobattle", auto.currentStep);
+            Assert.Equal(1f, button.autoButton.alpha);
+            Assert.True(button.AutoCollider.activeSelf);
+        }
     }
 }
