@@ -452,10 +452,9 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
         }
 
-        [Fact]
-        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        /// <summary>Wins the board's battles until a boss leaves its chests; returns the chest screen's OpenMore button.</summary>
+        private Treasure_Continue_pick ToBossChests(CharacterManager characters)
         {
-            CharacterManager characters = IntoBattle();
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
@@ -466,6 +465,7 @@ namespace Tests
                 battles.sendStartBattle();
                 Assert.True(ThroughLoading("Battle"));
                 Make<Character_Action>("MainCharacter");
+                Make<Transform>("UI/Camera/Anchor/Result_Panel");
                 openMore = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
                 string exp = hero._exp;
                 battles.sendWinBattle(int.Parse(hero._status._hp), 0, boss);
@@ -478,6 +478,16 @@ namespace Tests
                 }
             }
             Assert.True(Engine.RunUntil(() => hero._bossTreasure != null && hero._bossTreasure.Count > 0, 100));
+            return openMore;
+        }
+
+        [Fact]
+        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Treasure_Continue_pick openMore = ToBossChests(characters);
             Assert.NotEmpty(hero._bossTreasure);
             Assert.Equal(1, openMore.count);
 
@@ -590,6 +600,42 @@ namespace Tests
             Assert.Equal("runautobattle", auto.currentStep);
             Assert.Equal(1f, button.autoButton.alpha);
             Assert.True(button.AutoCollider.activeSelf);
+        }
+            [Fact]
+        public void TheOpenMoreButtonRefusesWithoutDiamondsThenBuysAPick()
+        {
+            CharacterManager characters = IntoBattle();
+            Treasure_Continue_pick openMore = ToBossChests(characters);
+            // the chest screen's parts the button reaches
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
+            Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore/Amount");
+            UILabel gems = Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems/Label");
+            for (int i = 1; i <= 8; i++)
+            {
+                Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
+                Make<UISprite>("UI/Camera/Anchor/Treasure Panel/Treasure" + i);
+            }
+            Make<TreasureChestBattle_Controller>("Treasure_Chest_Camera").GetAllComponent();
+            openMore.button_ID = 2;
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+
+            server.Accounts[0].Gem = 5;
+            GameStart.Manager<UserDataManager>().editGemAmount(5);
+            openMore.gameObject.SendMessage("OnClick");
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), popup.transform.Find("Message_Label").GetComponent<UILabel>().text);
+            Assert.Equal(5, server.Accounts[0].Gem);
+
+            server.Accounts[0].Gem = 50;
+            GameStart.Manager<UserDataManager>().editGemAmount(50);
+            openMore.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => openMore.count == 2, 100));
+            Assert.Equal(50 - GameConstantUtility.OPENMORECHESTPRICE, server.Accounts[0].Gem);
+            Assert.Equal((50 - GameConstantUtility.OPENMORECHESTPRICE).ToString(), gems.text);
+            // the chests may be opened again; the buttons wait for the next chest
+            Assert.False(openMore.GetComponent<Collider>().enabled);
+            Assert.NotNull(characters.GetCurrentPlayerCharacter()._currentPickTreasure);
         }
     }
 }
