@@ -637,5 +637,39 @@ namespace Tests
             Assert.False(openMore.GetComponent<Collider>().enabled);
             Assert.NotNull(characters.GetCurrentPlayerCharacter()._currentPickTreasure);
         }
+            [Fact]
+        public void TheOpeningStoryShowsItsLinesOneTapAtATime()
+        {
+            BootWithCharacter();
+            PlayerPrefs.SetString("Player_Name", "Tester");
+            PlayerPrefs.SetString("Hair_Number", "01");
+            GameSceneUtility.LoadScene("Story");
+            Engine.Step();
+            foreach (string name in new[] { "Next", "Left_Speaker", "Left_Speaker2", "Right_Speaker", "Right_Speaker2", "Dialogue_Frame" })
+            {
+                Make<UISprite>("Dialog_Panel/" + name);
+            }
+            UILabel speaker = Make<UILabel>("Dialog_Panel/Character_name");
+            UILabel line = Make<UILabel>("Dialog_Panel/Dialogue_Text");
+            Make<UILabel>("Dialog_Panel/Event_Header_Label");
+            Make<UISprite>("Blackfade");
+            Dialogue dialogue = Make<Dialogue>("Dialog_Panel");
+            Touch_Story touch = Make<Touch_Story>("Dialog_Panel/Touch");
+
+            // the first line comes by itself once the opening has played (about six seconds)
+            Assert.True(Engine.RunUntil(() => line.text != string.Empty, 400));
+            Assert.Equal("Tester", speaker.text);
+            Assert.Equal(1, dialogue.dialogue_num);
+            string first = line.text;
+
+            touch.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => line.text != first, 50));
+            Assert.Equal(2, dialogue.dialogue_num);
+            // a tap while the text swaps is ignored
+            touch.gameObject.SendMessage("OnClick");
+            touch.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => dialogue.isTouchAlllowed, 50));
+            Assert.Equal(3, dialogue.dialogue_num);
+        }
     }
 }
