@@ -200,7 +200,7 @@ public class BuffData_Controller : MonoBehaviour {
 
 	public void SetBuffText (string iconName) {
 		int count = _buffDataList.FindAll(x => x._buffIconName == iconName).Count;
-		Get_BuffIcon(iconName).GetComponentInChildren<UILabel>().text = count > 1 ? count.ToString() : string.Empty;
+		Get_BuffIcon(iconName).GetComponentInChildren<UILabel>(true).text = count > 1 ? count.ToString() : string.Empty;
 	}
 
 	private void RefreshBuffIcon (string iconName) {

@@ -671,5 +671,43 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => dialogue.isTouchAlllowed, 50));
             Assert.Equal(3, dialogue.dialogue_num);
         }
+            [Fact]
+        public void TheFirstTutorialStepLocksTheHerosSkillComboAndShieldUntilEachLesson()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            // the hero as the Battle scene leaves it for the tutorial: its buff list and skill buttons (hidden)
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            Engine.Step();
+            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
+            player.buff_controller.SetPlayerData(player);
+            player.statusEffectList = new GameObject("Status");
+            player.isMonsterStart = true;
+            foreach (string skill in new[] { "Skill_1_Object", "Skill_2_Object", "Skill_3_Object" })
+            {
+                Skill_Botton button = new GameObject(skill).AddComponent<Skill_Botton>();
+                button.gameObject.SetActive(false);
+                typeof(Character_Action).GetField(skill, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(player, button);
+            }
+            // the TutorialSpotGuide prefab
+            Tutorial_Spot_Guide guide = Make<Tutorial_Spot_Guide>("TutorialSpotGuide(Clone)");
+            guide.Panel = Make<UISprite>("TutorialSpotGuide(Clone)/Panel").gameObject;
+            guide.Hole = new GameObject("Hole");
+            Engine.Step();
+
+            guide.SetTutorialData("001");
+            guide.StartCoroutine(guide.TutorialProgress());
+            Assert.True(Engine.RunUntil(() => guide.Get_Step() == 1, 20));
+            Assert.False(player.isMonsterStart);
+            Assert.True(player.buff_controller.CanAttack());
+            Assert.False(player.buff_controller.CanUseCombo() || player.buff_controller.CanDefend() || player.buff_controller.CanUseSkill());
+            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._buffDataList.Count(b => b._permanent));
+
+            // each lesson lifts its own lock
+            GameStart.Manager<AddBuff_Manual>().Remove_BuffFromPlayer("430050100");
+            Assert.True(player.buff_controller.CanUseCombo());
+            Assert.False(player.buff_controller.CanDefend());
+        }
     }
 }
