@@ -601,8 +601,57 @@ namespace Tests
             Assert.Equal(1f, button.autoButton.alpha);
             Assert.True(button.AutoCollider.activeSelf);
         }
-            [Fact]
-        public void TheOpenMoreButtonRefusesWithoutDiamondsThenBuysAPick()
+            /// <summary>The Battle scene's result panel (the widgets Battle_Result_Controller finds) and the stage-clear
+        /// panel with its item icon prefab; the hero it reads is the scene's MainCharacter.</summary>
+        private static Battle_Result_Controller ResultPanel(out ShowIconPanelController stageClear)
+        {
+            const string panel = "UI/Camera/Anchor/Result_Panel/UI_Panel/";
+            foreach (string path in new[] { "Header", "EXP_Panel/Base_EXP_Outer_Frame/Base_Remain_EXP", "EXP_Panel/Base_EXP_Outer_Frame/Base_EXP_earn_label",
+                "EXP_Panel/Job_EXP_Outer_Frame/Job_Remain_EXP", "EXP_Panel/Job_EXP_Outer_Frame/Job_EXP_earn_label", "Unlock_Combo_Panel/Combo_Name", "Unlock_Combo_Panel/Header" })
+            {
+                Make<UILabel>(panel + path);
+            }
+            foreach (string path in new[] { "Base_EXP_Outer_Frame/Base_EXP_Guage", "Base_EXP_Outer_Frame/Base_EXP_Guage_Gain", "Base_EXP_Outer_Frame/Char_Level_Digit_1",
+                "Base_EXP_Outer_Frame/Char_Level_Digit_2", "Job_EXP_Outer_Frame/Job_EXP_Guage", "Job_EXP_Outer_Frame/Job_EXP_Guage_Gain",
+                "Job_EXP_Outer_Frame/Skill_Level_Digit_1", "Job_EXP_Outer_Frame/Skill_Level_Digit_2" })
+            {
+                Make<UISprite>(panel + "EXP_Panel/" + path);
+            }
+            Make<UISprite>(panel + "Unlock_Combo_Panel/Combo_Icon");
+            Make<Transform>(panel + "Item_Loot_Panel");
+            Make<Transform>(panel + "EXP_Panel/Get_SP");
+            Make<UILabel>("UI/Camera/Anchor/Gold_Earn_Panel/Gold_Icon/Money_earn_Label");
+            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/Continue_Button");
+            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/ToTreasureButton");
+            stageClear = Make<ShowIconPanelController>("UI/Camera/Anchor/Stage_Clear_Panel");
+            Make<UILabel>("UI/Camera/Anchor/Stage_Clear_Panel/Loot_Panel/BG_Frame_outer/Gold/Gold_Amount");
+            stageClear.iconParent = Make<Transform>("UI/Camera/Anchor/Stage_Clear_Panel/Icons").gameObject;
+            stageClear.atlas_item_controller = Make<Atlas_ItemIcon_Controller>("Character");
+            stageClear.buttonRetry = new GameObject("Retry");
+            stageClear.buttonNext = new GameObject("Next");
+            stageClear.buttonMap = new GameObject("Map");
+            GameObject icon = new GameObject("Item_Icon");
+            icon.AddComponent<UISprite>();
+            foreach (string part in new[] { "Monster_Icon", "Class_Icon", "Element_Frame" })
+            {
+                new GameObject(part).AddComponent<UISprite>().transform.parent = icon.transform;
+            }
+            foreach (string part in new[] { "Detail_Panel/Text", "Amount" })
+            {
+                GameObject label = new GameObject(part.Substring(part.LastIndexOf('/') + 1));
+                label.AddComponent<UILabel>();
+                label.transform.parent = part.Contains("/") ? new GameObject("Detail_Panel").transform : icon.transform;
+                if (part.Contains("/"))
+                {
+                    label.transform.parent.parent = icon.transform;
+                }
+            }
+            stageClear.prototypeIcon = icon;
+            return Make<Battle_Result_Controller>("UI/Camera/Anchor/Result_Panel");
+        }
+
+        [Fact]
+        public void TheChestScreenBuysAnotherPickAndTakeItemShowsTheStageClearLoot()
         {
             CharacterManager characters = IntoBattle();
             Treasure_Continue_pick openMore = ToBossChests(characters);
@@ -611,6 +660,7 @@ namespace Tests
             Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
             Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore/Amount");
             UILabel gems = Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems/Label");
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems");
             for (int i = 1; i <= 8; i++)
             {
                 Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
@@ -636,6 +686,26 @@ namespace Tests
             // the chests may be opened again; the buttons wait for the next chest
             Assert.False(openMore.GetComponent<Collider>().enabled);
             Assert.NotNull(characters.GetCurrentPlayerCharacter()._currentPickTreasure);
+
+            // TakeItem ends the picking: the server hands over the chests and the stage-clear panel lists the loot
+            ShowIconPanelController stageClear;
+            Battle_Result_Controller result = ResultPanel(out stageClear);
+            Character_Action hero = GameObject.Find("MainCharacter").GetComponent<Character_Action>();
+            // what the hero picked up from the boss group
+            hero.dropListItemID = new System.Collections.Generic.List<string> { "7000100" };
+            hero.dropListAmount = new System.Collections.Generic.List<int> { 1 };
+            Treasure_Continue_pick takeItem = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
+            takeItem.button_ID = 1;
+            Engine.Step();
+            typeof(Battle_Result_Controller).GetField("Player", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(result, hero);
+            int items = server.Accounts[0].Heroes[0].Inventory.Count;
+            takeItem.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => result.transform.Find("UI_Panel/Header").GetComponent<UILabel>().text == Localization.Get("label_stageclear"), 100));
+            Assert.True(server.Accounts[0].Heroes[0].Inventory.Count > items || server.Accounts[0].Heroes[0].Gold > 0);
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("Current_State"));
+            Assert.Single(characters.GetCurrentPlayerCharacter()._collectedItem);
+            Assert.Equal(1, stageClear.iconParent.transform.childCount);
+            Assert.StartsWith("Item_", stageClear.iconParent.transform.GetChild(0).name);
         }
             [Fact]
         public void TheOpeningStoryShowsItsLinesOneTapAtATime()
