@@ -565,7 +565,7 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
         }
             [Fact]
-        public void TheAutoButtonStartsAutoBattleOnlyAfterTheTutorial()
+        public void TheAutoButtonStartsAutoBattleAfterTheTutorialAndStopsOverAFallenHero()
         {
             CharacterManager characters = BootWithCharacter();
             GameSceneUtility.LoadScene("Battle");
@@ -600,6 +600,18 @@ namespace Tests
             Assert.Equal("runautobattle", auto.currentStep);
             Assert.Equal(1f, button.autoButton.alpha);
             Assert.True(button.AutoCollider.activeSelf);
+
+            // off again after the button's cool-down; switched on over a fallen hero, auto stops and hides its button
+            button.gameObject.SendMessage("OnClick");
+            Assert.True(auto.Get_ActiveAuto());
+            Engine.Run(160);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto() || button.Get_ButtonActive());
+            player.isDead = true;
+            Engine.Run(160);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto());
+            Assert.Equal(0f, button.autoButton.alpha);
         }
             /// <summary>The Battle scene's result panel (the widgets Battle_Result_Controller finds) and the stage-clear
         /// panel with its item icon prefab; the hero it reads is the scene's MainCharacter.</summary>
