@@ -309,6 +309,15 @@ namespace Tests
             damage.Calculate_Player_Damage(string.Empty, monster);
             Assert.Equal(1, player.currentDamageAllMonster[0]);
 
+            // an active battle effect from the server (its id an int, looked up as a string) adds its attack for its turns
+            monster.Defence = 10;
+            CharacterManager manager = GameStart.Manager<CharacterManager>();
+            manager.editPlayerCharacterBuffDataWithActiveStatusEffectList(new System.Collections.ArrayList { new com.pelroFen.chaosSphere.common.networkObject.ActiveStatusEffect(1, 100030, string.Empty, 0, 3) },
+                characters.GetCurrentPlayerCharacter(), true);
+            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._buffDataList[0]._times_remain);
+            damage.Calculate_Player_Damage(string.Empty, monster);
+            Assert.Equal(200 + 20 - 10, player.currentDamageAllMonster[0]);
+
             // the monster's element meets the hero's defence against it, then the flat defence
             monster.Attack_min[0] = 100;
             monster.Attack_max[0] = 0;
@@ -443,10 +452,9 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
         }
 
-        [Fact]
-        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        /// <summary>Wins the board's battles until a boss leaves its chests; returns the chest screen's OpenMore button.</summary>
+        private Treasure_Continue_pick ToBossChests(CharacterManager characters)
         {
-            CharacterManager characters = IntoBattle();
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
@@ -457,6 +465,7 @@ namespace Tests
                 battles.sendStartBattle();
                 Assert.True(ThroughLoading("Battle"));
                 Make<Character_Action>("MainCharacter");
+                Make<Transform>("UI/Camera/Anchor/Result_Panel");
                 openMore = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
                 string exp = hero._exp;
                 battles.sendWinBattle(int.Parse(hero._status._hp), 0, boss);
@@ -469,6 +478,16 @@ namespace Tests
                 }
             }
             Assert.True(Engine.RunUntil(() => hero._bossTreasure != null && hero._bossTreasure.Count > 0, 100));
+            return openMore;
+        }
+
+        [Fact]
+        public void TheBossLeavesChestsAndAnotherPickCostsDiamonds()
+        {
+            CharacterManager characters = IntoBattle();
+            BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Treasure_Continue_pick openMore = ToBossChests(characters);
             Assert.NotEmpty(hero._bossTreasure);
             Assert.Equal(1, openMore.count);
 
@@ -544,6 +563,233 @@ namespace Tests
             button.ToggleSpeed2XButton();
             Assert.Equal(GameTimeUtility.DEFAULTBATTLETIME, GameTimeUtility.GetBattleTimeScale());
             Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
+        }
+            [Fact]
+        public void TheAutoButtonStartsAutoBattleAfterTheTutorialAndStopsOverAFallenHero()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            AutoPlayController auto = GameStart.Manager<AutoPlayController>();
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            auto.SetComponent(null, null, player);
+            characters.GetCurrentPlayerCharacter()._tutorialProgress = "00401";
+            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
+            button.autoButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Icon");
+            button.autoButton.alpha = 1f;
+            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
+            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/Auto_Button/Text");
+            button.Active_Particle = new GameObject("Active_Particle");
+            button.AutoCollider = new GameObject("AutoCollider");
+            button.chatButton = new GameObject("Chat_Button");
+            Engine.Run(3);
+
+            // before the tutorial's end the button stays hidden and a click does nothing
+            Assert.Equal(0f, button.autoButton.alpha);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto());
+
+            characters.GetCurrentPlayerCharacter()._tutorialProgress = "1200";
+            button.StartCoroutine("CheckButton");
+            Engine.Run(3);
+            Assert.Equal(0.5f, button.autoButton.alpha);
+            button.gameObject.SendMessage("OnClick");
+            Engine.Run(3);
+            Assert.True(auto.Get_ActiveAuto() && button.Get_ButtonActive());
+            Assert.Equal("battle", auto.currentMode);
+            Assert.Equal("runautobattle", auto.currentStep);
+            Assert.Equal(1f, button.autoButton.alpha);
+            Assert.True(button.AutoCollider.activeSelf);
+
+            // off again after the button's cool-down; switched on over a fallen hero, auto stops and hides its button
+            button.gameObject.SendMessage("OnClick");
+            Assert.True(auto.Get_ActiveAuto());
+            Engine.Run(160);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto() || button.Get_ButtonActive());
+            player.isDead = true;
+            Engine.Run(160);
+            button.gameObject.SendMessage("OnClick");
+            Assert.False(auto.Get_ActiveAuto());
+            Assert.Equal(0f, button.autoButton.alpha);
+        }
+            /// <summary>The Battle scene's result panel (the widgets Battle_Result_Controller finds) and the stage-clear
+        /// panel with its item icon prefab; the hero it reads is the scene's MainCharacter.</summary>
+        private static Battle_Result_Controller ResultPanel(out ShowIconPanelController stageClear)
+        {
+            const string panel = "UI/Camera/Anchor/Result_Panel/UI_Panel/";
+            foreach (string path in new[] { "Header", "EXP_Panel/Base_EXP_Outer_Frame/Base_Remain_EXP", "EXP_Panel/Base_EXP_Outer_Frame/Base_EXP_earn_label",
+                "EXP_Panel/Job_EXP_Outer_Frame/Job_Remain_EXP", "EXP_Panel/Job_EXP_Outer_Frame/Job_EXP_earn_label", "Unlock_Combo_Panel/Combo_Name", "Unlock_Combo_Panel/Header" })
+            {
+                Make<UILabel>(panel + path);
+            }
+            foreach (string path in new[] { "Base_EXP_Outer_Frame/Base_EXP_Guage", "Base_EXP_Outer_Frame/Base_EXP_Guage_Gain", "Base_EXP_Outer_Frame/Char_Level_Digit_1",
+                "Base_EXP_Outer_Frame/Char_Level_Digit_2", "Job_EXP_Outer_Frame/Job_EXP_Guage", "Job_EXP_Outer_Frame/Job_EXP_Guage_Gain",
+                "Job_EXP_Outer_Frame/Skill_Level_Digit_1", "Job_EXP_Outer_Frame/Skill_Level_Digit_2" })
+            {
+                Make<UISprite>(panel + "EXP_Panel/" + path);
+            }
+            Make<UISprite>(panel + "Unlock_Combo_Panel/Combo_Icon");
+            Make<Transform>(panel + "Item_Loot_Panel");
+            Make<Transform>(panel + "EXP_Panel/Get_SP");
+            Make<UILabel>("UI/Camera/Anchor/Gold_Earn_Panel/Gold_Icon/Money_earn_Label");
+            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/Continue_Button");
+            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/ToTreasureButton");
+            stageClear = Make<ShowIconPanelController>("UI/Camera/Anchor/Stage_Clear_Panel");
+            Make<UILabel>("UI/Camera/Anchor/Stage_Clear_Panel/Loot_Panel/BG_Frame_outer/Gold/Gold_Amount");
+            stageClear.iconParent = Make<Transform>("UI/Camera/Anchor/Stage_Clear_Panel/Icons").gameObject;
+            stageClear.atlas_item_controller = Make<Atlas_ItemIcon_Controller>("Character");
+            stageClear.buttonRetry = new GameObject("Retry");
+            stageClear.buttonNext = new GameObject("Next");
+            stageClear.buttonMap = new GameObject("Map");
+            GameObject icon = new GameObject("Item_Icon");
+            icon.AddComponent<UISprite>();
+            foreach (string part in new[] { "Monster_Icon", "Class_Icon", "Element_Frame" })
+            {
+                new GameObject(part).AddComponent<UISprite>().transform.parent = icon.transform;
+            }
+            foreach (string part in new[] { "Detail_Panel/Text", "Amount" })
+            {
+                GameObject label = new GameObject(part.Substring(part.LastIndexOf('/') + 1));
+                label.AddComponent<UILabel>();
+                label.transform.parent = part.Contains("/") ? new GameObject("Detail_Panel").transform : icon.transform;
+                if (part.Contains("/"))
+                {
+                    label.transform.parent.parent = icon.transform;
+                }
+            }
+            stageClear.prototypeIcon = icon;
+            return Make<Battle_Result_Controller>("UI/Camera/Anchor/Result_Panel");
+        }
+
+        [Fact]
+        public void TheChestScreenBuysAnotherPickAndTakeItemShowsTheStageClearLoot()
+        {
+            CharacterManager characters = IntoBattle();
+            Treasure_Continue_pick openMore = ToBossChests(characters);
+            // the chest screen's parts the button reaches
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
+            Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore/Amount");
+            UILabel gems = Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems/Label");
+            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems");
+            for (int i = 1; i <= 8; i++)
+            {
+                Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
+                Make<UISprite>("UI/Camera/Anchor/Treasure Panel/Treasure" + i);
+            }
+            Make<TreasureChestBattle_Controller>("Treasure_Chest_Camera").GetAllComponent();
+            openMore.button_ID = 2;
+            PopupPanel_Setting popup = Popup();
+            Engine.Step();
+
+            server.Accounts[0].Gem = 5;
+            GameStart.Manager<UserDataManager>().editGemAmount(5);
+            openMore.gameObject.SendMessage("OnClick");
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGem"), popup.transform.Find("Message_Label").GetComponent<UILabel>().text);
+            Assert.Equal(5, server.Accounts[0].Gem);
+
+            server.Accounts[0].Gem = 50;
+            GameStart.Manager<UserDataManager>().editGemAmount(50);
+            openMore.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => openMore.count == 2, 100));
+            Assert.Equal(50 - GameConstantUtility.OPENMORECHESTPRICE, server.Accounts[0].Gem);
+            Assert.Equal((50 - GameConstantUtility.OPENMORECHESTPRICE).ToString(), gems.text);
+            // the chests may be opened again; the buttons wait for the next chest
+            Assert.False(openMore.GetComponent<Collider>().enabled);
+            Assert.NotNull(characters.GetCurrentPlayerCharacter()._currentPickTreasure);
+
+            // TakeItem ends the picking: the server hands over the chests and the stage-clear panel lists the loot
+            ShowIconPanelController stageClear;
+            Battle_Result_Controller result = ResultPanel(out stageClear);
+            Character_Action hero = GameObject.Find("MainCharacter").GetComponent<Character_Action>();
+            // what the hero picked up from the boss group
+            hero.dropListItemID = new System.Collections.Generic.List<string> { "7000100" };
+            hero.dropListAmount = new System.Collections.Generic.List<int> { 1 };
+            Treasure_Continue_pick takeItem = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
+            takeItem.button_ID = 1;
+            Engine.Step();
+            typeof(Battle_Result_Controller).GetField("Player", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(result, hero);
+            int items = server.Accounts[0].Heroes[0].Inventory.Count;
+            takeItem.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => result.transform.Find("UI_Panel/Header").GetComponent<UILabel>().text == Localization.Get("label_stageclear"), 100));
+            Assert.True(server.Accounts[0].Heroes[0].Inventory.Count > items || server.Accounts[0].Heroes[0].Gold > 0);
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("Current_State"));
+            Assert.Single(characters.GetCurrentPlayerCharacter()._collectedItem);
+            Assert.Equal(1, stageClear.iconParent.transform.childCount);
+            Assert.StartsWith("Item_", stageClear.iconParent.transform.GetChild(0).name);
+        }
+            [Fact]
+        public void TheOpeningStoryShowsItsLinesOneTapAtATime()
+        {
+            BootWithCharacter();
+            PlayerPrefs.SetString("Player_Name", "Tester");
+            PlayerPrefs.SetString("Hair_Number", "01");
+            GameSceneUtility.LoadScene("Story");
+            Engine.Step();
+            foreach (string name in new[] { "Next", "Left_Speaker", "Left_Speaker2", "Right_Speaker", "Right_Speaker2", "Dialogue_Frame" })
+            {
+                Make<UISprite>("Dialog_Panel/" + name);
+            }
+            UILabel speaker = Make<UILabel>("Dialog_Panel/Character_name");
+            UILabel line = Make<UILabel>("Dialog_Panel/Dialogue_Text");
+            Make<UILabel>("Dialog_Panel/Event_Header_Label");
+            Make<UISprite>("Blackfade");
+            Dialogue dialogue = Make<Dialogue>("Dialog_Panel");
+            Touch_Story touch = Make<Touch_Story>("Dialog_Panel/Touch");
+
+            // the first line comes by itself once the opening has played (about six seconds)
+            Assert.True(Engine.RunUntil(() => line.text != string.Empty, 400));
+            Assert.Equal("Tester", speaker.text);
+            Assert.Equal(1, dialogue.dialogue_num);
+            string first = line.text;
+
+            touch.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => line.text != first, 50));
+            Assert.Equal(2, dialogue.dialogue_num);
+            // a tap while the text swaps is ignored
+            touch.gameObject.SendMessage("OnClick");
+            touch.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => dialogue.isTouchAlllowed, 50));
+            Assert.Equal(3, dialogue.dialogue_num);
+        }
+            [Fact]
+        public void TheFirstTutorialStepLocksTheHerosSkillComboAndShieldUntilEachLesson()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameSceneUtility.LoadScene("Battle");
+            Engine.Step();
+            // the hero as the Battle scene leaves it for the tutorial: its buff list and skill buttons (hidden)
+            Character_Action player = Make<Character_Action>("MainCharacter");
+            Engine.Step();
+            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
+            player.buff_controller.SetPlayerData(player);
+            player.statusEffectList = new GameObject("Status");
+            player.isMonsterStart = true;
+            foreach (string skill in new[] { "Skill_1_Object", "Skill_2_Object", "Skill_3_Object" })
+            {
+                Skill_Botton button = new GameObject(skill).AddComponent<Skill_Botton>();
+                button.gameObject.SetActive(false);
+                typeof(Character_Action).GetField(skill, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(player, button);
+            }
+            // the TutorialSpotGuide prefab
+            Tutorial_Spot_Guide guide = Make<Tutorial_Spot_Guide>("TutorialSpotGuide(Clone)");
+            guide.Panel = Make<UISprite>("TutorialSpotGuide(Clone)/Panel").gameObject;
+            guide.Hole = new GameObject("Hole");
+            Engine.Step();
+
+            guide.SetTutorialData("001");
+            guide.StartCoroutine(guide.TutorialProgress());
+            Assert.True(Engine.RunUntil(() => guide.Get_Step() == 1, 20));
+            Assert.False(player.isMonsterStart);
+            Assert.True(player.buff_controller.CanAttack());
+            Assert.False(player.buff_controller.CanUseCombo() || player.buff_controller.CanDefend() || player.buff_controller.CanUseSkill());
+            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._buffDataList.Count(b => b._permanent));
+
+            // each lesson lifts its own lock
+            GameStart.Manager<AddBuff_Manual>().Remove_BuffFromPlayer("430050100");
+            Assert.True(player.buff_controller.CanUseCombo());
+            Assert.False(player.buff_controller.CanDefend());
         }
     }
 }
