@@ -545,5 +545,134 @@ namespace Tests
             Assert.Equal(GameTimeUtility.DEFAULTBATTLETIME, GameTimeUtility.GetBattleTimeScale());
             Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
         }
+    
+
+        /// <summary>The Dungeon scene's part for Player_Moving: every object its Start finds, and the stage's board
+        /// (the bundle's blank placeholder given a straight path of floors Walkway(0,0)..(0,11), one per server block).</summary>
+        private static Player_Moving DungeonScene(CharacterManager characters)
+        {
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Stage stage = GameStart.Manager<DungeonManager>()._list.Find(x => x._id == hero._currentStage.Substring(0, 3))._stage_list.Find(x => x._id == hero._currentStage);
+            string stageId = stage._detailId + hero._currentStage.Substring(5, 1);
+            string subStageId = stageId + "0" + hero._currentSubStage.Substring(7, 2);
+            GameObject board = AssetBundles.AssetBundleManager.LoadAssetAsync("dungeonstage_prefab_bundle", "Dungeon_" + stageId + "_" + subStageId, typeof(GameObject)).GetAsset<GameObject>();
+            if (stageId.EndsWith("1") && board.GetComponent<Dungeon_Data>() == null)
+            {
+                board = AssetBundles.AssetBundleManager.LoadAssetAsync("dungeonstage_prefab_bundle", "Dungeon_" + stageId.Substring(0, stageId.Length - 1) + "0_" + subStageId.Substring(0, 5) + "00" + subStageId.Substring(7, 2), typeof(GameObject)).GetAsset<GameObject>();
+            }
+            if (board.GetComponent<Dungeon_Data>() == null)
+            {
+                board.AddComponent<Dungeon_Data>();
+                Transform land = new GameObject("Anchor").transform;
+                land.parent = board.transform;
+                new GameObject("Land_Panel").transform.parent = land;
+                for (int z = 0; z < Server.PATH_LENGTH; z++)
+                {
+                    Dungeon_FloorAndEvent floor = new GameObject("Walkway(0," + z + ")").AddComponent<Dungeon_FloorAndEvent>();
+                    floor.transform.parent = land;
+                    floor.transform.position = new Vector3(0, z, 0);
+                    floor.gameObject.AddComponent<UISprite>();
+                    floor.eventType = "none";
+                    floor.eventCondition = "pass";
+                    floor.nextFloor = new System.Collections.Generic.List<string>();
+                    floor.nextDirection = new System.Collections.Generic.List<string>();
+                    if (z < Server.PATH_LENGTH - 1)
+                    {
+                        floor.nextFloor.Add("Walkway(0," + (z + 1) + ")");
+                        floor.nextDirection.Add("top");
+                    }
+                }
+            }
+            Make<Camera>("UI/Camera");
+            new GameObject("DungeonRoot");
+            new GameObject("Transition_fade_Panel");
+            Make<BoxCollider>("Stage_Detail_Panel");
+            Dungeon_Popup_Detail_controller detail = Make<Dungeon_Popup_Detail_controller>("Stage_Detail_Panel");
+            detail.Frame = new GameObject("Frame");
+            detail.Stage_Name_Label = detail.Option_Stage_Name_Label = Make<UILabel>("Stage_Detail_Panel/Name");
+            detail.Stage_Area_Label = detail.Option_Stage_Area_Label = Make<UILabel>("Stage_Detail_Panel/Area");
+            Make<Atlas_Dungeon_Controller>("DungeonSetting");
+            Make<Atlas_ItemIcon_Controller>("DungeonSetting");
+            Make<Setting_Dungeon>("DungeonSetting");
+            Make<UISprite>("UI/Camera/MainCamAnchor/BG_Panel/DungeonBackground");
+            Make<BG_Color>("UI/Camera/MainCamAnchor/BG_Panel/DungeonBackground");
+            const string ui = "UI/Camera/MainCamAnchor/UI_Panel/";
+            foreach (string label in new[] { "Loot_Popup_Panel/Amount_Label", "Loot_Popup_Panel/Gold_Amount", "MainCamAnchor/Special_Event_Panel/Frame/Header" })
+            {
+                Make<UILabel>(label.StartsWith("Main") ? "UI/Camera/" + label : ui + label);
+            }
+            Make<UIGrid>(ui + "Loot_Popup_Panel/Scroll View");
+            Make<Loots_UI_Controller>(ui + "Loot_Popup_Panel");
+            Make<LearnSkillUIController>("UI/Camera/MainCamAnchor/Pause_Panel/ComboList");
+            foreach (string sprite in new[] { "LeftSide_UI_Panel/Sack_Button/Outer_Frame/Digit_1", "LeftSide_UI_Panel/Sack_Button/Outer_Frame/Digit_2",
+                "Moving_Indicator/Shadow", "Moving_Indicator/MOVE_LEFT", "HALT_SIGN", "RightSide_UI_Panel/BlackFade", "LeftSide_UI_Panel/Player_Stat_Panel/BuffIcon" })
+            {
+                Make<UISprite>(ui + sprite);
+            }
+            foreach (string sprite in new[] { "Special_Event_Panel/Floor/Event", "Special_Event_Panel/Fallen_Angel_Bad", "Special_Event_Panel/Fallen_Angel_Good",
+                "Fallen_Angel/Sprite", "Fallen_Angel/Black_Cover", "Mysterious_Eggs/Black_Cover" })
+            {
+                Make<UISprite>("UI/Camera/MainCamAnchor/" + sprite);
+            }
+            Make<Animator>("UI/Camera/MainCamAnchor/Mysterious_Eggs/Main_Controller");
+            foreach (string group in new[] { "HP_MP_Group:SIGN,ATTRIBUTE,DIGIT_1,DIGIT_2,DIGIT_3,DIGIT_4,DIGIT_5,MAX", "Move_Speed_Group:ARROW,TEXT",
+                "Abnormal_Status_Group:STATUS,AFFIX,DIGIT_1,DIGIT_2,DIGIT_3,Percent", "Element_Group:ARROW_UP,ARROW_DOWN,AFFIX,ELEMENT,DIGIT_1,DIGIT_2,DIGIT_3,Percent",
+                "Crystal_Group:ARROW_UP,ARROW_DOWN,AFFIX_Bot,AFFIX_Top,CRYSTAL,DIGIT_1,DIGIT_2", "Base_Stat_Group:ARROW_UP,ARROW_DOWN,AFFIX,DIGIT_1,DIGIT_2,Percent",
+                "Critical_Group:ARROW_UP,ARROW_DOWN,CRITICAL,AFFIX,DIGIT_1,DIGIT_2" })
+            {
+                foreach (string sprite in group.Split(':')[1].Split(','))
+                {
+                    Make<UISprite>("UI/Event_Notification_Panel/" + group.Split(':')[0] + "/" + sprite);
+                }
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Cur_Digit_" + i);
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Max_Digit_" + i);
+                Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Cur_Digit_" + i);
+                Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Max_Digit_" + i);
+            }
+            Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/HP_Bar");
+            Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/HP_Bar");
+            for (int i = 1; i <= 5; i++)
+            {
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/SP0" + i + "_Cap");
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/Shield_Power" + i);
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/Shield_Guage" + i);
+            }
+            Make<Mana_Guage>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel");
+            Make<UIButton>(ui + "RightSide_UI_Panel/GO_Button/GO/Effect_Walk_Glow");
+            Make<UISprite>("Clock_Panel");
+            Make<Clock_Random>("Pivot_compass");
+            Make<UISprite>("DungeonRoot/Player_Panel/Shadow");
+            Make<Animator>("DungeonRoot/Player_Panel/Player");
+            Make<UISprite>("DungeonRoot/Player_Panel/Player");
+            Player_Moving player = Make<Player_Moving>("DungeonRoot/Player_Panel/Player");
+            Make<GO_Button>(ui + "RightSide_UI_Panel/GO_Button");
+            return player;
+        }
+
+        [Fact]
+        public void TheWalkEndsOnTheBlockTheServerMovedTo()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
+            Assert.True(ThroughLoading("Dungeon"));
+            Player_Moving player = DungeonScene(characters);
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null && player.currentDungeon != null, 200));
+            Assert.Equal("Walkway(0,0)", player.currentEventFloor.name);
+
+            GameObject.Find("GO_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 600));
+            string block = "Walkway(0," + server.Accounts[0].Heroes[0].Run.Column + ")";
+
+            // the player hops floor by floor to the server's block, which takes its event and is saved as the place to resume
+            Assert.True(Engine.RunUntil(() => player.moveTurn == 1 && PlayerPrefs.GetString("Current_Floor") == block, 600));
+            Assert.Equal(block, player.currentEventFloor.name);
+            Assert.True(GameObject.Find("Walkway(0,1)").GetComponent<Dungeon_FloorAndEvent>().isPass);
+            Assert.Equal(dungeons.currentWalkResultData.getBlockEvent(), player.currentEventFloor.eventType);
+        }
     }
 }
