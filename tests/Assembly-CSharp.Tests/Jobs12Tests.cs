@@ -674,5 +674,63 @@ namespace Tests
             Assert.True(GameObject.Find("Walkway(0,1)").GetComponent<Dungeon_FloorAndEvent>().isPass);
             Assert.Equal(dungeons.currentWalkResultData.getBlockEvent(), player.currentEventFloor.eventType);
         }
+    
+
+        /// <summary>The Dungeon scene's bag button, its six slots and the item popup with its use button.</summary>
+        private static Bag_Dungeon Bag(Player_Moving player)
+        {
+            const string right = "UI/Camera/MainCamAnchor/UI_Panel/RightSide_UI_Panel/";
+            foreach (string part in new[] { "Cash_Walk_Button", "Bag_Button/Bag_Icon", "Bag_Button/Close_Button" })
+            {
+                Make<UISprite>(right + part);
+            }
+            Make<UISprite>("UI/Camera/MainCamAnchor/UI_Panel/LeftSide_UI_Panel/Sack_Button");
+            Make<UISprite>("UI/Camera/MainCamAnchor/UI_Panel/Fade_Alpha_Bot");
+            const string popup = "UI/Camera/MainCamAnchor/UI_Panel/Item_Popup_Panel/";
+            Make<UILabel>(popup + "Inner_Frame/Item_Name");
+            Make<UILabel>(popup + "Inner_Frame/Item_Desc");
+            Make<UILabel>(popup + "Inner_Frame/Item_Frame/Amount");
+            Make<UISprite>(popup + "Inner_Frame/Item_Frame/Sprite");
+            Make<Dungeon_Bag_Item_Button>(popup + "Use_Button").Type = Dungeon_Bag_Item_Button.Button_Type.Use_Button;
+            for (int i = 1; i <= 6; i++)
+            {
+                Make<UISprite>(right + "Bag_Inventory_Panel/Slot_" + i + "/Sprite");
+                Make<UILabel>(right + "Bag_Inventory_Panel/Slot_" + i + "/Amount");
+                Make<UISprite>(right + "Bag_Inventory_Panel/Slot_" + i);
+                Make<Dungeon_Bag_Item_Button>(right + "Bag_Inventory_Panel/Slot_" + i);
+            }
+            player.bagController = Make<Bag_Dungeon>(right + "Bag_Button");
+            return player.bagController;
+        }
+
+        [Fact]
+        public void APotionFromTheBagHealsInTheDungeonAndLeavesTheBag()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001";
+            Assert.True(ThroughLoading("Dungeon"));
+            // a potion put in the bag (equipped), as the inventory request fetches it
+            hero.Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000, 6000100, "", 1, true, new System.Collections.ArrayList()));
+            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._bagItemList.Count == 1, 100));
+            Player_Moving player = DungeonScene(characters);
+            Bag_Dungeon bag = Bag(player);
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            hero.Hp = 10;
+            characters.GetCurrentPlayerCharacter()._currentHitpoint = "10";
+
+            bag.gameObject.SendMessage("OnClick");
+            GameObject.Find("Bag_Inventory_Panel/Slot_1").SendMessage("OnClick");
+            Assert.Equal(GameWordingUtility.Get_ItemLocalize("item_name_potion", "1"), GameObject.Find("Item_Popup_Panel/Inner_Frame/Item_Name").GetComponent<UILabel>().text);
+            GameObject.Find("Item_Popup_Panel/Use_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameStart.Service<DungeonSystem_Service>().Get_FinishUseItem(), 100));
+
+            Assert.True(hero.Hp > 10);
+            Assert.Equal(hero.Hp.ToString(), characters.GetCurrentPlayerCharacter()._currentHitpoint);
+            Assert.Empty(characters.GetCurrentPlayerCharacter()._bagItemList);
+        }
     }
 }
+
