@@ -708,14 +708,8 @@ namespace Tests
         {
             CharacterManager characters = BootWithCharacter();
             GameServer.Hero hero = server.Accounts[0].Heroes[0];
-            EnterStage(characters);
-            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001";
-            Assert.True(ThroughLoading("Dungeon"));
-            // a potion put in the bag (equipped), as the inventory request fetches it
-            hero.Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000, 6000100, "", 1, true, new System.Collections.ArrayList()));
-            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
-            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._bagItemList.Count == 1, 100));
-            Player_Moving player = DungeonScene(characters);
+            Player_Moving player = InDungeonWith(characters, true, 6000100);
+            Assert.Single(characters.GetCurrentPlayerCharacter()._bagItemList);
             Bag_Dungeon bag = Bag(player);
             Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
             hero.Hp = 10;
@@ -731,6 +725,44 @@ namespace Tests
             Assert.Equal(hero.Hp.ToString(), characters.GetCurrentPlayerCharacter()._currentHitpoint);
             Assert.Empty(characters.GetCurrentPlayerCharacter()._bagItemList);
         }
+    
+
+        /// <summary>Enters stage 1010100 with the Dungeon scene's board; the server gives the character these items
+        /// (one stack an item; in the bag when equipped), fetched by the game's inventory request once in the dungeon.</summary>
+        private Player_Moving InDungeonWith(CharacterManager characters, bool equipped, params int[] itemIds)
+        {
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
+            Assert.True(ThroughLoading("Dungeon"));
+            foreach (IGrouping<int, int> item in itemIds.GroupBy(x => x))
+            {
+                server.Accounts[0].Heroes[0].Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000 + item.Key % 1000, item.Key, "", item.Count(), equipped, new System.Collections.ArrayList()));
+            }
+            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._inventoryItemList.Count + characters.GetCurrentPlayerCharacter()._bagItemList.Count > 0, 100));
+            return DungeonScene(characters);
+        }
+
+        [Fact]
+        public void WingBootsWalkTheirStepsForOneToken()
+        {
+            CharacterManager characters = BootWithCharacter();
+            Player_Moving player = InDungeonWith(characters, false, 8900600, 8900600);
+            Make<UILabel>("UI_Panel/RightSide_UI_Panel/Boots_3/amount");
+            Wing_boots_button boots = Make<Wing_boots_button>("UI_Panel/RightSide_UI_Panel/Boots_3");
+            boots.buttonNum = 3;
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            Assert.Equal("2", boots.transform.Find("amount").GetComponent<UILabel>().text);
+
+            boots.gameObject.SendMessage("OnClick");
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            Assert.True(Engine.RunUntil(() => hero.Run.Column > 0 && PlayerPrefs.GetString("Current_Floor") == "Walkway(0," + hero.Run.Column + ")", 600));
+
+            Assert.InRange(hero.Run.Column, 1, 3); // three steps unless a battle stops them
+            Assert.True(hero.Run.Column == 3 || hero.Run.PlayState == "battle");
+            Assert.Equal("Walkway(0," + hero.Run.Column + ")", player.currentEventFloor.name);
+            Assert.Equal("1", boots.transform.Find("amount").GetComponent<UILabel>().text);
+            Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == 8900600).Sum(x => x.getAmount()));
+        }
     }
 }
-
