@@ -764,5 +764,43 @@ namespace Tests
             Assert.Equal("1", boots.transform.Find("amount").GetComponent<UILabel>().text);
             Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == 8900600).Sum(x => x.getAmount()));
         }
+    
+
+        [Fact]
+        public void ACrossroadSendsTheChosenWayAndTheWalkGoesOnThere()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001";
+            Assert.True(ThroughLoading("Dungeon"));
+            Player_Moving player = DungeonScene(characters);
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            // the walk stopped with two steps left on a crossroad of the start floor: up the path or right to a side floor
+            Dungeon_FloorAndEvent crossroad = player.currentEventFloor;
+            crossroad.eventType = "crossroad";
+            crossroad.nextFloor.Add("Walkway(1,0)");
+            crossroad.nextDirection.Add("right");
+            Make<Dungeon_FloorAndEvent>("Walkway(1,0)").nextDirection = new System.Collections.Generic.List<string>();
+            hero.Run.Steps = 2;
+            player.remainMove = 2;
+            player.isEvent = true;
+            // the crossroad panel Crossroad_Event puts on the board, with its buttons
+            Cross_Road_Control panel = Make<Cross_Road_Control>("DungeonRoot/CrossRoad_Panel_New");
+            foreach (string way in new[] { "Up", "Bottom", "Right", "Left" })
+            {
+                Make<Cross_Road_Button>("DungeonRoot/CrossRoad_Panel_New/" + way).cr_control = panel;
+            }
+            panel.Check_Road(crossroad.nextDirection);
+            Assert.Equal(2, panel.wayCount);
+            Assert.False(panel.transform.Find("Bottom").gameObject.activeSelf);
+
+            GameObject.Find("CrossRoad_Panel_New/Up").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => panel.isFinish && PlayerPrefs.GetString("Current_Floor") == "Walkway(0," + hero.Run.Column + ")", 600));
+
+            Assert.Equal("north", hero.Run.FaceDir);
+            Assert.Equal(1, hero.Run.Column);
+            Assert.Equal("Walkway(0,1)", player.currentEventFloor.name);
+        }
     }
 }
