@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Linq;
 using System.Xml;
 using com.pelroFen.chaosSphere.common.networkObject;
 using NetworkQuest = com.pelroFen.chaosSphere.common.networkObject.Quest;
@@ -805,21 +806,26 @@ public class CharacterManager : MonoBehaviour
 	/// <summary>
 	/// An item used from the dungeon bag: its remaining amount is set, and it leaves the bag at 0.
 	/// </summary>
+	/// <summary>
+	/// remainingAmount is what the server has left of the item in all: the amount used comes off the
+	/// item's stacks in order, and an emptied stack leaves its list.
+	/// </summary>
 	public void editPlayerCharacterInventoryWithUseItemId(string itemId, int remainingAmount)
 	{
 		PlayerCharacter character = GetCurrentPlayerCharacter();
+		int used = INVENTORY_TYPES.Sum(type => Get_InventoryList(character, type).Where(x => x._item_id == itemId).Sum(x => int.Parse(x._amount))) - remainingAmount;
 		foreach (InventoryManager.InventoryType type in INVENTORY_TYPES)
 		{
 			List<InventoryItem> list = Get_InventoryList(character, type);
-			InventoryItem inventoryItem = list.Find(x => x._item_id == itemId);
-			if (inventoryItem != null)
+			foreach (InventoryItem inventoryItem in list.FindAll(x => x._item_id == itemId))
 			{
-				inventoryItem._amount = remainingAmount.ToString();
-				if (remainingAmount <= 0)
+				int take = System.Math.Min(used, int.Parse(inventoryItem._amount));
+				used -= take;
+				inventoryItem._amount = (int.Parse(inventoryItem._amount) - take).ToString();
+				if (int.Parse(inventoryItem._amount) <= 0)
 				{
 					list.Remove(inventoryItem);
 				}
-				return;
 			}
 		}
 	}

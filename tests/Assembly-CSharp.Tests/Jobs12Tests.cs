@@ -728,15 +728,15 @@ namespace Tests
     
 
         /// <summary>Enters stage 1010100 with the Dungeon scene's board; the server gives the character these items
-        /// (one stack an item; in the bag when equipped), fetched by the game's inventory request once in the dungeon.</summary>
+        /// (a stack of one each; in the bag when equipped), fetched by the game's inventory request once in the dungeon.</summary>
         private Player_Moving InDungeonWith(CharacterManager characters, bool equipped, params int[] itemIds)
         {
             EnterStage(characters);
             characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
             Assert.True(ThroughLoading("Dungeon"));
-            foreach (IGrouping<int, int> item in itemIds.GroupBy(x => x))
+            foreach (int itemId in itemIds)
             {
-                server.Accounts[0].Heroes[0].Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000 + item.Key % 1000, item.Key, "", item.Count(), equipped, new System.Collections.ArrayList()));
+                server.Accounts[0].Heroes[0].Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000 + server.Accounts[0].Heroes[0].Inventory.Count, itemId, "", 1, equipped, new System.Collections.ArrayList()));
             }
             GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
             Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._inventoryItemList.Count + characters.GetCurrentPlayerCharacter()._bagItemList.Count > 0, 100));
@@ -761,6 +761,7 @@ namespace Tests
             Assert.InRange(hero.Run.Column, 1, 3); // three steps unless a battle stops them
             Assert.True(hero.Run.Column == 3 || hero.Run.PlayState == "battle");
             Assert.Equal("Walkway(0," + hero.Run.Column + ")", player.currentEventFloor.name);
+            // the server's count left, over both stacks
             Assert.Equal("1", boots.transform.Find("amount").GetComponent<UILabel>().text);
             Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == 8900600).Sum(x => x.getAmount()));
         }
