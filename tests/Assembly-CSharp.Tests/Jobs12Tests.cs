@@ -791,5 +791,263 @@ namespace Tests
             Assert.True(player.buff_controller.CanUseCombo());
             Assert.False(player.buff_controller.CanDefend());
         }
+    
+
+        /// <summary>The Dungeon scene's part for Player_Moving: every object its Start finds, and the stage's board
+        /// (the bundle's blank placeholder given a straight path of floors Walkway(0,0)..(0,11), one per server block).</summary>
+        private static Player_Moving DungeonScene(CharacterManager characters)
+        {
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Stage stage = GameStart.Manager<DungeonManager>()._list.Find(x => x._id == hero._currentStage.Substring(0, 3))._stage_list.Find(x => x._id == hero._currentStage);
+            string stageId = stage._detailId + hero._currentStage.Substring(5, 1);
+            string subStageId = stageId + "0" + hero._currentSubStage.Substring(7, 2);
+            GameObject board = AssetBundles.AssetBundleManager.LoadAssetAsync("dungeonstage_prefab_bundle", "Dungeon_" + stageId + "_" + subStageId, typeof(GameObject)).GetAsset<GameObject>();
+            if (stageId.EndsWith("1") && board.GetComponent<Dungeon_Data>() == null)
+            {
+                board = AssetBundles.AssetBundleManager.LoadAssetAsync("dungeonstage_prefab_bundle", "Dungeon_" + stageId.Substring(0, stageId.Length - 1) + "0_" + subStageId.Substring(0, 5) + "00" + subStageId.Substring(7, 2), typeof(GameObject)).GetAsset<GameObject>();
+            }
+            if (board.GetComponent<Dungeon_Data>() == null)
+            {
+                board.AddComponent<Dungeon_Data>();
+                Transform land = new GameObject("Anchor").transform;
+                land.parent = board.transform;
+                new GameObject("Land_Panel").transform.parent = land;
+                for (int z = 0; z < Server.PATH_LENGTH; z++)
+                {
+                    Dungeon_FloorAndEvent floor = new GameObject("Walkway(0," + z + ")").AddComponent<Dungeon_FloorAndEvent>();
+                    floor.transform.parent = land;
+                    floor.transform.position = new Vector3(0, z, 0);
+                    floor.gameObject.AddComponent<UISprite>();
+                    floor.eventType = "none";
+                    floor.eventCondition = "pass";
+                    floor.nextFloor = new System.Collections.Generic.List<string>();
+                    floor.nextDirection = new System.Collections.Generic.List<string>();
+                    if (z < Server.PATH_LENGTH - 1)
+                    {
+                        floor.nextFloor.Add("Walkway(0," + (z + 1) + ")");
+                        floor.nextDirection.Add("top");
+                    }
+                }
+            }
+            Make<Camera>("UI/Camera");
+            new GameObject("DungeonRoot");
+            new GameObject("Transition_fade_Panel");
+            Make<BoxCollider>("Stage_Detail_Panel");
+            Dungeon_Popup_Detail_controller detail = Make<Dungeon_Popup_Detail_controller>("Stage_Detail_Panel");
+            detail.Frame = new GameObject("Frame");
+            detail.Stage_Name_Label = detail.Option_Stage_Name_Label = Make<UILabel>("Stage_Detail_Panel/Name");
+            detail.Stage_Area_Label = detail.Option_Stage_Area_Label = Make<UILabel>("Stage_Detail_Panel/Area");
+            Make<Atlas_Dungeon_Controller>("DungeonSetting");
+            Make<Atlas_ItemIcon_Controller>("DungeonSetting");
+            Make<Setting_Dungeon>("DungeonSetting");
+            Make<UISprite>("UI/Camera/MainCamAnchor/BG_Panel/DungeonBackground");
+            Make<BG_Color>("UI/Camera/MainCamAnchor/BG_Panel/DungeonBackground");
+            const string ui = "UI/Camera/MainCamAnchor/UI_Panel/";
+            foreach (string label in new[] { "Loot_Popup_Panel/Amount_Label", "Loot_Popup_Panel/Gold_Amount", "MainCamAnchor/Special_Event_Panel/Frame/Header" })
+            {
+                Make<UILabel>(label.StartsWith("Main") ? "UI/Camera/" + label : ui + label);
+            }
+            Make<UIGrid>(ui + "Loot_Popup_Panel/Scroll View");
+            Make<Loots_UI_Controller>(ui + "Loot_Popup_Panel");
+            Make<LearnSkillUIController>("UI/Camera/MainCamAnchor/Pause_Panel/ComboList");
+            foreach (string sprite in new[] { "LeftSide_UI_Panel/Sack_Button/Outer_Frame/Digit_1", "LeftSide_UI_Panel/Sack_Button/Outer_Frame/Digit_2",
+                "Moving_Indicator/Shadow", "Moving_Indicator/MOVE_LEFT", "HALT_SIGN", "RightSide_UI_Panel/BlackFade", "LeftSide_UI_Panel/Player_Stat_Panel/BuffIcon" })
+            {
+                Make<UISprite>(ui + sprite);
+            }
+            foreach (string sprite in new[] { "Special_Event_Panel/Floor/Event", "Special_Event_Panel/Fallen_Angel_Bad", "Special_Event_Panel/Fallen_Angel_Good",
+                "Fallen_Angel/Sprite", "Fallen_Angel/Black_Cover", "Mysterious_Eggs/Black_Cover" })
+            {
+                Make<UISprite>("UI/Camera/MainCamAnchor/" + sprite);
+            }
+            Make<Animator>("UI/Camera/MainCamAnchor/Mysterious_Eggs/Main_Controller");
+            foreach (string group in new[] { "HP_MP_Group:SIGN,ATTRIBUTE,DIGIT_1,DIGIT_2,DIGIT_3,DIGIT_4,DIGIT_5,MAX", "Move_Speed_Group:ARROW,TEXT",
+                "Abnormal_Status_Group:STATUS,AFFIX,DIGIT_1,DIGIT_2,DIGIT_3,Percent", "Element_Group:ARROW_UP,ARROW_DOWN,AFFIX,ELEMENT,DIGIT_1,DIGIT_2,DIGIT_3,Percent",
+                "Crystal_Group:ARROW_UP,ARROW_DOWN,AFFIX_Bot,AFFIX_Top,CRYSTAL,DIGIT_1,DIGIT_2", "Base_Stat_Group:ARROW_UP,ARROW_DOWN,AFFIX,DIGIT_1,DIGIT_2,Percent",
+                "Critical_Group:ARROW_UP,ARROW_DOWN,CRITICAL,AFFIX,DIGIT_1,DIGIT_2" })
+            {
+                foreach (string sprite in group.Split(':')[1].Split(','))
+                {
+                    Make<UISprite>("UI/Event_Notification_Panel/" + group.Split(':')[0] + "/" + sprite);
+                }
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Cur_Digit_" + i);
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Max_Digit_" + i);
+                Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Cur_Digit_" + i);
+                Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Max_Digit_" + i);
+            }
+            Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/HP_Bar");
+            Make<Hitpoint_UI>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/HP_Bar");
+            for (int i = 1; i <= 5; i++)
+            {
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/SP0" + i + "_Cap");
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/Shield_Power" + i);
+                Make<UISprite>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel/Shield_Guage" + i);
+            }
+            Make<Mana_Guage>(ui + "LeftSide_UI_Panel/Player_Stat_Panel/Shield_Panel");
+            Make<UIButton>(ui + "RightSide_UI_Panel/GO_Button/GO/Effect_Walk_Glow");
+            Make<UISprite>("Clock_Panel");
+            Make<Clock_Random>("Pivot_compass");
+            Make<UISprite>("DungeonRoot/Player_Panel/Shadow");
+            Make<Animator>("DungeonRoot/Player_Panel/Player");
+            Make<UISprite>("DungeonRoot/Player_Panel/Player");
+            Player_Moving player = Make<Player_Moving>("DungeonRoot/Player_Panel/Player");
+            Make<GO_Button>(ui + "RightSide_UI_Panel/GO_Button");
+            return player;
+        }
+
+        [Fact]
+        public void TheWalkEndsOnTheBlockTheServerMovedTo()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
+            Assert.True(ThroughLoading("Dungeon"));
+            Player_Moving player = DungeonScene(characters);
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null && player.currentDungeon != null, 200));
+            Assert.Equal("Walkway(0,0)", player.currentEventFloor.name);
+
+            GameObject.Find("GO_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 600));
+            string block = "Walkway(0," + server.Accounts[0].Heroes[0].Run.Column + ")";
+
+            // the player hops floor by floor to the server's block, which takes its event and is saved as the place to resume
+            Assert.True(Engine.RunUntil(() => player.moveTurn == 1 && PlayerPrefs.GetString("Current_Floor") == block, 600));
+            Assert.Equal(block, player.currentEventFloor.name);
+            Assert.True(GameObject.Find("Walkway(0,1)").GetComponent<Dungeon_FloorAndEvent>().isPass);
+            Assert.Equal(dungeons.currentWalkResultData.getBlockEvent(), player.currentEventFloor.eventType);
+        }
+    
+
+        /// <summary>The Dungeon scene's bag button, its six slots and the item popup with its use button.</summary>
+        private static Bag_Dungeon Bag(Player_Moving player)
+        {
+            const string right = "UI/Camera/MainCamAnchor/UI_Panel/RightSide_UI_Panel/";
+            foreach (string part in new[] { "Cash_Walk_Button", "Bag_Button/Bag_Icon", "Bag_Button/Close_Button" })
+            {
+                Make<UISprite>(right + part);
+            }
+            Make<UISprite>("UI/Camera/MainCamAnchor/UI_Panel/LeftSide_UI_Panel/Sack_Button");
+            Make<UISprite>("UI/Camera/MainCamAnchor/UI_Panel/Fade_Alpha_Bot");
+            const string popup = "UI/Camera/MainCamAnchor/UI_Panel/Item_Popup_Panel/";
+            Make<UILabel>(popup + "Inner_Frame/Item_Name");
+            Make<UILabel>(popup + "Inner_Frame/Item_Desc");
+            Make<UILabel>(popup + "Inner_Frame/Item_Frame/Amount");
+            Make<UISprite>(popup + "Inner_Frame/Item_Frame/Sprite");
+            Make<Dungeon_Bag_Item_Button>(popup + "Use_Button").Type = Dungeon_Bag_Item_Button.Button_Type.Use_Button;
+            for (int i = 1; i <= 6; i++)
+            {
+                Make<UISprite>(right + "Bag_Inventory_Panel/Slot_" + i + "/Sprite");
+                Make<UILabel>(right + "Bag_Inventory_Panel/Slot_" + i + "/Amount");
+                Make<UISprite>(right + "Bag_Inventory_Panel/Slot_" + i);
+                Make<Dungeon_Bag_Item_Button>(right + "Bag_Inventory_Panel/Slot_" + i);
+            }
+            player.bagController = Make<Bag_Dungeon>(right + "Bag_Button");
+            return player.bagController;
+        }
+
+        [Fact]
+        public void APotionFromTheBagHealsInTheDungeonAndLeavesTheBag()
+        {
+            CharacterManager characters = BootWithCharacter();
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            Player_Moving player = InDungeonWith(characters, true, 6000100);
+            Assert.Single(characters.GetCurrentPlayerCharacter()._bagItemList);
+            Bag_Dungeon bag = Bag(player);
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            hero.Hp = 10;
+            characters.GetCurrentPlayerCharacter()._currentHitpoint = "10";
+
+            bag.gameObject.SendMessage("OnClick");
+            GameObject.Find("Bag_Inventory_Panel/Slot_1").SendMessage("OnClick");
+            Assert.Equal(GameWordingUtility.Get_ItemLocalize("item_name_potion", "1"), GameObject.Find("Item_Popup_Panel/Inner_Frame/Item_Name").GetComponent<UILabel>().text);
+            GameObject.Find("Item_Popup_Panel/Use_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameStart.Service<DungeonSystem_Service>().Get_FinishUseItem(), 100));
+
+            Assert.True(hero.Hp > 10);
+            Assert.Equal(hero.Hp.ToString(), characters.GetCurrentPlayerCharacter()._currentHitpoint);
+            Assert.Empty(characters.GetCurrentPlayerCharacter()._bagItemList);
+        }
+    
+
+        /// <summary>Enters stage 1010100 with the Dungeon scene's board; the server gives the character these items
+        /// (a stack of one each; in the bag when equipped), fetched by the game's inventory request once in the dungeon.</summary>
+        private Player_Moving InDungeonWith(CharacterManager characters, bool equipped, params int[] itemIds)
+        {
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
+            Assert.True(ThroughLoading("Dungeon"));
+            foreach (int itemId in itemIds)
+            {
+                server.Accounts[0].Heroes[0].Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000 + server.Accounts[0].Heroes[0].Inventory.Count, itemId, "", 1, equipped, new System.Collections.ArrayList()));
+            }
+            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
+            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._inventoryItemList.Count + characters.GetCurrentPlayerCharacter()._bagItemList.Count > 0, 100));
+            return DungeonScene(characters);
+        }
+
+        [Fact]
+        public void WingBootsWalkTheirStepsForOneToken()
+        {
+            CharacterManager characters = BootWithCharacter();
+            Player_Moving player = InDungeonWith(characters, false, 8900600, 8900600);
+            Make<UILabel>("UI_Panel/RightSide_UI_Panel/Boots_3/amount");
+            Wing_boots_button boots = Make<Wing_boots_button>("UI_Panel/RightSide_UI_Panel/Boots_3");
+            boots.buttonNum = 3;
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            Assert.Equal("2", boots.transform.Find("amount").GetComponent<UILabel>().text);
+
+            boots.gameObject.SendMessage("OnClick");
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            Assert.True(Engine.RunUntil(() => hero.Run.Column > 0 && PlayerPrefs.GetString("Current_Floor") == "Walkway(0," + hero.Run.Column + ")", 600));
+
+            Assert.InRange(hero.Run.Column, 1, 3); // three steps unless a battle stops them
+            Assert.True(hero.Run.Column == 3 || hero.Run.PlayState == "battle");
+            Assert.Equal("Walkway(0," + hero.Run.Column + ")", player.currentEventFloor.name);
+            // the server's count left, over both stacks
+            Assert.Equal("1", boots.transform.Find("amount").GetComponent<UILabel>().text);
+            Assert.Equal(1, server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == 8900600).Sum(x => x.getAmount()));
+        }
+    
+
+        [Fact]
+        public void ACrossroadSendsTheChosenWayAndTheWalkGoesOnThere()
+        {
+            CharacterManager characters = BootWithCharacter();
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001";
+            Assert.True(ThroughLoading("Dungeon"));
+            Player_Moving player = DungeonScene(characters);
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            // the walk stopped with two steps left on a crossroad of the start floor: up the path or right to a side floor
+            Dungeon_FloorAndEvent crossroad = player.currentEventFloor;
+            crossroad.eventType = "crossroad";
+            crossroad.nextFloor.Add("Walkway(1,0)");
+            crossroad.nextDirection.Add("right");
+            Make<Dungeon_FloorAndEvent>("Walkway(1,0)").nextDirection = new System.Collections.Generic.List<string>();
+            hero.Run.Steps = 2;
+            player.remainMove = 2;
+            player.isEvent = true;
+            // the crossroad panel Crossroad_Event puts on the board, with its buttons
+            Cross_Road_Control panel = Make<Cross_Road_Control>("DungeonRoot/CrossRoad_Panel_New");
+            foreach (string way in new[] { "Up", "Bottom", "Right", "Left" })
+            {
+                Make<Cross_Road_Button>("DungeonRoot/CrossRoad_Panel_New/" + way).cr_control = panel;
+            }
+            panel.Check_Road(crossroad.nextDirection);
+            Assert.Equal(2, panel.wayCount);
+            Assert.False(panel.transform.Find("Bottom").gameObject.activeSelf);
+
+            GameObject.Find("CrossRoad_Panel_New/Up").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => panel.isFinish && PlayerPrefs.GetString("Current_Floor") == "Walkway(0," + hero.Run.Column + ")", 600));
+
+            Assert.Equal("north", hero.Run.FaceDir);
+            Assert.Equal(1, hero.Run.Column);
+            Assert.Equal("Walkway(0,1)", player.currentEventFloor.name);
+        }
     }
 }
