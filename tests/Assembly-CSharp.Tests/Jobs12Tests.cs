@@ -499,10 +499,9 @@ namespace Tests
             Assert.Equal(server.Accounts[0].Gem.ToString(), GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
         }
 
-        [Fact]
-        public void AMinigamePaysOneCatchForEachWinFlag()
+        /// <summary>Walks the first stage (winning its battles) until the hero stands on one of the given minigames.</summary>
+        private string WalkToMinigame(CharacterManager characters, params string[] games)
         {
-            CharacterManager characters = BootWithCharacter();
             EnterStage(characters);
             Assert.True(ThroughLoading("Dungeon"));
             Board(characters);
@@ -511,12 +510,12 @@ namespace Tests
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
             string game = null;
-            for (int walk = 0; walk < 30 && game == null; walk++)
+            for (int walk = 0; walk < 60 && game == null; walk++)
             {
                 dungeons.sendRandomWalkStep(clock);
                 Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
                 string ev = dungeons.currentWalkResultData.getBlockEvent();
-                if (ev == "mining_game" || ev == "fishing_game")
+                if (games.Contains(ev))
                 {
                     game = ev;
                 }
@@ -535,6 +534,16 @@ namespace Tests
                 }
             }
             Assert.NotNull(game);
+            return game;
+        }
+
+        [Fact]
+        public void AMinigamePaysOneCatchForEachWinFlag()
+        {
+            CharacterManager characters = BootWithCharacter();
+            string game = WalkToMinigame(characters, "mining_game", "fishing_game");
+            DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
             Make<Minigame_Mining>("MiniGame_Mining");
             Make<Minigame_Fishing>("MiniGame_Fishing");
             int before = hero._collectedItem.Sum(x => x.getAmount());
@@ -543,6 +552,56 @@ namespace Tests
             Engine.Run(5);
             dungeons.sendEndPlayMiniGame(game, new[] { true, false, true });
             Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 2, 100));
+        }
+
+        [Fact]
+        public void MiningFourRocksEndsTheRoundAndShowsAndGivesFourFinds()
+        {
+            CharacterManager characters = BootWithCharacter();
+            WalkToMinigame(characters, "mining_game");
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            int before = hero._collectedItem.Sum(x => x.getAmount());
+            Make<Atlas_ItemIcon_Controller>("DungeonSetting");
+            Make<Transform>("Mine_lamp_fire");
+            Make<Transform>("Black_Tab_Tutorial");
+            Make<Transform>("Camera");
+            string[] parts = { "Top_UI/Time_Guage/Guage", "Result_Panel/OK_Button", "Start_Text", "Finish_Text" };
+            foreach (string part in parts)
+            {
+                Make<UISprite>("MiniGame_Mining/" + part);
+            }
+            for (int i = 1; i <= 6; i++)
+            {
+                Make<BoxCollider>("MiniGame_Mining/Rock" + i);
+                Make<UISprite>("MiniGame_Mining/Rock" + i);
+                Make<Mining_Rock_Controller>("MiniGame_Mining/Rock" + i).RockNum = i;
+                Make<Transform>("MiniGame_Mining/Shadow" + i);
+            }
+            for (int i = 1; i <= 4; i++)
+            {
+                Make<Transform>("MiniGame_Mining/Item_Panel/Item" + i);
+                Make<Transform>("MiniGame_Mining/Item_Panel/Frame_" + i);
+                Make<UISprite>("MiniGame_Mining/Item_Panel/Item_Frame_" + i);
+                Make<UISprite>("MiniGame_Mining/Item_Panel/Item_Frame_" + i + "/Item_Result_" + i);
+                Make<UILabel>("MiniGame_Mining/Item_Panel/Item_Frame_" + i + "/Detail_Panel/Text");
+            }
+            Minigame_Mining mining = Make<Minigame_Mining>("MiniGame_Mining");
+            mining.resultButtonCollider = Make<BoxCollider>("MiniGame_Mining/Result_Panel/OK_Button");
+            Engine.Step();
+
+            mining.StartGame();
+            mining.StartMining();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("MiniGame_Mining/Rock1").GetComponent<Collider>().enabled, 300));
+            foreach (int rock in new[] { 2, 5, 1, 6 })
+            {
+                mining.Rock_Destroy(rock);
+            }
+            Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 4, 600));
+            Assert.False(GameObject.Find("MiniGame_Mining/Rock3").GetComponent<Collider>().enabled);
+            for (int i = 1; i <= 4; i++)
+            {
+                Assert.NotEqual(string.Empty, GameObject.Find("MiniGame_Mining/Item_Panel/Item_Frame_" + i + "/Detail_Panel/Text").GetComponent<UILabel>().text ?? string.Empty);
+            }
         }
 
         [Fact]
