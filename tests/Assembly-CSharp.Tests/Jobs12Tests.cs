@@ -605,6 +605,68 @@ namespace Tests
         }
 
         [Fact]
+        public void FishingCatchesOnATapInTheRingAndMissesALateTap()
+        {
+            CharacterManager characters = BootWithCharacter();
+            WalkToMinigame(characters, "fishing_game");
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            int before = hero._collectedItem.Sum(x => x.getAmount());
+            // The effect art the rounds spawn does not ship: blank prefabs stand in for it.
+            var prefabs = (System.Collections.Generic.Dictionary<string, Object>)typeof(Resources)
+                .GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            foreach (string effect in new[] { "Effect/Minigame/fishing_trigger", "Minigame/Fish_Net", "Effect/Minigame/fishing_splash",
+                "Effect/Minigame/Minigame_text_flash_get", "Effect/Minigame/fishing_get", "Effect/Minigame/fishing_splash_result" })
+            {
+                prefabs["UnityEngine.GameObject:Prefabs/" + effect] = new GameObject("prefab");
+            }
+            Make<Atlas_ItemIcon_Controller>("DungeonSetting");
+            Make<Transform>("Camera");
+            string f = "MiniGame_Fishing/";
+            foreach (string part in new[] { "Tutorial_Panel", "Phase_Panel/Start_Text", "Phase_Panel/Black_Tab", "Fishnet_Panel", "Result_Panel",
+                "fishing_water_1", "fishing_water_2", "UI_Panel/Get_TEXT", "UI_Panel/Trigger_Circle", "UI_Panel/Finish_Text", "UI_Panel/Miss_Cross/Miss" })
+            {
+                Make<Transform>(f + part);
+            }
+            Make<UISprite>(f + "Phase_Panel/Phase/Num");
+            for (int i = 1; i <= 4; i++)
+            {
+                if (i <= 3)
+                {
+                    Make<Transform>(f + "UI_Panel/Trigger_Ring_" + i).localPosition = new Vector3(300 * (i - 2), 260, 0);
+                    Make<Animator>(f + "UI_Panel/Fishing_Rope0" + i + "/Fishing_Rope");
+                    Make<Transform>(f + "UI_Panel/Fishing_Rope0" + i + "/Fishing_Rope/Sprite");
+                    Make<Transform>(f + "UI_Panel/Fishing_Rope0" + i + "/fishing_ripple");
+                }
+                Make<Animator>(f + "UI_Panel/Item_" + i + "/Net_Sack");
+                Make<UISprite>(f + "UI_Panel/Item_" + i + "/Net_Sack/Sprite");
+                Make<UISprite>(f + "UI_Panel/Item_Result_" + i + "/Sprite");
+                Make<UILabel>(f + "UI_Panel/Item_Result_" + i + "/Detail_Panel/Text");
+                Make<Transform>(f + "UI_Panel/Fail_" + i);
+                Make<Transform>(f + "UI_Panel/Item_Frame" + i);
+            }
+            Minigame_Fishing fishing = Make<Minigame_Fishing>("MiniGame_Fishing");
+            fishing.resultButtonCollider = Make<BoxCollider>(f + "Result_Panel/OK_Button");
+            fishing.resultButtonSprite = Make<UISprite>(f + "Result_Panel/OK_Button");
+            Engine.Step();
+            System.Reflection.FieldInfo armed = typeof(Minigame_Fishing).GetField("isTriggerActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Transform ring = GameObject.Find(f + "UI_Panel/Trigger_Circle").transform;
+            System.Func<int> under = () => new[] { 1, 2, 3 }.First(i => GameObject.Find(f + "UI_Panel/Trigger_Ring_" + i).transform.localPosition.x == ring.localPosition.x);
+
+            fishing.ClickStartGame();
+            Assert.True(Engine.RunUntil(() => (bool)armed.GetValue(fishing) && ring.localScale.x < 1.4f, 1000));
+            fishing.PressTrigger(under());
+            for (int round = 2; round <= 4; round++)
+            {
+                Assert.True(Engine.RunUntil(() => (bool)armed.GetValue(fishing) && ring.localScale.x < 0.91f, 1000));
+                fishing.PressTrigger(under());
+            }
+            Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) == before + 1, 1000));
+            Assert.True(Engine.RunUntil(() => fishing.resultButtonCollider.enabled, 1000));
+            Assert.NotEmpty(GameObject.Find(f + "UI_Panel/Item_Result_1/Detail_Panel/Text").GetComponent<UILabel>().text);
+            Assert.True(string.IsNullOrEmpty(GameObject.Find(f + "UI_Panel/Item_Result_2/Detail_Panel/Text").GetComponent<UILabel>().text));
+        }
+
+        [Fact]
         public void TheSpeedButtonDoublesTheBattleClockAndRemembersIt()
         {
             BootWithCharacter();
