@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// One element sphere of the battle bar (made by GenSphere). A tap while the player may use combos
-/// sends it to the combo arc (GenSphere.CheckDestroySphere). The attack fields describe the hit a
-/// monster reads from a sphere.
+/// sends it to the combo arc (GenSphere.CheckDestroySphere) and checks the picks for a combo. The
+/// attack fields describe the hit a monster reads from a sphere.
 /// </summary>
 public class Button_Action : MonoBehaviour {
 
@@ -58,6 +58,10 @@ public class Button_Action : MonoBehaviour {
 		}
 		canUse = false;
 		generator.CheckDestroySphere(id, index);
+		// The run of same-element spheres is the combo number shown (and sets the attack's element);
+		// the picks so far are then matched against the learned combos.
+		comboNum.currentComboNum = generator.countSelectElement();
+		generator.CheckCombination();
 		if (undoButton != null) {
 			undoButton.SetActive(true);
 		}

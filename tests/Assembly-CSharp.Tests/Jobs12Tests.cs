@@ -667,6 +667,92 @@ namespace Tests
         }
 
         [Fact]
+        public void TappingTheSpheresOfALearnedComboReadiesItsSkill()
+        {
+            CharacterManager characters = IntoBattle();
+            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
+            skills.CheckLearnSkill();
+            Assert.True(Engine.RunUntil(() => skills.Get_FinishLearnSkill(), 100));
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Skill combo = hero._learnSkillList[0];
+            string taps = string.Empty;
+            foreach (char c in combo._pattern)
+            {
+                taps += c == 'Y' ? taps[taps.Length - 1] : c == 'Z' ? '4' : c == 'X' || c == 'E' ? '0' : c;
+            }
+            // the bar deals the spheres the hero kept from the last fight: the combo's, then a light one
+            hero._remainSphereList = (taps + "55555555").Substring(0, 8);
+            hero._remainNextSphereList = "11111111";
+            Character_Action player;
+            Monster_Action monster;
+            Fighters(hero, out player, out monster);
+            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
+            player.buff_controller.SetPlayerData(player);
+            // the Battle scene's sphere bar: the six sphere prefabs, its effects, the combo icon, number and guide
+            const string bar = "UI/Camera/Anchor/Sphere_Bar";
+            Make<UISprite>(bar + "/Combination_Num_Panel/Num");
+            Make<UIPanel>(bar + "/Combination_Num_Panel");
+            Make<Sphere_Combo_Num>(bar + "/Combination_Num_Panel").Num = Make<UISprite>(bar + "/Combination_Num_Panel/Num");
+            ComboGuide_Controller guide = Make<ComboGuide_Controller>(bar);
+            guide.comboGuideList = new ComboGuide_Setting[3];
+            for (int i = 0; i < 3; i++)
+            {
+                string slot = "UI/Camera/Anchor/Guide_" + i;
+                foreach (string part in new[] { "Combo_Icon", "Sphere_Guide_01", "Sphere_Guide_02", "Sphere_Guide_03", "Sphere_Guide_04",
+                    "Combo_Remain_Digit_1", "Combo_Remain_Digit_2", "Max_Digit_1", "Max_Digit_2" })
+                {
+                    Make<UISprite>(slot + "/" + part);
+                }
+                Make<UILabel>(slot + "/Combo_Name");
+                Make<UIPanel>(slot);
+                guide.comboGuideList[i] = Make<ComboGuide_Setting>(slot);
+            }
+            GenSphere spheres = Make<GenSphere>(bar);
+            System.Func<string, GameObject> blank = name => new GameObject(name);
+            GameObject[] prefabs = new GameObject[6];
+            for (int i = 0; i < 6; i++)
+            {
+                prefabs[i] = blank("SP" + (i + 1));
+                prefabs[i].AddComponent<UISprite>();
+                prefabs[i].AddComponent<Button_Action>().id = i;
+            }
+            spheres.SP1 = prefabs[0]; spheres.SP2 = prefabs[1]; spheres.SP3 = prefabs[2];
+            spheres.SP4 = prefabs[3]; spheres.SP5 = prefabs[4]; spheres.SP6 = prefabs[5];
+            spheres.Sphere_Correct_Effect = blank("Correct");
+            spheres.StrongEffect = blank("Strong");
+            spheres.WeakEffect = blank("Weak");
+            spheres.ElementAbsorbEffect = Enumerable.Range(0, 6).Select(i => blank("Absorb")).ToArray();
+            spheres.combo_element_particle = Enumerable.Range(0, 7).Select(i => blank("Particle")).ToArray();
+            spheres.BAR = blank("Bar");
+            spheres.NEXT_BAR = blank("Next_Bar");
+            spheres.NEXT_BAR_PANEL = blank("Next_Bar_Panel");
+            spheres.CurrentCombo = Make<UISprite>(bar + "/CurrentCombo");
+            spheres.currentComboCollider = Make<BoxCollider>(bar + "/CurrentCombo");
+            spheres.nextSphereDataList = new System.Collections.Generic.List<Button_Action>();
+            spheres.SetComponent(player);
+            Engine.Step();
+            spheres.CreateSphere();
+            Engine.Run(3);
+
+            for (int i = 0; i < taps.Length; i++)
+            {
+                Assert.False(spheres.isUseCombo);
+                GameObject.Find(bar + "/Sphere" + i).SendMessage("OnClick");
+            }
+            Assert.True(spheres.isUseCombo);
+            Assert.Equal(combo._id, player.currentAttackID);
+            Assert.Equal(combo._id.Substring(0, 4), spheres.CurrentCombo.spriteName);
+            Assert.Equal(taps, spheres.Get_AttackPatternSphere());
+
+            // one more sphere (light) breaks the pattern
+            GameObject.Find(bar + "/Sphere" + taps.Length).SendMessage("OnClick");
+            Assert.False(spheres.isUseCombo);
+            Assert.Equal(1, Make<Sphere_Combo_Num>(bar + "/Combination_Num_Panel").currentComboNum);
+        }
+
+        [Fact]
         public void TheSpeedButtonDoublesTheBattleClockAndRemembersIt()
         {
             BootWithCharacter();
