@@ -666,32 +666,10 @@ namespace Tests
             Assert.True(string.IsNullOrEmpty(GameObject.Find(f + "UI_Panel/Item_Result_2/Detail_Panel/Text").GetComponent<UILabel>().text));
         }
 
-        [Fact]
-        public void TappingTheSpheresOfALearnedComboReadiesItsSkill()
+        /// <summary>The Battle scene's sphere bar: the six sphere prefabs, its effects, the combo icon, number and guide.</summary>
+        private static GenSphere SphereBar(Character_Action player)
         {
-            CharacterManager characters = IntoBattle();
-            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
-            skills.CheckLearnSkill();
-            Assert.True(Engine.RunUntil(() => skills.Get_FinishLearnSkill(), 100));
-            GameStart.Service<BattleSystem_Service>().sendStartBattle();
-            Assert.True(ThroughLoading("Battle"));
-            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
-            Skill combo = hero._learnSkillList[0];
-            string taps = string.Empty;
-            foreach (char c in combo._pattern)
-            {
-                taps += c == 'Y' ? taps[taps.Length - 1] : c == 'Z' ? '4' : c == 'X' || c == 'E' ? '0' : c;
-            }
-            // the bar deals the spheres the hero kept from the last fight: the combo's, then a light one
-            hero._remainSphereList = (taps + "55555555").Substring(0, 8);
-            hero._remainNextSphereList = "11111111";
-            Character_Action player;
-            Monster_Action monster;
-            Fighters(hero, out player, out monster);
-            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
-            player.buff_controller.SetPlayerData(player);
-            // the Battle scene's sphere bar: the six sphere prefabs, its effects, the combo icon, number and guide
-            const string bar = "UI/Camera/Anchor/Sphere_Bar";
+            const string bar = "UI/Camera/Anchor/Sphere_Panel";
             Make<UISprite>(bar + "/Combination_Num_Panel/Num");
             Make<UIPanel>(bar + "/Combination_Num_Panel");
             Make<Sphere_Combo_Num>(bar + "/Combination_Num_Panel").Num = Make<UISprite>(bar + "/Combination_Num_Panel/Num");
@@ -732,6 +710,35 @@ namespace Tests
             spheres.currentComboCollider = Make<BoxCollider>(bar + "/CurrentCombo");
             spheres.nextSphereDataList = new System.Collections.Generic.List<Button_Action>();
             spheres.SetComponent(player);
+            return spheres;
+        }
+
+        [Fact]
+        public void TappingTheSpheresOfALearnedComboReadiesItsSkill()
+        {
+            CharacterManager characters = IntoBattle();
+            LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
+            skills.CheckLearnSkill();
+            Assert.True(Engine.RunUntil(() => skills.Get_FinishLearnSkill(), 100));
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Skill combo = hero._learnSkillList[0];
+            string taps = string.Empty;
+            foreach (char c in combo._pattern)
+            {
+                taps += c == 'Y' ? taps[taps.Length - 1] : c == 'Z' ? '4' : c == 'X' || c == 'E' ? '0' : c;
+            }
+            // the bar deals the spheres the hero kept from the last fight: the combo's, then a light one
+            hero._remainSphereList = (taps + "55555555").Substring(0, 8);
+            hero._remainNextSphereList = "11111111";
+            Character_Action player;
+            Monster_Action monster;
+            Fighters(hero, out player, out monster);
+            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
+            player.buff_controller.SetPlayerData(player);
+            const string bar = "UI/Camera/Anchor/Sphere_Panel";
+            GenSphere spheres = SphereBar(player);
             Engine.Step();
             spheres.CreateSphere();
             Engine.Run(3);
@@ -771,7 +778,21 @@ namespace Tests
             Assert.Equal(GameTimeUtility.DEFAULTBATTLETIME, GameTimeUtility.GetBattleTimeScale());
             Assert.Equal(0, PlayerPrefs.GetInt("ButtonSpeed2X"));
         }
-            [Fact]
+            /// <summary>The Battle scene's auto button with its icon, label, particle, collider and the chat button it shows.</summary>
+        private static Auto_Battle_Button AutoButton()
+        {
+            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
+            button.autoButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Icon");
+            button.autoButton.alpha = 1f;
+            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
+            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/Auto_Button/Text");
+            button.Active_Particle = new GameObject("Active_Particle");
+            button.AutoCollider = new GameObject("AutoCollider");
+            button.chatButton = new GameObject("Chat_Button");
+            return button;
+        }
+
+        [Fact]
         public void TheAutoButtonStartsAutoBattleAfterTheTutorialAndStopsOverAFallenHero()
         {
             CharacterManager characters = BootWithCharacter();
@@ -781,14 +802,7 @@ namespace Tests
             Character_Action player = Make<Character_Action>("MainCharacter");
             auto.SetComponent(null, null, player);
             characters.GetCurrentPlayerCharacter()._tutorialProgress = "00401";
-            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
-            button.autoButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Icon");
-            button.autoButton.alpha = 1f;
-            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
-            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/Auto_Button/Text");
-            button.Active_Particle = new GameObject("Active_Particle");
-            button.AutoCollider = new GameObject("AutoCollider");
-            button.chatButton = new GameObject("Chat_Button");
+            Auto_Battle_Button button = AutoButton();
             Engine.Run(3);
 
             // before the tutorial's end the button stays hidden and a click does nothing
@@ -820,6 +834,56 @@ namespace Tests
             Assert.False(auto.Get_ActiveAuto());
             Assert.Equal(0f, button.autoButton.alpha);
         }
+        [Fact]
+        public void AutoPlayPicksTheSpheresAndAttacksOnItsOwn()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            hero._tutorialProgress = "1200";
+            PlayerPrefs.SetString("autocombo", "off");
+            // the Battle scene's main camera (monster generator, damage calculator, attack animations) the hero finds
+            Make<GenMonster>("Main Camera").amount = 1;
+            Make<Calculate_Damage>("Main Camera");
+            Make<Character_Attack>("Main Camera");
+            Make<Shield_Count>("UI/Camera/Anchor/Player_HP_Panel/Shield_Panel/Shield_Guage");
+            GenSphere spheres = SphereBar(Make<Character_Action>("MainCharacter"));
+            Character_Action player;
+            Monster_Action monster;
+            Fighters(hero, out player, out monster);
+            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
+            player.buff_controller.SetPlayerData(player);
+            player.Character_Face = Make<Character_Face_Expression>("MainCharacter/Face");
+            monster.buff_controller = Make<BuffData_Controller>("Monster_1/StatusEffectList");
+            monster.buff_controller.SetMonsterData(monster, player);
+            Attack_Controller attack = Make<Attack_Controller>("UI/Camera/Anchor/Attack_Area");
+            attack.genSphere = spheres;
+            attack.combo_num = Make<Sphere_Combo_Num>("UI/Camera/Anchor/Sphere_Panel/Combination_Num_Panel");
+            attack.shield = Make<Shield_Action>("UI/Camera/Anchor/Shield_Button");
+            attack.UndoButton = new GameObject("Undo_Button");
+            attack.SetComponent(player);
+            Engine.Step();
+            spheres.CreateSphere();
+            Engine.Run(3);
+
+            AutoPlayController auto = GameStart.Manager<AutoPlayController>();
+            auto.SetComponent(spheres, attack, player);
+            Auto_Battle_Button button = AutoButton();
+            Engine.Run(3);
+            // as the monster generation leaves it: one monster, selected
+            player.remainingMonsters = 1;
+            player.currentDamageAllMonster = new int[1];
+            player.selectMon = 1;
+            player.isMonsterStart = true;
+            button.gameObject.SendMessage("OnClick");
+            // auto picks the spheres of one element and swings: the bar is spent and the blow's damage worked out
+            Assert.True(Engine.RunUntil(() => !spheres.getIsCreate(), 600));
+            Assert.True(player.isAttacking);
+            Assert.Equal("runbattleflow_running", auto.currentStep);
+            Assert.True(player.currentDamageAllMonster[0] > 0);
+        }
+
             /// <summary>The Battle scene's result panel (the widgets Battle_Result_Controller finds) and the stage-clear
         /// panel with its item icon prefab; the hero it reads is the scene's MainCharacter.</summary>
         private static Battle_Result_Controller ResultPanel(out ShowIconPanelController stageClear)
