@@ -266,7 +266,8 @@ namespace GameServer
                 GuildState g = MyGuild(Me(s, p));
                 DateTime before;
                 string cursor = p.GetUtfString("guildHistoryTime");
-                List<GuildHistory> older = DateTime.TryParse(cursor, out before) ? g.History.Where(x => DateTime.Parse(x.getTime()) <= before).ToList() : g.History.ToList();
+                // The client always sends its own clock's now, which may lag the server's: never before the server's now.
+                List<GuildHistory> older = DateTime.TryParse(cursor, out before) ? g.History.Where(x => DateTime.Parse(x.getTime()) <= (before > Now ? before : Now)).ToList() : g.History.ToList();
                 int count = Math.Max(1, p.GetInt("historyCount"));
                 SFSObject r = Ok();
                 r.PutSFSArray("guildHistories", Array(older.Skip(Math.Max(0, older.Count - count))));
