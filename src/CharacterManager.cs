@@ -370,7 +370,9 @@ public class CharacterManager : MonoBehaviour
 
 	private Item Get_Item(InventoryItem inventoryItem)
 	{
-		return inventoryItem == null ? null : Manager<ItemManager>().Find_Item(inventoryItem._item_id);
+		// Inventory items are clones in the scene they were made in: a later scene destroys their
+		// objects but their data stays, so only a missing reference counts.
+		return ReferenceEquals(inventoryItem, null) ? null : Manager<ItemManager>().Find_Item(inventoryItem._item_id);
 	}
 
 	/// <summary>

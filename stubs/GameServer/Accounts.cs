@@ -155,6 +155,9 @@ namespace GameServer
                     Energy = MAX_ENERGY, PvpEnergy = MAX_EVENT_ENERGY, TournamentEnergy = MAX_EVENT_ENERGY,
                     LastEnergy = Now, LastPvpEnergy = Now, LastTournamentEnergy = Now, LastActive = Now };
                 h.Mp = 100;
+                // a new hero wears the first weapon of its job (the game shows and builds every hero with one)
+                Row weapon = Content.Rows("Item", "ITEM").FirstOrDefault(i => i.Str("TYPE") == "weapon" && i.Str("SUB_TYPE") == job);
+                if (weapon != null) AddItem(h, weapon.Id, 1)[0].setEquipStatus(true);
                 a.Heroes.Add(h);
                 heroes.Add(h);
                 StartQuests(h);

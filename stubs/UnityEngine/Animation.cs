@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: legacy animations and animators. Nothing moves. The clips are
 // not shipped, so each named state is a blank clip (length 0) made on first use; a state plays
-// for its length at its speed, queued states follow the one before.
+// for its length at its speed, and at least until the frame after it began (so a wait for it to
+// play sees it), and queued states follow the one before.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -114,6 +115,7 @@ namespace UnityEngine
     {
         private float startTime;
         private float setTime;
+        private int startFrame;
 
         internal AnimationState(string name)
         {
@@ -144,11 +146,12 @@ namespace UnityEngine
         {
             startTime = at;
             setTime = 0f;
+            startFrame = Time.frameCount;
         }
 
         internal bool Finished()
         {
-            return speed == 0f ? false : time >= length;
+            return speed == 0f ? false : time >= length && Time.frameCount > startFrame + 1;
         }
 
         internal float EndTime()

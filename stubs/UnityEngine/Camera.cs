@@ -27,12 +27,26 @@ namespace UnityEngine
             get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
         }
 
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        private static Camera lastMain;
+
+        /// <summary>The first enabled camera tagged MainCamera (the last one found while it stays so).</summary>
         public static Camera main
         {
             get
             {
-                return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+                if (lastMain != null && lastMain.enabled && lastMain.gameObject.activeInHierarchy && lastMain.CompareTag("MainCamera"))
+                {
+                    return lastMain;
+                }
+                foreach (GameObject go in Engine.AllGameObjects())
+                {
+                    Camera camera = go.activeInHierarchy && go.CompareTag("MainCamera") ? go.GetComponent<Camera>() : null;
+                    if (camera != null && camera.enabled)
+                    {
+                        return lastMain = camera;
+                    }
+                }
+                return null;
             }
         }
 

@@ -161,15 +161,13 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (KeyValuePair<Object, float> pending in toDestroy.ToArray())
+            List<KeyValuePair<Object, float>> due = toDestroy.FindAll(pending => Reached(Time.time, pending.Value));
+            toDestroy.RemoveAll(pending => Reached(Time.time, pending.Value));
+            foreach (KeyValuePair<Object, float> pending in due)
             {
-                if (Reached(Time.time, pending.Value))
+                if (!pending.Key.destroyed)
                 {
-                    toDestroy.Remove(pending);
-                    if (!pending.Key.destroyed)
-                    {
-                        pending.Key.DestroyNow();
-                    }
+                    pending.Key.DestroyNow();
                 }
             }
             foreach (Action action in endOfFrame.ToArray())

@@ -112,8 +112,40 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            if (component is MonoBehaviour)
+            {
+                EmptySerializedFields(component);
+            }
             AttachComponent(component);
             return component;
+        }
+
+        /// <summary>As the engine's serializer leaves them, a script's serialized strings, arrays and
+        /// lists start empty, not null.</summary>
+        private static void EmptySerializedFields(Component component)
+        {
+            foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                bool serialized = field.IsPublic ? !field.IsNotSerialized : field.IsDefined(typeof(SerializeFieldAttribute), true);
+                Type type = field.FieldType;
+                bool array = type.IsArray && type.GetArrayRank() == 1;
+                bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+                if (!serialized || field.IsInitOnly || !(array || list || type == typeof(string)) || field.GetValue(component) != null)
+                {
+                    continue;
+                }
+                if (type == typeof(string))
+                {
+                    field.SetValue(component, string.Empty);
+                    continue;
+                }
+                Type element = array ? type.GetElementType() : type.GetGenericArguments()[0];
+                if (element.IsPrimitive || element.IsEnum || element == typeof(string) || typeof(Object).IsAssignableFrom(element)
+                    || element.IsSerializable || (element.IsValueType && element.Namespace == "UnityEngine"))
+                {
+                    field.SetValue(component, array ? Array.CreateInstance(element, 0) : Activator.CreateInstance(type));
+                }
+            }
         }
 
         internal void AttachComponent(Component component)

@@ -131,7 +131,8 @@ namespace UnityEngine
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for. What it
-    /// yields in a frame is checked from the next frame on.</summary>
+    /// yields in a frame is checked from the next frame on; one that waits for another coroutine
+    /// goes on as soon as that one ends in a later frame.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour owner;
@@ -140,6 +141,7 @@ namespace UnityEngine
         private object waitingFor;
         private float resumeTime;
         private int yieldFrame = -1;
+        private readonly List<Coroutine> waiters = new List<Coroutine>();
         internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -240,6 +242,15 @@ namespace UnityEngine
                     if (stack.Count == 0)
                     {
                         Stop();
+                        // what waits for this coroutine goes on at once, in the same frame
+                        foreach (Coroutine waiter in waiters)
+                        {
+                            if (!waiter.isDone && waiter.waitingFor == this && !waiter.owner.destroyed)
+                            {
+                                waiter.waitingFor = null;
+                                waiter.Step();
+                            }
+                        }
                         return;
                     }
                     continue;
@@ -249,6 +260,10 @@ namespace UnityEngine
                 {
                     stack.Push((IEnumerator)current);
                     continue;
+                }
+                if (current is Coroutine)
+                {
+                    ((Coroutine)current).waiters.Add(this);
                 }
                 waitingFor = current;
                 yieldFrame = Engine.frame;

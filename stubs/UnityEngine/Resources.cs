@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: resources, read from Assets/Resources beside the built program.
 // Text files (.xml .txt .csv .json .bytes ...) load as TextAsset. Art that isn't there (textures,
-// sprites, audio, materials, animations) loads as a blank placeholder of the requested type; a
-// prefab (GameObject or component) that isn't there, or data that isn't there, is null.
+// sprites, audio, materials, animations) loads as a blank placeholder of the requested type, and a
+// prefab (a GameObject, or an untyped load) as a blank GameObject, and a component as that
+// prefab's component (null when it has none); data that isn't there is null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ namespace UnityEngine
     {
         private static readonly string[] textExtensions = { ".txt", ".xml", ".csv", ".json", ".bytes", ".html", ".htm", ".yaml" };
         private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        private static GameObject holder;
 
         /// <summary>The folder resources are read from.</summary>
         private static string RootPath
@@ -88,7 +90,25 @@ namespace UnityEngine
                 texture.LoadImage(File.ReadAllBytes(file));
                 return texture;
             }
-            if (type == typeof(Object) || type == typeof(TextAsset) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            if (type == typeof(Object) || type == typeof(GameObject))
+            {
+                // Kept active under an inactive holder, so it stays out of the running scene while
+                // its copies come out active, as a prefab's do.
+                if (holder == null)
+                {
+                    holder = new GameObject("Prefab placeholders");
+                    holder.SetActive(false);
+                    Object.DontDestroyOnLoad(holder);
+                }
+                GameObject prefab = new GameObject(name);
+                prefab.transform.parent = holder.transform;
+                return prefab;
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                return ((GameObject)Load(path, typeof(GameObject))).GetComponent(type);
+            }
+            if (type == typeof(TextAsset) || type.IsAbstract)
             {
                 return null;
             }

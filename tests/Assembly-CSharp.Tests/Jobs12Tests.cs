@@ -253,34 +253,48 @@ namespace Tests
         }
 
         [Fact]
-        public void AFightWithATableMonsterEndsWhenOneSideFalls()
+        public void AFightWithTheTableMonstersIsWonBlowByBlowAndPaid()
         {
             CharacterManager characters = IntoBattle();
             GameStart.Service<BattleSystem_Service>().sendStartBattle();
             Assert.True(ThroughLoading("Battle"));
-            Character_Action player;
-            Monster_Action monster;
-            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
-            player.Stat_Critical_chance = 0;
-            Assert.True(monster.Hit_point > 0 && monster.Attack_min[0] > 0);
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            long exp = long.Parse(hero._exp);
+            Character_Action player = IntoFight(hero);
+            int hitPoint = player.currentHitPoint;
+            Attack_Controller attack = GameObject.Find("UI/Camera").GetComponent<Attack_Controller>();
+            GenSphere spheres = GameObject.Find("UI/Camera/Anchor/Sphere_Panel").GetComponent<GenSphere>();
+            Assert.Equal(hero._currentMonsterGroup.Count, player.AllMonster.Count);
 
-            int rounds = 0;
-            while (monster.current_hitpoint > 0 && player.currentHitPoint > 0 && rounds++ < 1000)
+            // each turn the player taps the spheres of the bar's commonest element and swipes: the blow lands on the target
+            for (int turn = 0; !player.isWinning && !player.isDead; turn++)
             {
-                damage.Calculate_Player_Damage(string.Empty, monster);
-                int hit = player.currentDamageAllMonster[0];
-                Assert.InRange(hit, System.Math.Max(1, player.Stat_Attack * (100 - player.Stat_Attack_Error) / 100 - monster.Defence),
-                    System.Math.Max(1, player.Stat_Attack * (100 + player.Stat_Attack_Error) / 100 - monster.Defence));
-                monster.current_hitpoint -= hit;
-                if (monster.current_hitpoint <= 0)
+                Assert.True(turn < 100);
+                Assert.True(Engine.RunUntil(() => (!player.isAttacking && spheres.getIsCreate()) || player.isWinning || player.isDead, 1000));
+                if (player.isWinning || player.isDead)
                 {
                     break;
                 }
-                int taken = damage.Calculate_Monster_Damage(0, monster);
-                Assert.True(taken >= 1);
-                player.currentHitPoint -= taken;
+                int element = spheres.listSphere.GroupBy(e => e).OrderByDescending(g => g.Count()).First().Key;
+                for (int i = 0; i < spheres.listSphere.Length; i++)
+                {
+                    if (spheres.listSphere[i] == element)
+                    {
+                        GameObject.Find("UI/Camera/Anchor/Sphere_Panel/Sphere" + i).SendMessage("OnClick");
+                    }
+                }
+                Monster_Action target = player.AllMonster[player.selectMon - 1];
+                int before = target.current_hitpoint;
+                attack.Attack();
+                Assert.True(Engine.RunUntil(() => target.current_hitpoint < before, 200));
             }
-            Assert.True(monster.current_hitpoint <= 0 || player.currentHitPoint <= 0);
+            // the monsters fell, having struck back on their own; the server pays the win and the result shows the gold
+            Assert.True(player.isWinning);
+            Assert.All(player.AllMonster, m => Assert.True(m.current_hitpoint <= 0));
+            Assert.True(player.currentHitPoint < hitPoint);
+            Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 600));
+            UILabel gold = GameObject.Find("UI/Camera/Anchor/Gold_Earn_Panel/Gold_Icon/Money_earn_Label").GetComponent<UILabel>();
+            Assert.True(Engine.RunUntil(() => player.money_earned > 0 && gold.text.StartsWith(player.money_earned + " "), 600));
         }
 
         [Fact]
@@ -781,11 +795,11 @@ namespace Tests
             /// <summary>The Battle scene's auto button with its icon, label, particle, collider and the chat button it shows.</summary>
         private static Auto_Battle_Button AutoButton()
         {
-            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/Auto_Button");
-            button.autoButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Icon");
+            Auto_Battle_Button button = Make<Auto_Battle_Button>("UI/Camera/Anchor/AutoPlay_Panel/Auto_Button");
+            button.autoButton = Make<UISprite>("UI/Camera/Anchor/AutoPlay_Panel/Auto_Button/Icon");
             button.autoButton.alpha = 1f;
-            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/Auto_Button/Speed2X");
-            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/Auto_Button/Text");
+            button.speed2XButton = Make<UISprite>("UI/Camera/Anchor/AutoPlay_Panel/Auto_Button/Speed2X");
+            button.Auto_Text = Make<UILabel>("UI/Camera/Anchor/AutoPlay_Panel/Auto_Button/Text");
             button.Active_Particle = new GameObject("Active_Particle");
             button.AutoCollider = new GameObject("AutoCollider");
             button.chatButton = new GameObject("Chat_Button");
@@ -834,6 +848,202 @@ namespace Tests
             Assert.False(auto.Get_ActiveAuto());
             Assert.Equal(0f, button.autoButton.alpha);
         }
+        private static GameObject prefabs;
+
+        /// <summary>A blank prefab a script is given in the inspector; its copies come out active.</summary>
+        private static GameObject Prefab(string name)
+        {
+            if (prefabs == null)
+            {
+                prefabs = new GameObject("Prefabs");
+                prefabs.SetActive(false);
+            }
+            GameObject prefab = new GameObject(name);
+            prefab.transform.parent = prefabs.transform;
+            return prefab;
+        }
+
+        /// <summary>The damage number prefab: its digits and texts.</summary>
+        private static GameObject DamageNumber()
+        {
+            GameObject prefab = Prefab("Damage_Num");
+            Damage_Num number = prefab.AddComponent<Damage_Num>();
+            UISprite[] parts = new UISprite[7];
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i] = new GameObject("Part" + i).AddComponent<UISprite>();
+                parts[i].transform.parent = prefab.transform;
+            }
+            number.Digit_One = parts[0]; number.Digit_Two = parts[1]; number.Digit_Three = parts[2]; number.Digit_Four = parts[3];
+            number.Digit_Five = parts[4]; number.TextBot = parts[5]; number.TextOverlay = parts[6];
+            return prefab;
+        }
+
+        /// <summary>The Battle scene's own objects, as its scene file holds them (no scene ships): the main camera with the
+        /// combat scripts, the UI the battle scripts find by path, and the hero's model and the monsters' prefabs (blank
+        /// placeholders here) given their scripts. The scene's LoadCharacter then builds the fight.</summary>
+        private static LoadCharacter BattleScene(PlayerCharacter hero)
+        {
+            const string anchor = "UI/Camera/Anchor/";
+            Make<UIRoot>("UI");
+            Make<BoxCollider>("UI/Camera");
+            Make<TowerOfChampion_Controller>("UI/Camera");
+            Make<Transform>("UI/Camera/Target_Lock");
+            Make<Lock_Controller>("All_Target_Lock").Target_Lock = GameObject.Find("UI/Camera/Target_Lock");
+            Make<Camera>("All_Point/SkillCamera");
+            foreach (string path in new[] { "All_Point/Cam_Rotate_point", "All_Point/SkillPoint/Skill_Camera_Animator", "Middle_point/Pivot", "Music",
+                "Transition_fade_Panel", anchor + "Monster_HP_Panel", anchor + "Right_Panel", anchor + "Tower_Rank_Panel",
+                anchor + "Sphere_Panel/Next_Sphere_Panel/Next_Sphere_Slot_Panel", anchor + "Pause_Panel/Combo_Panel_Warrior", anchor + "Pause_Panel/Combo_Panel_Mage",
+                anchor + "Pause_Panel/Combo_Panel_Ranger", anchor + "Pause_Panel/Combo_Panel_Thief" })
+            {
+                Make<Transform>(path);
+            }
+            Make<Animation>("EngageCamera/Point");
+            Make<PauseGame>(anchor + "Right_Panel/Menu/Background");
+            Make<GuildBoss_Controller>("GuildBoss");
+            Make<Atlas_ItemIcon_Controller>("Character");
+            Make<UILabel>(anchor + "Revive_Panel/Text");
+            Make<UISprite>(anchor + "Pre_Result_Panel/Victory");
+            Make<PVP_Result_Controller>(anchor + "PVP_Result_Panel");
+            Chests();
+            ShowIconPanelController stageClear;
+            ResultPanel(out stageClear);
+            for (int i = 1; i <= 3; i++)
+            {
+                Skill_Botton skill = Make<Skill_Botton>(anchor + "Skill_Panel/Skill" + i);
+                skill.skill_num = i;
+                skill.Skill_Sprite = Make<UISprite>(anchor + "Skill_Panel/Skill" + i + "/Skill" + i + "_Sprite");
+                Make<UILabel>(anchor + "Skill_Panel/Skill" + i + "/Coondown_Label");
+                Make<UISprite>(anchor + "Skill_Panel/Skill" + i + "/Cooldown_Sprite");
+            }
+            Make<UISprite>(anchor + "Player_HP_Panel/HP_Bar");
+            Make<Hitpoint_UI>(anchor + "Player_HP_Panel/HP_Bar").isHP_Bar = true;
+            for (int i = 0; i < 5; i++)
+            {
+                foreach (string digit in new[] { "Cur_Digit_", "Max_Digit_" })
+                {
+                    Make<UISprite>(anchor + "Player_HP_Panel/" + digit + i);
+                    Hitpoint_UI shown = Make<Hitpoint_UI>(anchor + "Player_HP_Panel/" + digit + i);
+                    shown.digit = i;
+                    shown.isCurrent = digit == "Cur_Digit_";
+                }
+            }
+            for (int i = 2; i <= 5; i++)
+            {
+                Make<Transform>(anchor + "Player_HP_Panel/Shield_Panel/SP0" + i + "_Cap");
+            }
+            Shield_Count shield = Make<Shield_Count>(anchor + "Player_HP_Panel/Shield_Panel/Shield_Guage");
+            for (int i = 0; i < 5; i++)
+            {
+                shield.Guage_power[i] = Make<UISprite>(anchor + "Player_HP_Panel/Shield_Panel/Guage_" + i);
+                shield.Shield[i] = Make<Transform>(anchor + "Player_HP_Panel/Shield_Panel/Shield_" + i).gameObject;
+            }
+            AutoButton();
+
+            Camera main = Make<Camera>("Main Camera");
+            main.tag = "MainCamera";
+            Make<GenMonster>("Main Camera");
+            Make<Calculate_Damage>("Main Camera");
+            Make<Monster_Projectile_Effect>("Main Camera");
+            Character_Attack attack = Make<Character_Attack>("Main Camera");
+            attack.UICamera = GameObject.Find("UI/Camera");
+            attack.middlePoint = GameObject.Find("Middle_point/Pivot");
+            attack.Sphere_Panel = GameObject.Find(anchor + "Sphere_Panel");
+            CameraController camera = Make<CameraController>("Main Camera");
+            camera.UI_Camera = attack.UICamera;
+
+            // the hero's model: its scripts, animation, face and joints
+            GameObject model = AssetBundles.AssetBundleManager.LoadAssetAsync("character" + hero._gender.ToLower() + hero._job.ToLower() + "_model_bundle", "Basic", typeof(GameObject)).GetAsset<GameObject>();
+            if (model.GetComponent<Character_Action>() == null)
+            {
+                model.AddComponent<Animation>();
+                model.AddComponent<Character_Action>();
+                model.AddComponent<Character_Face_Expression>();
+                foreach (string joint in new[] { "StatusEffectList", "WeaponJt", "ShieldJt", "Face" })
+                {
+                    new GameObject(joint).transform.parent = model.transform;
+                }
+                model.transform.Find("StatusEffectList").gameObject.AddComponent<BuffData_Controller>();
+                model.transform.Find("Face").gameObject.AddComponent<Renderer>();
+                model.GetComponent<Character_Action>().DAMAGEPOINT = DamageNumber();
+                model.GetComponent<Character_Action>().Block_Effect = Prefab("Block_Effect");
+            }
+            // each monster of the fight: its scripts, animation and status list
+            foreach (var member in hero._currentMonsterGroup)
+            {
+                MonsterCharacter data = GameStart.Manager<CharacterManager>()._monsterList.Find(x => x._id == member.getMonsterId().ToString());
+                GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("monster_prefab_bundle", GameWordingUtility.Get_MonsterNameFromMonsterNameKey(data._name), typeof(GameObject)).GetAsset<GameObject>();
+                if (prefab.GetComponent<Monster_Action>() == null)
+                {
+                    prefab.AddComponent<Animation>();
+                    prefab.AddComponent<Monster_Stat_Calculate>();
+                    prefab.AddComponent<Monster_Action>().DAMAGEPOINT = DamageNumber();
+                    new GameObject("StatusEffectList").AddComponent<BuffData_Controller>().transform.parent = prefab.transform;
+                }
+            }
+            // what a monster drops: an item or a sphere, thrown up
+            foreach (string drop in new[] { "ItemDrop", "SphereDrop" })
+            {
+                GameObject dropped = (GameObject)Resources.Load("Prefabs/Battle/" + drop, typeof(GameObject));
+                if (dropped.GetComponent<Rigidbody>() == null)
+                {
+                    dropped.AddComponent<Rigidbody>();
+                }
+            }
+            // a looted item's icon on the result panel
+            GameObject frame = (GameObject)Resources.Load("Prefabs/Battle/Icon/Item_Frame", typeof(GameObject));
+            if (frame.GetComponent<ItemDrop_Battle>() == null)
+            {
+                frame.AddComponent<UISprite>();
+                ItemDrop_Battle loot = frame.AddComponent<ItemDrop_Battle>();
+                loot.ItemSprite = new GameObject("ItemSprite").AddComponent<UISprite>();
+                loot.ClassIcon = new GameObject("ClassIcon").AddComponent<UISprite>();
+                loot.ItemAmount = new GameObject("ItemAmount").AddComponent<UILabel>();
+                loot.ItemName = new GameObject("ItemName").AddComponent<UILabel>();
+                foreach (Component part in new Component[] { loot.ItemSprite, loot.ClassIcon, loot.ItemAmount, loot.ItemName })
+                {
+                    part.transform.parent = frame.transform;
+                }
+            }
+            // a monster's HP bar
+            GameObject bar = (GameObject)Resources.Load("Prefabs/Battle/Monster_Hitpoint", typeof(GameObject));
+            if (bar.GetComponent<Monster_HP_Small>() == null)
+            {
+                Monster_HP_Small small = bar.AddComponent<Monster_HP_Small>();
+                small.HP = new GameObject("HP").AddComponent<UISprite>();
+                small.Element = new GameObject("Element").AddComponent<UISprite>();
+                small.Frame = new GameObject("Frame").AddComponent<UISprite>();
+                small.SphereFrame = new GameObject("SphereFrame").AddComponent<UISprite>();
+                small.HPBack = new GameObject("HPBack").AddComponent<UISprite>();
+                small.Name = new GameObject("Name").AddComponent<UILabel>();
+                foreach (Component part in new Component[] { small.HP, small.Element, small.Frame, small.SphereFrame, small.HPBack, small.Name })
+                {
+                    part.transform.parent = bar.transform;
+                }
+            }
+
+            LoadCharacter scene = Make<LoadCharacter>("LoadCharacter");
+            scene.cameraController = camera;
+            scene.attackController = Make<Attack_Controller>("UI/Camera");
+            scene.generator = SphereBar(null);
+            camera.generator = scene.generator;
+            scene.attackController.genSphere = scene.generator;
+            scene.attackController.autoButton = GameObject.Find(anchor + "AutoPlay_Panel/Auto_Button").GetComponent<Auto_Battle_Button>();
+            scene.attackController.combo_num = GameObject.Find(anchor + "Sphere_Panel/Combination_Num_Panel").GetComponent<Sphere_Combo_Num>();
+            scene.attackController.shield = Make<Shield_Action>(anchor + "Sphere_Panel/Shield_Button");
+            scene.attackController.UndoButton = Make<Transform>(anchor + "Undo_Button").gameObject;
+            return scene;
+        }
+
+        /// <summary>The Battle scene built and played until its intro ends and the monsters are up.</summary>
+        private static Character_Action IntoFight(PlayerCharacter hero)
+        {
+            BattleScene(hero);
+            Character_Action player = null;
+            Assert.True(Engine.RunUntil(() => GameObject.Find("MainCharacter") != null && (player = GameObject.Find("MainCharacter").GetComponent<Character_Action>()).isMonsterStart, 1000));
+            return player;
+        }
+
         [Fact]
         public void AutoPlayPicksTheSpheresAndAttacksOnItsOwn()
         {
@@ -843,45 +1053,17 @@ namespace Tests
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
             hero._tutorialProgress = "1200";
             PlayerPrefs.SetString("autocombo", "off");
-            // the Battle scene's main camera (monster generator, damage calculator, attack animations) the hero finds
-            Make<GenMonster>("Main Camera").amount = 1;
-            Make<Calculate_Damage>("Main Camera");
-            Make<Character_Attack>("Main Camera");
-            Make<Shield_Count>("UI/Camera/Anchor/Player_HP_Panel/Shield_Panel/Shield_Guage");
-            GenSphere spheres = SphereBar(Make<Character_Action>("MainCharacter"));
-            Character_Action player;
-            Monster_Action monster;
-            Fighters(hero, out player, out monster);
-            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
-            player.buff_controller.SetPlayerData(player);
-            player.Character_Face = Make<Character_Face_Expression>("MainCharacter/Face");
-            monster.buff_controller = Make<BuffData_Controller>("Monster_1/StatusEffectList");
-            monster.buff_controller.SetMonsterData(monster, player);
-            Attack_Controller attack = Make<Attack_Controller>("UI/Camera/Anchor/Attack_Area");
-            attack.genSphere = spheres;
-            attack.combo_num = Make<Sphere_Combo_Num>("UI/Camera/Anchor/Sphere_Panel/Combination_Num_Panel");
-            attack.shield = Make<Shield_Action>("UI/Camera/Anchor/Shield_Button");
-            attack.UndoButton = new GameObject("Undo_Button");
-            attack.SetComponent(player);
-            Engine.Step();
-            spheres.CreateSphere();
-            Engine.Run(3);
-
+            Character_Action player = IntoFight(hero);
+            GenSphere spheres = GameObject.Find("UI/Camera/Anchor/Sphere_Panel").GetComponent<GenSphere>();
+            Monster_Action target = player.AllMonster[player.selectMon - 1];
             AutoPlayController auto = GameStart.Manager<AutoPlayController>();
-            auto.SetComponent(spheres, attack, player);
-            Auto_Battle_Button button = AutoButton();
-            Engine.Run(3);
-            // as the monster generation leaves it: one monster, selected
-            player.remainingMonsters = 1;
-            player.currentDamageAllMonster = new int[1];
-            player.selectMon = 1;
-            player.isMonsterStart = true;
-            button.gameObject.SendMessage("OnClick");
-            // auto picks the spheres of one element and swings: the bar is spent and the blow's damage worked out
+
+            GameObject.Find("UI/Camera/Anchor/AutoPlay_Panel/Auto_Button").SendMessage("OnClick");
+            // auto picks the spheres of one element and swings: the bar is spent and the blow lands on the target
             Assert.True(Engine.RunUntil(() => !spheres.getIsCreate(), 600));
             Assert.True(player.isAttacking);
             Assert.Equal("runbattleflow_running", auto.currentStep);
-            Assert.True(player.currentDamageAllMonster[0] > 0);
+            Assert.True(Engine.RunUntil(() => target.current_hitpoint < target.Hit_point, 200));
         }
 
             /// <summary>The Battle scene's result panel (the widgets Battle_Result_Controller finds) and the stage-clear
@@ -933,6 +1115,17 @@ namespace Tests
             return Make<Battle_Result_Controller>("UI/Camera/Anchor/Result_Panel");
         }
 
+        /// <summary>The Battle scene's eight boss chests, their item sprites and the chest camera.</summary>
+        private static TreasureChestBattle_Controller Chests()
+        {
+            for (int i = 1; i <= 8; i++)
+            {
+                Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
+                Make<UISprite>("UI/Camera/Anchor/Treasure Panel/Treasure" + i);
+            }
+            return Make<TreasureChestBattle_Controller>("Treasure_Chest_Camera");
+        }
+
         [Fact]
         public void TheChestScreenBuysAnotherPickAndTakeItemShowsTheStageClearLoot()
         {
@@ -944,12 +1137,7 @@ namespace Tests
             Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore/Amount");
             UILabel gems = Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems/Label");
             Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems");
-            for (int i = 1; i <= 8; i++)
-            {
-                Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
-                Make<UISprite>("UI/Camera/Anchor/Treasure Panel/Treasure" + i);
-            }
-            Make<TreasureChestBattle_Controller>("Treasure_Chest_Camera").GetAllComponent();
+            Chests().GetAllComponent();
             openMore.button_ID = 2;
             PopupPanel_Setting popup = Popup();
             Engine.Step();
@@ -1172,6 +1360,7 @@ namespace Tests
         [Fact]
         public void TheWalkEndsOnTheBlockTheServerMovedTo()
         {
+            var logs = new System.Collections.Generic.List<string>(); Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log && t != LogType.Warning) { logs.Add(t + ": " + c); System.IO.File.WriteAllText("/tmp/walk.log", string.Join("\n", logs)); } };
             CharacterManager characters = BootWithCharacter();
             EnterStage(characters);
             characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage

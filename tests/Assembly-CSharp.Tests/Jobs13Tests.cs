@@ -49,7 +49,7 @@ namespace Tests
             foreach (int itemId in itemIds)
             {
                 int amount = itemId > 10000000 ? itemId / 10000000 : 1;
-                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count, itemId % 10000000, "", amount, false, new System.Collections.ArrayList()));
+                hero.Inventory.Add(new Inventory(9000 + hero.Inventory.Count(i => i.getInventoryId() >= 9000), itemId % 10000000, "", amount, false, new System.Collections.ArrayList()));
             }
             GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
             Run();
@@ -75,6 +75,7 @@ namespace Tests
             }
             equipment.diamondAmount = Child<ShowMoneyAndDiamond>(panel, "Camera/All_Inventory/Diamond_Tab");
             UILabel gems = Child<UILabel>(equipment.diamondAmount.transform, "Label");
+            equipment.atlas_controller = Child<Atlas_ItemIcon_Controller>(panel, "Camera");
             equipment.SetAllEquipment();
             Assert.Equal(0f, equipment.bagSlotList[3].itemLock.alpha);
             Assert.Equal(1f, equipment.bagSlotList[4].itemLock.alpha);
@@ -92,11 +93,11 @@ namespace Tests
             inventory.EquipItem(hero.Id, 9000, 0, false);
             Run();
             Assert.True(inventory.Get_FinishEquipItem());
-            Assert.Contains(Me._equipmentItemList, i => i._item_id == "1000200");
+            Assert.Contains(Me._equipmentItemList, i => i._slot_id == "9000");
             inventory.sendEquipSphere(hero.Id, 9001, 9000, 0, false);
             Run();
             Assert.True(inventory.Get_FinishEquipSphere());
-            Assert.Contains("9001", Me._equipmentItemList.Find(i => i._item_id == "1000200")._extension_SlotList);
+            Assert.Contains("9001", Me._equipmentItemList.Find(i => i._slot_id == "9000")._extension_SlotList);
         }
 
         private static string PopupText()
@@ -123,7 +124,7 @@ namespace Tests
             GameStart.Service<InventorySystem_Service>().sendDropItem(hero.Id, "9000", "1");
             Run();
             Assert.Equal("0/30", panel.inventoryMaxSlot.text);
-            Assert.Empty(hero.Inventory);
+            Assert.DoesNotContain(hero.Inventory, i => i.getItemId() == 6000100);
             PopupPanel_Setting popup = GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
             for (int i = 0; i < 3; i++)
             {

@@ -147,7 +147,10 @@ namespace Tests
             Assert.Equal("Aria", chosen.getName());
             Assert.Equal("mage", chosen.getJob());
             Assert.Equal(Server.START_GOLD, chosen.getGold());
-            Assert.Empty(chosen.getInventoryList());
+            // a new hero wears the first weapon of its job
+            Inventory weapon = (Inventory)Assert.Single(chosen.getInventoryList());
+            Assert.Equal(1000200, weapon.getItemId());
+            Assert.True(weapon.isEquipStatus());
         }
 
         [Fact]

@@ -66,34 +66,12 @@ namespace AssetBundles
 
     public class AssetBundleManager : MonoBehaviour
     {
-        private static readonly Dictionary<string, GameObject> placeholders = new Dictionary<string, GameObject>();
-        private static GameObject holder;
-
         public static AssetBundleLoadAssetOperation LoadAssetAsync(string assetBundleName, string assetName, Type type)
         {
             UnityEngine.Object asset = Resources.Load(assetBundleName + "/" + assetName, type);
             if (asset == null)
             {
                 asset = Resources.Load(assetName, type);
-            }
-            if (asset == null && type == typeof(GameObject))
-            {
-                GameObject placeholder;
-                if (!placeholders.TryGetValue(assetName, out placeholder) || placeholder == null)
-                {
-                    // Kept active under an inactive holder, so it stays out of the running scene
-                    // while its copies come out active, as a prefab's do.
-                    if (holder == null)
-                    {
-                        holder = new GameObject("AssetBundle placeholders");
-                        holder.SetActive(false);
-                        DontDestroyOnLoad(holder);
-                    }
-                    placeholder = new GameObject(assetName);
-                    placeholder.transform.parent = holder.transform;
-                    placeholders[assetName] = placeholder;
-                }
-                asset = placeholder;
             }
             return new AssetBundleLoadAssetOperation(asset);
         }
