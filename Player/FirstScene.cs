@@ -32,10 +32,12 @@ namespace Player
             // A new player process starts with no network client: drop one left by an earlier run.
             NetworkManager.getSingleton().initialize(true);
             SmartFox.Server = null;
+            // CLIENT mode keeps its tables and results on the device, but the game still keeps its
+            // connection to the server.
+            Server = new GameServer.GameServer(ResourcesPath);
+            SmartFox.Server = Server;
             if (!clientMode)
             {
-                Server = new GameServer.GameServer(ResourcesPath);
-                SmartFox.Server = Server;
                 PlayerPrefs.SetString(Game_Update_Manager.HOST_KEY, Server.StartContentHost());
             }
 

@@ -252,21 +252,12 @@ namespace Tests
             return damage;
         }
 
-        [Fact]
-        public void AFightWithTheTableMonstersIsWonBlowByBlowAndPaid()
+        /// <summary>Plays the fight as a player does: each turn the spheres of the bar's commonest element are tapped
+        /// and a swipe attacks; each blow lands on its target. Ends when a side falls.</summary>
+        private static void FightToTheEnd(Character_Action player)
         {
-            CharacterManager characters = IntoBattle();
-            GameStart.Service<BattleSystem_Service>().sendStartBattle();
-            Assert.True(ThroughLoading("Battle"));
-            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
-            long exp = long.Parse(hero._exp);
-            Character_Action player = IntoFight(hero);
-            int hitPoint = player.currentHitPoint;
             Attack_Controller attack = GameObject.Find("UI/Camera").GetComponent<Attack_Controller>();
             GenSphere spheres = GameObject.Find("UI/Camera/Anchor/Sphere_Panel").GetComponent<GenSphere>();
-            Assert.Equal(hero._currentMonsterGroup.Count, player.AllMonster.Count);
-
-            // each turn the player taps the spheres of the bar's commonest element and swipes: the blow lands on the target
             for (int turn = 0; !player.isWinning && !player.isDead; turn++)
             {
                 Assert.True(turn < 100);
@@ -288,6 +279,21 @@ namespace Tests
                 attack.Attack();
                 Assert.True(Engine.RunUntil(() => target.current_hitpoint < before, 200));
             }
+        }
+
+        [Fact]
+        public void AFightWithTheTableMonstersIsWonBlowByBlowAndPaid()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            long exp = long.Parse(hero._exp);
+            Character_Action player = IntoFight(hero);
+            int hitPoint = player.currentHitPoint;
+            Assert.Equal(hero._currentMonsterGroup.Count, player.AllMonster.Count);
+
+            FightToTheEnd(player);
             // the monsters fell, having struck back on their own; the server pays the win and the result shows the gold
             Assert.True(player.isWinning);
             Assert.All(player.AllMonster, m => Assert.True(m.current_hitpoint <= 0));
@@ -295,6 +301,37 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => long.Parse(hero._exp) > exp, 600));
             UILabel gold = GameObject.Find("UI/Camera/Anchor/Gold_Earn_Panel/Gold_Icon/Money_earn_Label").GetComponent<UILabel>();
             Assert.True(Engine.RunUntil(() => player.money_earned > 0 && gold.text.StartsWith(player.money_earned + " "), 600));
+        }
+
+        [Fact]
+        public void OfflineTheBattleShortcutFightsTheStagesMonsterGroupToAWinOnTheDevice()
+        {
+            GameStart.Boot(true);
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            // the shortcut panel: the first character, an ordinary battle on the first sub-stage of dungeon 101
+            string[] typed = { "0", "101010001", "", "" };
+            string[] frames = { "Frame01/char_label", "Frame02/stage_label", "Frame03/boss_label", "Frame04/place_label" };
+            for (int i = 0; i < frames.Length; i++)
+            {
+                Make<UILabel>("ShortCutBattle_Panel/" + frames[i]).text = typed[i];
+            }
+            Make<Shortcut_to_battle>("ShortCutBattle_Panel").ShortcutTrigger();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            Assert.Equal("1010100", hero._currentStage);
+            // the sub-stage's only monster group, drawn on the device
+            System.Collections.Generic.List<string> group = GameStart.Manager<MonsterGroupManager>()._list.Find(g => g._id == "501")._monsterIdList;
+            Character_Action player = IntoFight(hero, group);
+            Assert.Equal(group, player.AllMonster.Select(m => m.Monster_ID).ToList());
+
+            FightToTheEnd(player);
+            // the win is settled on the device: the monsters' table drops are rolled and shown on the result panel
+            Assert.True(player.isWinning);
+            Assert.NotEmpty(player.dropListItemID);
+            Assert.All(player.dropListItemID, id => Assert.Contains(id, new[] { "7000100", "6000100" }));
+            Assert.True(Engine.RunUntil(() => GameObject.Find("UI/Camera/Anchor/Result_Panel/UI_Panel/Item_Loot_Panel/Item0") != null, 600));
+            ItemDrop_Battle shown = GameObject.Find("UI/Camera/Anchor/Result_Panel/UI_Panel/Item_Loot_Panel/Item0").GetComponent<ItemDrop_Battle>();
+            Assert.Equal(player.dropListAmount[0].ToString(), shown.ItemAmount.text);
         }
 
         [Fact]
@@ -882,7 +919,7 @@ namespace Tests
         /// <summary>The Battle scene's own objects, as its scene file holds them (no scene ships): the main camera with the
         /// combat scripts, the UI the battle scripts find by path, and the hero's model and the monsters' prefabs (blank
         /// placeholders here) given their scripts. The scene's LoadCharacter then builds the fight.</summary>
-        private static LoadCharacter BattleScene(PlayerCharacter hero)
+        private static LoadCharacter BattleScene(PlayerCharacter hero, System.Collections.Generic.IEnumerable<string> monsterIds)
         {
             const string anchor = "UI/Camera/Anchor/";
             Make<UIRoot>("UI");
@@ -969,9 +1006,9 @@ namespace Tests
                 model.GetComponent<Character_Action>().Block_Effect = Prefab("Block_Effect");
             }
             // each monster of the fight: its scripts, animation and status list
-            foreach (var member in hero._currentMonsterGroup)
+            foreach (string monsterId in monsterIds)
             {
-                MonsterCharacter data = GameStart.Manager<CharacterManager>()._monsterList.Find(x => x._id == member.getMonsterId().ToString());
+                MonsterCharacter data = GameStart.Manager<CharacterManager>()._monsterList.Find(x => x._id == monsterId);
                 GameObject prefab = AssetBundles.AssetBundleManager.LoadAssetAsync("monster_prefab_bundle", GameWordingUtility.Get_MonsterNameFromMonsterNameKey(data._name), typeof(GameObject)).GetAsset<GameObject>();
                 if (prefab.GetComponent<Monster_Action>() == null)
                 {
@@ -1038,7 +1075,12 @@ namespace Tests
         /// <summary>The Battle scene built and played until its intro ends and the monsters are up.</summary>
         private static Character_Action IntoFight(PlayerCharacter hero)
         {
-            BattleScene(hero);
+            return IntoFight(hero, hero._currentMonsterGroup.Select(m => m.getMonsterId().ToString()));
+        }
+
+        private static Character_Action IntoFight(PlayerCharacter hero, System.Collections.Generic.IEnumerable<string> monsterIds)
+        {
+            BattleScene(hero, monsterIds);
             Character_Action player = null;
             Assert.True(Engine.RunUntil(() => GameObject.Find("MainCharacter") != null && (player = GameObject.Find("MainCharacter").GetComponent<Character_Action>()).isMonsterStart, 1000));
             return player;

@@ -20,7 +20,8 @@ namespace Tests
             GameStart.Boot(clientMode);
             try
             {
-                Assert.Equal(!clientMode, NetworkManager.getSingleton().isConnected());
+                // the game keeps its connection in both modes
+                Assert.True(NetworkManager.getSingleton().isConnected());
                 GameObject system = GameObject.Find("Game_System_Manager");
                 Assert.NotEmpty(M<PvPAiManager>(system)._list);
                 Assert.NotEmpty(M<EventDataManager>(system)._list);
