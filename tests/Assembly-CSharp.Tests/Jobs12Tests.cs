@@ -765,16 +765,17 @@ namespace Tests
         }
 
         [Fact]
-        public void TappingTheSpheresOfALearnedComboReadiesItsSkill()
+        public void TappingTheSpheresOfALearnedComboReadiesItsSkillWhichLands()
         {
             CharacterManager characters = IntoBattle();
+            // the warrior's first combo, learned from the server
             LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
-            skills.CheckLearnSkill();
+            skills.sendLearnSkill("31011");
             Assert.True(Engine.RunUntil(() => skills.Get_FinishLearnSkill(), 100));
             GameStart.Service<BattleSystem_Service>().sendStartBattle();
             Assert.True(ThroughLoading("Battle"));
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
-            Skill combo = hero._learnSkillList[0];
+            Skill combo = hero._learnSkillList.Find(x => x._type == "player_combo");
             string taps = string.Empty;
             foreach (char c in combo._pattern)
             {
@@ -783,31 +784,38 @@ namespace Tests
             // the bar deals the spheres the hero kept from the last fight: the combo's, then a light one
             hero._remainSphereList = (taps + "55555555").Substring(0, 8);
             hero._remainNextSphereList = "11111111";
-            Character_Action player;
-            Monster_Action monster;
-            Fighters(hero, out player, out monster);
-            player.buff_controller = Make<BuffData_Controller>("MainCharacter/StatusEffectList");
-            player.buff_controller.SetPlayerData(player);
+            Character_Action player = IntoFight(hero);
             const string bar = "UI/Camera/Anchor/Sphere_Panel";
-            GenSphere spheres = SphereBar(player);
-            Engine.Step();
-            spheres.CreateSphere();
-            Engine.Run(3);
-
-            for (int i = 0; i < taps.Length; i++)
+            GenSphere spheres = GameObject.Find(bar).GetComponent<GenSphere>();
+            Attack_Controller attack = GameObject.Find("UI/Camera").GetComponent<Attack_Controller>();
+            System.Action tapCombo = () =>
             {
-                Assert.False(spheres.isUseCombo);
-                GameObject.Find(bar + "/Sphere" + i).SendMessage("OnClick");
-            }
+                for (int i = 0; i < taps.Length; i++)
+                {
+                    Assert.False(spheres.isUseCombo);
+                    GameObject.Find(bar + "/Sphere" + i).SendMessage("OnClick");
+                }
+            };
+            tapCombo();
             Assert.True(spheres.isUseCombo);
             Assert.Equal(combo._id, player.currentAttackID);
             Assert.Equal(combo._id.Substring(0, 4), spheres.CurrentCombo.spriteName);
             Assert.Equal(taps, spheres.Get_AttackPatternSphere());
 
-            // one more sphere (light) breaks the pattern
+            // one more sphere (light) breaks the pattern; undo gives the picks back
             GameObject.Find(bar + "/Sphere" + taps.Length).SendMessage("OnClick");
             Assert.False(spheres.isUseCombo);
-            Assert.Equal(1, Make<Sphere_Combo_Num>(bar + "/Combination_Num_Panel").currentComboNum);
+            Assert.Equal(1, GameObject.Find(bar + "/Combination_Num_Panel").GetComponent<Sphere_Combo_Num>().currentComboNum);
+            attack.ResetSphere();
+            Engine.Run(3);
+
+            // picked again, the combo's blow lands on the target
+            tapCombo();
+            Assert.True(spheres.isUseCombo);
+            Monster_Action target = player.AllMonster[player.selectMon - 1];
+            attack.Attack();
+            Assert.True(player.isSkilling || player.isAttacking);
+            Assert.True(Engine.RunUntil(() => target.current_hitpoint < target.Hit_point, 600));
         }
 
         [Fact]
@@ -1041,6 +1049,12 @@ namespace Tests
                 {
                     part.transform.parent = frame.transform;
                 }
+            }
+            // the title a combo shows over the sphere panel
+            GameObject title = (GameObject)Resources.Load("Prefabs/Battle/ComboName", typeof(GameObject));
+            if (title.GetComponentInChildren<UILabel>() == null)
+            {
+                title.AddComponent<UILabel>();
             }
             // a monster's HP bar
             GameObject bar = (GameObject)Resources.Load("Prefabs/Battle/Monster_Hitpoint", typeof(GameObject));
