@@ -765,7 +765,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TappingTheSpheresOfALearnedComboReadiesItsSkillWhichLands()
+        public void ALearnedCombosSpheresAndTheSkillButtonEachLandABlow()
         {
             CharacterManager characters = IntoBattle();
             // the warrior's first combo, learned from the server
@@ -816,6 +816,16 @@ namespace Tests
             attack.Attack();
             Assert.True(player.isSkilling || player.isAttacking);
             Assert.True(Engine.RunUntil(() => target.current_hitpoint < target.Hit_point, 600));
+
+            // with a shield point of mana the first skill button sets off the class's first skill, which lands too
+            Assert.True(Engine.RunUntil(() => !player.isAttacking, 600));
+            player.currentManaPoint = 1;
+            player.CheckSkill();
+            int before = target.current_hitpoint;
+            GameObject.Find("UI/Camera/Anchor/Skill_Panel/Skill1").SendMessage("OnClick");
+            Assert.True(player.isSkilling);
+            Assert.Equal(0, player.currentManaPoint);
+            Assert.True(Engine.RunUntil(() => target.current_hitpoint < before, 1500));
         }
 
         [Fact]
@@ -936,7 +946,8 @@ namespace Tests
             Make<Transform>("UI/Camera/Target_Lock");
             Make<Lock_Controller>("All_Target_Lock").Target_Lock = GameObject.Find("UI/Camera/Target_Lock");
             Make<Camera>("All_Point/SkillCamera");
-            foreach (string path in new[] { "All_Point/Cam_Rotate_point", "All_Point/SkillPoint/Skill_Camera_Animator", "Middle_point/Pivot", "Music",
+            Make<Animation>("All_Point/SkillPoint/Skill_Camera_Animator");
+            foreach (string path in new[] { "All_Point/Cam_Rotate_point", "ScreenFadePanel/FadePlane", "Middle_point/Pivot", "Music",
                 "Transition_fade_Panel", anchor + "Monster_HP_Panel", anchor + "Right_Panel", anchor + "Tower_Rank_Panel",
                 anchor + "Sphere_Panel/Next_Sphere_Panel/Next_Sphere_Slot_Panel", anchor + "Pause_Panel/Combo_Panel_Warrior", anchor + "Pause_Panel/Combo_Panel_Mage",
                 anchor + "Pause_Panel/Combo_Panel_Ranger", anchor + "Pause_Panel/Combo_Panel_Thief" })
@@ -1050,11 +1061,14 @@ namespace Tests
                     part.transform.parent = frame.transform;
                 }
             }
-            // the title a combo shows over the sphere panel
-            GameObject title = (GameObject)Resources.Load("Prefabs/Battle/ComboName", typeof(GameObject));
-            if (title.GetComponentInChildren<UILabel>() == null)
+            // the title a combo or a skill shows
+            foreach (string path in new[] { "Prefabs/Battle/ComboName", "Prefabs/Effect/Battle/ComboName" })
             {
-                title.AddComponent<UILabel>();
+                GameObject title = (GameObject)Resources.Load(path, typeof(GameObject));
+                if (title.GetComponentInChildren<UILabel>() == null)
+                {
+                    title.AddComponent<UILabel>();
+                }
             }
             // a monster's HP bar
             GameObject bar = (GameObject)Resources.Load("Prefabs/Battle/Monster_Hitpoint", typeof(GameObject));
