@@ -528,7 +528,7 @@ public class CharacterManager : MonoBehaviour
 		character._max_energy = characterData.getMaxEnergy().ToString();
 		character._last_update_energy = characterData.getLastUpdateEnergy();
 		character._currentHitpoint = characterData.getCurrentHp().ToString();
-		character._currentManaPoint = characterData.getCurrentMp().ToString();
+		SetCurrentMana(character, characterData.getCurrentMp().ToString());
 		character._max_inventory_slot = characterData.getMaxInventorySlot().ToString();
 		character._max_bag_slot = characterData.getMaxBagSlot().ToString();
 		character._gold = characterData.getGold().ToString();
@@ -687,7 +687,7 @@ public class CharacterManager : MonoBehaviour
 			}
 			else if (pair.getKey() == "currentMp")
 			{
-				character._currentManaPoint = value;
+				SetCurrentMana(character, value);
 			}
 			else if (pair.getKey() == "gold")
 			{
@@ -954,6 +954,17 @@ public class CharacterManager : MonoBehaviour
 		{
 			character._clearStageList.Add(character._currentStage);
 		}
+	}
+
+	/// <summary>
+	/// The server counts mana as shield points times 100 plus the gauge's percent (as the battle
+	/// reports it): 255 is two points and a gauge at 55.
+	/// </summary>
+	private static void SetCurrentMana(PlayerCharacter character, string mana)
+	{
+		int value = int.Parse(mana);
+		character._currentManaPoint = (value / 100).ToString();
+		character._currentManaGuage = (value % 100).ToString();
 	}
 
 	/// <summary>

@@ -1141,9 +1141,9 @@ public class Character_Action : MonoBehaviour
         {
             shield_guage.AddGuage(1.0f);
         }
-        for (int i = 1; i <= 3; i++)
+        // The buttons held since Start: Find misses the ones hidden below job level 15.
+        foreach (Skill_Botton tempSkill in new Skill_Botton[] { Skill_1_Object, Skill_2_Object, Skill_3_Object })
         {
-            Skill_Botton tempSkill = GameObject.Find("UI/Camera/Anchor/Skill_Panel/Skill" + i).GetComponent<Skill_Botton>();
             tempSkill.ClearCooldown();
         }
         character_manager.editPlayerCharacterResetSkillUseCount();

@@ -273,7 +273,7 @@ namespace GameServer
                     }
                     else if (e.Str("ATTRIBUTE") == "mp")
                     {
-                        h.Mp = Math.Min(Status(h).getMaxMp(), Math.Max(0, h.Mp) + e.Int("ATR_VALUE"));
+                        h.Mp = Math.Min(Status(h).getMaxMp() * 100, Math.Max(0, h.Mp) + e.Int("ATR_VALUE"));
                         changedBase.Add(new ChangedPair("currentMp", true, h.Mp, 0f));
                     }
                 }
@@ -594,7 +594,7 @@ namespace GameServer
             // the hero falls on the client, which reports no hit points before it asks to revive
             if (run.PlayState != "battle") throw new Refusal("notInBattle");
             if (run.ReviveCount >= 3) throw new Refusal("exceedReviveLimit");
-            if (payGem) SpendGem(h.Account, REFILL_GEM * (run.ReviveCount + 1));
+            if (payGem) SpendGem(h.Account, REVIVE_GEM * (run.ReviveCount + 1));
             run.ReviveCount++;
             h.Hp = Status(h).getMaxHp();
             SFSObject r = Ok();

@@ -29,6 +29,8 @@ namespace GameServer
         public const int MAX_EVENT_ENERGY = 6;
         public const int EVENT_ENERGY_MINUTES = 60;
         public const int REFILL_GEM = 10;
+        // a revival costs what the battle shows: 30 diamonds for the first, 60 for the second, ...
+        public const int REVIVE_GEM = 30;
         public const int ENERGY_REFILL_GEM = 30;
         public const int EVENT_REFILL_GEM = 100;
         public const int DAILY_RESET_GEM = 50;
@@ -164,7 +166,9 @@ namespace GameServer
         internal BaseStatus Status(Hero h)
         {
             BaseStatus b = new BaseStatus();
-            int atk = 10 + 3 * h.Level, def = 5 + 2 * h.Level, hp = 100 + 20 * h.Level, mp = 100;
+            // mana is counted in shield points (the current mana goes as points times 100 with the
+            // gauge's percent added, as the client reports it)
+            int atk = 10 + 3 * h.Level, def = 5 + 2 * h.Level, hp = 100 + 20 * h.Level, mp = 3;
             float criRate = 5f, fireDmg = 0f;
             foreach (Inventory inv in h.Inventory.Where(i => i.isEquipStatus()))
             {

@@ -444,21 +444,32 @@ namespace Tests
         }
 
         [Fact]
-        public void RevivingInBattleCostsMoreDiamondsEachTimeAndOffersDiamondsWhenShort()
+        public void AFallenHeroIsOfferedARevivalWhichCostsMoreDiamondsEachTimeAndOffersDiamondsWhenShort()
         {
             CharacterManager characters = IntoBattle();
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             battles.sendStartBattle();
             Assert.True(ThroughLoading("Battle"));
-            Make<Character_Action>("MainCharacter");
+            Character_Action player = IntoFight(characters.GetCurrentPlayerCharacter());
             PopupPanel_Setting popup = Popup();
-            Engine.Step();
-            server.Accounts[0].Gem = 25;
+            server.Accounts[0].Gem = 45;
 
+            // one point of health left: the monsters' next blow fells the hero, and the revival is offered at its price
+            player.currentHitPoint = 1;
+            Assert.True(Engine.RunUntil(() => player.isDead, 1500));
+            UILabel offer = GameObject.Find("UI/Camera/Anchor/Revive_Panel/Text").GetComponent<UILabel>();
+            Assert.True(Engine.RunUntil(() => offer.text.Contains(player.RevivePrice().ToString()), 100));
+            Assert.Equal(30, player.RevivePrice());
+
+            // the revival is paid on the server and the hero stands again at full health
             battles.sendRevive();
-            Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._currentReviveCount == 1, 100));
+            Assert.True(Engine.RunUntil(() => !player.isDead, 600));
+            Assert.Equal(player.Stat_Hitpoint, player.currentHitPoint);
+            Assert.Equal(1, characters.GetCurrentPlayerCharacter()._currentReviveCount);
             Assert.Equal("15", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
 
+            // the next costs more than is left: the diamond shop is offered instead
+            Assert.Equal(60, player.RevivePrice());
             battles.sendRevive();
             Assert.True(Engine.RunUntil(() => popup.transform.Find("Message_Label").GetComponent<UILabel>().text == GameWordingUtility.Get_PopupWording("buyGem"), 100));
             Assert.Equal(1, characters.GetCurrentPlayerCharacter()._currentReviveCount);
@@ -959,6 +970,8 @@ namespace Tests
             Make<GuildBoss_Controller>("GuildBoss");
             Make<Atlas_ItemIcon_Controller>("Character");
             Make<UILabel>(anchor + "Revive_Panel/Text");
+            Make<UILabel>(anchor + "Revive_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>(anchor + "Revive_Panel/Diamond_Tab");
             Make<UISprite>(anchor + "Pre_Result_Panel/Victory");
             Make<PVP_Result_Controller>(anchor + "PVP_Result_Panel");
             Chests();
