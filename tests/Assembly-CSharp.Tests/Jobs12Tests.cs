@@ -476,6 +476,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AHeroWithNoRevivalLeftFallsToADefeatAndLeavesTheStage()
+        {
+            CharacterManager characters = IntoBattle();
+            GameStart.Service<BattleSystem_Service>().sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
+            hero._currentReviveCount = 3; // as after three revivals in this stage
+            Character_Action player = IntoFight(hero);
+
+            player.currentHitPoint = 1;
+            Assert.True(Engine.RunUntil(() => player.isDead, 1500));
+            // no revival is offered: the defeat is shown and the stage left for the camp
+            UILabel header = GameObject.Find("UI/Camera/Anchor/Result_Panel/UI_Panel/Header").GetComponent<UILabel>();
+            Assert.True(Engine.RunUntil(() => header.text == "Defeat", 300));
+            Assert.True(ThroughLoading("Class_select"));
+            Assert.Null(server.Accounts[0].Heroes[0].Run);
+        }
+
+        [Fact]
         public void TutorialProgressIsStoredOnTheServerAndAMalformedStepRefused()
         {
             CharacterManager characters = BootWithCharacter();
