@@ -4,6 +4,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>Jobs 1-12: the start, the account and the characters, from the Player's boot.</summary>
@@ -14,27 +16,6 @@ namespace Tests
         public void Dispose()
         {
             Player.FirstScene.Unload();
-        }
-
-        private static T Make<T>(string path) where T : Component
-        {
-            Transform parent = null;
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
-        }
-
-        private static string Scene()
-        {
-            return SceneManager.GetActiveScene().name;
         }
 
         /// <summary>Boots to Menu and logs in as a guest from the login popup; the game goes on to Class_select.</summary>

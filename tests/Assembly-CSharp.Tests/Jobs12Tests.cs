@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>Jobs 13-26: dungeons, the board, battles, minigames, story and tutorial, from the Player's boot.</summary>
@@ -15,27 +17,6 @@ namespace Tests
         public void Dispose()
         {
             Player.FirstScene.Unload();
-        }
-
-        private static T Make<T>(string path) where T : Component
-        {
-            Transform parent = null;
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
-        }
-
-        private static string Scene()
-        {
-            return SceneManager.GetActiveScene().name;
         }
 
         /// <summary>Boots, logs in as a guest and plays a new warrior chosen on the server, with the home's chat overlay.</summary>
@@ -52,15 +33,6 @@ namespace Tests
             chat.chatPanel = Make<UIPanel>("Chat/Chat_Panel");
             Assert.True(Engine.RunUntil(() => characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Tester", 300));
             return characters;
-        }
-
-        /// <summary>The scene's message popup.</summary>
-        private static PopupPanel_Setting Popup()
-        {
-            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
-            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
-            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
-            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
         }
 
         /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
@@ -229,29 +201,6 @@ namespace Tests
             Assert.True(hero._currentGoldInStage > 0);
         }
 
-        /// <summary>The Battle scene's fighters: the hero (stats from the character) and the server's first monster
-        /// (stats from the monster table), the sphere panel and the damage calculator.</summary>
-        private static Calculate_Damage Fighters(PlayerCharacter hero, out Character_Action player, out Monster_Action monster)
-        {
-            Make<GenSphere>("Sphere_Panel");
-            player = Make<Character_Action>("MainCharacter");
-            monster = new GameObject("Monster_1").AddComponent<Monster_Action>();
-            monster.gameObject.AddComponent<Monster_Stat_Calculate>();
-            monster.Monster_ID = hero._currentMonsterGroup[0].getMonsterId().ToString();
-            monster.number = 1;
-            monster._buffDataList = new System.Collections.Generic.List<BuffData>();
-            Calculate_Damage damage = Make<Calculate_Damage>("Calculate_Damage");
-            Engine.Step();
-            player.Calculate_Status();
-            player.currentHitPoint = player.Stat_Hitpoint;
-            player.AllMonster = new System.Collections.Generic.List<Monster_Action> { monster };
-            player.Monster = monster;
-            player.winElement = new int[1];
-            player.isCalculateElement = false;
-            monster.Setup_Monster_FromMonsterList();
-            return damage;
-        }
-
         /// <summary>Plays the fight as a player does: each turn the spheres of the bar's commonest element are tapped
         /// and a swipe attacks; each blow lands on its target. Ends when a side falls.</summary>
         private static void FightToTheEnd(Character_Action player)
@@ -340,9 +289,10 @@ namespace Tests
             CharacterManager characters = IntoBattle();
             GameStart.Service<BattleSystem_Service>().sendStartBattle();
             Assert.True(ThroughLoading("Battle"));
-            Character_Action player;
-            Monster_Action monster;
-            Calculate_Damage damage = Fighters(characters.GetCurrentPlayerCharacter(), out player, out monster);
+            Character_Action player = IntoFight(characters.GetCurrentPlayerCharacter());
+            Monster_Action monster = player.AllMonster[0];
+            Calculate_Damage damage = GameObject.Find("Main Camera").GetComponent<Calculate_Damage>();
+            player.isCalculateElement = false;
             player.Stat_Attack = 200;
             player.Stat_Attack_Error = 0;
             monster.Defence = 10;
@@ -748,7 +698,7 @@ namespace Tests
         }
 
         /// <summary>The Battle scene's sphere bar: the six sphere prefabs, its effects, the combo icon, number and guide.</summary>
-        private static GenSphere SphereBar(Character_Action player)
+        private static GenSphere SphereBar()
         {
             const string bar = "UI/Camera/Anchor/Sphere_Panel";
             Make<UISprite>(bar + "/Combination_Num_Panel/Num");
@@ -790,7 +740,6 @@ namespace Tests
             spheres.CurrentCombo = Make<UISprite>(bar + "/CurrentCombo");
             spheres.currentComboCollider = Make<BoxCollider>(bar + "/CurrentCombo");
             spheres.nextSphereDataList = new System.Collections.Generic.List<Button_Action>();
-            spheres.SetComponent(player);
             return spheres;
         }
 
@@ -1122,7 +1071,7 @@ namespace Tests
             LoadCharacter scene = Make<LoadCharacter>("LoadCharacter");
             scene.cameraController = camera;
             scene.attackController = Make<Attack_Controller>("UI/Camera");
-            scene.generator = SphereBar(null);
+            scene.generator = SphereBar();
             camera.generator = scene.generator;
             scene.attackController.genSphere = scene.generator;
             scene.attackController.autoButton = GameObject.Find(anchor + "AutoPlay_Panel/Auto_Button").GetComponent<Auto_Battle_Button>();

@@ -5,6 +5,8 @@ using UnityEngine;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>Equipment, inventory, storage, skills, shops, crafting and offering from the start.</summary>
@@ -61,21 +63,21 @@ namespace Tests
             Start();
             // The Status scene's equipment panel: four worn slots and six bag slots, with their parts, and its gem tab.
             Transform panel = new GameObject("UI Root").transform;
-            All_Equipment_Controller equipment = Child<All_Equipment_Controller>(panel, "Camera/All_Inventory/Character_Equipment_Panel");
+            All_Equipment_Controller equipment = Make<All_Equipment_Controller>(panel, "Camera/All_Inventory/Character_Equipment_Panel");
             string[] slots = { "Weapon_Slot0/EquipmentSlot", "Armor_Slot1/EquipmentSlot", "Accessory_Slot2/EquipmentSlot", "Costume_Slot3/EquipmentSlot",
                 "BagSlot1/BagSlot", "BagSlot2/BagSlot", "BagSlot3/BagSlot", "BagSlot4/BagSlot", "BagSlot5/BagSlot", "BagSlot6/BagSlot" };
             foreach (string slot in slots)
             {
-                Transform t = Child<UIButton>(equipment.transform, slot).transform;
-                foreach (string part in new[] { "ItemSprite", "ItemFrame", "ItemTypeIcon", "SphereSlot1", "SphereSlot2", "SphereSlot3", "SphereSlot1/Sphere", "SphereSlot2/Sphere", "SphereSlot3/Sphere" }) Child<UISprite>(t, part);
-                foreach (string part in new[] { "ItemRefineLevel", "ItemLevel", "ItemAmount" }) Child<UILabel>(t, part);
-                Child<UISprite>(t.parent, "Lock");
-                Child<UILabel>(t.parent, "ItemName");
-                for (int i = 1; i <= 3; i++) Child<SetRenderQueue>(t, "FrameEffectList/FrameEffect" + i);
+                Transform t = Make<UIButton>(equipment.transform, slot).transform;
+                foreach (string part in new[] { "ItemSprite", "ItemFrame", "ItemTypeIcon", "SphereSlot1", "SphereSlot2", "SphereSlot3", "SphereSlot1/Sphere", "SphereSlot2/Sphere", "SphereSlot3/Sphere" }) Make<UISprite>(t, part);
+                foreach (string part in new[] { "ItemRefineLevel", "ItemLevel", "ItemAmount" }) Make<UILabel>(t, part);
+                Make<UISprite>(t.parent, "Lock");
+                Make<UILabel>(t.parent, "ItemName");
+                for (int i = 1; i <= 3; i++) Make<SetRenderQueue>(t, "FrameEffectList/FrameEffect" + i);
             }
-            equipment.diamondAmount = Child<ShowMoneyAndDiamond>(panel, "Camera/All_Inventory/Diamond_Tab");
-            UILabel gems = Child<UILabel>(equipment.diamondAmount.transform, "Label");
-            equipment.atlas_controller = Child<Atlas_ItemIcon_Controller>(panel, "Camera");
+            equipment.diamondAmount = Make<ShowMoneyAndDiamond>(panel, "Camera/All_Inventory/Diamond_Tab");
+            UILabel gems = Make<UILabel>(equipment.diamondAmount.transform, "Label");
+            equipment.atlas_controller = Make<Atlas_ItemIcon_Controller>(panel, "Camera");
             equipment.SetAllEquipment();
             Assert.Equal(0f, equipment.bagSlotList[3].itemLock.alpha);
             Assert.Equal(1f, equipment.bagSlotList[4].itemLock.alpha);
@@ -111,13 +113,13 @@ namespace Tests
             Start();
             Give(6000100);
             // The Status scene's inventory panel with its slot count and gem tab.
-            All_Inventory_Controller panel = Child<All_Inventory_Controller>(new GameObject("UI Root").transform, "Camera/All_Inventory");
-            panel.inventoryMaxSlot = Child<UILabel>(panel.transform, "MaxSlot");
-            panel.inventoryGrid = Child<UIGrid>(panel.transform, "Panel/Grid");
-            panel.inventoryPanel = Child<UIPanel>(panel.transform, "Panel");
-            panel.backupList = Child<Transform>(panel.transform, "BackupList");
-            panel.diamondAmount = Child<ShowMoneyAndDiamond>(panel.transform, "Diamond_Tab");
-            UILabel gems = Child<UILabel>(panel.diamondAmount.transform, "Label");
+            All_Inventory_Controller panel = Make<All_Inventory_Controller>(new GameObject("UI Root").transform, "Camera/All_Inventory");
+            panel.inventoryMaxSlot = Make<UILabel>(panel.transform, "MaxSlot");
+            panel.inventoryGrid = Make<UIGrid>(panel.transform, "Panel/Grid");
+            panel.inventoryPanel = Make<UIPanel>(panel.transform, "Panel");
+            panel.backupList = Make<Transform>(panel.transform, "BackupList");
+            panel.diamondAmount = Make<ShowMoneyAndDiamond>(panel.transform, "Diamond_Tab");
+            UILabel gems = Make<UILabel>(panel.diamondAmount.transform, "Label");
             panel.AddItemFromInventoryToGrid();
             Assert.Equal("1/30", panel.inventoryMaxSlot.text);
 
@@ -183,11 +185,11 @@ namespace Tests
             Run();
             // The pause panel's combo list shows the learned combo unlocked.
             LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
-            detail.skillSprite = Child<UISprite>(detail.transform, "Icon");
-            detail.skillName = Child<UILabel>(detail.transform, "Name");
-            detail.skillCP = Child<UILabel>(detail.transform, "CP");
-            detail.skillDesc = Child<UILabel>(detail.transform, "Desc");
-            detail.skillUnlock = Child<UISprite>(detail.transform, "Unlock").gameObject;
+            detail.skillSprite = Make<UISprite>(detail.transform, "Icon");
+            detail.skillName = Make<UILabel>(detail.transform, "Name");
+            detail.skillCP = Make<UILabel>(detail.transform, "CP");
+            detail.skillDesc = Make<UILabel>(detail.transform, "Desc");
+            detail.skillUnlock = Make<UISprite>(detail.transform, "Unlock").gameObject;
             LearnSkillUIController comboList = new GameObject("ComboList").AddComponent<LearnSkillUIController>();
             comboList.learnSkillDetailList = new[] { detail };
             comboList.atlas_controller = comboList.gameObject.AddComponent<Atlas_SkillIcon_Controller>();
@@ -291,41 +293,25 @@ namespace Tests
             Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
         }
 
-        /// <summary>A labelled child object with a T on it.</summary>
-        private static T Child<T>(Transform parent, string path) where T : Component
-        {
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? GameObject.Find(name)?.transform : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() ?? parent.gameObject.AddComponent<T>();
-        }
-
         [Fact]
         public void HomeCashShopBuysAGemPackIntoTheGiftBoxAndCancelsAnUnpaidStorePack()
         {
             Start();
             // The home screen of Class_select: the item pack icon, its currency tabs, the gift box button and the popup.
             Transform camera = new GameObject("UI_Root").transform;
-            Child<UILabel>(camera, "Camera/Message_Popup_Panel/Message_Label");
-            Child<UIButton>(camera, "Camera/Message_Popup_Panel/OK_Button");
-            Child<UIButton>(camera, "Camera/Message_Popup_Panel/Cancel_Button");
-            PopupPanel_Setting popup = Child<PopupPanel_Setting>(camera, "Camera/Message_Popup_Panel");
-            Transform home = Child<Transform>(camera, "Camera/Anchor/Home_Panel");
-            GiftboxNotificationIcon inbox = Child<GiftboxNotificationIcon>(home, "Right_Anchor/Right_Panel/Button_Inbox");
-            inbox.giftboxNoti = Child<UILabel>(inbox.transform, "Badge/Label");
-            Child<UILabel>(home, "Left_Anchor/Top_Panel/Money_Tab/Label");
-            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Money_Tab").type = 1;
-            UILabel gems = Child<UILabel>(home, "Left_Anchor/Top_Panel/Diamond_Tab/Label");
-            Child<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Diamond_Tab").type = 0;
-            Child<Transform>(home, "Left_Anchor/Left_Panel/ItemPackIcon/BannerSpecialShopButton");
-            CashShop_Controller cashShop = Child<CashShop_Controller>(home, "Left_Anchor/Left_Panel/ItemPackIcon");
+            Make<UILabel>(camera, "Camera/Message_Popup_Panel/Message_Label");
+            Make<UIButton>(camera, "Camera/Message_Popup_Panel/OK_Button");
+            Make<UIButton>(camera, "Camera/Message_Popup_Panel/Cancel_Button");
+            PopupPanel_Setting popup = Make<PopupPanel_Setting>(camera, "Camera/Message_Popup_Panel");
+            Transform home = Make<Transform>(camera, "Camera/Anchor/Home_Panel");
+            GiftboxNotificationIcon inbox = Make<GiftboxNotificationIcon>(home, "Right_Anchor/Right_Panel/Button_Inbox");
+            inbox.giftboxNoti = Make<UILabel>(inbox.transform, "Badge/Label");
+            Make<UILabel>(home, "Left_Anchor/Top_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Money_Tab").type = 1;
+            UILabel gems = Make<UILabel>(home, "Left_Anchor/Top_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>(home, "Left_Anchor/Top_Panel/Diamond_Tab").type = 0;
+            Make<Transform>(home, "Left_Anchor/Left_Panel/ItemPackIcon/BannerSpecialShopButton");
+            CashShop_Controller cashShop = Make<CashShop_Controller>(home, "Left_Anchor/Left_Panel/ItemPackIcon");
             Run();
             cashShop.Get_ItemPackList();
             Run();
@@ -423,45 +409,45 @@ namespace Tests
         {
             Start();
             // The alchemy scene: its canvas, the mode toggle switched to fusion, the material plate and the cutscene cameras.
-            Transform camera = Child<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
+            Transform camera = Make<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
             camera.gameObject.AddComponent<Camera>();
-            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label", "Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Rank", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Child<UILabel>(label.StartsWith("Camera_") ? null : camera, label);
-            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Button_SPHERE", "Button_RESTORATION", "Button_STATUS", "Button_ELEMENT", "Button_RESISTANCE", "Indication_Flag" }) Child<UIButton>(camera, button);
-            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Result_Sprite", "Camera_Alchemy/2DCamera/UI Root/Item_Frame", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Sprite" }) Child<UISprite>(sprite.StartsWith("Camera_") ? null : camera, sprite);
-            Child<PopupPanel_Setting>(camera, "Message_Popup_Panel");
-            Child<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
-            Child<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
-            Child<ItemDetail_Setting>(camera, "Inventory_Misc_Detail_Panel");
-            Child<ItemDetail_Setting>(camera, "Inventory_Equipment_Detail_Panel");
-            Child<Transform>(camera, "Item_Panel/BackupList");
-            Child<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
-            Child<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
-            Transform plate = Child<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
-            Child<UISprite>(plate, "ItemIcon");
-            Child<UISprite>(plate, "Circle");
+            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label", "Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Rank", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Make<UILabel>(label.StartsWith("Camera_") ? null : camera, label);
+            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Button_SPHERE", "Button_RESTORATION", "Button_STATUS", "Button_ELEMENT", "Button_RESISTANCE", "Indication_Flag" }) Make<UIButton>(camera, button);
+            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Result_Sprite", "Camera_Alchemy/2DCamera/UI Root/Item_Frame", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Sprite" }) Make<UISprite>(sprite.StartsWith("Camera_") ? null : camera, sprite);
+            Make<PopupPanel_Setting>(camera, "Message_Popup_Panel");
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
+            Make<ItemDetail_Setting>(camera, "Inventory_Misc_Detail_Panel");
+            Make<ItemDetail_Setting>(camera, "Inventory_Equipment_Detail_Panel");
+            Make<Transform>(camera, "Item_Panel/BackupList");
+            Make<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
+            Make<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
+            Transform plate = Make<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
+            Make<UISprite>(plate, "ItemIcon");
+            Make<UISprite>(plate, "Circle");
             for (int i = 1; i <= 3; i++)
             {
-                Child<UISprite>(plate, "Recipe" + i);
-                Child<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
-                Child<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
-                Child<UIButton>(plate, "Recipe" + i + "_add_button");
+                Make<UISprite>(plate, "Recipe" + i);
+                Make<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
+                Make<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
+                Make<UIButton>(plate, "Recipe" + i + "_add_button");
             }
             plate.gameObject.AddComponent<Craft_Controller_Material>();
-            Craft_Controller_Selector mode = Child<Craft_Controller_Selector>(camera, "UI_Panel/Alchemy_MODE");
+            Craft_Controller_Selector mode = Make<Craft_Controller_Selector>(camera, "UI_Panel/Alchemy_MODE");
             mode.craft_page = Craft_Controller_Selector.Craft_Page.Alchemy;
             mode.craft_select = Craft_Controller_Selector.Craft_Select.ALCHEMY;
             mode.makeFoodFilter = new GameObject("Filter");
-            Child<Camera>(null, "Camera_Fusion/CAM/M_camera/Fusion_Cam");
-            Child<Camera>(null, "Camera_Alchemy/Camera");
-            Child<Camera>(null, "Camera_Alchemy/2DCamera");
+            Make<Camera>(null, "Camera_Fusion/CAM/M_camera/Fusion_Cam");
+            Make<Camera>(null, "Camera_Alchemy/Camera");
+            Make<Camera>(null, "Camera_Alchemy/2DCamera");
             GameObject function = new GameObject("AlchemyFunction");
             function.AddComponent<AlchemyAndFusion_Manager>();
             Alchemy_Controller alchemy = function.AddComponent<Alchemy_Controller>();
             alchemy.eventButton = new Button_Home_Lock[0];
-            alchemy.statusNoticeLabel = Child<UILabel>(camera, "Status/Label");
-            alchemy.townshopNotice = Child<UILabel>(camera, "Town/Label");
-            alchemy.blacksmithNotice = Child<UILabel>(camera, "Smith/Label");
-            alchemy.itemshopNotice = Child<UILabel>(camera, "Shop/Label");
+            alchemy.statusNoticeLabel = Make<UILabel>(camera, "Status/Label");
+            alchemy.townshopNotice = Make<UILabel>(camera, "Town/Label");
+            alchemy.blacksmithNotice = Make<UILabel>(camera, "Smith/Label");
+            alchemy.itemshopNotice = Make<UILabel>(camera, "Shop/Label");
             Run();
 
             // The player turns the toggle to fusion, gets three fire spheres, picks them on the list (its rows are a prefab

@@ -14,6 +14,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>Gifts, codes, daily logins, quests and the social features, from the Player's start.</summary>
@@ -29,22 +31,6 @@ namespace Tests
         private static PlayerCharacter Me
         {
             get { return Characters.GetCurrentPlayerCharacter(); }
-        }
-
-        private static T Make<T>(string path) where T : Component
-        {
-            Transform parent = null;
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
         }
 
         private static void Until(System.Func<bool> condition, int frames = 300)

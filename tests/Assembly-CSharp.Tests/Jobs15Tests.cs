@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>Jobs 54-59: events and their shops, announcements, options, sharing, banners and the developer tools.</summary>
@@ -24,22 +26,6 @@ namespace Tests
             Player.FirstScene.Unload();
         }
 
-        private static T Make<T>(string path) where T : Component
-        {
-            Transform parent = null;
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
-        }
-
         /// <summary>Boots to Menu, logs in as a guest, creates a warrior and plays it (the home checks skipped).</summary>
         private CharacterManager BootAndPlay()
         {
@@ -53,14 +39,6 @@ namespace Tests
             ((CharacterSystemHandler)NetworkManager.getSingleton().getSystemHandler(SystemHandlerType.CHARACTER_SYSTEM_HANDLER)).sendCreateCharacter("Hero15", "male", "warrior");
             Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > 0 && characters.GetCurrentPlayerCharacter()._name == "Hero15", 300));
             return characters;
-        }
-
-        private static PopupPanel_Setting Popup()
-        {
-            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
-            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
-            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
-            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
         }
 
         /// <summary>The server gives the playing character some items; choosing it again brings them to the client.</summary>

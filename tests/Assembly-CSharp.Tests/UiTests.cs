@@ -6,29 +6,14 @@ using UnityEngine;
 using Xunit;
 using Server = GameServer.GameServer;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     /// <summary>The popups, login, update, store and notification classes, through the game's services.</summary>
     public class UiTests
     {
         private Server server;
-
-        /// <summary>The object at a path of names, made with the missing parts, with a T on it.</summary>
-        private static T Make<T>(string path) where T : Component
-        {
-            Transform parent = null;
-            foreach (string name in path.Split('/'))
-            {
-                Transform found = parent == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : parent.Find(name);
-                if (found == null)
-                {
-                    found = new GameObject(name).transform;
-                    found.parent = parent;
-                }
-                parent = found;
-            }
-            return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
-        }
 
         /// <summary>Runs frames until the condition holds, letting real time pass for HTTP downloads.</summary>
         private static bool Until(System.Func<bool> condition, int seconds)
@@ -40,14 +25,6 @@ namespace Tests
                 System.Threading.Thread.Sleep(2);
             }
             return condition();
-        }
-
-        private static PopupPanel_Setting Popup()
-        {
-            Make<UILabel>("Camera/Message_Popup_Panel/Message_Label");
-            Make<UIButton>("Camera/Message_Popup_Panel/OK_Button");
-            Make<UIButton>("Camera/Message_Popup_Panel/Cancel_Button");
-            return Make<PopupPanel_Setting>("Camera/Message_Popup_Panel");
         }
 
         [Fact]
