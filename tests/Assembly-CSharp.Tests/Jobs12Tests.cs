@@ -902,14 +902,13 @@ namespace Tests
         {
             GameObject prefab = Prefab("Damage_Num");
             Damage_Num number = prefab.AddComponent<Damage_Num>();
-            UISprite[] parts = new UISprite[7];
-            for (int i = 0; i < parts.Length; i++)
-            {
-                parts[i] = new GameObject("Part" + i).AddComponent<UISprite>();
-                parts[i].transform.parent = prefab.transform;
-            }
-            number.Digit_One = parts[0]; number.Digit_Two = parts[1]; number.Digit_Three = parts[2]; number.Digit_Four = parts[3];
-            number.Digit_Five = parts[4]; number.TextBot = parts[5]; number.TextOverlay = parts[6];
+            number.Digit_One = Child<UISprite>(prefab, "Digit_One");
+            number.Digit_Two = Child<UISprite>(prefab, "Digit_Two");
+            number.Digit_Three = Child<UISprite>(prefab, "Digit_Three");
+            number.Digit_Four = Child<UISprite>(prefab, "Digit_Four");
+            number.Digit_Five = Child<UISprite>(prefab, "Digit_Five");
+            number.TextBot = Child<UISprite>(prefab, "TextBot");
+            number.TextOverlay = Child<UISprite>(prefab, "TextOverlay");
             return prefab;
         }
 
@@ -996,12 +995,10 @@ namespace Tests
                 model.AddComponent<Animation>();
                 model.AddComponent<Character_Action>();
                 model.AddComponent<Character_Face_Expression>();
-                foreach (string joint in new[] { "StatusEffectList", "WeaponJt", "ShieldJt", "Face" })
-                {
-                    new GameObject(joint).transform.parent = model.transform;
-                }
-                model.transform.Find("StatusEffectList").gameObject.AddComponent<BuffData_Controller>();
-                model.transform.Find("Face").gameObject.AddComponent<Renderer>();
+                Child<BuffData_Controller>(model, "StatusEffectList");
+                Make<Transform>(model.transform, "WeaponJt");
+                Make<Transform>(model.transform, "ShieldJt");
+                Child<Renderer>(model, "Face");
                 model.GetComponent<Character_Action>().DAMAGEPOINT = DamageNumber();
                 model.GetComponent<Character_Action>().Block_Effect = Prefab("Block_Effect");
             }
@@ -1015,7 +1012,7 @@ namespace Tests
                     prefab.AddComponent<Animation>();
                     prefab.AddComponent<Monster_Stat_Calculate>();
                     prefab.AddComponent<Monster_Action>().DAMAGEPOINT = DamageNumber();
-                    new GameObject("StatusEffectList").AddComponent<BuffData_Controller>().transform.parent = prefab.transform;
+                    Child<BuffData_Controller>(prefab, "StatusEffectList");
                 }
             }
             // what a monster drops: an item or a sphere, thrown up
@@ -1033,14 +1030,10 @@ namespace Tests
             {
                 frame.AddComponent<UISprite>();
                 ItemDrop_Battle loot = frame.AddComponent<ItemDrop_Battle>();
-                loot.ItemSprite = new GameObject("ItemSprite").AddComponent<UISprite>();
-                loot.ClassIcon = new GameObject("ClassIcon").AddComponent<UISprite>();
-                loot.ItemAmount = new GameObject("ItemAmount").AddComponent<UILabel>();
-                loot.ItemName = new GameObject("ItemName").AddComponent<UILabel>();
-                foreach (Component part in new Component[] { loot.ItemSprite, loot.ClassIcon, loot.ItemAmount, loot.ItemName })
-                {
-                    part.transform.parent = frame.transform;
-                }
+                loot.ItemSprite = Child<UISprite>(frame, "ItemSprite");
+                loot.ClassIcon = Child<UISprite>(frame, "ClassIcon");
+                loot.ItemAmount = Child<UILabel>(frame, "ItemAmount");
+                loot.ItemName = Child<UILabel>(frame, "ItemName");
             }
             // the title a combo or a skill shows
             foreach (string path in new[] { "Prefabs/Battle/ComboName", "Prefabs/Effect/Battle/ComboName" })
@@ -1056,16 +1049,12 @@ namespace Tests
             if (bar.GetComponent<Monster_HP_Small>() == null)
             {
                 Monster_HP_Small small = bar.AddComponent<Monster_HP_Small>();
-                small.HP = new GameObject("HP").AddComponent<UISprite>();
-                small.Element = new GameObject("Element").AddComponent<UISprite>();
-                small.Frame = new GameObject("Frame").AddComponent<UISprite>();
-                small.SphereFrame = new GameObject("SphereFrame").AddComponent<UISprite>();
-                small.HPBack = new GameObject("HPBack").AddComponent<UISprite>();
-                small.Name = new GameObject("Name").AddComponent<UILabel>();
-                foreach (Component part in new Component[] { small.HP, small.Element, small.Frame, small.SphereFrame, small.HPBack, small.Name })
-                {
-                    part.transform.parent = bar.transform;
-                }
+                small.HP = Child<UISprite>(bar, "HP");
+                small.Element = Child<UISprite>(bar, "Element");
+                small.Frame = Child<UISprite>(bar, "Frame");
+                small.SphereFrame = Child<UISprite>(bar, "SphereFrame");
+                small.HPBack = Child<UISprite>(bar, "HPBack");
+                small.Name = Child<UILabel>(bar, "Name");
             }
 
             LoadCharacter scene = Make<LoadCharacter>("LoadCharacter");
@@ -1150,17 +1139,11 @@ namespace Tests
             icon.AddComponent<UISprite>();
             foreach (string part in new[] { "Monster_Icon", "Class_Icon", "Element_Frame" })
             {
-                new GameObject(part).AddComponent<UISprite>().transform.parent = icon.transform;
+                Make<UISprite>(icon.transform, part);
             }
             foreach (string part in new[] { "Detail_Panel/Text", "Amount" })
             {
-                GameObject label = new GameObject(part.Substring(part.LastIndexOf('/') + 1));
-                label.AddComponent<UILabel>();
-                label.transform.parent = part.Contains("/") ? new GameObject("Detail_Panel").transform : icon.transform;
-                if (part.Contains("/"))
-                {
-                    label.transform.parent.parent = icon.transform;
-                }
+                Make<UILabel>(icon.transform, part);
             }
             stageClear.prototypeIcon = icon;
             return Make<Battle_Result_Controller>("UI/Camera/Anchor/Result_Panel");

@@ -397,13 +397,6 @@ namespace Tests
             return friends;
         }
 
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            return child.AddComponent<T>();
-        }
-
         private static FriendDetailSetting Row(FriendUIController friends, string tab, int index)
         {
             Transform grid = friends.transform.Find(tab + "_Panel/Scroll View");

@@ -49,9 +49,7 @@ namespace Tests
 
         private static T Child<T>(GameObject root) where T : Component
         {
-            GameObject child = new GameObject(typeof(T).Name);
-            child.transform.parent = root.transform;
-            return child.AddComponent<T>();
+            return SceneObjects.Child<T>(root, typeof(T).Name);
         }
 
         /// <summary>The first scene's Game_System_Manager with the managers the model reads, filled from the tables.</summary>

@@ -3,17 +3,12 @@ using com.pelroFen.chaosSphere.common.networkObject;
 using UnityEngine;
 using Xunit;
 
+using static Tests.SceneObjects;
+
 namespace Tests
 {
     public class PluginTests
     {
-        private static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
-        }
-
         [Fact]
         public void GuildRequestRowShowsTheRequestInTheChosenLanguageAndEachButtonRunsOnlyItsOwnCallback()
         {

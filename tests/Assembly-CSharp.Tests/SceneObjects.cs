@@ -29,6 +29,14 @@ namespace Tests
             return parent.GetComponent<T>() != null ? parent.GetComponent<T>() : parent.gameObject.AddComponent<T>();
         }
 
+        /// <summary>A new child object of a parent (a prefab's part), with one component.</summary>
+        public static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject child = new GameObject(name);
+            child.transform.parent = parent.transform;
+            return child.AddComponent<T>();
+        }
+
         public static string Scene()
         {
             return SceneManager.GetActiveScene().name;
