@@ -225,10 +225,7 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
-                if (h.Energy >= MAX_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, ENERGY_REFILL_GEM);
-                h.Energy = MAX_ENERGY;
-                h.LastEnergy = Now;
+                Refill(h.Account, ref h.Energy, ref h.LastEnergy, MAX_ENERGY, ENERGY_REFILL_GEM);
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);
                 r.PutInt("currentEnergy", h.Energy);

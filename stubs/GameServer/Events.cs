@@ -187,10 +187,7 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
-                if (h.TournamentEnergy >= MAX_EVENT_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, EVENT_REFILL_GEM);
-                h.TournamentEnergy = MAX_EVENT_ENERGY;
-                h.LastTournamentEnergy = Now;
+                Refill(h.Account, ref h.TournamentEnergy, ref h.LastTournamentEnergy, MAX_EVENT_ENERGY, EVENT_REFILL_GEM);
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);
                 r.PutInt("currentTournamentEnergy", h.TournamentEnergy);
@@ -283,10 +280,7 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 UpdateEnergy(h);
-                if (h.PvpEnergy >= MAX_EVENT_ENERGY) throw new Refusal("energyFull");
-                SpendGem(h.Account, EVENT_REFILL_GEM);
-                h.PvpEnergy = MAX_EVENT_ENERGY;
-                h.LastPvpEnergy = Now;
+                Refill(h.Account, ref h.PvpEnergy, ref h.LastPvpEnergy, MAX_EVENT_ENERGY, EVENT_REFILL_GEM);
                 SFSObject r = Ok();
                 r.PutInt("currentGem", h.Account.Gem);
                 r.PutInt("currentPvpEnergy", h.PvpEnergy);

@@ -109,6 +109,15 @@ namespace GameServer
             last = energy >= max ? now : last.AddMinutes(gained * minutes);
         }
 
+        /// <summary>A pool refilled for diamonds: refused when full, then full from now.</summary>
+        internal void Refill(Account a, ref int energy, ref DateTime last, int max, int price)
+        {
+            if (energy >= max) throw new Refusal("energyFull");
+            SpendGem(a, price);
+            energy = max;
+            last = Now;
+        }
+
         internal void UpdateEnergy(Hero h)
         {
             Regen(ref h.Energy, ref h.LastEnergy, MAX_ENERGY, ENERGY_MINUTES);
