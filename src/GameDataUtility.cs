@@ -49,4 +49,34 @@ public class GameDataUtility
 		_xmlDocument.LoadXml(_xml);
 		return _xmlDocument.DocumentElement.SelectNodes(_rowName);
 	}
+
+	/// <summary>
+	/// The ids of one character's rows in a per-character table (CHARACTER @ID / _rowName @ID), in
+	/// order; none for an empty table.
+	/// </summary>
+	public static List<string> getCharacterRowIdsFromXml(string _xml, string _characterId, string _rowName)
+	{
+		List<string> ids = new List<string>();
+		if (string.IsNullOrEmpty(_xml))
+		{
+			return ids;
+		}
+		XmlDocument _xmlDocument = new XmlDocument();
+		_xmlDocument.LoadXml(_xml);
+		foreach (XmlNode character in _xmlDocument.GetElementsByTagName("CHARACTER"))
+		{
+			if (getAttributeFromXmlNode(character, "ID", string.Empty) != _characterId)
+			{
+				continue;
+			}
+			foreach (XmlNode node in character.ChildNodes)
+			{
+				if (node.Name == _rowName)
+				{
+					ids.Add(getAttributeFromXmlNode(node, "ID", string.Empty));
+				}
+			}
+		}
+		return ids;
+	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Xml;
 
 /// <summary>
 /// Reads a character's learned talents from a TALENT_LIST table (CHARACTER @ID / TALENT @ID); each
@@ -13,34 +12,16 @@ public class LearnedTalentManager : MonoBehaviour
 	public List<Talent> createListWithXml(string _xml, string characterId)
 	{
 		List<Talent> talentList = new List<Talent>();
-		if (string.IsNullOrEmpty(_xml))
+		foreach (string talentId in GameDataUtility.getCharacterRowIdsFromXml(_xml, characterId, "TALENT"))
 		{
-			return talentList;
-		}
-		if (talent_manager == null)
-		{
-			talent_manager = transform.parent.GetComponentInChildren<TalentManager>();
-		}
-		XmlDocument _xmlDocument = new XmlDocument();
-		_xmlDocument.LoadXml(_xml);
-		foreach (XmlNode character in _xmlDocument.GetElementsByTagName("CHARACTER"))
-		{
-			if (GameDataUtility.getAttributeFromXmlNode(character, "ID", string.Empty) != characterId)
+			if (talent_manager == null)
 			{
-				continue;
+				talent_manager = transform.parent.GetComponentInChildren<TalentManager>();
 			}
-			foreach (XmlNode node in character.ChildNodes)
+			Talent talent = talent_manager._list.Find(x => x._id == talentId);
+			if (talent != null)
 			{
-				if (node.Name != "TALENT")
-				{
-					continue;
-				}
-				string talentId = GameDataUtility.getAttributeFromXmlNode(node, "ID", string.Empty);
-				Talent talent = talent_manager._list.Find(x => x._id == talentId);
-				if (talent != null)
-				{
-					talentList.Add(talent);
-				}
+				talentList.Add(talent);
 			}
 		}
 		return talentList;
