@@ -252,11 +252,9 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 Inventory inv = InvById(h, p.GetLong("inventoryId"));
-                SFSObject r = Expired(inv);
+                SFSObject r = Expired(h, inv);
                 if (r != null)
                 {
-                    h.Inventory.Remove(inv);
-                    inv.setAmount(0);
                     r.PutClass("changedInventory", inv);
                     return r;
                 }
@@ -364,10 +362,13 @@ namespace GameServer
         }
 
         /// <summary>The itemExpired refusal for an entry past its expiry date, or null.</summary>
-        internal SFSObject Expired(Inventory inv)
+        /// <summary>An expired item leaves the inventory (its amount 0) and the reply refuses; null while it lasts.</summary>
+        internal SFSObject Expired(Hero h, Inventory inv)
         {
             DateTime expiry;
             if (string.IsNullOrEmpty(inv.getExpiryDate()) || !DateTime.TryParse(inv.getExpiryDate(), out expiry) || expiry > Now) return null;
+            h.Inventory.Remove(inv);
+            inv.setAmount(0);
             return Fail("itemExpired");
         }
 

@@ -48,11 +48,8 @@ namespace GameServer
 
         private SFSObject ExpiredList(Hero h, Inventory inv)
         {
-            SFSObject r = Expired(inv);
-            if (r == null) return null;
-            h.Inventory.Remove(inv);
-            inv.setAmount(0);
-            r.PutSFSArray("changedInventoryList", Array(new[] { inv }));
+            SFSObject r = Expired(h, inv);
+            if (r != null) r.PutSFSArray("changedInventoryList", Array(new[] { inv }));
             return r;
         }
 
@@ -288,11 +285,9 @@ namespace GameServer
             {
                 Hero h = Me(s, p);
                 Inventory inv = InvById(h, p.GetInt("invId"));
-                SFSObject r = Expired(inv);
+                SFSObject r = Expired(h, inv);
                 if (r != null)
                 {
-                    h.Inventory.Remove(inv);
-                    inv.setAmount(0);
                     r.PutClass("changedInventory", inv);
                     return r;
                 }
