@@ -549,10 +549,7 @@ namespace Tests
             server = GameStart.Boot(false);
             ScenePopup();
             server.Accounts.Add(new GameServer.Account { Id = 99, Name = "hero42" });
-            Login_Extra login = Make<Login_Extra>("Login_Popup");
-            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
-            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
-            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            Login_Extra login = LoginPopup();
             Engine.Step();
             login.registerUsernameInput.value = "hero42";
             login.registerPasswordInput.value = "secret42";
@@ -572,11 +569,8 @@ namespace Tests
             server = GameStart.Boot(false);
             ScenePopup();
             server.Accounts.Add(new GameServer.Account { Id = 99, Name = "hero42" });
-            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            Login_Extra login = LoginPopup();
             login.forgetUsernameInput = Make<UIInput>("Login_Popup/Forget/Username");
-            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
-            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
-            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
             Engine.Step();
             login.forgetUsernameInput.value = "hero42";
             login.OnClickForgetPassword();

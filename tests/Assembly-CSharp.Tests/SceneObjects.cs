@@ -37,6 +37,16 @@ namespace Tests
             return child.AddComponent<T>();
         }
 
+        /// <summary>The Menu scene's login popup with its register form.</summary>
+        public static Login_Extra LoginPopup()
+        {
+            Login_Extra login = Make<Login_Extra>("Login_Popup");
+            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
+            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
+            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            return login;
+        }
+
         public static string Scene()
         {
             return SceneManager.GetActiveScene().name;

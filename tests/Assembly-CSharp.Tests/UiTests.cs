@@ -144,10 +144,7 @@ namespace Tests
         public void RegisteringFromTheLoginPopupLogsTheNewAccountIn()
         {
             Connect();
-            Login_Extra login = Make<Login_Extra>("Login_Popup");
-            login.registerUsernameInput = Make<UIInput>("Login_Popup/Register/Username");
-            login.registerPasswordInput = Make<UIInput>("Login_Popup/Register/Password");
-            login.registerEmailInput = Make<UIInput>("Login_Popup/Register/Email");
+            Login_Extra login = LoginPopup();
             Engine.Step();
             login.registerUsernameInput.value = "hero42";
             login.registerPasswordInput.value = "secret42";
