@@ -2,7 +2,6 @@
 // projects world points to the screen with the real perspective maths. Also the screen, quality
 // and device settings (kept as set) and input (nothing is pressed).
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {

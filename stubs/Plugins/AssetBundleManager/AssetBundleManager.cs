@@ -4,7 +4,6 @@
 // scene of that name. Operations are IEnumerators a coroutine can wait on.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
