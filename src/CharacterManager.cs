@@ -258,6 +258,23 @@ public class CharacterManager : MonoBehaviour
 		_playerList.Add(NewPlayerCharacter(characterId));
 	}
 
+	/// <summary>
+	/// CLIENT mode: a character made in the camp starts as the Character table's rows do (their
+	/// level, gold, energy, slots and status), under the next id, wearing the first weapon of its job.
+	/// </summary>
+	public void createAndAddPlayerCharacterToListWithJob(string name, string gender, string job)
+	{
+		XmlDocument table = new XmlDocument();
+		table.LoadXml(transform.parent.GetComponent<Load_Resource_Manager>().Get_XmlValue("Load_Resource_Character"));
+		XmlElement row = (XmlElement)table.GetElementsByTagName("CHARACTER")[0];
+		row.SetAttribute("ID", (_playerList.Select(x => int.Parse(x._id)).DefaultIfEmpty().Max() + 1).ToString());
+		row.SetAttribute("NAME", name);
+		row.SetAttribute("GENDER", gender);
+		row.SetAttribute("JOB", job);
+		row.InnerXml = row["STATUS"].OuterXml + "<EQUIP_LIST><ITEM ID=\"" + Manager<ItemManager>()._list.Find(x => x._type == "weapon" && x._subType == job)._id + "\" /></EQUIP_LIST>";
+		_playerList.AddRange(createPlayerCharacterListWithXml(row.OuterXml));
+	}
+
 	public void removePlayerCharacterWithCharacterId(string characterId)
 	{
 		_playerList.RemoveAll(x => x._id == characterId);

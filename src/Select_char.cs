@@ -202,7 +202,8 @@ public class Select_char : MonoBehaviour
 
     void CreateCharacter()
     {
-        
+        character_manager.createAndAddPlayerCharacterToListWithJob(Player_Name.text, Manager.GET_SexString(), Manager.GET_JobString());
+        character_manager.characterIndex = character_manager.GetCharacterAmount() - 1;
     }
 
     void SelectCharacterData(int index)

@@ -19,9 +19,9 @@ namespace Tests
         }
 
         /// <summary>Boots to Menu and logs in as a guest from the login popup; the game goes on to Class_select.</summary>
-        private Login_Extra BootAndLogin()
+        private Login_Extra BootAndLogin(bool clientMode = false)
         {
-            server = GameStart.Boot(false);
+            server = GameStart.Boot(clientMode);
             ScenePopup();
             Login_Extra login = Make<Login_Extra>("Login_Popup");
             Engine.Step();
@@ -476,6 +476,34 @@ namespace Tests
             Assert.Equal("Empty_Slot" + owned, camp.Get_SlotList()[owned - 1].name);
         }
     
+        [Fact]
+        public void OfflineCharactersCreatedInTheCampFillTheSlotsAndPlayHome()
+        {
+            BootAndLogin(true);
+            HomeCameraController camp = ClassSelect();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            Assert.Empty(characters._playerList);
+
+            foreach ((string name, int job) in new[] { ("Aria", 2), ("Bran", 1) })
+            {
+                Create(camp, name, job, 2);
+                // the camp is loaded again, with the new character in its slot
+                Assert.True(Engine.RunUntil(() => GameObject.Find("MainCamera") == null, 300));
+                camp = ClassSelect();
+            }
+            Assert.Equal(new[] { "Character1", "Character2", "Empty_Slot3", "Lock_Slot4" }, camp.Get_SlotList().ConvertAll(x => x.name));
+            camp.Get_SlotList()[1].SendMessage("OnClick");
+            Assert.Equal("LV 1 Bran", GameObject.Find("Select_Character_Panel/Name_Button/Label").GetComponent<UILabel>().text);
+            GameObject.Find("Select_Character_Panel/Play_Button").SendMessage("OnClick");
+
+            Assert.True(Engine.RunUntil(() => camp.finishTranToHome, 300));
+            PlayerCharacter bran = characters.GetCurrentPlayerCharacter();
+            Assert.Equal("warrior", bran._job);
+            Assert.Equal("female", bran._gender);
+            Assert.Equal("1000100", characters.Get_EquipmentInvItemofCurrentCharacter("weapon")._item_id);
+            Assert.Equal("500", bran._status._hp);
+        }
+
         [Fact]
         public void TheUpdateBarShowsTheCheckTheDownloadAndTheExtractionInTurn()
         {
