@@ -768,6 +768,7 @@ public class CharacterManager : MonoBehaviour
 	private void editInventoryList(PlayerCharacter character, ArrayList inventoryList, bool isReplace, InventoryManager.InventoryType type)
 	{
 		List<InventoryItem> newList = Manager<InventoryManager>().createListWithInventoryListData(inventoryList, type);
+		newList.ForEach(x => x.transform.parent = transform);
 		if (isReplace)
 		{
 			Get_InventoryList(character, type).Clear();
@@ -818,6 +819,7 @@ public class CharacterManager : MonoBehaviour
 			}
 			inventoryItem = inventoryItem == null ? inventory_manager.createWithInventoryData(inventory)
 				: inventory_manager.editInventoryWithInventoryData(inventoryItem, inventory);
+			inventoryItem.transform.parent = transform;
 			Get_InventoryList(character, inventory_manager.CheckInventoryType(inventory)).Add(inventoryItem);
 		}
 	}

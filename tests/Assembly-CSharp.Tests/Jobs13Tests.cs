@@ -107,23 +107,40 @@ namespace Tests
             return GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().messageLabel.text;
         }
 
-        [Fact]
-        public void ExpandTheInventoryUntilTheGemsRunOutAndDiscardAnItem()
+        /// <summary>The Status scene, entered from home, with its message popup and its inventory panel: the slot count,
+        /// the gem tab, the delete warning and the item detail panel.</summary>
+        private static All_Inventory_Controller InventoryPanel()
         {
-            Start();
-            Give(6000100);
-            // The Status scene's inventory panel with its slot count and gem tab.
+            GameSceneUtility.LoadScene("Status");
+            Popup();
             All_Inventory_Controller panel = Make<All_Inventory_Controller>(new GameObject("UI Root").transform, "Camera/All_Inventory");
             panel.inventoryMaxSlot = Make<UILabel>(panel.transform, "MaxSlot");
             panel.inventoryGrid = Make<UIGrid>(panel.transform, "Panel/Grid");
             panel.inventoryPanel = Make<UIPanel>(panel.transform, "Panel");
             panel.backupList = Make<Transform>(panel.transform, "BackupList");
             panel.diamondAmount = Make<ShowMoneyAndDiamond>(panel.transform, "Diamond_Tab");
-            UILabel gems = Make<UILabel>(panel.diamondAmount.transform, "Label");
+            Make<UILabel>(panel.diamondAmount.transform, "Label");
+            panel.Warning_Panel = Make<Transform>(panel.transform, "Warning_Panel").gameObject;
+            panel.Warning_Message = Make<UILabel>(panel.transform, "Warning_Panel/Message");
+            panel.inventoryDetailPanel = Make<ItemDetail_Setting>(panel.transform, "Detail");
+            panel.inventoryDetailPanel.tweenPosition = Make<TweenPosition>(panel.transform, "Detail");
             panel.AddItemFromInventoryToGrid();
+            return panel;
+        }
+
+        [Fact]
+        public void ExpandTheInventoryUntilTheGemsRunOutAndDiscardAnItem()
+        {
+            Start();
+            Give(6000100);
+            All_Inventory_Controller panel = InventoryPanel();
+            UILabel gems = panel.diamondAmount.transform.Find("Label").GetComponent<UILabel>();
             Assert.Equal("1/30", panel.inventoryMaxSlot.text);
 
-            GameStart.Service<InventorySystem_Service>().sendDropItem(hero.Id, "9000", "1");
+            // the item's detail panel, its delete button and the warning's confirm
+            panel.inventoryDetailPanel.selectedItem = Me._inventoryItemList[0];
+            panel.WarningRemoveItem(panel.inventoryDetailPanel);
+            panel.RemoveItemFromInventory();
             Run();
             Assert.Equal("0/30", panel.inventoryMaxSlot.text);
             Assert.DoesNotContain(hero.Inventory, i => i.getItemId() == 6000100);
@@ -144,8 +161,10 @@ namespace Tests
         {
             Start();
             Give(7000100);
+            All_Inventory_Controller inventoryPanel = InventoryPanel();
             GameObject panel = new GameObject("Storage");
             All_Storage_Controller storage = panel.AddComponent<All_Storage_Controller>();
+            storage.all_inventory_controller = inventoryPanel;
             storage.storageGrid = new GameObject("Grid").AddComponent<UIGrid>();
             storage.storagePanel = new GameObject("Panel").AddComponent<UIPanel>();
             storage.storageMaxSlot = new GameObject("MaxSlot").AddComponent<UILabel>();
@@ -160,13 +179,12 @@ namespace Tests
             Assert.Equal("0/35", storage.storageMaxSlot.text);
             Assert.Equal("30", storage.diamondAmount.transform.Find("Label").GetComponent<UILabel>().text);
 
-            InventorySystem_Service inventory = GameStart.Service<InventorySystem_Service>();
-            inventory.sendMoveItemFromInvenotryToStorage(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+            storage.MoveItemFromInventoryToStorage(Me._inventoryItemList.Find(i => i._item_id == "7000100"), inventoryPanel.inventoryDetailPanel);
             Run();
             UserData user = GameStart.Manager<UserDataManager>().GetCurrentUserData();
             Assert.Equal(7000100, Assert.Single(user._storageList).getItemId());
             Assert.DoesNotContain(Me._inventoryItemList, i => i._item_id == "7000100");
-            inventory.sendMoveitemFromStorageToInventory(new List<InventoryAmount> { new InventoryAmount(user._storageList[0].getStorageId(), 1) });
+            storage.MoveItemFromStorageToInventory(user._storageList[0], inventoryPanel.inventoryDetailPanel);
             Run();
             Assert.Empty(user._storageList);
             Assert.Contains(Me._inventoryItemList, i => i._item_id == "7000100");
