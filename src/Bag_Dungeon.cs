@@ -263,8 +263,8 @@ public class Bag_Dungeon : MonoBehaviour {
 			valueAutoPotion = int.Parse( PlayerPrefs.GetString ("autopotion_hp_value"));
 		}
 		Debug.Log (valueAutoPotion);
-		// Only the exact string "OFF" disables auto potion; an unset key leaves it on.
-		if (PlayerPrefs.GetString ("autopotion") == "OFF") {
+		// Only "off", as the options store it, disables auto potion; an unset key leaves it on.
+		if (PlayerPrefs.GetString ("autopotion") == "off") {
 			return result;
 		}
 		if ( int.Parse ( character_manager.GetCurrentPlayerCharacter()._currentHitpoint ) < (( valueAutoPotion / 100f) * int.Parse ( character_manager.GetCurrentPlayerCharacter()._status._hp )) ) {

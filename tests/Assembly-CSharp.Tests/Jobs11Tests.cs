@@ -221,7 +221,7 @@ namespace Tests
         }
     
         /// <summary>The option panel of the home lobby: every object its inspector fields name, made under it.</summary>
-        private static Option_Controller Options()
+        internal static Option_Controller Options()
         {
             GameObject panel = new GameObject("Option_Panel");
             Option_Controller options = panel.AddComponent<Option_Controller>();

@@ -1467,6 +1467,32 @@ namespace Tests
         }
     
 
+        [Theory]
+        [InlineData("Auto_Potion_01", 1)]
+        [InlineData("Auto_Potion_02", 0)]
+        public void AutoPlayOnTheBoardDrinksAPotionBelowTheThresholdOnlyWithAutoPotionOn(string option, int potionsLeft)
+        {
+            CharacterManager characters = BootWithCharacter();
+            // the home's options: auto potion off (01) or on (02)
+            Jobs11Tests.Options().PressButton(new GameObject(option));
+            Player_Moving player = InDungeonWith(characters, true, 6000100);
+            Bag(player);
+            player.goButton = GameObject.Find("GO_Button").GetComponent<GO_Button>();
+            characters.GetCurrentPlayerCharacter()._tutorialProgress = "1200";
+            Auto_Battle_Button button = AutoButton();
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null && button.autoButton.alpha == 0.5f, 200));
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.Hp = 10;
+            characters.GetCurrentPlayerCharacter()._currentHitpoint = "10";
+
+            button.gameObject.SendMessage("OnClick");
+
+            // the board loop's potion step comes before its walk: the potion is drunk on the server or the walk starts
+            System.Func<int> potions = () => hero.Inventory.Where(i => i.getItemId() == 6000100).Sum(i => i.getAmount());
+            Assert.True(Engine.RunUntil(() => potions() == 0 || GameStart.Service<DungeonSystem_Service>().Get_Moving(), 600));
+            Assert.Equal(potionsLeft, potions());
+        }
+
         /// <summary>Enters stage 1010100 with the Dungeon scene's board; the server gives the character these items
         /// (a stack of one each; in the bag when equipped), fetched by the game's inventory request once in the dungeon.</summary>
         private Player_Moving InDungeonWith(CharacterManager characters, bool equipped, params int[] itemIds)
