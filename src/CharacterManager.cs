@@ -825,9 +825,6 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An item used from the dungeon bag: its remaining amount is set, and it leaves the bag at 0.
-	/// </summary>
-	/// <summary>
 	/// remainingAmount is what the server has left of the item in all: the amount used comes off the
 	/// item's stacks in order, and an emptied stack leaves its list.
 	/// </summary>

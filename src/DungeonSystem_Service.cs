@@ -659,8 +659,9 @@ public class DungeonSystem_Service : MonoBehaviour {
     {
         string dungeonId = newDungeonId + "";
         Dungeon dungeon = dungeon_manager._list.Find(x => x._id == dungeonId);
-        // A missing dungeon id adds nothing.
-        if (dungeon != null)
+        // This is Unity's implicit bool on a UnityEngine.Object. It is false for null and for
+        // destroyed objects, so a missing dungeon id adds nothing.
+        if (dungeon)
         {
             ArrayList stageGroupList = new ArrayList();
             foreach (Stage stage in dungeon._stage_list)
