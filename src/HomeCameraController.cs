@@ -144,6 +144,22 @@ public class HomeCameraController : MonoBehaviour {
 		if (IsServerMode() && GameTimeUtility.WantGetDailyLogin()) {
 			CreateDailyLogin();
 		}
+		if (IsServerMode()) {
+			CreateEvent();
+		}
+		GameObject home = GameObject.Find("UI_Root/Camera/Anchor/Home_Panel");
+		foreach (ShowMoneyAndDiamond tab in home.GetComponentsInChildren<ShowMoneyAndDiamond>()) {
+			tab.SetValue();
+		}
+		if (PlayerPrefs.GetString("NoticeBoardCloseDate") != System.DateTime.Now.ToShortDateString()) {
+			home.GetComponentInChildren<NoticeBannerController>(true).gameObject.SetActive(true);
+		}
+	}
+
+	public void CreateEvent () {
+		Event_Controller event_controller = GameObject.Find("UI_Root/Camera/Anchor/Home_Panel").GetComponentInChildren<Event_Controller>();
+		event_controller.Get_EventList();
+		event_controller.GetEventShop();
 	}
 
 	public void CreateDailyLogin () {

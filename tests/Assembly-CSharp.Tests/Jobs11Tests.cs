@@ -350,6 +350,39 @@ namespace Tests
         }
 
         [Fact]
+        public void ReachingHomeFetchesTheRunningEventsAndTheirShopsOpensTheNoticeBoardAndFillsTheTabs()
+        {
+            HomeCameraController camp = CampWithCharacter();
+            server.EndEvent(4);
+            Event_Controller events = EventHome();
+            AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopbanner_prefab_bundle", "Event_Button_4", typeof(GameObject)).GetAsset<GameObject>().AddComponent<EventShop_Button>();
+            GameObject board = Make<Transform>("UI_Root/Camera/Anchor/Home_Panel/Notice_Board").gameObject;
+            board.SetActive(false);
+            NoticeBannerController notices = board.AddComponent<NoticeBannerController>();
+            ShowMoneyAndDiamond gold = Tab("Money_Tab", 1), diamonds = Tab("Diamond_Tab", 0), energy = Tab("Energy_Tab", 2);
+
+            Home(camp);
+            Assert.Equal(new[] { "500", "50", "30/30" }, new[] { Text(gold), Text(diamonds), Text(energy) });
+            Assert.True(board.activeSelf);
+            // The running events unlock their buttons, the ended one stays locked, and the open event shop comes up as a banner.
+            Assert.True(Engine.RunUntil(() => events.eventShopParent.transform.parent.parent.gameObject.activeSelf, 300));
+            Assert.True(events.CheckFinishGetEvent());
+            Assert.False(events.pvpEvent.lockObject.activeSelf);
+            Assert.False(events.towerEvent.lockObject.activeSelf);
+            Assert.False(events.dungeonEvent.lockObject.activeSelf);
+            Assert.True(events.immortalEvent.lockObject.activeSelf);
+            Assert.Equal(3, GameStart.Manager<CharacterManager>().GetCurrentPlayerCharacter()._currentGameEventList.Count);
+            Assert.NotNull(events.eventShopParent.transform.Find("Event_Button_4").GetComponent<EventShop_Button>());
+
+            // Hidden for today and closed, the board stays shut when home is reached again.
+            notices.CloseAllDay();
+            board.SetActive(false);
+            camp.TransitionToCampFromHome();
+            Home(camp);
+            Assert.False(board.activeSelf);
+        }
+
+        [Fact]
         public void EnergyTabCountsDownToTheNextPointAndRefillsWithDiamonds()
         {
             HomeCameraController camp = CampWithCharacter();

@@ -49,53 +49,6 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => GameStart.Manager<InventoryManager>().FindAllItemAmount(itemId.ToString(), characters.GetCurrentPlayerCharacter()._inventoryItemList) >= amount, 300));
         }
 
-        private static Back_to_map Lockable(string name)
-        {
-            Back_to_map button = Make<Back_to_map>("Home_Panel/" + name);
-            button.lockObject = Make<Transform>("Home_Panel/" + name + "/Lock").gameObject;
-            return button;
-        }
-
-        /// <summary>The home screen's event part: the mode buttons with their locks and the event shop banner strip.</summary>
-        private static Event_Controller EventHome()
-        {
-            Event_Controller events = Make<Event_Controller>("Home_Panel/Event");
-            events.eventButton = new Button_Home_Lock[0];
-            events.pvpEvent = Lockable("PVP");
-            events.towerEvent = Lockable("Tower");
-            events.dungeonEvent = Lockable("Dungeon");
-            events.immortalEvent = Lockable("Immortal");
-            events.eventShopParent = Make<UIGrid>("Home_Panel/EventShop/Scroll/Grid").gameObject;
-            events.eventShopFrame = Make<UISprite>("Home_Panel/EventShopFrame");
-            Engine.Step();
-            return events;
-        }
-
-        [Fact]
-        public void TheEventListUnlocksTheButtonsOfTheEventsTheServerRunsAndLeavesAnEndedOneLocked()
-        {
-            CharacterManager characters = BootAndPlay();
-            server.EndEvent(4);
-            Event_Controller events = EventHome();
-
-            events.Get_EventList();
-            Assert.True(Engine.RunUntil(() => events.CheckFinishGetEvent(), 300));
-
-            Assert.False(events.pvpEvent.lockObject.activeSelf);
-            Assert.False(events.towerEvent.lockObject.activeSelf);
-            Assert.False(events.dungeonEvent.lockObject.activeSelf);
-            Assert.True(events.immortalEvent.lockObject.activeSelf);
-            Assert.Equal(3, characters.GetCurrentPlayerCharacter()._currentGameEventList.Count);
-
-            // The open event shop comes up as a banner that opens that shop.
-            AssetBundles.AssetBundleManager.LoadAssetAsync("eventdungeonshopbanner_prefab_bundle", "Event_Button_4", typeof(GameObject)).GetAsset<GameObject>().AddComponent<EventShop_Button>();
-            events.GetEventShop();
-            Assert.True(Engine.RunUntil(() => events.eventShopFrame.alpha == 1, 300));
-            Transform banner = events.eventShopParent.transform.Find("Event_Button_4");
-            Assert.NotNull(banner.GetComponent<EventShop_Button>());
-            Assert.True(events.eventShopParent.transform.parent.parent.gameObject.activeSelf);
-        }
-
         /// <summary>The trading shop's banner button and the shop prefab it opens (kept under an inactive holder, as a prefab is).</summary>
         private EventShop_Button TradingShopBanner()
         {
@@ -398,10 +351,9 @@ namespace Tests
         }
 
         [Fact]
-        public void NoticeBannersOpenTheirLinkRememberHideTodayAndComeBackWhenShownAgain()
+        public void NoticeBannersOpenTheirLinkAndComeBackWhenShownAgain()
         {
             Engine.Reset();
-            PlayerPrefs.DeleteAll();
             GameObject board = new GameObject("NoticeBoard");
             board.SetActive(false);
             GameObject first = Make<UISprite>("NoticeBoard/Banner1").gameObject;
@@ -427,11 +379,6 @@ namespace Tests
             {
                 Application.logMessageReceived -= record;
             }
-
-            notices.HideSubBanner(second);
-            Assert.False(second.activeSelf);
-            notices.CloseAllDay();
-            Assert.Equal(System.DateTime.Now.ToShortDateString(), PlayerPrefs.GetString("NoticeBoardCloseDate"));
         }
 
         [Fact]

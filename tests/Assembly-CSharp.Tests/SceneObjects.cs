@@ -37,6 +37,28 @@ namespace Tests
             return child.AddComponent<T>();
         }
 
+        private static Back_to_map Lockable(string name)
+        {
+            Back_to_map button = Make<Back_to_map>("UI_Root/Camera/Anchor/Home_Panel/" + name);
+            button.lockObject = Make<Transform>("UI_Root/Camera/Anchor/Home_Panel/" + name + "/Lock").gameObject;
+            return button;
+        }
+
+        /// <summary>The home lobby's event part: the mode buttons with their locks and the event shop banner strip.</summary>
+        public static Event_Controller EventHome()
+        {
+            Event_Controller events = Make<Event_Controller>("UI_Root/Camera/Anchor/Home_Panel/Event");
+            events.eventButton = new Button_Home_Lock[0];
+            events.pvpEvent = Lockable("PVP");
+            events.towerEvent = Lockable("Tower");
+            events.dungeonEvent = Lockable("Dungeon");
+            events.immortalEvent = Lockable("Immortal");
+            events.eventShopParent = Make<UIGrid>("UI_Root/Camera/Anchor/Home_Panel/EventShop/Scroll/Grid").gameObject;
+            events.eventShopFrame = Make<UISprite>("UI_Root/Camera/Anchor/Home_Panel/EventShopFrame");
+            Engine.Step();
+            return events;
+        }
+
         /// <summary>The Menu scene's login popup with its register form.</summary>
         public static Login_Extra LoginPopup()
         {
