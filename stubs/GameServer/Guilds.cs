@@ -11,7 +11,7 @@ namespace GameServer
 {
     public partial class GameServer
     {
-        public const int GUILD_GEM = 100;
+        public const int GUILD_GEM = 300; // Guild_Controller.USECREATEGUILDDIAMONDS
         public const int EMBLEM_GEM = 50;
         public const int GUILD_MEMBERS = 30;
         public const int GUILD_BOSS_TIER_SCORE = 1000;

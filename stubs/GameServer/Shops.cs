@@ -212,7 +212,8 @@ namespace GameServer
                     if (expired != null) return expired;
                     if (inv.isEquipStatus()) throw new Refusal(Content.ItemType(inv.getItemId()) == "sphere" ? "equipSphere" : "equipItem");
                     Row item = Content.Item(inv.getItemId());
-                    int price = item == null ? 0 : item.Int("SELL_PRICE", item.Int("GOLD_PRICE") / 2);
+                    // what the sell popups show: a quarter of the gold price, rounded away from zero
+                    int price = item == null ? 0 : (int)Math.Round(item.Int("GOLD_PRICE") * 0.25, MidpointRounding.AwayFromZero);
                     changed.Add(Take(h, inv, m.getAmount()));
                     h.Gold += price * m.getAmount();
                 }

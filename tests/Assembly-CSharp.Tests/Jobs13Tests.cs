@@ -248,16 +248,17 @@ namespace Tests
             Assert.Contains(shop.GetCurrentShopItemList(), x => x.getItemId() == 6000100);
             shop.sendSellItem(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
             Run();
-            Assert.Equal("900", Me._gold);
+            // a quarter of the greatsword's 800 gold, as the sell popups show
+            Assert.Equal("700", Me._gold);
             Assert.Empty(Me._inventoryItemList);
             shop.sendBuyItem(new List<ItemAmount> { new ItemAmount(1000200, 10) }, 0);
             Run();
-            Assert.Equal("900", Me._gold);
+            Assert.Equal("700", Me._gold);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGold"), PopupText());
             shop.sendBuyItem(One(1000200), 0);
             Run();
             Assert.True(shop.Get_FinishBuyItem());
-            Assert.Equal("800", Me._gold);
+            Assert.Equal("600", Me._gold);
             Assert.Contains(Me._inventoryItemList, x => x._item_id == "1000200");
         }
 

@@ -325,6 +325,14 @@ namespace Tests
             Assert.Equal("Plutus_Daily02", Make<UISprite>(path + "/Item_List_day_02/Sprite").spriteName);
             Assert.Contains(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList, g => g.getGem() == 10 && g.getItemId() == 6000100);
             Assert.Equal(1, account.PlutusDayCount);
+
+            // Every later day of the fourteen shows its gifts when tapped.
+            for (int day = 3; day <= 14; day++)
+            {
+                Make<UIButton>(path + "/Item_List_day_" + day.ToString("00")).gameObject.SendMessage("OnClick");
+                Assert.EndsWith(day < 14 ? " x500" : " x30", GameObject.Find(path + "/Reward_Panel/RewardSlot0-" + (day < 14 ? "gold" : "gem") + "/Label").GetComponent<UILabel>().text);
+            }
+            Assert.NotNull(GameObject.Find(path + "/Reward_Panel/RewardSlot1-9000100"));
         }
     
         private Hero MyHero
@@ -617,7 +625,7 @@ namespace Tests
         {
             Play();
             Hero borin = Other("Borin");
-            MyAccount.Gem = 150;
+            MyAccount.Gem = 350;
             GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
             // No Guild scene is built: the service keeps what its results change (its controller calls fail unseen).
             UserDataManager users = GameStart.Manager<UserDataManager>();
@@ -691,7 +699,7 @@ namespace Tests
             Assert.Equal("Borin", chat.Get_ChatList(channel)[1].getGuildCharacter().getBriefCharacter().getName());
 
             // A guild of two: what one member says reaches the other, shown on the badge while another channel shows.
-            MyAccount.Gem = 100;
+            MyAccount.Gem = 300;
             GuildSystem_Service guild = GameStart.Service<GuildSystem_Service>();
             guild.sendCreateGuild("Knights", new GuildEmblem());
             Until(() => Me._guild != null);
@@ -791,7 +799,7 @@ namespace Tests
             Until(() => Popup.isShow);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notInGuild"), Popup.GetMessage());
 
-            MyAccount.Gem = 100;
+            MyAccount.Gem = 300;
             GameStart.Service<GuildSystem_Service>().sendCreateGuild("Knights", new GuildEmblem());
             Until(() => Me._guild != null);
             dungeons.sendEnterGuildBossStage();
@@ -809,7 +817,7 @@ namespace Tests
         public void TheGuildBossRaidEndsWithItsDamageAddedToTheMemberAndTheGuildScoreAndReturnsToTheGuild()
         {
             Play();
-            MyAccount.Gem = 100;
+            MyAccount.Gem = 300;
             GameStart.Service<GuildSystem_Service>().sendCreateGuild("Knights", new GuildEmblem());
             Until(() => Me._guild != null);
             GameStart.Service<DungeonSystem_Service>().sendEnterGuildBossStage();
@@ -915,7 +923,7 @@ namespace Tests
         {
             Play();
             Hero borin = Other("Borin");
-            MyAccount.Gem = 150;
+            MyAccount.Gem = 350;
             Emblem_Setting_Controller emblem = EmblemPanel("UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel");
             Engine.Step();
             emblem.SettingCreateEmblem();
@@ -1038,7 +1046,7 @@ namespace Tests
             Hero cara = Other("Cara");
             foreach (Hero master in new[] { borin, cara })
             {
-                master.Account.Gem = 100;
+                master.Account.Gem = 300;
                 SFSObject found = SFSObject.NewInstance();
                 found.PutInt("characterId", master.Id);
                 found.PutUtfString("guildName", master == borin ? "Knights" : "Ravens");

@@ -121,7 +121,7 @@ namespace Tests
             Assert.True(shops.CheckHaveItemListInMaterialShop(new List<ItemAmount> { new ItemAmount(7000100, 3), new ItemAmount(8000100, 1) }));
             Assert.False(shops.CheckHaveItemListInMaterialShop(new List<ItemAmount> { new ItemAmount(1000100, 1) }));
             ItemPack monthly = M<ItemPackManager>(system).SelectItemPackByIdAndPosition("301", "Home");
-            Assert.Equal(3, monthly._itemInPackList.Count);
+            Assert.Equal(14, monthly._itemInPackList.Count);
             Assert.Null(M<ItemPackManager>(system).SelectItemPackByIdAndPosition("301", "Gold"));
         }
 
