@@ -230,51 +230,170 @@ namespace Tests
             Assert.DoesNotContain(22011, hero.Skills.Keys);
         }
 
-        private static List<ItemAmount> One(int itemId)
+        /// <summary>The row prefab the town screens' lists are filled with (a blank placeholder here), given its parts.</summary>
+        private static void TownRow(string path)
         {
-            return new List<ItemAmount> { new ItemAmount(itemId, 1) };
+            GameObject row = (GameObject)Resources.Load(path, typeof(GameObject));
+            if (row.GetComponent<Craft_Controller_Item>() == null)
+            {
+                row.AddComponent<Craft_Controller_Item>();
+                foreach (string part in new[] { "ItemFrame", "ItemSprite", "GoldIcon", "ItemTypeIcon" }) Child<UISprite>(row, part);
+                foreach (string part in new[] { "ItemName", "Desc", "Amount", "Notice", "GoldIcon/price" }) Make<UILabel>(row.transform, part);
+            }
+        }
+
+        /// <summary>An item detail panel with the parts ItemDetail_Setting reads: header, stats, price and its button.</summary>
+        private static ItemDetail_Setting DetailPanel(Transform camera, string name, ItemDetail_Setting.PanelType type)
+        {
+            ItemDetail_Setting panel = Make<ItemDetail_Setting>(camera, name);
+            panel.panelType = type;
+            panel.gameObject.AddComponent<TweenPosition>();
+            foreach (string sprite in new[] { "Header/Item_Frame", "Header/Item_Frame/Item_Icon", "Header/Class_Icon", "Header/Icon_Stat_01", "Header/Icon_Stat_02" }) Make<UISprite>(panel.transform, sprite);
+            foreach (string label in new[] { "Header/ItemName", "Header/Item_Frame/Item_Level", "Header/Item_Frame/Item_Refine", "Header/Item_Description", "Cost_Frame/Label", "Button_OK/Label", "Quantity_Frame/Label" }) Make<UILabel>(panel.transform, label);
+            for (int i = 1; i <= 5; i++)
+            {
+                foreach (string label in new[] { "Header/Stat_Label_0", "Header/Stat_Value_0", "Special_Ability/Special_Stat_Label_0", "Special_Ability/Special_Stat_Value_0" }) Make<UILabel>(panel.transform, label + i);
+                if (i <= 3) Make<SetRenderQueue>(panel.transform, "Header/Item_Frame/FrameEffectList/FrameEffect" + i);
+            }
+            return panel;
+        }
+
+        private static string Text(Component panel, string path)
+        {
+            return panel.transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        /// <summary>A town screen (a shop, the blacksmith or alchemy) after the game's scene change into it: the canvas with the item
+        /// atlas, message popup, currency tabs, NPC and fade, the item list with its row prefab, and the equipment and misc detail panels.</summary>
+        private static Transform TownScreen(string scene, ItemDetail_Setting.PanelType detail)
+        {
+            GameSceneUtility.LoadScene(scene);
+            Engine.Step();
+            Transform camera = Make<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
+            camera.gameObject.AddComponent<Camera>();
+            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Make<UILabel>(camera, label);
+            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Indication_Flag" }) Make<UIButton>(camera, button);
+            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade" }) Make<UISprite>(camera, sprite);
+            Make<PopupPanel_Setting>(camera, "Message_Popup_Panel");
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
+            Make<Transform>(camera, "Item_Panel/BackupList");
+            Make<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
+            Make<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
+            DetailPanel(camera, "Inventory_Equipment_Detail_Panel", detail);
+            DetailPanel(camera, "Inventory_Misc_Detail_Panel", detail).itemType = ItemDetail_Setting.ItemType.Other;
+            TownRow("Prefabs/Craft/Town_Craft_UI_Row");
+            return camera;
+        }
+
+        /// <summary>A shop scene in its mode, with its BUY/SELL toggle, time left and home badges, run until its list shows.</summary>
+        private static Shop_Controller ShopScene(string scene, Shop_Controller.ShopMode mode, ItemDetail_Setting.PanelType detail)
+        {
+            Transform camera = TownScreen(scene, detail);
+            camera.gameObject.AddComponent<Shop_Manager>();
+            Make<UILabel>(camera, "Top_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>(camera, "Top_Panel/Money_Tab").type = 1;
+            Make<Transform>(camera, "Item_Panel/ItemList/Cover");
+            new GameObject("Model_Spot");
+            TownRow("Prefabs/UI/CostumeItemSlot");
+            Craft_Controller_Selector toggle = Make<Craft_Controller_Selector>(camera, "UI_Panel/Button_BUY");
+            toggle.craft_page = Craft_Controller_Selector.Craft_Page.Shop;
+            toggle.craft_select = Craft_Controller_Selector.Craft_Select.BUY;
+            Shop_Controller shop = camera.gameObject.AddComponent<Shop_Controller>();
+            shop.shopMode = mode;
+            shop.pvpShopTimer = Make<Global_Timer>(camera, "Timer");
+            shop.pvpShopTimer.timeLabel = Make<UILabel>(camera, "Timer/Label");
+            shop.eventButton = new Button_Home_Lock[0];
+            shop.equipmentDetailPanel = DetailPanel(camera, "Equipment_Detail_Panel", detail);
+            shop.statusNoticeLabel = Make<UILabel>(camera, "Status/Label");
+            shop.townshopNotice = Make<UILabel>(camera, "Town/Label");
+            shop.blacksmithNotice = Make<UILabel>(camera, "Smith/Label");
+            shop.itemshopNotice = Make<UILabel>(camera, "Shop/Label");
+            Assert.True(Engine.RunUntil(() => shop.Get_FinishUpdateItemInList(), 300));
+            return shop;
+        }
+
+        /// <summary>The row of the screen's list that shows an item, tapped.</summary>
+        private static void Tap(string itemId)
+        {
+            Transform grid = GameObject.Find("Item_Panel/ItemList/Scroll_Panel/UIGrid").transform;
+            Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Single(row => row.name.EndsWith("-" + itemId)).gameObject.SendMessage("OnClick");
+        }
+
+        private static ItemDetail_Setting EquipmentDetail
+        {
+            get { return GameObject.Find("UI Root/Camera/Inventory_Equipment_Detail_Panel").GetComponent<ItemDetail_Setting>(); }
+        }
+
+        private static void PopupOk()
+        {
+            GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().okButton.gameObject.SendMessage("OnClick");
         }
 
         [Fact]
         public void NpcShopListsItsItemsSellsForGoldAndBuysBackUntilTheGoldRunsOut()
         {
             Start();
+            // The Shop scene opens on the weapons of the gold shop; the server gives a greatsword there.
+            Shop_Controller screen = ShopScene("Shop", Shop_Controller.ShopMode.normal, ItemDetail_Setting.PanelType.Shop);
             Give(1000500);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("item");
-            Run();
             Assert.True(shop.Get_FinishGetShop());
             Assert.Equal(new[] { 1 }, shop.Get_CurrentShopIdList());
             Assert.Contains(shop.GetCurrentShopItemList(), x => x.getItemId() == 6000100);
-            shop.sendSellItem(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+
+            // The SELL side offers the greatsword for a quarter of its 800 gold, asks, and pays that.
+            GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
             Run();
-            // a quarter of the greatsword's 800 gold, as the sell popups show
+            Tap("1000500");
+            Assert.Equal("200", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Assert.EndsWith(" for 200", PopupText());
+            PopupOk();
+            Run();
             Assert.Equal("700", Me._gold);
             Assert.Empty(Me._inventoryItemList);
-            shop.sendBuyItem(new List<ItemAmount> { new ItemAmount(1000200, 10) }, 0);
+
+            // On the BUY side the staff shows its two stats and price; ten cost more than the gold, one is bought, then a robe.
+            GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
             Run();
-            Assert.Equal("700", Me._gold);
+            Tap("1000200");
+            Assert.Equal(new[] { "5", "5", "100" }, new[] { "Header/Stat_Value_01", "Header/Stat_Value_02", "Cost_Frame/Label" }.Select(x => Text(EquipmentDetail, x)));
+            screen.SetItemAmount(10);
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGold"), PopupText());
-            shop.sendBuyItem(One(1000200), 0);
+            Tap("1000200");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.True(shop.Get_FinishBuyItem());
             Assert.Equal("600", Me._gold);
             Assert.Contains(Me._inventoryItemList, x => x._item_id == "1000200");
+            screen.ChooseGetItemList("armor");
+            Tap("2000200");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Run();
+            Assert.Equal("520", Me._gold);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "2000200");
         }
 
         [Fact]
         public void PvpShopSellsForMedalsIntoTheGiftBox()
         {
             Start();
+            // The PVP_Shop scene lists the medal shop's items with the time it has left.
+            Shop_Controller screen = ShopScene("PVP_Shop", Shop_Controller.ShopMode.pvp, ItemDetail_Setting.PanelType.PVPShop);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("pvp");
-            Run();
             Assert.Equal(5, shop.Get_CurrentShopId());
-            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
-            Run();
+            Assert.Matches(@"^\d{2,}D : \d\dH : \d\dM$", GameObject.Find("UI Root/Camera/Timer/Label").GetComponent<UILabel>().text);
+            Tap("3000100");
+            Assert.Equal("5", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughMedal"), PopupText());
+            // medals won in PvP
             hero.Medal = 7;
-            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Me._pvpMedal = "7";
+            Tap("3000100");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.Equal("2", Me._pvpMedal);
             Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
@@ -284,11 +403,27 @@ namespace Tests
         public void CostumeShopSellsForGemsIntoTheGiftBox()
         {
             Start();
+            // The costume shop's mage tab lists the robe at its gem price.
+            Shop_Controller screen = ShopScene("Costume_Shop", Shop_Controller.ShopMode.costume, ItemDetail_Setting.PanelType.CostumeShop);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("costume");
-            Run();
             Assert.Equal(6, shop.Get_CurrentShopId());
-            shop.sendBuyItemWithGem(One(4000100), shop.Get_CurrentShopId());
+            // the looks its preview shows: the mage's basic model and the mage in the robe
+            foreach (string look in new[] { "Basic", "4000100" })
+            {
+                GameObject model = AssetBundles.AssetBundleManager.LoadAssetAsync("charactermalemage_model_bundle", look, typeof(GameObject)).GetAsset<GameObject>();
+                if (model.GetComponent<Animation>() == null)
+                {
+                    model.AddComponent<Animation>();
+                    Child<Transform>(model, "StatusEffectList");
+                }
+            }
+            screen.ChooseCostumeByJob("Mage");
+            Run();
+            Tap("4000100");
+            Run();
+            Assert.NotNull(GameObject.Find("Model_Spot/Model_malemage4000100"));
+            Assert.Equal("10", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
             Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());

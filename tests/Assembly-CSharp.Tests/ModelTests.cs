@@ -198,8 +198,8 @@ namespace Tests
 
             characterManager.CalculateStatusWithEquipment();
 
-            // Sword (atk +5) and plate (def +5) are worn; the talent adds atk +5.
-            Assert.Equal(new[] { "500", "30", "15" }, new[] { aldo._status._hp, aldo._status._atk_min, aldo._status._def });
+            // Sword (atk +5, def +5) and plate (def +5, max hp +50) are worn; the talent adds atk +5.
+            Assert.Equal(new[] { "550", "30", "20" }, new[] { aldo._status._hp, aldo._status._atk_min, aldo._status._def });
             characterManager.CalculateStatusWithEquipment();
             Assert.Equal("30", aldo._status._atk_min);
         }
