@@ -158,6 +158,7 @@ namespace GameServer
                 // a new hero wears the first weapon of its job (the game shows and builds every hero with one)
                 Row weapon = Content.Rows("Item", "ITEM").FirstOrDefault(i => i.Str("TYPE") == "weapon" && i.Str("SUB_TYPE") == job);
                 if (weapon != null) AddItem(h, weapon.Id, 1)[0].setEquipStatus(true);
+                BaseTalents(h);
                 a.Heroes.Add(h);
                 heroes.Add(h);
                 StartQuests(h);
@@ -235,8 +236,9 @@ namespace GameServer
 
             // skills (Resource_Skill, Resource_Talent): learned skills and talents are kept by their current level's
             // group id (a skill's value: its use count; a talent's: its level); a combo is learned at level 1 when its
-            // learn conditions hold, and the client asks for the next level's group id (NEXT_LV_ID) to upgrade it, for
-            // that level's gold price or gems; a talent level (1 learns it) takes a job point
+            // learn conditions hold, for a job point (a player_combo, as the Status screen asks), and the client asks for
+            // the next level's group id (NEXT_LV_ID) to upgrade it, for that level's gold price or gems; a hero holds its
+            // job's talents from level 0, and each next talent level takes a job point
             On("learnCombo", (s, p) =>
             {
                 Hero h = Me(s, p);
@@ -246,6 +248,7 @@ namespace GameServer
                 group = skill.Int("SKILL_GROUP_ID");
                 if (Learned(h.Skills, "Skill", "SKILL", skill) != 0) throw new Refusal("alreadyLearned");
                 Require(h, skill.Ints("LEARN_CONDITION_LIST"));
+                if (skill.Str("TYPE") == "player_combo") SpendJobPoint(h);
                 h.Skills[group] = 0;
                 SFSObject r = Ok();
                 r.PutInt("skillGroupId", group);
@@ -284,18 +287,16 @@ namespace GameServer
                 int group = p.GetInt("talentGroupId");
                 Row next = Content.Rows("Talent", "TALENT").FirstOrDefault(x => x.Int("TALENT_GROUP_ID") == group);
                 if (next == null || next.Int("LEVEL") < 1) throw new Refusal("talentNotFound");
-                int from = 0;
-                if (next.Int("LEVEL") > 1)
+                int from = Learned(h.Talents, "Talent", "TALENT", next);
+                if (from != 0 || next.Int("LEVEL") > 1)
                 {
                     next = NextLevel(h, "Talent", "TALENT", group, h.Talents, out from);
                 }
                 else
                 {
-                    if (Learned(h.Talents, "Talent", "TALENT", next) != 0) throw new Refusal("alreadyLearned");
                     Require(h, next.Ints("LEARN_CONDITION_LIST"));
                 }
-                if (h.JobPoint < 1) throw new Refusal("notEnoughJobPoint");
-                h.JobPoint--;
+                SpendJobPoint(h);
                 h.Talents.Remove(from);
                 h.Talents[group] = next.Int("LEVEL");
                 SFSObject r = Ok();
@@ -306,9 +307,13 @@ namespace GameServer
             On("resetSkill", (s, p) =>
             {
                 Hero h = Me(s, p);
-                int refund = h.Talents.Values.Sum();
+                // the learned combos go, as LearnSkill_Controller.ResetSkillResult takes them, with their job points and
+                // the talents' levels; the talents start again from level 0
+                List<int> combos = h.Skills.Keys.Where(id => LevelRow("Skill", "SKILL", id, 1)?.Str("TYPE") == "player_combo").ToList();
+                int refund = h.Talents.Values.Sum() + combos.Count;
                 if (refund == 0) throw new Refusal("noTalentToReset");
-                h.Talents.Clear();
+                foreach (int id in combos) h.Skills.Remove(id);
+                BaseTalents(h);
                 h.JobPoint += refund;
                 SFSObject r = Ok();
                 r.PutInt("refundSkillPoint", h.JobPoint);
@@ -339,6 +344,24 @@ namespace GameServer
                 r.PutSFSArray("changedInventoryList", Array(changed));
                 return r;
             });
+        }
+
+        private static void SpendJobPoint(Hero h)
+        {
+            if (h.JobPoint < 1) throw new Refusal("notEnoughJobPoint");
+            h.JobPoint--;
+        }
+
+        /// <summary>A hero's talents back to its job's level-0 rows (a talent line's first digit is its job's, as
+        /// LearnSkill_Controller numbers them: warrior 1, mage 2, thief 3, ranger 4).</summary>
+        private void BaseTalents(Hero h)
+        {
+            string job = (System.Array.IndexOf(new[] { "warrior", "mage", "thief", "ranger" }, h.Job) + 1).ToString();
+            h.Talents.Clear();
+            foreach (Row talent in Content.Rows("Talent", "TALENT").Where(x => x.Int("LEVEL") == 0 && x.Str("GROUP_ID").StartsWith(job)))
+            {
+                h.Talents[talent.Int("TALENT_GROUP_ID")] = 0;
+            }
         }
 
         /// <summary>The row of one level of a skill or talent, named by its level's group id or its line's GROUP_ID.</summary>

@@ -747,7 +747,8 @@ namespace Tests
         public void ALearnedCombosSpheresAndTheSkillButtonEachLandABlow()
         {
             CharacterManager characters = IntoBattle();
-            // the warrior's first combo, learned from the server
+            // the warrior's first combo, learned from the server for a level's skill point
+            server.Accounts[0].Heroes[0].JobPoint = 1;
             LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
             skills.sendLearnSkill("31011");
             Assert.True(Engine.RunUntil(() => skills.Get_FinishLearnSkill(), 100));

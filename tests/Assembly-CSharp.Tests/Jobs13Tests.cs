@@ -181,8 +181,11 @@ namespace Tests
             Run();
             Assert.True(skills.Get_FinishLearnSkill());
             Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
+            // the combo, for a level's skill point
+            hero.JobPoint = 1;
             skills.sendLearnSkill("32011");
             Run();
+            Assert.Equal("0", Me._skill_point);
             // The pause panel's combo list shows the learned combo unlocked.
             LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
             detail.skillSprite = Make<UISprite>(detail.transform, "Icon");
@@ -202,15 +205,77 @@ namespace Tests
             Run();
             Assert.Equal("300", Me._gold);
             Assert.Equal(new[] { 22012, 32011 }, hero.Skills.Keys.OrderBy(x => x));
+
+            // A level's skill point; the home button chooses the hero again, which brings its level-0 talents.
             hero.JobPoint = 1;
-            skills.sendUpgradeTalent("20111", null);
-            Run();
+            PlayerPrefs.SetInt("ReconnectCheck", 1);
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
+            Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
+
+            // The Status scene offers the talent's next level; its detail's upgrade button and the popup's OK learn it.
+            LearnSkill_Controller status = StatusScene();
+            SkillInfoButton talent = GameObject.Find("Drag_Scroll_View/Talent_1-1").GetComponent<SkillInfoButton>();
+            Assert.True(talent.isUnlock && talent.canUpgrade);
+            talent.gameObject.SendMessage("OnClick");
+            SkillInfoDetail info = GameObject.Find("UI Root/Camera/Info_Skill_Panel").GetComponent<SkillInfoDetail>();
+            Assert.True(info.transform.Find("UpgradeFrame/UpgradeButton").gameObject.activeInHierarchy);
+            status.SelectPopupMsg(info.currentType, info.selectedSkillGroupId, info.isUnlock, info.canUpgrade);
+            status.SelectLearnSkill();
+            Assert.True(Engine.RunUntil(() => talent.transform.Find("Level_Ring/Label").GetComponent<UILabel>().text == "1", 300));
             Assert.True(skills.Get_FinishUpgradeTalent());
             Assert.Equal("0", Me._skill_point);
-            skills.sendResetskill(null);
+            Assert.False(talent.canUpgrade);
+
+            // The reset button takes back the combo and the talent level, with their points; the talent is locked at level 0.
+            status.ResetSkill();
+            PopupOk();
             Run();
-            Assert.Equal("1", Me._skill_point);
-            Assert.Empty(hero.Talents);
+            Assert.Equal("2", Me._skill_point);
+            Assert.Equal(new[] { 22012 }, hero.Skills.Keys);
+            Assert.Equal(0, hero.Talents[20110]);
+            Assert.Equal("0", talent.transform.Find("Level_Ring/Label").GetComponent<UILabel>().text);
+            Assert.True(talent.transform.Find("Lock").gameObject.activeSelf);
+            // The next choose gives the level-0 talent back.
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
+            Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
+        }
+
+        /// <summary>The Status scene's skill page after the game's scene change into it: its skill, combo and talent buttons (with lock and
+        /// level ring), the skill detail panel, the learn and message popups, the skill point and currency tabs.</summary>
+        private LearnSkill_Controller StatusScene()
+        {
+            GameSceneUtility.LoadScene("Status");
+            Engine.Step();
+            Transform camera = Make<Transform>(new GameObject("UI Root").transform, "Camera");
+            foreach (string popup in new[] { "Message_Popup_Panel", "LearnSkill_Popup_Panel" })
+            {
+                Make<UILabel>(camera, popup + "/Message_Label");
+                Make<UIButton>(camera, popup + "/OK_Button");
+                Make<UIButton>(camera, popup + "/Cancel_Button");
+                Make<PopupPanel_Setting>(camera, popup);
+            }
+            foreach (string label in new[] { "Skill_Point_Tab/Label", "Left_UI_Panel/Money_Tab/Label", "Left_UI_Panel/Diamond_Tab/Label", "Info_Skill_Panel/Header/Name", "Info_Skill_Panel/Label_Desc", "Info_Skill_Panel/UpgradeFrame/Label", "Info_Skill_Panel/UpgradeFrame/UpgradeButton/Label" }) Make<UILabel>(camera, label);
+            foreach (string sprite in new[] { "Skill_Panel/Drag_Scroll_View/Class_Icon", "Info_Skill_Panel/ImageFrame/ComboSphere", "Info_Skill_Panel/UpgradeFrame/Icon", "Info_Skill_Panel/Command_Panel/Sample/Sprite" }) Make<UISprite>(camera, sprite);
+            Make<ShowMoneyAndDiamond>(camera, "Left_UI_Panel/Money_Tab").type = 1;
+            Make<ShowMoneyAndDiamond>(camera, "Left_UI_Panel/Diamond_Tab");
+            Make<SkillInfoDetail>(camera, "Info_Skill_Panel").Command_Sphere = Enumerable.Range(0, 20).Select(i => new GameObject("Sphere" + i)).ToArray();
+            Transform page = Make<Atlas_SkillIcon_Controller>(camera, "Skill_Panel").transform;
+            IEnumerable<string> buttons = new[] { "Skill_1", "Skill_2", "Skill_3", "Combo_1", "Combo_2", "Combo_3", "Combo_4", "Combo_5", "Talent_1-1", "Talent_1-2", "Talent_2-1", "Talent_2-2", "Talent_3-1", "Talent_3-2" }
+                .Concat(from row in new[] { 4, 5 } from column in new[] { 1, 2, 3 } select "Talent_" + row + "-" + column);
+            foreach (string button in buttons)
+            {
+                Transform t = Make<SkillInfoButton>(page, "Drag_Scroll_View/" + button).transform;
+                t.gameObject.AddComponent<UIButton>();
+                t.gameObject.AddComponent<UISprite>();
+                Make<UISprite>(t, "Lock");
+                Make<UILabel>(t, "Level_Ring/Label");
+            }
+            LearnSkill_Controller skills = page.gameObject.AddComponent<LearnSkill_Controller>();
+            skills.skillPointNoticeLabel = Make<UILabel>(camera, "Notice/Label");
+            skills.itemResetSkillAmountLabel = Make<UILabel>(camera, "Reset_Item/Label");
+            skills.learnSkillCover = Make<BoxCollider>(camera, "Cover");
+            Run();
+            return skills;
         }
 
         [Fact]
