@@ -351,6 +351,12 @@ namespace Tests
             return camera;
         }
 
+        /// <summary>The home badges a town screen's controller refreshes, set on its fields of those names.</summary>
+        private static void Badges(MonoBehaviour controller, Transform camera)
+        {
+            foreach (string field in new[] { "statusNoticeLabel", "townshopNotice", "blacksmithNotice", "itemshopNotice" }) controller.GetType().GetField(field).SetValue(controller, Make<UILabel>(camera, field + "/Label"));
+        }
+
         /// <summary>A shop scene in its mode, with its BUY/SELL toggle, time left and home badges, run until its list shows.</summary>
         private static Shop_Controller ShopScene(string scene, Shop_Controller.ShopMode mode, ItemDetail_Setting.PanelType detail)
         {
@@ -370,19 +376,22 @@ namespace Tests
             shop.pvpShopTimer.timeLabel = Make<UILabel>(camera, "Timer/Label");
             shop.eventButton = new Button_Home_Lock[0];
             shop.equipmentDetailPanel = DetailPanel(camera, "Equipment_Detail_Panel", detail);
-            shop.statusNoticeLabel = Make<UILabel>(camera, "Status/Label");
-            shop.townshopNotice = Make<UILabel>(camera, "Town/Label");
-            shop.blacksmithNotice = Make<UILabel>(camera, "Smith/Label");
-            shop.itemshopNotice = Make<UILabel>(camera, "Shop/Label");
+            Badges(shop, camera);
             Assert.True(Engine.RunUntil(() => shop.Get_FinishUpdateItemInList(), 300));
             return shop;
+        }
+
+        /// <summary>The rows of the screen's list that show an item.</summary>
+        private static IEnumerable<Transform> Rows(string itemId)
+        {
+            Transform grid = GameObject.Find("Item_Panel/ItemList/Scroll_Panel/UIGrid").transform;
+            return Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(row => row.name.EndsWith("-" + itemId));
         }
 
         /// <summary>The row of the screen's list that shows an item, tapped.</summary>
         private static void Tap(string itemId)
         {
-            Transform grid = GameObject.Find("Item_Panel/ItemList/Scroll_Panel/UIGrid").transform;
-            Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Single(row => row.name.EndsWith("-" + itemId)).gameObject.SendMessage("OnClick");
+            Rows(itemId).Single().gameObject.SendMessage("OnClick");
         }
 
         private static ItemDetail_Setting EquipmentDetail
@@ -556,34 +565,96 @@ namespace Tests
             Assert.Equal(2, Amount("7000200"));
         }
 
+        /// <summary>The material plate of the blacksmith and alchemy screens: the result icon and three material slots.</summary>
+        private static void MaterialPlate(Transform camera)
+        {
+            Transform plate = Make<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
+            Make<UISprite>(plate, "ItemIcon");
+            Make<UISprite>(plate, "Circle");
+            for (int i = 1; i <= 3; i++)
+            {
+                Make<UISprite>(plate, "Recipe" + i);
+                Make<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
+                Make<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
+                Make<UIButton>(plate, "Recipe" + i + "_add_button");
+            }
+            plate.gameObject.AddComponent<Craft_Controller_Material>();
+        }
+
+        /// <summary>The BlackSmith scene: the town screen with its CRAFT/REFINE toggle, material plate, a tool slot of each rarity with
+        /// the success frame, and the cutscene camera; its controller started.</summary>
+        private static Craft_Controller BlackSmithScene()
+        {
+            Transform camera = TownScreen("BlackSmith", ItemDetail_Setting.PanelType.Craft);
+            MaterialPlate(camera);
+            foreach (string button in new[] { "Button_MISC", "Button_ACC" }) Make<UIButton>(camera, button);
+            Make<Transform>(camera, "Right_Panel");
+            Make<Craft_Controller_Selector>(camera, "UI_Panel/Shop_Mode");
+            Transform tools = Make<Blacksmith_Tools_Controller>(camera, "Percentage_Frame/Select_Item_Frame").transform;
+            Make<Transform>(tools, "Green_Tick");
+            foreach (string rank in new[] { "Common", "Uncommon", "Rare", "Legendary" })
+            {
+                Make<UILabel>(tools, "BS_Tool_" + rank + "/Item_Amount");
+                Make<BoxCollider>(tools, "BS_Tool_" + rank + "/Inner_Cover");
+            }
+            foreach (string sprite in new[] { "SuccessFrame", "SuccessFrame/Add_Button", "SuccessFrame/Item_Sprite" }) Make<UISprite>(camera, "Percentage_Frame/" + sprite);
+            Make<UILabel>(camera, "Percentage_Frame/SuccessFrame/Label_Percent");
+            Transform cutscene = Make<Camera>("Camera_BlackSmith/Camera").transform;
+            foreach (string sprite in new[] { "Craft_Refine_Result_Panel/CR_Result_Sprite", "Item_Frame", "Item_Frame/Item_Sprite" }) Make<UISprite>(cutscene, "UI Root/" + sprite);
+            foreach (string label in new[] { "Craft_Refine_Result_Panel/CR_Header_Label", "Pop_Up_Message/Label" }) Make<UILabel>(cutscene, "UI Root/" + label);
+            new GameObject("WeaponRotateSpot");
+            GameObject function = new GameObject("CraftFunction");
+            function.AddComponent<CraftAndRefine_Manager>();
+            Craft_Controller smith = function.AddComponent<Craft_Controller>();
+            smith.eventButton = new Button_Home_Lock[0];
+            Badges(smith, camera);
+            return smith;
+        }
+
         [Fact]
         public void CraftWithABlacksmithToolThenRefineUseTheRecipesMaterialsAndGold()
         {
             Start("warrior");
-            CraftAndRefine_Manager rules = new GameObject("CraftAndRefine_Manager").AddComponent<CraftAndRefine_Manager>();
+            // In the BlackSmith scene the server gives a recipe, its materials, a hammer and more ore; the weapon tab lists the recipe.
+            Craft_Controller smith = BlackSmithScene();
             Run();
-            CraftItem greatsword = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "301");
-            CraftItem refine = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "302");
-            Assert.Equal("blacksmithToolNotEnought", rules.CanCraft(greatsword, "9000100", false));
-            Assert.NotEqual("success", rules.CanCraft(greatsword, string.Empty, false));
-            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 1000100, 7000100);
-            Assert.Equal("success", rules.CanCraft(greatsword, "9000100", false));
+            Assert.Empty(smith._itemList);
+            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 7000100);
+            smith.GET_ItemListFromInventory("weapon");
+            Assert.Equal("8000100", Assert.Single(smith._itemList)._item_id);
 
-            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
-            craft.sendCraftItem("301", "9000100", null);
+            // The recipe row shows the greatsword; the detail's craft button forges it for the recipe's gold and materials.
+            Tap("8000100");
+            Assert.Equal(GameWordingUtility.Get_ItemLocalize("item_name_greatsword", "5"), Text(EquipmentDetail, "Header/ItemName"));
+            smith.StartCraftItem(EquipmentDetail);
             Run();
-            Assert.True(craft.Get_FinishCraftItem());
+            Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishCraftItem());
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_BlackSmith/Camera/UI Root/Craft_Refine_Result_Panel/CR_Header_Label").GetComponent<UILabel>().text == "CRAFT", 600));
+            smith.CheckCraftScene();
+            Assert.True(Engine.RunUntil(() => !smith.isFinishCraft, 600));
             Assert.Equal("450", Me._gold);
-            Assert.Equal(0, Amount("8000100") + Amount("7000200") + Amount("9000100"));
+            Assert.Equal(0, Amount("8000100") + Amount("7000200"));
             Assert.Equal(1, Amount("7000100"));
             Assert.Equal(hero.Inventory.Any(x => x.getItemId() == 1000500), Amount("1000500") == 1);
-            Assert.Equal("success", rules.CanCraft(refine, string.Empty, true));
-            craft.sendRefineItem("302", "", "9004", null);
+
+            // REFINE lists the worn sword first, each weapon with its recipe; the sword is refined with the common hammer.
+            GameObject.Find("UI_Panel/Shop_Mode").SendMessage("OnClick");
             Run();
-            Assert.True(craft.Get_FinishRefineItem());
+            Assert.Equal("1000100", smith._itemList[0]._item_id);
+            Tap("1000100");
+            Assert.Equal("x1", GameObject.Find("BS_Tool_Common/Item_Amount").GetComponent<UILabel>().text);
+            GameObject.Find("Percentage_Frame/Select_Item_Frame").GetComponent<Blacksmith_Tools_Controller>().BST_Click(null, string.Empty, string.Empty, GameObject.Find("BS_Tool_Common"));
+            Assert.Equal("70%", GameObject.Find("SuccessFrame/Label_Percent").GetComponent<UILabel>().text);
+            smith.StartCraftItem(EquipmentDetail);
+            Run();
+            Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishRefineItem());
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_BlackSmith/Camera/UI Root/Craft_Refine_Result_Panel/CR_Header_Label").GetComponent<UILabel>().text == "REFINE", 600));
+            smith.CheckCraftScene();
+            Assert.True(Engine.RunUntil(() => !smith.isFinishCraft, 600));
             Assert.Equal("420", Me._gold);
-            Assert.Equal(0, Amount("7000100"));
-            Assert.Equal(hero.Inventory.Single(x => x.getInventoryId() == 9004).getItemId().ToString(), Me._inventoryItemList.Single(x => x._slot_id == "9004")._item_id);
+            Assert.Equal(0, Amount("7000100") + Amount("9000100"));
+            // the worn weapon (ids 1xxxxxx) is what the server's roll made it
+            Assert.Equal(hero.Inventory.Single(x => x.isEquipStatus() && x.getItemId() / 1000000 == 1).getItemId().ToString(), Me._equipmentItemList.Single(x => x._item_id.StartsWith("1"))._item_id);
         }
 
         [Fact]
@@ -605,66 +676,91 @@ namespace Tests
             Assert.Equal(1, Amount("5000200"));
         }
 
-        [Fact]
-        public void FusionOfThreeFreeSpheresGivesTheNextSphere()
+        /// <summary>The Alchemy scene: the town screen with its ALCHEMY/FUSION toggle, the four alchemy tabs, the material plate and the
+        /// cutscene cameras; its controller run until the restoration recipes list.</summary>
+        private static Alchemy_Controller AlchemyScene()
         {
-            Start();
-            // The alchemy scene: its canvas, the mode toggle switched to fusion, the material plate and the cutscene cameras.
-            Transform camera = Make<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
-            camera.gameObject.AddComponent<Camera>();
-            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label", "Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Rank", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Make<UILabel>(label.StartsWith("Camera_") ? null : camera, label);
-            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Button_SPHERE", "Button_RESTORATION", "Button_STATUS", "Button_ELEMENT", "Button_RESISTANCE", "Indication_Flag" }) Make<UIButton>(camera, button);
-            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Result_Sprite", "Camera_Alchemy/2DCamera/UI Root/Item_Frame", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Sprite" }) Make<UISprite>(sprite.StartsWith("Camera_") ? null : camera, sprite);
-            Make<PopupPanel_Setting>(camera, "Message_Popup_Panel");
-            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
-            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
-            Make<ItemDetail_Setting>(camera, "Inventory_Misc_Detail_Panel");
-            Make<ItemDetail_Setting>(camera, "Inventory_Equipment_Detail_Panel");
-            Make<Transform>(camera, "Item_Panel/BackupList");
-            Make<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
-            Make<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
-            Transform plate = Make<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
-            Make<UISprite>(plate, "ItemIcon");
-            Make<UISprite>(plate, "Circle");
-            for (int i = 1; i <= 3; i++)
+            Transform camera = TownScreen("Alchemy", ItemDetail_Setting.PanelType.Alchemy);
+            foreach (string label in new[] { "Result_Panel/AL_Header_Label", "Pop_Up_Message/Label", "Item_Frame/Item_Rank" }) Make<UILabel>("Camera_Alchemy/2DCamera/UI Root/" + label);
+            foreach (string sprite in new[] { "Result_Panel/AL_Result_Sprite", "Item_Frame", "Item_Frame/Item_Sprite" }) Make<UISprite>("Camera_Alchemy/2DCamera/UI Root/" + sprite);
+            Make<UIButton>(camera, "Button_SPHERE");
+            GameObject[] filters = Enumerable.Range(0, 4).Select(i => new GameObject("Filter" + i)).ToArray();
+            string[] tabs = { "RESTORATION", "STATUS", "ELEMENT", "RESISTANCE" };
+            for (int i = 0; i < tabs.Length; i++)
             {
-                Make<UISprite>(plate, "Recipe" + i);
-                Make<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
-                Make<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
-                Make<UIButton>(plate, "Recipe" + i + "_add_button");
+                Craft_Controller_Tab tab = Make<Craft_Controller_Tab>(camera, "Button_" + tabs[i]);
+                tab.gameObject.AddComponent<UIButton>();
+                tab.transform.localPosition = new Vector3(100 * i, 0, 0);
+                tab.type = "food_" + tabs[i].ToLower();
+                tab.isAlchemy = true;
+                tab.Filter_Restoration = filters[0];
+                tab.Filter_Status = filters[1];
+                tab.Filter_Element = filters[2];
+                tab.Filter_Resistance = filters[3];
             }
-            plate.gameObject.AddComponent<Craft_Controller_Material>();
+            MaterialPlate(camera);
             Craft_Controller_Selector mode = Make<Craft_Controller_Selector>(camera, "UI_Panel/Alchemy_MODE");
             mode.craft_page = Craft_Controller_Selector.Craft_Page.Alchemy;
             mode.craft_select = Craft_Controller_Selector.Craft_Select.ALCHEMY;
             mode.makeFoodFilter = new GameObject("Filter");
-            Make<Camera>(null, "Camera_Fusion/CAM/M_camera/Fusion_Cam");
-            Make<Camera>(null, "Camera_Alchemy/Camera");
-            Make<Camera>(null, "Camera_Alchemy/2DCamera");
+            Make<Camera>("Camera_Fusion/CAM/M_camera/Fusion_Cam");
+            Make<Animation>("Camera_Fusion/CAM");
+            Make<Camera>("Camera_Alchemy/Camera");
+            Make<Camera>("Camera_Alchemy/2DCamera");
             GameObject function = new GameObject("AlchemyFunction");
             function.AddComponent<AlchemyAndFusion_Manager>();
             Alchemy_Controller alchemy = function.AddComponent<Alchemy_Controller>();
             alchemy.eventButton = new Button_Home_Lock[0];
-            alchemy.statusNoticeLabel = Make<UILabel>(camera, "Status/Label");
-            alchemy.townshopNotice = Make<UILabel>(camera, "Town/Label");
-            alchemy.blacksmithNotice = Make<UILabel>(camera, "Smith/Label");
-            alchemy.itemshopNotice = Make<UILabel>(camera, "Shop/Label");
-            Run();
+            Badges(alchemy, camera);
+            Assert.True(Engine.RunUntil(() => alchemy.Get_FinsihUpdateCraftInList(), 300));
+            return alchemy;
+        }
 
-            // The player turns the toggle to fusion, gets three fire spheres, picks them on the list (its rows are a prefab
-            // this machine lacks, so the test does what the row's click does) and presses fuse.
-            mode.gameObject.SendMessage("OnClick");
-            Run();
-            Assert.Equal(Craft_Controller_Selector.Craft_Select.FUSION, mode.craft_select);
+        private static string Received
+        {
+            get { return GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label").GetComponent<UILabel>().text; }
+        }
+
+        [Fact]
+        public void AlchemyCooksARecipeOfEachTabAndFusesThreeFreeSpheresIntoTheNext()
+        {
+            Start();
+            // The Alchemy scene opens on the restoration tab; each of its four tabs lists its recipe.
+            Alchemy_Controller alchemy = AlchemyScene();
+            foreach (string[] tab in new[] { new[] { "STATUS", "6000200" }, new[] { "ELEMENT", "6000300" }, new[] { "RESISTANCE", "6000400" }, new[] { "RESTORATION", "6000100" } })
+            {
+                GameObject.Find("Button_" + tab[0]).SendMessage("OnClick");
+                Run();
+                Assert.True(alchemy.Get_FinsihUpdateCraftInList());
+                Assert.Single(Rows(tab[1]));
+            }
+
+            // With two pieces of wood the potion's row is tapped and cooked.
+            Give(20000000 + 7000200);
+            Tap("6000100");
+            alchemy.StartAlchemyItem();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label").GetComponent<UILabel>().text == "COOK", 600));
+            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_potion", "1"), Received);
+            alchemy.CheckAlchemyScene();
+            Assert.True(Engine.RunUntil(() => !alchemy.isFinishAlchemy, 600));
+            Assert.Equal(1, Amount("6000100"));
+            Assert.Equal(0, Amount("7000200"));
+            Assert.Equal("490", Me._gold);
+
+            // The player gets three fire spheres, turns the toggle to fusion, picks them on the list and presses fuse.
             Give(30000000 + 5000100);
-            alchemy.SetCraftItemData(alchemy.GetCraftItemBySphereId("5000100"), Me._inventoryItemList.Find(x => x._item_id == "5000100"));
+            GameObject mode = GameObject.Find("UI_Panel/Alchemy_MODE");
+            mode.SendMessage("OnClick");
+            Run();
+            Assert.Equal(Craft_Controller_Selector.Craft_Select.FUSION, mode.GetComponent<Craft_Controller_Selector>().craft_select);
+            Tap("5000100");
             alchemy.StartAlchemyItem();
             Run();
             Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishCraftItem());
             Assert.Equal(0, Amount("5000100"));
             Assert.Equal(1, Amount("5000200"));
-            Assert.Equal("480", Me._gold);
-            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_flame_sphere", "2"), GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label").GetComponent<UILabel>().text);
+            Assert.Equal("470", Me._gold);
+            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_flame_sphere", "2"), Received);
         }
 
         [Fact]
