@@ -199,8 +199,11 @@ namespace Tests
             Run();
             Assert.True(skills.Get_FinishLearnSkill());
             Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
+            // the combo, for a level's skill point
+            hero.JobPoint = 1;
             skills.sendLearnSkill("32011");
             Run();
+            Assert.Equal("0", Me._skill_point);
             // The pause panel's combo list shows the learned combo unlocked.
             LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
             detail.skillSprite = Make<UISprite>(detail.transform, "Icon");
@@ -220,15 +223,77 @@ namespace Tests
             Run();
             Assert.Equal("300", Me._gold);
             Assert.Equal(new[] { 22012, 32011 }, hero.Skills.Keys.OrderBy(x => x));
+
+            // A level's skill point; the home button chooses the hero again, which brings its level-0 talents.
             hero.JobPoint = 1;
-            skills.sendUpgradeTalent("20111", null);
-            Run();
+            PlayerPrefs.SetInt("ReconnectCheck", 1);
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
+            Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
+
+            // The Status scene offers the talent's next level; its detail's upgrade button and the popup's OK learn it.
+            LearnSkill_Controller status = StatusScene();
+            SkillInfoButton talent = GameObject.Find("Drag_Scroll_View/Talent_1-1").GetComponent<SkillInfoButton>();
+            Assert.True(talent.isUnlock && talent.canUpgrade);
+            talent.gameObject.SendMessage("OnClick");
+            SkillInfoDetail info = GameObject.Find("UI Root/Camera/Info_Skill_Panel").GetComponent<SkillInfoDetail>();
+            Assert.True(info.transform.Find("UpgradeFrame/UpgradeButton").gameObject.activeInHierarchy);
+            status.SelectPopupMsg(info.currentType, info.selectedSkillGroupId, info.isUnlock, info.canUpgrade);
+            status.SelectLearnSkill();
+            Assert.True(Engine.RunUntil(() => talent.transform.Find("Level_Ring/Label").GetComponent<UILabel>().text == "1", 300));
             Assert.True(skills.Get_FinishUpgradeTalent());
             Assert.Equal("0", Me._skill_point);
-            skills.sendResetskill(null);
+            Assert.False(talent.canUpgrade);
+
+            // The reset button takes back the combo and the talent level, with their points; the talent is locked at level 0.
+            status.ResetSkill();
+            PopupOk();
             Run();
-            Assert.Equal("1", Me._skill_point);
-            Assert.Empty(hero.Talents);
+            Assert.Equal("2", Me._skill_point);
+            Assert.Equal(new[] { 22012 }, hero.Skills.Keys);
+            Assert.Equal(0, hero.Talents[20110]);
+            Assert.Equal("0", talent.transform.Find("Level_Ring/Label").GetComponent<UILabel>().text);
+            Assert.True(talent.transform.Find("Lock").gameObject.activeSelf);
+            // The next choose gives the level-0 talent back.
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
+            Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
+        }
+
+        /// <summary>The Status scene's skill page after the game's scene change into it: its skill, combo and talent buttons (with lock and
+        /// level ring), the skill detail panel, the learn and message popups, the skill point and currency tabs.</summary>
+        private LearnSkill_Controller StatusScene()
+        {
+            GameSceneUtility.LoadScene("Status");
+            Engine.Step();
+            Transform camera = Make<Transform>(new GameObject("UI Root").transform, "Camera");
+            foreach (string popup in new[] { "Message_Popup_Panel", "LearnSkill_Popup_Panel" })
+            {
+                Make<UILabel>(camera, popup + "/Message_Label");
+                Make<UIButton>(camera, popup + "/OK_Button");
+                Make<UIButton>(camera, popup + "/Cancel_Button");
+                Make<PopupPanel_Setting>(camera, popup);
+            }
+            foreach (string label in new[] { "Skill_Point_Tab/Label", "Left_UI_Panel/Money_Tab/Label", "Left_UI_Panel/Diamond_Tab/Label", "Info_Skill_Panel/Header/Name", "Info_Skill_Panel/Label_Desc", "Info_Skill_Panel/UpgradeFrame/Label", "Info_Skill_Panel/UpgradeFrame/UpgradeButton/Label" }) Make<UILabel>(camera, label);
+            foreach (string sprite in new[] { "Skill_Panel/Drag_Scroll_View/Class_Icon", "Info_Skill_Panel/ImageFrame/ComboSphere", "Info_Skill_Panel/UpgradeFrame/Icon", "Info_Skill_Panel/Command_Panel/Sample/Sprite" }) Make<UISprite>(camera, sprite);
+            Make<ShowMoneyAndDiamond>(camera, "Left_UI_Panel/Money_Tab").type = 1;
+            Make<ShowMoneyAndDiamond>(camera, "Left_UI_Panel/Diamond_Tab");
+            Make<SkillInfoDetail>(camera, "Info_Skill_Panel").Command_Sphere = Enumerable.Range(0, 20).Select(i => new GameObject("Sphere" + i)).ToArray();
+            Transform page = Make<Atlas_SkillIcon_Controller>(camera, "Skill_Panel").transform;
+            IEnumerable<string> buttons = new[] { "Skill_1", "Skill_2", "Skill_3", "Combo_1", "Combo_2", "Combo_3", "Combo_4", "Combo_5", "Talent_1-1", "Talent_1-2", "Talent_2-1", "Talent_2-2", "Talent_3-1", "Talent_3-2" }
+                .Concat(from row in new[] { 4, 5 } from column in new[] { 1, 2, 3 } select "Talent_" + row + "-" + column);
+            foreach (string button in buttons)
+            {
+                Transform t = Make<SkillInfoButton>(page, "Drag_Scroll_View/" + button).transform;
+                t.gameObject.AddComponent<UIButton>();
+                t.gameObject.AddComponent<UISprite>();
+                Make<UISprite>(t, "Lock");
+                Make<UILabel>(t, "Level_Ring/Label");
+            }
+            LearnSkill_Controller skills = page.gameObject.AddComponent<LearnSkill_Controller>();
+            skills.skillPointNoticeLabel = Make<UILabel>(camera, "Notice/Label");
+            skills.itemResetSkillAmountLabel = Make<UILabel>(camera, "Reset_Item/Label");
+            skills.learnSkillCover = Make<BoxCollider>(camera, "Cover");
+            Run();
+            return skills;
         }
 
         [Fact]
@@ -248,50 +313,179 @@ namespace Tests
             Assert.DoesNotContain(22011, hero.Skills.Keys);
         }
 
-        private static List<ItemAmount> One(int itemId)
+        /// <summary>The row prefab the town screens' lists are filled with (a blank placeholder here), given its parts.</summary>
+        private static void TownRow(string path)
         {
-            return new List<ItemAmount> { new ItemAmount(itemId, 1) };
+            GameObject row = (GameObject)Resources.Load(path, typeof(GameObject));
+            if (row.GetComponent<Craft_Controller_Item>() == null)
+            {
+                row.AddComponent<Craft_Controller_Item>();
+                foreach (string part in new[] { "ItemFrame", "ItemSprite", "GoldIcon", "ItemTypeIcon" }) Child<UISprite>(row, part);
+                foreach (string part in new[] { "ItemName", "Desc", "Amount", "Notice", "GoldIcon/price" }) Make<UILabel>(row.transform, part);
+            }
+        }
+
+        /// <summary>An item detail panel with the parts ItemDetail_Setting reads: header, stats, price and its button.</summary>
+        private static ItemDetail_Setting DetailPanel(Transform camera, string name, ItemDetail_Setting.PanelType type)
+        {
+            ItemDetail_Setting panel = Make<ItemDetail_Setting>(camera, name);
+            panel.panelType = type;
+            panel.gameObject.AddComponent<TweenPosition>();
+            foreach (string sprite in new[] { "Header/Item_Frame", "Header/Item_Frame/Item_Icon", "Header/Class_Icon", "Header/Icon_Stat_01", "Header/Icon_Stat_02" }) Make<UISprite>(panel.transform, sprite);
+            foreach (string label in new[] { "Header/ItemName", "Header/Item_Frame/Item_Level", "Header/Item_Frame/Item_Refine", "Header/Item_Description", "Cost_Frame/Label", "Button_OK/Label", "Quantity_Frame/Label" }) Make<UILabel>(panel.transform, label);
+            for (int i = 1; i <= 5; i++)
+            {
+                foreach (string label in new[] { "Header/Stat_Label_0", "Header/Stat_Value_0", "Special_Ability/Special_Stat_Label_0", "Special_Ability/Special_Stat_Value_0" }) Make<UILabel>(panel.transform, label + i);
+                if (i <= 3) Make<SetRenderQueue>(panel.transform, "Header/Item_Frame/FrameEffectList/FrameEffect" + i);
+            }
+            return panel;
+        }
+
+        private static string Text(Component panel, string path)
+        {
+            return panel.transform.Find(path).GetComponent<UILabel>().text;
+        }
+
+        /// <summary>A town screen (a shop, the blacksmith or alchemy) after the game's scene change into it: the canvas with the item
+        /// atlas, message popup, currency tabs, NPC and fade, the item list with its row prefab, and the equipment and misc detail panels.</summary>
+        private static Transform TownScreen(string scene, ItemDetail_Setting.PanelType detail)
+        {
+            GameSceneUtility.LoadScene(scene);
+            Engine.Step();
+            Transform camera = Make<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
+            camera.gameObject.AddComponent<Camera>();
+            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Make<UILabel>(camera, label);
+            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Indication_Flag" }) Make<UIButton>(camera, button);
+            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade" }) Make<UISprite>(camera, sprite);
+            Make<PopupPanel_Setting>(camera, "Message_Popup_Panel");
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
+            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
+            Make<Transform>(camera, "Item_Panel/BackupList");
+            Make<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
+            Make<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
+            DetailPanel(camera, "Inventory_Equipment_Detail_Panel", detail);
+            DetailPanel(camera, "Inventory_Misc_Detail_Panel", detail).itemType = ItemDetail_Setting.ItemType.Other;
+            TownRow("Prefabs/Craft/Town_Craft_UI_Row");
+            return camera;
+        }
+
+        /// <summary>The home badges a town screen's controller refreshes, set on its fields of those names.</summary>
+        private static void Badges(MonoBehaviour controller, Transform camera)
+        {
+            foreach (string field in new[] { "statusNoticeLabel", "townshopNotice", "blacksmithNotice", "itemshopNotice" }) controller.GetType().GetField(field).SetValue(controller, Make<UILabel>(camera, field + "/Label"));
+        }
+
+        /// <summary>A shop scene in its mode, with its BUY/SELL toggle, time left and home badges, run until its list shows.</summary>
+        private static Shop_Controller ShopScene(string scene, Shop_Controller.ShopMode mode, ItemDetail_Setting.PanelType detail)
+        {
+            Transform camera = TownScreen(scene, detail);
+            camera.gameObject.AddComponent<Shop_Manager>();
+            Make<UILabel>(camera, "Top_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>(camera, "Top_Panel/Money_Tab").type = 1;
+            Make<Transform>(camera, "Item_Panel/ItemList/Cover");
+            new GameObject("Model_Spot");
+            TownRow("Prefabs/UI/CostumeItemSlot");
+            Craft_Controller_Selector toggle = Make<Craft_Controller_Selector>(camera, "UI_Panel/Button_BUY");
+            toggle.craft_page = Craft_Controller_Selector.Craft_Page.Shop;
+            toggle.craft_select = Craft_Controller_Selector.Craft_Select.BUY;
+            Shop_Controller shop = camera.gameObject.AddComponent<Shop_Controller>();
+            shop.shopMode = mode;
+            shop.pvpShopTimer = Make<Global_Timer>(camera, "Timer");
+            shop.pvpShopTimer.timeLabel = Make<UILabel>(camera, "Timer/Label");
+            shop.eventButton = new Button_Home_Lock[0];
+            shop.equipmentDetailPanel = DetailPanel(camera, "Equipment_Detail_Panel", detail);
+            Badges(shop, camera);
+            Assert.True(Engine.RunUntil(() => shop.Get_FinishUpdateItemInList(), 300));
+            return shop;
+        }
+
+        /// <summary>The rows of the screen's list that show an item.</summary>
+        private static IEnumerable<Transform> Rows(string itemId)
+        {
+            Transform grid = GameObject.Find("Item_Panel/ItemList/Scroll_Panel/UIGrid").transform;
+            return Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(row => row.name.EndsWith("-" + itemId));
+        }
+
+        /// <summary>The row of the screen's list that shows an item, tapped.</summary>
+        private static void Tap(string itemId)
+        {
+            Rows(itemId).Single().gameObject.SendMessage("OnClick");
+        }
+
+        private static ItemDetail_Setting EquipmentDetail
+        {
+            get { return GameObject.Find("UI Root/Camera/Inventory_Equipment_Detail_Panel").GetComponent<ItemDetail_Setting>(); }
+        }
+
+        private static void PopupOk()
+        {
+            GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>().okButton.gameObject.SendMessage("OnClick");
         }
 
         [Fact]
         public void NpcShopListsItsItemsSellsForGoldAndBuysBackUntilTheGoldRunsOut()
         {
             Start();
+            // The Shop scene opens on the weapons of the gold shop; the server gives a greatsword there.
+            Shop_Controller screen = ShopScene("Shop", Shop_Controller.ShopMode.normal, ItemDetail_Setting.PanelType.Shop);
             Give(1000500);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("item");
-            Run();
             Assert.True(shop.Get_FinishGetShop());
             Assert.Equal(new[] { 1 }, shop.Get_CurrentShopIdList());
             Assert.Contains(shop.GetCurrentShopItemList(), x => x.getItemId() == 6000100);
-            shop.sendSellItem(new List<InventoryAmount> { new InventoryAmount(9000, 1) });
+
+            // The SELL side offers the greatsword for a quarter of its 800 gold, asks, and pays that.
+            GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
             Run();
-            Assert.Equal("900", Me._gold);
+            Tap("1000500");
+            Assert.Equal("200", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Assert.EndsWith(" for 200", PopupText());
+            PopupOk();
+            Run();
+            Assert.Equal("700", Me._gold);
             Assert.Empty(Me._inventoryItemList);
-            shop.sendBuyItem(new List<ItemAmount> { new ItemAmount(1000200, 10) }, 0);
+
+            // On the BUY side the staff shows its two stats and price; ten cost more than the gold, one is bought, then a robe.
+            GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
             Run();
-            Assert.Equal("900", Me._gold);
+            Tap("1000200");
+            Assert.Equal(new[] { "5", "5", "100" }, new[] { "Header/Stat_Value_01", "Header/Stat_Value_02", "Cost_Frame/Label" }.Select(x => Text(EquipmentDetail, x)));
+            screen.SetItemAmount(10);
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughGold"), PopupText());
-            shop.sendBuyItem(One(1000200), 0);
+            Tap("1000200");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.True(shop.Get_FinishBuyItem());
-            Assert.Equal("800", Me._gold);
+            Assert.Equal("600", Me._gold);
             Assert.Contains(Me._inventoryItemList, x => x._item_id == "1000200");
+            screen.ChooseGetItemList("armor");
+            Tap("2000200");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Run();
+            Assert.Equal("520", Me._gold);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "2000200");
         }
 
         [Fact]
         public void PvpShopSellsForMedalsIntoTheGiftBox()
         {
             Start();
+            // The PVP_Shop scene lists the medal shop's items with the time it has left.
+            Shop_Controller screen = ShopScene("PVP_Shop", Shop_Controller.ShopMode.pvp, ItemDetail_Setting.PanelType.PVPShop);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("pvp");
-            Run();
             Assert.Equal(5, shop.Get_CurrentShopId());
-            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
-            Run();
+            Assert.Matches(@"^\d{2,}D : \d\dH : \d\dM$", GameObject.Find("UI Root/Camera/Timer/Label").GetComponent<UILabel>().text);
+            Tap("3000100");
+            Assert.Equal("5", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughMedal"), PopupText());
+            // medals won in PvP
             hero.Medal = 7;
-            shop.sendBuyItemWithMedal(One(3000100), shop.Get_CurrentShopId());
+            Me._pvpMedal = "7";
+            Tap("3000100");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.Equal("2", Me._pvpMedal);
             Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
@@ -301,11 +495,27 @@ namespace Tests
         public void CostumeShopSellsForGemsIntoTheGiftBox()
         {
             Start();
+            // The costume shop's mage tab lists the robe at its gem price.
+            Shop_Controller screen = ShopScene("Costume_Shop", Shop_Controller.ShopMode.costume, ItemDetail_Setting.PanelType.CostumeShop);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
-            shop.sendGetAvailableShopList("costume");
-            Run();
             Assert.Equal(6, shop.Get_CurrentShopId());
-            shop.sendBuyItemWithGem(One(4000100), shop.Get_CurrentShopId());
+            // the looks its preview shows: the mage's basic model and the mage in the robe
+            foreach (string look in new[] { "Basic", "4000100" })
+            {
+                GameObject model = AssetBundles.AssetBundleManager.LoadAssetAsync("charactermalemage_model_bundle", look, typeof(GameObject)).GetAsset<GameObject>();
+                if (model.GetComponent<Animation>() == null)
+                {
+                    model.AddComponent<Animation>();
+                    Child<Transform>(model, "StatusEffectList");
+                }
+            }
+            screen.ChooseCostumeByJob("Mage");
+            Run();
+            Tap("4000100");
+            Run();
+            Assert.NotNull(GameObject.Find("Model_Spot/Model_malemage4000100"));
+            Assert.Equal("10", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
             Run();
             Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
             Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
@@ -373,34 +583,96 @@ namespace Tests
             Assert.Equal(2, Amount("7000200"));
         }
 
+        /// <summary>The material plate of the blacksmith and alchemy screens: the result icon and three material slots.</summary>
+        private static void MaterialPlate(Transform camera)
+        {
+            Transform plate = Make<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
+            Make<UISprite>(plate, "ItemIcon");
+            Make<UISprite>(plate, "Circle");
+            for (int i = 1; i <= 3; i++)
+            {
+                Make<UISprite>(plate, "Recipe" + i);
+                Make<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
+                Make<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
+                Make<UIButton>(plate, "Recipe" + i + "_add_button");
+            }
+            plate.gameObject.AddComponent<Craft_Controller_Material>();
+        }
+
+        /// <summary>The BlackSmith scene: the town screen with its CRAFT/REFINE toggle, material plate, a tool slot of each rarity with
+        /// the success frame, and the cutscene camera; its controller started.</summary>
+        private static Craft_Controller BlackSmithScene()
+        {
+            Transform camera = TownScreen("BlackSmith", ItemDetail_Setting.PanelType.Craft);
+            MaterialPlate(camera);
+            foreach (string button in new[] { "Button_MISC", "Button_ACC" }) Make<UIButton>(camera, button);
+            Make<Transform>(camera, "Right_Panel");
+            Make<Craft_Controller_Selector>(camera, "UI_Panel/Shop_Mode");
+            Transform tools = Make<Blacksmith_Tools_Controller>(camera, "Percentage_Frame/Select_Item_Frame").transform;
+            Make<Transform>(tools, "Green_Tick");
+            foreach (string rank in new[] { "Common", "Uncommon", "Rare", "Legendary" })
+            {
+                Make<UILabel>(tools, "BS_Tool_" + rank + "/Item_Amount");
+                Make<BoxCollider>(tools, "BS_Tool_" + rank + "/Inner_Cover");
+            }
+            foreach (string sprite in new[] { "SuccessFrame", "SuccessFrame/Add_Button", "SuccessFrame/Item_Sprite" }) Make<UISprite>(camera, "Percentage_Frame/" + sprite);
+            Make<UILabel>(camera, "Percentage_Frame/SuccessFrame/Label_Percent");
+            Transform cutscene = Make<Camera>("Camera_BlackSmith/Camera").transform;
+            foreach (string sprite in new[] { "Craft_Refine_Result_Panel/CR_Result_Sprite", "Item_Frame", "Item_Frame/Item_Sprite" }) Make<UISprite>(cutscene, "UI Root/" + sprite);
+            foreach (string label in new[] { "Craft_Refine_Result_Panel/CR_Header_Label", "Pop_Up_Message/Label" }) Make<UILabel>(cutscene, "UI Root/" + label);
+            new GameObject("WeaponRotateSpot");
+            GameObject function = new GameObject("CraftFunction");
+            function.AddComponent<CraftAndRefine_Manager>();
+            Craft_Controller smith = function.AddComponent<Craft_Controller>();
+            smith.eventButton = new Button_Home_Lock[0];
+            Badges(smith, camera);
+            return smith;
+        }
+
         [Fact]
         public void CraftWithABlacksmithToolThenRefineUseTheRecipesMaterialsAndGold()
         {
             Start("warrior");
-            CraftAndRefine_Manager rules = new GameObject("CraftAndRefine_Manager").AddComponent<CraftAndRefine_Manager>();
+            // In the BlackSmith scene the server gives a recipe, its materials, a hammer and more ore; the weapon tab lists the recipe.
+            Craft_Controller smith = BlackSmithScene();
             Run();
-            CraftItem greatsword = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "301");
-            CraftItem refine = GameStart.Manager<CraftManager>()._list.Find(x => x._id == "302");
-            Assert.Equal("blacksmithToolNotEnought", rules.CanCraft(greatsword, "9000100", false));
-            Assert.NotEqual("success", rules.CanCraft(greatsword, string.Empty, false));
-            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 1000100, 7000100);
-            Assert.Equal("success", rules.CanCraft(greatsword, "9000100", false));
+            Assert.Empty(smith._itemList);
+            Give(8000100, 30000000 + 7000100, 20000000 + 7000200, 9000100, 7000100);
+            smith.GET_ItemListFromInventory("weapon");
+            Assert.Equal("8000100", Assert.Single(smith._itemList)._item_id);
 
-            CraftSystem_Service craft = GameStart.Service<CraftSystem_Service>();
-            craft.sendCraftItem("301", "9000100", null);
+            // The recipe row shows the greatsword; the detail's craft button forges it for the recipe's gold and materials.
+            Tap("8000100");
+            Assert.Equal(GameWordingUtility.Get_ItemLocalize("item_name_greatsword", "5"), Text(EquipmentDetail, "Header/ItemName"));
+            smith.StartCraftItem(EquipmentDetail);
             Run();
-            Assert.True(craft.Get_FinishCraftItem());
+            Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishCraftItem());
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_BlackSmith/Camera/UI Root/Craft_Refine_Result_Panel/CR_Header_Label").GetComponent<UILabel>().text == "CRAFT", 600));
+            smith.CheckCraftScene();
+            Assert.True(Engine.RunUntil(() => !smith.isFinishCraft, 600));
             Assert.Equal("450", Me._gold);
-            Assert.Equal(0, Amount("8000100") + Amount("7000200") + Amount("9000100"));
+            Assert.Equal(0, Amount("8000100") + Amount("7000200"));
             Assert.Equal(1, Amount("7000100"));
             Assert.Equal(hero.Inventory.Any(x => x.getItemId() == 1000500), Amount("1000500") == 1);
-            Assert.Equal("success", rules.CanCraft(refine, string.Empty, true));
-            craft.sendRefineItem("302", "", "9004", null);
+
+            // REFINE lists the worn sword first, each weapon with its recipe; the sword is refined with the common hammer.
+            GameObject.Find("UI_Panel/Shop_Mode").SendMessage("OnClick");
             Run();
-            Assert.True(craft.Get_FinishRefineItem());
+            Assert.Equal("1000100", smith._itemList[0]._item_id);
+            Tap("1000100");
+            Assert.Equal("x1", GameObject.Find("BS_Tool_Common/Item_Amount").GetComponent<UILabel>().text);
+            GameObject.Find("Percentage_Frame/Select_Item_Frame").GetComponent<Blacksmith_Tools_Controller>().BST_Click(null, string.Empty, string.Empty, GameObject.Find("BS_Tool_Common"));
+            Assert.Equal("70%", GameObject.Find("SuccessFrame/Label_Percent").GetComponent<UILabel>().text);
+            smith.StartCraftItem(EquipmentDetail);
+            Run();
+            Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishRefineItem());
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_BlackSmith/Camera/UI Root/Craft_Refine_Result_Panel/CR_Header_Label").GetComponent<UILabel>().text == "REFINE", 600));
+            smith.CheckCraftScene();
+            Assert.True(Engine.RunUntil(() => !smith.isFinishCraft, 600));
             Assert.Equal("420", Me._gold);
-            Assert.Equal(0, Amount("7000100"));
-            Assert.Equal(hero.Inventory.Single(x => x.getInventoryId() == 9004).getItemId().ToString(), Me._inventoryItemList.Single(x => x._slot_id == "9004")._item_id);
+            Assert.Equal(0, Amount("7000100") + Amount("9000100"));
+            // the worn weapon (ids 1xxxxxx) is what the server's roll made it
+            Assert.Equal(hero.Inventory.Single(x => x.isEquipStatus() && x.getItemId() / 1000000 == 1).getItemId().ToString(), Me._equipmentItemList.Single(x => x._item_id.StartsWith("1"))._item_id);
         }
 
         [Fact]
@@ -422,66 +694,91 @@ namespace Tests
             Assert.Equal(1, Amount("5000200"));
         }
 
-        [Fact]
-        public void FusionOfThreeFreeSpheresGivesTheNextSphere()
+        /// <summary>The Alchemy scene: the town screen with its ALCHEMY/FUSION toggle, the four alchemy tabs, the material plate and the
+        /// cutscene cameras; its controller run until the restoration recipes list.</summary>
+        private static Alchemy_Controller AlchemyScene()
         {
-            Start();
-            // The alchemy scene: its canvas, the mode toggle switched to fusion, the material plate and the cutscene cameras.
-            Transform camera = Make<Atlas_ItemIcon_Controller>(new GameObject("UI Root").transform, "Camera").transform;
-            camera.gameObject.AddComponent<Camera>();
-            foreach (string label in new[] { "Message_Popup_Panel/Message_Label", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label", "Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Rank", "Left_Panel/Money_Tab/Label", "Left_Panel/Diamond_Tab/Label" }) Make<UILabel>(label.StartsWith("Camera_") ? null : camera, label);
-            foreach (string button in new[] { "Message_Popup_Panel/OK_Button", "Message_Popup_Panel/Cancel_Button", "Button_SPHERE", "Button_RESTORATION", "Button_STATUS", "Button_ELEMENT", "Button_RESISTANCE", "Indication_Flag" }) Make<UIButton>(camera, button);
-            foreach (string sprite in new[] { "Character_Panel/NPC", "Black/Black_fade", "Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Result_Sprite", "Camera_Alchemy/2DCamera/UI Root/Item_Frame", "Camera_Alchemy/2DCamera/UI Root/Item_Frame/Item_Sprite" }) Make<UISprite>(sprite.StartsWith("Camera_") ? null : camera, sprite);
-            Make<PopupPanel_Setting>(camera, "Message_Popup_Panel");
-            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Money_Tab").type = 1;
-            Make<ShowMoneyAndDiamond>(camera, "Left_Panel/Diamond_Tab");
-            Make<ItemDetail_Setting>(camera, "Inventory_Misc_Detail_Panel");
-            Make<ItemDetail_Setting>(camera, "Inventory_Equipment_Detail_Panel");
-            Make<Transform>(camera, "Item_Panel/BackupList");
-            Make<UIGrid>(camera, "Item_Panel/ItemList/Scroll_Panel/UIGrid");
-            Make<UIPanel>(camera, "Item_Panel/ItemList/Scroll_Panel").gameObject.AddComponent<SpringPanel>();
-            Transform plate = Make<Craft_Controller_Effect>(camera, "UI_Panel/CirclePlatePanel").transform;
-            Make<UISprite>(plate, "ItemIcon");
-            Make<UISprite>(plate, "Circle");
-            for (int i = 1; i <= 3; i++)
+            Transform camera = TownScreen("Alchemy", ItemDetail_Setting.PanelType.Alchemy);
+            foreach (string label in new[] { "Result_Panel/AL_Header_Label", "Pop_Up_Message/Label", "Item_Frame/Item_Rank" }) Make<UILabel>("Camera_Alchemy/2DCamera/UI Root/" + label);
+            foreach (string sprite in new[] { "Result_Panel/AL_Result_Sprite", "Item_Frame", "Item_Frame/Item_Sprite" }) Make<UISprite>("Camera_Alchemy/2DCamera/UI Root/" + sprite);
+            Make<UIButton>(camera, "Button_SPHERE");
+            GameObject[] filters = Enumerable.Range(0, 4).Select(i => new GameObject("Filter" + i)).ToArray();
+            string[] tabs = { "RESTORATION", "STATUS", "ELEMENT", "RESISTANCE" };
+            for (int i = 0; i < tabs.Length; i++)
             {
-                Make<UISprite>(plate, "Recipe" + i);
-                Make<UILabel>(plate, "Recipe" + i + "/Detail_Panel" + i + "/Text");
-                Make<UILabel>(plate, "Frame_Label_Recipe" + i + "/Label_Recipe");
-                Make<UIButton>(plate, "Recipe" + i + "_add_button");
+                Craft_Controller_Tab tab = Make<Craft_Controller_Tab>(camera, "Button_" + tabs[i]);
+                tab.gameObject.AddComponent<UIButton>();
+                tab.transform.localPosition = new Vector3(100 * i, 0, 0);
+                tab.type = "food_" + tabs[i].ToLower();
+                tab.isAlchemy = true;
+                tab.Filter_Restoration = filters[0];
+                tab.Filter_Status = filters[1];
+                tab.Filter_Element = filters[2];
+                tab.Filter_Resistance = filters[3];
             }
-            plate.gameObject.AddComponent<Craft_Controller_Material>();
+            MaterialPlate(camera);
             Craft_Controller_Selector mode = Make<Craft_Controller_Selector>(camera, "UI_Panel/Alchemy_MODE");
             mode.craft_page = Craft_Controller_Selector.Craft_Page.Alchemy;
             mode.craft_select = Craft_Controller_Selector.Craft_Select.ALCHEMY;
             mode.makeFoodFilter = new GameObject("Filter");
-            Make<Camera>(null, "Camera_Fusion/CAM/M_camera/Fusion_Cam");
-            Make<Camera>(null, "Camera_Alchemy/Camera");
-            Make<Camera>(null, "Camera_Alchemy/2DCamera");
+            Make<Camera>("Camera_Fusion/CAM/M_camera/Fusion_Cam");
+            Make<Animation>("Camera_Fusion/CAM");
+            Make<Camera>("Camera_Alchemy/Camera");
+            Make<Camera>("Camera_Alchemy/2DCamera");
             GameObject function = new GameObject("AlchemyFunction");
             function.AddComponent<AlchemyAndFusion_Manager>();
             Alchemy_Controller alchemy = function.AddComponent<Alchemy_Controller>();
             alchemy.eventButton = new Button_Home_Lock[0];
-            alchemy.statusNoticeLabel = Make<UILabel>(camera, "Status/Label");
-            alchemy.townshopNotice = Make<UILabel>(camera, "Town/Label");
-            alchemy.blacksmithNotice = Make<UILabel>(camera, "Smith/Label");
-            alchemy.itemshopNotice = Make<UILabel>(camera, "Shop/Label");
-            Run();
+            Badges(alchemy, camera);
+            Assert.True(Engine.RunUntil(() => alchemy.Get_FinsihUpdateCraftInList(), 300));
+            return alchemy;
+        }
 
-            // The player turns the toggle to fusion, gets three fire spheres, picks them on the list (its rows are a prefab
-            // this machine lacks, so the test does what the row's click does) and presses fuse.
-            mode.gameObject.SendMessage("OnClick");
-            Run();
-            Assert.Equal(Craft_Controller_Selector.Craft_Select.FUSION, mode.craft_select);
+        private static string Received
+        {
+            get { return GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label").GetComponent<UILabel>().text; }
+        }
+
+        [Fact]
+        public void AlchemyCooksARecipeOfEachTabAndFusesThreeFreeSpheresIntoTheNext()
+        {
+            Start();
+            // The Alchemy scene opens on the restoration tab; each of its four tabs lists its recipe.
+            Alchemy_Controller alchemy = AlchemyScene();
+            foreach (string[] tab in new[] { new[] { "STATUS", "6000200" }, new[] { "ELEMENT", "6000300" }, new[] { "RESISTANCE", "6000400" }, new[] { "RESTORATION", "6000100" } })
+            {
+                GameObject.Find("Button_" + tab[0]).SendMessage("OnClick");
+                Run();
+                Assert.True(alchemy.Get_FinsihUpdateCraftInList());
+                Assert.Single(Rows(tab[1]));
+            }
+
+            // With two pieces of wood the potion's row is tapped and cooked.
+            Give(20000000 + 7000200);
+            Tap("6000100");
+            alchemy.StartAlchemyItem();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Result_Panel/AL_Header_Label").GetComponent<UILabel>().text == "COOK", 600));
+            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_potion", "1"), Received);
+            alchemy.CheckAlchemyScene();
+            Assert.True(Engine.RunUntil(() => !alchemy.isFinishAlchemy, 600));
+            Assert.Equal(1, Amount("6000100"));
+            Assert.Equal(0, Amount("7000200"));
+            Assert.Equal("490", Me._gold);
+
+            // The player gets three fire spheres, turns the toggle to fusion, picks them on the list and presses fuse.
             Give(30000000 + 5000100);
-            alchemy.SetCraftItemData(alchemy.GetCraftItemBySphereId("5000100"), Me._inventoryItemList.Find(x => x._item_id == "5000100"));
+            GameObject mode = GameObject.Find("UI_Panel/Alchemy_MODE");
+            mode.SendMessage("OnClick");
+            Run();
+            Assert.Equal(Craft_Controller_Selector.Craft_Select.FUSION, mode.GetComponent<Craft_Controller_Selector>().craft_select);
+            Tap("5000100");
             alchemy.StartAlchemyItem();
             Run();
             Assert.True(GameStart.Service<CraftSystem_Service>().Get_FinishCraftItem());
             Assert.Equal(0, Amount("5000100"));
             Assert.Equal(1, Amount("5000200"));
-            Assert.Equal("480", Me._gold);
-            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_flame_sphere", "2"), GameObject.Find("Camera_Alchemy/2DCamera/UI Root/Pop_Up_Message/Label").GetComponent<UILabel>().text);
+            Assert.Equal("470", Me._gold);
+            Assert.Equal(Localization.Get("label_youhavereceive") + " " + GameWordingUtility.Get_ItemLocalize("item_name_flame_sphere", "2"), Received);
         }
 
         [Fact]
