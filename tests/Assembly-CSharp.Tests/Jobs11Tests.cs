@@ -1,3 +1,4 @@
+using System.Linq;
 using com.pelroFen.chaosSphere.client;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -124,6 +125,67 @@ namespace Tests
             Assert.Equal("Aria", created._name);
             Assert.Equal("mage", created._job);
             Assert.Equal("female", created._gender);
+
+            // the Battle scene's part for the tutorial: the boss's engage point, the guide and slide prefabs, the sphere bar's
+            // attack, shield and combination spots and the legend warrior's skill points
+            Assert.True(Jobs12Tests.ThroughLoading("Battle"));
+            Jobs12Tests.BattleScene(characters.GetLegendCharacter(), new[] { "4100101" });
+            const string bar = "UI/Camera/Anchor/Sphere_Panel/";
+            string[] lessons = { "TU_SphereCommand", bar + "Sphere0", bar + "Combination", "TU_BonusCrystal", "TU_IncomingAttack", bar + "Shield_Button", "TU_Guard", bar + "Sphere0",
+                bar + "Sphere1", bar + "Sphere2", bar + "CurrentCombo", "TU_EnhancedElementalAttack", bar + "Shield_Button", "TU_TimingMonsterAttack", "TU_SpecialPower", "UI/Camera/Anchor/Skill_Panel/Skill1" };
+            GameObject guide = (GameObject)Resources.Load("Prefabs/Tutorial/TutorialSpotGuide", typeof(GameObject));
+            guide.AddComponent<Tutorial_Spot_Guide>().Panel = Child<UISprite>(guide, "Panel").gameObject;
+            guide.GetComponent<Tutorial_Spot_Guide>().Hole = new GameObject("Hole");
+            foreach (string name in lessons.Where(l => l.StartsWith("TU_")))
+            {
+                GameObject prefab = (GameObject)Resources.Load("Prefabs/Tutorial/Slide/" + name, typeof(GameObject));
+                Tutorial_Slide_Controller slide = prefab.AddComponent<Tutorial_Slide_Controller>();
+                slide.slide_content = new[] { Child<Transform>(prefab, "Page").gameObject };
+                slide.BULLET = new GameObject("Bullet");
+                slide.bulletParent = slide.bulletActive = Child<Transform>(prefab, "Bullets").gameObject;
+                slide.Left_Arrow = slide.Right_Arrow = Child<Transform>(prefab, "Arrow").gameObject;
+                slide.ContinueButton = Child<Transform>(prefab, "Continue").gameObject;
+            }
+            Make<Animation>("Boss_Belphegor_Engage/Point");
+            Make<Transform>(bar + "Combination");
+            Attack_Controller attack = GameObject.Find("UI/Camera").GetComponent<Attack_Controller>();
+            Make<CurrentCombo_Action>(bar + "CurrentCombo").attackController = Make<CurrentCombo_Action>(bar + "Shield_Button").attackController = attack;
+            Make<CurrentCombo_Action>(bar + "Shield_Button").type = 1;
+            Make<BoxCollider>("UI/Camera/Anchor/Skill_Panel/Skill1");
+            Make<Animation>("All_Point/Warrior_Skill_B/Point");
+            Make<Animation>("All_Point/Warrior_Skill_B_Projectile/Point");
+
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Monster1") != null, 2000));
+            Assert.Equal("Belphegor", GameObject.Find("Monster1").GetComponent<Monster_Action>().Monster_name);
+            // the player reads each slide to its end and taps what the guide spotlights once its panel shows there
+            // (the combination spot by attacking)
+            foreach (string lesson in lessons)
+            {
+                if (lesson.StartsWith("TU_"))
+                {
+                    Assert.True(Engine.RunUntil(() => GameObject.Find(lesson + "(Clone)") != null, 3000));
+                    Engine.Run(20);
+                    GameObject.Find(lesson + "(Clone)").GetComponent<Tutorial_Slide_Controller>().Continue_Button();
+                    continue;
+                }
+                Transform spot = GameObject.Find("TutorialSpotGuide(Clone)").transform;
+                Assert.True(Engine.RunUntil(() => spot.Find("Panel").GetComponent<UISprite>().alpha == 1f && GameObject.Find(lesson) != null
+                    && Vector2.Distance(spot.position, GameObject.Find(lesson).transform.position) < 0.05f, 3000));
+                GameObject.Find(lesson.Replace("Combination", "CurrentCombo")).SendMessage("OnClick");
+            }
+            Assert.True(GameObject.Find("MainCharacter").GetComponent<Character_Action>().isSkilling);
+
+            // the lessons over, the new character is back in place and the story video plays; skipping it enters stage 1-0
+            Assert.True(Engine.RunUntil(() => Scene() == "Movie", 1000));
+            Assert.Equal("Aria", characters.GetCurrentPlayerCharacter()._name);
+            StoryVideo_Controller video = Make<StoryVideo_Controller>("StoryVideo");
+            UIButton skip = Make<UIButton>("StoryVideo/Skip_Button");
+            EventDelegate.Add(skip.onClick, video.OnClickSkip);
+            skip.gameObject.SendMessage("OnClick");
+            Assert.True(Jobs12Tests.ThroughLoading("Dungeon"));
+            Assert.Equal("00201", server.Accounts[0].Heroes[0].Tutorial);
+            Assert.Equal("00201", characters.GetCurrentPlayerCharacter()._tutorialProgress);
+            Assert.StartsWith("101000", characters.GetCurrentPlayerCharacter()._currentStage);
         }
 
         /// <summary>Logged in with one character made in the camp (its tutorial battle left at once), back in the camp.</summary>

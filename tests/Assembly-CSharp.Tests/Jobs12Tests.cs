@@ -37,7 +37,7 @@ namespace Tests
 
         /// <summary>Plays the Loading scene's part (its LoadingScene and labels) until the next scene is active.
         /// The effect pool it would fill has no prefabs here (no art ships), so its request is dropped.</summary>
-        private static bool ThroughLoading(string next)
+        internal static bool ThroughLoading(string next)
         {
             Assert.True(Engine.RunUntil(() => Scene() == "Loading" || Scene() == next, 600));
             if (Scene() == "Loading")
@@ -915,7 +915,7 @@ namespace Tests
         /// <summary>The Battle scene's own objects, as its scene file holds them (no scene ships): the main camera with the
         /// combat scripts, the UI the battle scripts find by path, and the hero's model and the monsters' prefabs (blank
         /// placeholders here) given their scripts. The scene's LoadCharacter then builds the fight.</summary>
-        private static LoadCharacter BattleScene(PlayerCharacter hero, System.Collections.Generic.IEnumerable<string> monsterIds)
+        internal static LoadCharacter BattleScene(PlayerCharacter hero, System.Collections.Generic.IEnumerable<string> monsterIds)
         {
             const string anchor = "UI/Camera/Anchor/";
             Make<UIRoot>("UI");
