@@ -83,7 +83,7 @@ public class Dungeon_Treasure_Controller : MonoBehaviour
 		}
 
 		TweenAlpha.Begin (GameObject.Find("Dungeon_Chest/ChestItemPanel"), 0.3f, 0f);
-		TweenAlpha.Begin (GameObject.Find("Dungeon_Chest/ChestTapPanel/"), 0.3f, 0f);
+		TweenAlpha.Begin (GameObject.Find("Dungeon_Chest/ChestTapPanel"), 0.3f, 0f);
 
 		yield return new WaitForSeconds (0.3f);
 

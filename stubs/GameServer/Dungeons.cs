@@ -574,14 +574,14 @@ namespace GameServer
             return new ChoosableItem(item == null ? 0 : item.getItemId(), item == null ? 0 : item.getAmount(), o.Gold, o.Gem);
         }
 
-        /// <summary>The push after a boss win: the chest's first pick is free.</summary>
+        /// <summary>The push after a boss win: the chest's first pick is free; the list fills the chest screen's eight chests.</summary>
         private void EndStage(Session s, Hero h, StageRun run)
         {
             run.Chest = Chest(run.StageId);
             run.Picked.Add(run.Chest);
             run.PickCount = 1;
             List<ChoosableItem> choices = new List<ChoosableItem> { run.Chest };
-            for (int i = 0; i < 5; i++) choices.Add(Chest(run.StageId));
+            for (int i = 1; i < 8; i++) choices.Add(Chest(run.StageId));
             SFSObject p = Ok();
             p.PutClass("choosableItem", run.Chest);
             p.PutSFSArray("choosableItemList", Array(choices));
