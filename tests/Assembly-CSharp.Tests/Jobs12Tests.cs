@@ -483,33 +483,42 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => characters.GetCurrentPlayerCharacter()._current_energy == characters.GetCurrentPlayerCharacter()._max_energy, 100));
         }
 
-        /// <summary>Wins the board's battles until a boss leaves its chests; returns the chest screen's OpenMore button.</summary>
+        /// <summary>Wins the board's battles (on the server) until the boss, fights the boss blow by blow in the Battle scene and
+        /// takes its result's treasure button to the chest screen; returns the screen's OpenMore button.</summary>
         private Treasure_Continue_pick ToBossChests(CharacterManager characters)
         {
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             DungeonSystem_Service dungeons = GameStart.Service<DungeonSystem_Service>();
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
-            Treasure_Continue_pick openMore = null;
-            for (int fight = 0; fight < 10 && (hero._bossTreasure == null || hero._bossTreasure.Count == 0); fight++)
+            for (int fight = 0; dungeons.currentWalkResultData.getBlockEvent() != "boss"; fight++)
             {
-                bool boss = dungeons.currentWalkResultData.getBlockEvent() == "boss";
+                Assert.True(fight < 10);
                 battles.sendStartBattle();
                 Assert.True(ThroughLoading("Battle"));
                 Make<Character_Action>("MainCharacter");
-                Make<Transform>("UI/Camera/Anchor/Result_Panel");
-                openMore = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
                 string exp = hero._exp;
-                battles.sendWinBattle(int.Parse(hero._status._hp), 0, boss);
+                battles.sendWinBattle(int.Parse(hero._status._hp), 0, false);
                 Assert.True(Engine.RunUntil(() => hero._exp != exp, 100));
-                if (!boss)
-                {
-                    GameSceneUtility.LoadScene("Dungeon");
-                    Engine.Step();
-                    WalkToBattle(characters);
-                }
+                GameSceneUtility.LoadScene("Dungeon");
+                Engine.Step();
+                WalkToBattle(characters);
             }
-            Assert.True(Engine.RunUntil(() => hero._bossTreasure != null && hero._bossTreasure.Count > 0, 100));
-            return openMore;
+            hero._currentBattleType = "boss"; // as Player_Moving's Boss_Event sets it from the boss floor
+            battles.sendStartBattle();
+            Assert.True(ThroughLoading("Battle"));
+            // the Battle scene's cameras for a boss's entrance and fall
+            Make<Animation>("StageBossCameraAppear/Point");
+            Make<Animation>("StageBossCameraDie/Point");
+            Character_Action player = IntoFight(hero);
+            player.AllMonster[0].current_hitpoint = 1; // worn down to its last hit point (900 is beyond a hero of level 2)
+            FightToTheEnd(player);
+            Assert.True(player.isWinning);
+            // the boss's result ends on its treasure button, which hides it: the chests drop and their rewards are previewed
+            Collider toTreasure = GameObject.Find("UI/Camera/Anchor/Result_Panel/ToTreasureButton").GetComponent<Collider>();
+            Assert.True(Engine.RunUntil(() => toTreasure.enabled, 1000));
+            toTreasure.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Treasure Panel").transform.localPosition.z == 400f, 600));
+            return GameObject.Find("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore").GetComponent<Treasure_Continue_pick>();
         }
 
         [Fact]
@@ -519,7 +528,10 @@ namespace Tests
             BattleSystem_Service battles = GameStart.Service<BattleSystem_Service>();
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
             Treasure_Continue_pick openMore = ToBossChests(characters);
-            Assert.NotEmpty(hero._bossTreasure);
+            // the chest screen holds the server's chests, each previewed in its slot
+            Assert.Equal(8, hero._bossTreasure.Count);
+            Assert.All(Enumerable.Range(1, 8), i => Assert.NotNull(GameObject.Find("Treasure_Chest_0" + i)));
+            Assert.All(Enumerable.Range(1, 8), i => Assert.NotEmpty(GameObject.Find("Treasure Panel/Treasure" + i).GetComponent<Item_Chest_Boss>().Name.text));
             Assert.Equal(1, openMore.count);
 
             // another chest, as the OpenMore button (id 2) asks, is paid for in diamonds
@@ -1126,8 +1138,12 @@ namespace Tests
             Make<Transform>(panel + "Item_Loot_Panel");
             Make<Transform>(panel + "EXP_Panel/Get_SP");
             Make<UILabel>("UI/Camera/Anchor/Gold_Earn_Panel/Gold_Icon/Money_earn_Label");
-            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/Continue_Button");
-            Make<BoxCollider>("UI/Camera/Anchor/Result_Panel/ToTreasureButton");
+            // the Continue button and, after a boss, the treasure button: each hides the result (the chests after a boss)
+            foreach (string button in new[] { panel + "Item_Loot_Panel/Continue_Button", "UI/Camera/Anchor/Result_Panel/ToTreasureButton" })
+            {
+                Make<BoxCollider>(button);
+                Make<ClickAndChangeScene>(button);
+            }
             stageClear = Make<ShowIconPanelController>("UI/Camera/Anchor/Stage_Clear_Panel");
             Make<UILabel>("UI/Camera/Anchor/Stage_Clear_Panel/Loot_Panel/BG_Frame_outer/Gold/Gold_Amount");
             stageClear.iconParent = Make<Transform>("UI/Camera/Anchor/Stage_Clear_Panel/Icons").gameObject;
@@ -1149,14 +1165,41 @@ namespace Tests
             return Make<Battle_Result_Controller>("UI/Camera/Anchor/Result_Panel");
         }
 
-        /// <summary>The Battle scene's eight boss chests, their item sprites and the chest camera.</summary>
+        /// <summary>The Battle scene's chest screen: the eight boss chests and their preview slots, the preview's button, the
+        /// pick's buttons, the picked item's popup prefab and the chest camera (the main camera's UI camera gives way to it).</summary>
         private static TreasureChestBattle_Controller Chests()
         {
+            const string panel = "UI/Camera/Anchor/Treasure Panel/";
             for (int i = 1; i <= 8; i++)
             {
-                Make<Animation>("Treasure_Chest_0" + i).gameObject.AddComponent<Treasure_chest_battle>();
-                Make<UISprite>("UI/Camera/Anchor/Treasure Panel/Treasure" + i);
+                Make<Animation>("Treasure_Chest_0" + i);
+                Make<Treasure_chest_battle>("Treasure_Chest_0" + i).boxID = i;
+                Item_Chest_Boss slot = Make<Item_Chest_Boss>(panel + "Treasure" + i);
+                slot.Frame = Make<UISprite>(panel + "Treasure" + i);
+                slot.itemSprite = Make<UISprite>(panel + "Treasure" + i + "/Item");
+                slot.Amount = Make<UILabel>(panel + "Treasure" + i + "/Amount");
+                slot.Name = Make<UILabel>(panel + "Treasure" + i + "/Name");
             }
+            Make<Treasure_Continue_pick>(panel + "List_treasure/OK_Button");
+            Make<BoxCollider>(panel + "ListBlackFade");
+            Make<Transform>(panel + "Pick_treasure");
+            foreach (string button in new[] { "TakeItem", "OpenMore", "Gems" })
+            {
+                Make<BoxCollider>(panel + "TreasureButtonPanel/" + button);
+            }
+            Make<Treasure_Continue_pick>(panel + "TreasureButtonPanel/TakeItem").button_ID = 1;
+            Make<Treasure_Continue_pick>(panel + "TreasureButtonPanel/OpenMore").button_ID = 2;
+            Make<UILabel>(panel + "TreasureButtonPanel/OpenMore/Amount");
+            Make<UISprite>(panel + "TreasureButtonPanel/OpenMore/Background");
+            Make<UILabel>(panel + "TreasureButtonPanel/Gems/Label");
+            GameObject picked = (GameObject)Resources.Load("Prefabs/Battle/ItemGet", typeof(GameObject));
+            if (picked.transform.Find("Item") == null)
+            {
+                Child<UISprite>(picked, "Item");
+                Child<UISprite>(picked, "Frame");
+                Make<UILabel>(picked.transform, "Detail_Panel/Text");
+            }
+            Make<UICamera>("Main Camera");
             return Make<TreasureChestBattle_Controller>("Treasure_Chest_Camera");
         }
 
@@ -1165,16 +1208,16 @@ namespace Tests
         {
             CharacterManager characters = IntoBattle();
             Treasure_Continue_pick openMore = ToBossChests(characters);
-            // the chest screen's parts the button reaches
-            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore");
-            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
-            Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/OpenMore/Amount");
-            UILabel gems = Make<UILabel>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems/Label");
-            Make<BoxCollider>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/Gems");
-            Chests().GetAllComponent();
-            openMore.button_ID = 2;
+            UILabel gems = GameObject.Find("TreasureButtonPanel/Gems/Label").GetComponent<UILabel>();
             PopupPanel_Setting popup = Popup();
-            Engine.Step();
+            // the preview's button sends the rewards into the chests, which may then be opened; one opens on the server's pick
+            GameObject.Find("List_treasure/OK_Button").SendMessage("OnClick");
+            Treasure_chest_battle chest = GameObject.Find("Treasure_Chest_03").GetComponent<Treasure_chest_battle>();
+            Assert.True(Engine.RunUntil(() => chest.isAllowedOpen, 600));
+            chest.gameObject.SendMessage("OnClick");
+            Assert.True(openMore.GetComponent<Collider>().enabled);
+            int picked = characters.GetCurrentPlayerCharacter()._currentPickTreasure.getItemId();
+            Assert.Contains(picked.ToString(), GameObject.Find("MainCharacter").GetComponent<Character_Action>().dropListItemID);
 
             server.Accounts[0].Gem = 5;
             GameStart.Manager<UserDataManager>().editGemAmount(5);
@@ -1190,27 +1233,29 @@ namespace Tests
             Assert.Equal((50 - GameConstantUtility.OPENMORECHESTPRICE).ToString(), gems.text);
             // the chests may be opened again; the buttons wait for the next chest
             Assert.False(openMore.GetComponent<Collider>().enabled);
-            Assert.NotNull(characters.GetCurrentPlayerCharacter()._currentPickTreasure);
+            Assert.True(chest.isAllowedOpen);
 
             // TakeItem ends the picking: the server hands over the chests and the stage-clear panel lists the loot
-            ShowIconPanelController stageClear;
-            Battle_Result_Controller result = ResultPanel(out stageClear);
-            Character_Action hero = GameObject.Find("MainCharacter").GetComponent<Character_Action>();
-            // what the hero picked up from the boss group
-            hero.dropListItemID = new System.Collections.Generic.List<string> { "7000100" };
-            hero.dropListAmount = new System.Collections.Generic.List<int> { 1 };
-            Treasure_Continue_pick takeItem = Make<Treasure_Continue_pick>("UI/Camera/Anchor/Treasure Panel/TreasureButtonPanel/TakeItem");
-            takeItem.button_ID = 1;
-            Engine.Step();
-            typeof(Battle_Result_Controller).GetField("Player", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(result, hero);
-            int items = server.Accounts[0].Heroes[0].Inventory.Count;
-            takeItem.gameObject.SendMessage("OnClick");
+            Battle_Result_Controller result = GameObject.Find("UI/Camera/Anchor/Result_Panel").GetComponent<Battle_Result_Controller>();
+            ShowIconPanelController stageClear = GameObject.Find("UI/Camera/Anchor/Stage_Clear_Panel").GetComponent<ShowIconPanelController>();
+            System.Func<int> owned = () => server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == picked).Sum(x => x.getAmount());
+            int before = owned();
+            GameObject.Find("TreasureButtonPanel/TakeItem").SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => result.transform.Find("UI_Panel/Header").GetComponent<UILabel>().text == Localization.Get("label_stageclear"), 100));
-            Assert.True(server.Accounts[0].Heroes[0].Inventory.Count > items || server.Accounts[0].Heroes[0].Gold > 0);
+            Assert.True(owned() > before);
             Assert.Equal(string.Empty, PlayerPrefs.GetString("Current_State"));
-            Assert.Single(characters.GetCurrentPlayerCharacter()._collectedItem);
-            Assert.Equal(1, stageClear.iconParent.transform.childCount);
+            System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.ItemAmount> loot = characters.GetCurrentPlayerCharacter()._collectedItem;
+            Assert.Contains(loot, x => x.getItemId() == picked);
+            Assert.Equal(loot.Count, stageClear.iconParent.transform.childCount);
             Assert.StartsWith("Item_", stageClear.iconParent.transform.GetChild(0).name);
+
+            // the result's Continue then only hides the result: the chests are not dealt again
+            ClickAndChangeScene next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
+            Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled, 100));
+            next.gameObject.SendMessage("OnClick");
+            Engine.Run(200);
+            Assert.Equal(1, next.Get_ResultStep());
+            Assert.Equal(0f, GameObject.Find("Treasure Panel/ListBlackFade").GetComponent<TweenAlpha>().value);
         }
             [Fact]
         public void TheOpeningStoryShowsItsLinesOneTapAtATime()
@@ -1392,9 +1437,8 @@ namespace Tests
         }
 
         [Fact]
-        public void TheWalkEndsOnTheBlockTheServerMovedTo()
+        public void TheWalkEndsOnTheServersBlockAndGoesOnPastItsBattleAndAChest()
         {
-            var logs = new System.Collections.Generic.List<string>(); Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log && t != LogType.Warning) { logs.Add(t + ": " + c); System.IO.File.WriteAllText("/tmp/walk.log", string.Join("\n", logs)); } };
             CharacterManager characters = BootWithCharacter();
             EnterStage(characters);
             characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001"; // as Dungeon_Detail sets it with the stage
@@ -1413,6 +1457,60 @@ namespace Tests
             Assert.Equal(block, player.currentEventFloor.name);
             Assert.True(GameObject.Find("Walkway(0,1)").GetComponent<Dungeon_FloorAndEvent>().isPass);
             Assert.Equal(dungeons.currentWalkResultData.getBlockEvent(), player.currentEventFloor.eventType);
+
+            // its battle is won; the result's Continue hides the result (no chests after an ordinary battle), then leaves
+            Assert.True(ThroughLoading("Battle"));
+            Character_Action fighter = IntoFight(characters.GetCurrentPlayerCharacter());
+            FightToTheEnd(fighter);
+            Assert.True(fighter.isWinning);
+            ClickAndChangeScene next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
+            Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled && !GameObject.Find("UI/Camera").GetComponent<Collider>().enabled, 600));
+            next.gameObject.SendMessage("OnClick");
+            Assert.Null(GameObject.Find("Treasure_Chest_Camera"));
+            Assert.Equal(0f, GameObject.Find("UI/Camera/Anchor/Result_Panel").GetComponent<TweenAlpha>().value);
+            next.gameObject.SendMessage("OnClick");
+            Assert.True(ThroughLoading("Dungeon"));
+
+            // back on its block (the bag's slot prefab shows the battle's loot), the hero is given a one-step token (fetched by
+            // the game's inventory request), which walks onto a chest (a common one, on this board)
+            player = DungeonScene(characters);
+            GameObject chest = (GameObject)Resources.Load("Prefabs/Chest/Chest_A", typeof(GameObject));
+            if (chest.transform.Find("Box") == null)
+            {
+                GameObject slot = (GameObject)Resources.Load("Prefabs/UI/LootItem");
+                slot.AddComponent<UISprite>();
+                slot.AddComponent<UIEventTrigger>();
+                Child<UISprite>(slot, "Sprite");
+                Child<UILabel>(slot, "amount");
+                Child<Animation>(chest, "Box");
+                Make<Dungeon_Treasure_Controller>(chest.transform, "ChestTapPanel/Finger");
+                Make<UISprite>(chest.transform, "ChestItemPanel/Item");
+                Make<UISprite>(chest.transform, "ChestItemPanel/Frame");
+            }
+            GameServer.Hero hero = server.Accounts[0].Heroes[0];
+            hero.Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000, 8900400, "", 1, false, new System.Collections.ArrayList()));
+            GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null && player.currentEventFloor.name == block
+                && characters.GetCurrentPlayerCharacter()._inventoryItemList.Exists(x => x._item_id == "8900400"), 200));
+            GameObject.Find("Walkway(0,2)").GetComponent<Dungeon_FloorAndEvent>().value1 = "common";
+            Make<UILabel>("UI_Panel/RightSide_UI_Panel/Boots_1/amount");
+            Make<Wing_boots_button>("UI_Panel/RightSide_UI_Panel/Boots_1").buttonNum = 1;
+            Engine.Step();
+            GameObject.Find("Boots_1").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger") != null, 600));
+            Assert.Equal("treasure_chest", player.currentEventFloor.eventType);
+
+            // a tap opens it on the server's gold, the next takes it and the walk goes on
+            Dungeon_Treasure_Controller tap = GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger").GetComponent<Dungeon_Treasure_Controller>();
+            tap.gameObject.SendMessage("OnClick");
+            Assert.Equal("icon_money", GameObject.Find("Dungeon_Chest/ChestItemPanel/Item").GetComponent<UISprite>().spriteName);
+            Assert.True(player.gold > 0 && hero.Gold >= player.gold);
+            Assert.True(Engine.RunUntil(() => tap.canTakeItem, 200));
+            tap.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest") == null, 200));
+            Assert.False(player.isEvent || player.isMoving);
+            GameObject.Find("GO_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => hero.Run.Column > 2, 600));
         }
     
 
