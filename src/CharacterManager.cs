@@ -139,6 +139,7 @@ public class CharacterManager : MonoBehaviour
 					character._inventoryItemList = inventory_manager.createListWithXml(child.OuterXml, InventoryManager.InventoryType.inventory);
 					character._equipmentItemList = inventory_manager.createListWithXml(child.OuterXml, InventoryManager.InventoryType.equip);
 					character._bagItemList = inventory_manager.createListWithXml(child.OuterXml, InventoryManager.InventoryType.bag);
+					character._inventoryItemList.Concat(character._equipmentItemList).Concat(character._bagItemList).ToList().ForEach(x => x.transform.parent = transform);
 				}
 				else if (child.Name == "EQUIP_LIST")
 				{
@@ -387,8 +388,7 @@ public class CharacterManager : MonoBehaviour
 
 	private Item Get_Item(InventoryItem inventoryItem)
 	{
-		// Inventory items are clones in the scene they were made in: a later scene destroys their
-		// objects but their data stays, so only a missing reference counts.
+		// Only a missing reference counts as no item.
 		return ReferenceEquals(inventoryItem, null) ? null : Manager<ItemManager>().Find_Item(inventoryItem._item_id);
 	}
 
