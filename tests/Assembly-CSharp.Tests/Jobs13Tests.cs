@@ -426,9 +426,9 @@ namespace Tests
         public void NpcShopListsItsItemsSellsForGoldAndBuysBackUntilTheGoldRunsOut()
         {
             Start();
-            // The Shop scene opens on the weapons of the gold shop; the server gives a greatsword there.
-            Shop_Controller screen = ShopScene("Shop", Shop_Controller.ShopMode.normal, ItemDetail_Setting.PanelType.Shop);
+            // The server gives a greatsword before the Shop scene, which opens on the weapons of the gold shop.
             Give(1000500);
+            Shop_Controller screen = ShopScene("Shop", Shop_Controller.ShopMode.normal, ItemDetail_Setting.PanelType.Shop);
             ShopSystem_Service shop = GameStart.Service<ShopSystem_Service>();
             Assert.True(shop.Get_FinishGetShop());
             Assert.Equal(new[] { 1 }, shop.Get_CurrentShopIdList());
