@@ -1,4 +1,5 @@
 using UnityEngine;
+using com.pelroFen.chaosSphere.common.networkObject;
 
 /// <summary>
 /// One of the eight chests; boxID is 1..8 and selects both its reward index and where the reward
@@ -51,17 +52,28 @@ public class Treasure_chest_battle : MonoBehaviour
 			open.transform.position = gameObject.transform.position;
 		
 			// With no server pick set, the reward comes from the chest's own slot; otherwise the
-			// server's picked reward is shown instead.
-			if (Player.character_manager.GetCurrentPlayerCharacter()._currentPickTreasure == null) {
+			// server's picked reward is shown instead, read as gold if positive, else gem if
+			// positive, else an item, as the chest slots are.
+			ChoosableItem pick = Player.character_manager.GetCurrentPlayerCharacter ()._currentPickTreasure;
+			if (pick == null) {
 				tempItem = treasure.itemIDList[boxID - 1];
 				pickedAmount = treasure.itemAmountList[boxID - 1];
+			} else if (pick.getGold () > 0) {
+				tempItem = "gold";
+				pickedAmount = pick.getGold ();
+			} else if (pick.getGem () > 0) {
+				tempItem = "gem";
+				pickedAmount = pick.getGem ();
 			} else {
-				tempItem = Player.character_manager.GetCurrentPlayerCharacter ()._currentPickTreasure.getItemId () + "";
-				pickedAmount = Player.character_manager.GetCurrentPlayerCharacter ()._currentPickTreasure.getAmount ();
+				tempItem = pick.getItemId () + "";
+				pickedAmount = pick.getAmount ();
 			}
-			// Picks of the same item id are merged into one loot entry by summing amounts.
+			// Gold and gem picks join the stage's collected currency; picks of the same item id
+			// are merged into one loot entry by summing amounts.
 			int Indextemp = Player.dropListItemID.FindIndex (x => x.Equals (tempItem));
-			if (Indextemp == -1) {
+			if (tempItem == "gold" || tempItem == "gem") {
+				Player.character_manager.editPlayerCharacterCollectedCurrencyInStage (tempItem == "gold" ? pickedAmount : 0, tempItem == "gem" ? pickedAmount : 0);
+			} else if (Indextemp == -1) {
 				Player.dropListItemID.Add (tempItem);
 				Player.dropListAmount.Add (pickedAmount);
 			} else {

@@ -24,11 +24,13 @@ namespace GameServer
             return "000" + column.ToString("000");
         }
 
-        /// <summary>A stage of a stage group (the group's stages are variants; one is picked), or the stage of that id.</summary>
+        /// <summary>The stage of a stage group for the time of day by the server's clock (the group's id and "0" by day,
+        /// from 06:00 up to 18:00, "1" by night, as the game names it), else the group's first stage, or the stage of that id.</summary>
         private Row StageRow(int stageGroupId)
         {
             List<Row> stages = Content.Rows("Dungeon", "STAGE").Where(r => r.Int("GROUP_ID") == stageGroupId).ToList();
-            if (stages.Count > 0) return stages[Roll(0, stages.Count)];
+            int timeOfDay = Now.Hour >= 6 && Now.Hour < 18 ? 0 : 1;
+            if (stages.Count > 0) return stages.FirstOrDefault(r => r.Id == stageGroupId * 10 + timeOfDay) ?? stages[0];
             return Content.Rows("Dungeon", "STAGE").FirstOrDefault(r => r.Id == stageGroupId);
         }
 

@@ -68,10 +68,14 @@ namespace GameServer
         /// <summary>True takes store receipts as paid (only a test sets it); otherwise they are refused.</summary>
         public bool AcceptReceipts { get; set; }
 
-        /// <summary>The server's clock (energy, events, gifts, chat times).</summary>
+        private TimeSpan clockOffset;
+
+        /// <summary>The server's clock (energy, events, gifts, chat times, the stages' time of day): the local time,
+        /// running on from the time a test sets.</summary>
         public DateTime Now
         {
-            get { return DateTime.Now; }
+            get { return DateTime.Now + clockOffset; }
+            set { clockOffset = value - DateTime.Now; }
         }
 
         public ISFSSession Open(Action<byte[]> deliver)

@@ -19,10 +19,12 @@ namespace Tests
             Player.FirstScene.Unload();
         }
 
-        /// <summary>Boots, logs in as a guest and plays a new warrior chosen on the server, with the home's chat overlay.</summary>
-        private CharacterManager BootWithCharacter()
+        /// <summary>Boots, logs in as a guest and plays a new warrior chosen on the server, with the home's chat overlay.
+        /// The server's clock, which the game reads at login, is set to the hour given (by day, stage 1-1 is 1010100).</summary>
+        private CharacterManager BootWithCharacter(int hour = 12)
         {
             server = GameStart.Boot(false);
+            server.Now = System.DateTime.Today.AddHours(hour);
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device-j12");
             Assert.True(Engine.RunUntil(() => Scene() == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Tester", "male", "warrior");
@@ -91,7 +93,8 @@ namespace Tests
         }
 
 
-        /// <summary>In Select_Stage with stage 1010100 of dungeon 101 chosen, clicks Enter; runs to the Dungeon scene.</summary>
+        /// <summary>In Select_Stage with stage 1-1 of dungeon 101 chosen for the game's time of day (1010100 by day, 1010101
+        /// by night), clicks Enter; runs to the Dungeon scene.</summary>
         private Enter_Dungeon EnterStage(CharacterManager characters)
         {
             if (Scene() != "Select_Stage")
@@ -100,7 +103,7 @@ namespace Tests
                 Engine.Step();
             }
             characters.GetCurrentPlayerCharacter()._currentDungeon = "101";
-            characters.GetCurrentPlayerCharacter()._currentStage = "1010100";
+            characters.GetCurrentPlayerCharacter()._currentStage = "101010" + (GameStart.Manager<Game_Time_Manager>().IsDayTime() ? "0" : "1");
             Enter_Dungeon enter = Make<Enter_Dungeon>("Stage_Info_Panel/Detail/Enter_Button");
             Engine.Step();
             enter.gameObject.SendMessage("OnClick");
@@ -650,7 +653,7 @@ namespace Tests
         [Fact]
         public void FishingCatchesOnATapInTheRingAndMissesALateTap()
         {
-            CharacterManager characters = BootWithCharacter();
+            CharacterManager characters = BootWithCharacter(23); // the night stage's walk reaches its pond
             WalkToMinigame(characters, "fishing_game");
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
             int before = hero._collectedItem.Sum(x => x.getAmount());
@@ -897,13 +900,15 @@ namespace Tests
         }
         private static GameObject prefabs;
 
-        /// <summary>A blank prefab a script is given in the inspector; its copies come out active.</summary>
+        /// <summary>A blank prefab a script is given in the inspector; its copies come out active. Prefabs are assets:
+        /// they outlive a scene change.</summary>
         private static GameObject Prefab(string name)
         {
             if (prefabs == null)
             {
                 prefabs = new GameObject("Prefabs");
                 prefabs.SetActive(false);
+                Object.DontDestroyOnLoad(prefabs);
             }
             GameObject prefab = new GameObject(name);
             prefab.transform.parent = prefabs.transform;
@@ -1211,14 +1216,18 @@ namespace Tests
             Treasure_Continue_pick openMore = ToBossChests(characters);
             UILabel gems = GameObject.Find("TreasureButtonPanel/Gems/Label").GetComponent<UILabel>();
             PopupPanel_Setting popup = Popup();
-            // the preview's button sends the rewards into the chests, which may then be opened; one opens on the server's pick
+            // the preview's button sends the rewards into the chests, which may then be opened; one opens on the server's pick,
+            // gold on this run: it shows the gold and the stage's collected gold takes it
             GameObject.Find("List_treasure/OK_Button").SendMessage("OnClick");
             Treasure_chest_battle chest = GameObject.Find("Treasure_Chest_03").GetComponent<Treasure_chest_battle>();
             Assert.True(Engine.RunUntil(() => chest.isAllowedOpen, 600));
+            int stageGold = characters.GetCurrentPlayerCharacter()._currentGoldInStage;
             chest.gameObject.SendMessage("OnClick");
             Assert.True(openMore.GetComponent<Collider>().enabled);
-            int picked = characters.GetCurrentPlayerCharacter()._currentPickTreasure.getItemId();
-            Assert.Contains(picked.ToString(), GameObject.Find("MainCharacter").GetComponent<Character_Action>().dropListItemID);
+            int gold = characters.GetCurrentPlayerCharacter()._currentPickTreasure.getGold();
+            Assert.Equal(0, characters.GetCurrentPlayerCharacter()._currentPickTreasure.getItemId());
+            Assert.Equal("icon_money", GameObject.Find("Treasure Panel/ItemGet(Clone)/Item").GetComponent<UISprite>().spriteName);
+            Assert.Equal(stageGold + gold, characters.GetCurrentPlayerCharacter()._currentGoldInStage);
 
             server.Accounts[0].Gem = 5;
             GameStart.Manager<UserDataManager>().editGemAmount(5);
@@ -1235,15 +1244,22 @@ namespace Tests
             // the chests may be opened again; the buttons wait for the next chest
             Assert.False(openMore.GetComponent<Collider>().enabled);
             Assert.True(chest.isAllowedOpen);
+            // the paid pick, an item here, opens another chest
+            GameObject.Find("Treasure_Chest_05").SendMessage("OnClick");
+            int picked = characters.GetCurrentPlayerCharacter()._currentPickTreasure.getItemId();
+            Assert.Contains(picked.ToString(), GameObject.Find("MainCharacter").GetComponent<Character_Action>().dropListItemID);
 
-            // TakeItem ends the picking: the server hands over the chests and the stage-clear panel lists the loot
+            // TakeItem ends the picking: the server hands over the chests and the stage-clear panel lists the loot and the gold
             Battle_Result_Controller result = GameObject.Find("UI/Camera/Anchor/Result_Panel").GetComponent<Battle_Result_Controller>();
             ShowIconPanelController stageClear = GameObject.Find("UI/Camera/Anchor/Stage_Clear_Panel").GetComponent<ShowIconPanelController>();
             System.Func<int> owned = () => server.Accounts[0].Heroes[0].Inventory.Where(x => x.getItemId() == picked).Sum(x => x.getAmount());
             int before = owned();
+            int heroGold = server.Accounts[0].Heroes[0].Gold;
             GameObject.Find("TreasureButtonPanel/TakeItem").SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => result.transform.Find("UI_Panel/Header").GetComponent<UILabel>().text == Localization.Get("label_stageclear"), 100));
             Assert.True(owned() > before);
+            Assert.Equal(heroGold + gold, server.Accounts[0].Heroes[0].Gold);
+            Assert.Equal((stageGold + gold).ToString(), GameObject.Find("Stage_Clear_Panel/Loot_Panel/BG_Frame_outer/Gold/Gold_Amount").GetComponent<UILabel>().text);
             Assert.Equal(string.Empty, PlayerPrefs.GetString("Current_State"));
             System.Collections.Generic.List<com.pelroFen.chaosSphere.common.networkObject.ItemAmount> loot = characters.GetCurrentPlayerCharacter()._collectedItem;
             Assert.Contains(loot, x => x.getItemId() == picked);
@@ -1501,17 +1517,58 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger") != null, 600));
             Assert.Equal("treasure_chest", player.currentEventFloor.eventType);
 
-            // a tap opens it on the server's gold, the next takes it and the walk goes on
+            // a tap opens it on the server's pick (a stone, on this board), the next takes it and the walk goes on
             Dungeon_Treasure_Controller tap = GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger").GetComponent<Dungeon_Treasure_Controller>();
             tap.gameObject.SendMessage("OnClick");
-            Assert.Equal("icon_money", GameObject.Find("Dungeon_Chest/ChestItemPanel/Item").GetComponent<UISprite>().spriteName);
-            Assert.True(player.gold > 0 && hero.Gold >= player.gold);
+            Assert.Equal("7000100", GameObject.Find("Dungeon_Chest/ChestItemPanel/Item").GetComponent<UISprite>().spriteName);
+            Assert.Contains(hero.Inventory, x => x.getItemId() == 7000100);
             Assert.True(Engine.RunUntil(() => tap.canTakeItem, 200));
             tap.gameObject.SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest") == null, 200));
             Assert.False(player.isEvent || player.isMoving);
             GameObject.Find("GO_Button").SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => hero.Run.Column > 2, 600));
+
+            // on to the stage's end, the clock rolling on the server: each ordinary battle block, the second part's too, meets
+            // the stage's monsters, is won by taps and its result's Continue goes back to the Dungeon; only the last block
+            // meets the boss, GoblinKing, whose result leads to the chests
+            int secondPartBattles = 0;
+            for (int roll = 0; ; roll++)
+            {
+                Assert.True(roll < 40);
+                dungeons.sendRandomWalkStep(GameObject.Find("Pivot_compass").GetComponent<Clock_Random>());
+                Assert.True(Engine.RunUntil(() => dungeons.Get_Moving(), 100));
+                if (dungeons.currentWalkResultData.getBlockEvent() == "boss")
+                {
+                    break;
+                }
+                if (dungeons.currentWalkResultData.getBlockEvent() != "battle")
+                {
+                    continue;
+                }
+                secondPartBattles += hero.Run.SubStageId == 101010002 ? 1 : 0;
+                GameStart.Service<BattleSystem_Service>().sendStartBattle();
+                Assert.True(ThroughLoading("Battle"));
+                Assert.Equal(string.Empty, characters.GetCurrentPlayerCharacter()._currentBattleType); // no boss among the monsters
+                Assert.DoesNotContain(characters.GetCurrentPlayerCharacter()._currentMonsterGroup, m => m.getMonsterId() == 4000301);
+                fighter = IntoFight(characters.GetCurrentPlayerCharacter());
+                fighter.AllMonster.ForEach(m => m.current_hitpoint = 1); // worn down to their last hit point: a blow fells each
+                FightToTheEnd(fighter);
+                Assert.True(fighter.isWinning);
+                next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
+                Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled && !GameObject.Find("UI/Camera").GetComponent<Collider>().enabled, 600));
+                next.gameObject.SendMessage("OnClick");
+                Assert.Null(GameObject.Find("Treasure_Chest_Camera"));
+                next.gameObject.SendMessage("OnClick");
+                Assert.True(ThroughLoading("Dungeon"));
+                player = DungeonScene(characters);
+                Assert.Equal("walk", hero.Run.PlayState);
+            }
+            Assert.True(secondPartBattles > 0);
+            Assert.Equal(101010002, hero.Run.SubStageId);
+            ToBossChests(characters);
+            Assert.Contains(characters.GetCurrentPlayerCharacter()._currentMonsterGroup, m => m.getMonsterId() == 4000301);
+            Assert.Equal(8, characters.GetCurrentPlayerCharacter()._bossTreasure.Count);
         }
     
 
