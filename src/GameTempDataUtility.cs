@@ -6,12 +6,13 @@ using com.pelroFen.chaosSphere.common.networkObject;
 /// <summary>
 /// Sample opponents, friend, champions and storage for CLIENT (offline) mode, built the way the
 /// server would send them. Jobs are numbered as in skill and item ids: 1 warrior, 2 mage, 3 thief,
-/// 4 ranger. The offline opponent has id 99, the id PVP_UI_Controller.VS looks up.
+/// 4 ranger. The offline opponent has id 99, the id PVP_UI_Controller.VS looks up, and so has the
+/// offline friend, the id VisitCharacterController.ShowFriendData looks up.
 /// </summary>
 public class GameTempDataUtility
 {
 	public const int PVPENEMY_ID = 99;
-	public const int FRIEND_ID = 98;
+	public const int FRIEND_ID = 99;
 	private static readonly string[] JOBS = { "Warrior", "Mage", "Thief", "Ranger" };
 
 	private static string JobName(int jobIndex)

@@ -597,6 +597,20 @@ namespace Tests
             Assert.Equal("female", bran._gender);
             Assert.Equal("1000100", characters.Get_EquipmentInvItemofCurrentCharacter("weapon")._item_id);
             Assert.Equal("500", bran._status._hp);
+
+            // home's friends screen lists the sample friends; a Visit button shows the sample friend, its level and worn items
+            FriendUIController friends = Jobs14Tests.FriendPanel();
+            Engine.Step();
+            Jobs14Tests.Click(Jobs14Tests.Row(friends, "FriendList", 0).visitButton);
+            Assert.True(Engine.RunUntil(() => Scene() == "Loading", 100));
+            GameSceneUtility.LoadScene(PlayerPrefs.GetString("Next_Scene"));
+            Engine.Step();
+            Jobs14Tests.VisitScene();
+            Engine.Step();
+            const string visit = "Visit_Panel/Visit/";
+            Assert.Equal("Friend", GameObject.Find(visit + "Left_UI_Panel/Header_Panel/CharacterName").GetComponent<UILabel>().text);
+            Assert.Equal("Lv.10", GameObject.Find(visit + "Left_UI_Panel/Header_Panel/Level").GetComponent<UILabel>().text);
+            Assert.Equal("1000100", GameObject.Find(visit + "All_Status/Status_Primary_Panel/EquipmentFrame/Weapon_Slot0/EquipmentSlot/ItemSprite").GetComponent<UISprite>().spriteName);
         }
 
         [Fact]

@@ -371,8 +371,8 @@ namespace Tests
             Assert.Equal(Notification_Popup_Message.CheckMessage("noCompletedQuest"), Popup.GetMessage());
         }
     
-        /// <summary>The friend panel of the home panel, with its tabs and the FriendSlot row prefab.</summary>
-        private static FriendUIController FriendPanel()
+        /// <summary>The friend panel of the home panel, with its tabs and the FriendSlot row prefab it loads.</summary>
+        internal static FriendUIController FriendPanel()
         {
             Make<UILabel>("UI_Root/Camera/Anchor/Home_Panel/Right_Anchor/Right_Panel/Button_Friend/Notice/Label");
             string path = "UI_Root/Camera/Anchor/Home_Panel/Friend_Panel";
@@ -389,29 +389,31 @@ namespace Tests
             Make<UILabel>(path + "/Ranking_Button_Panel/Request/Notice/Label");
             FriendUIController friends = panel.AddComponent<FriendUIController>();
 
-            GameObject slot = new GameObject("FriendSlot");
-            FriendDetailSetting row = slot.AddComponent<FriendDetailSetting>();
-            row.friendNameText = Child<UILabel>(slot, "Name");
-            row.friendLevelText = Child<UILabel>(slot, "Level");
-            row.friendActiveTimeText = Child<UILabel>(slot, "Active");
-            row.friendSprite = Child<UISprite>(slot, "Icon");
-            row.visitButton = Child<UIButton>(slot, "Visit");
-            row.firstButton = Child<UIButton>(slot, "First");
-            row.secondButton = Child<UIButton>(slot, "Second");
-            row.firstButtonText = Child<UILabel>(row.firstButton.gameObject, "Label");
-            row.secondButtonText = Child<UILabel>(row.secondButton.gameObject, "Label");
+            GameObject slot = (GameObject)Resources.Load("Prefabs/UI/FriendSlot", typeof(GameObject));
+            if (slot.GetComponent<FriendDetailSetting>() == null)
+            {
+                FriendDetailSetting row = slot.AddComponent<FriendDetailSetting>();
+                row.friendNameText = Child<UILabel>(slot, "Name");
+                row.friendLevelText = Child<UILabel>(slot, "Level");
+                row.friendActiveTimeText = Child<UILabel>(slot, "Active");
+                row.friendSprite = Child<UISprite>(slot, "Icon");
+                row.visitButton = Child<UIButton>(slot, "Visit");
+                row.firstButton = Child<UIButton>(slot, "First");
+                row.secondButton = Child<UIButton>(slot, "Second");
+                row.firstButtonText = Child<UILabel>(row.firstButton.gameObject, "Label");
+                row.secondButtonText = Child<UILabel>(row.secondButton.gameObject, "Label");
+            }
             panel.SetActive(true);
-            Inspector(friends, "FRIENDSLOT", slot);
             return friends;
         }
 
-        private static FriendDetailSetting Row(FriendUIController friends, string tab, int index)
+        internal static FriendDetailSetting Row(FriendUIController friends, string tab, int index)
         {
             Transform grid = friends.transform.Find(tab + "_Panel/Scroll View");
             return index < grid.childCount ? grid.GetChild(index).GetComponent<FriendDetailSetting>() : null;
         }
 
-        private static void Click(UIButton button)
+        internal static void Click(UIButton button)
         {
             EventDelegate.Execute(button.onClick);
         }
@@ -465,7 +467,7 @@ namespace Tests
         }
     
         /// <summary>The Visit scene's panel: the labels, sprites, buttons and equipment slots VisitCharacterController finds.</summary>
-        private static VisitCharacterController VisitScene()
+        internal static VisitCharacterController VisitScene()
         {
             Make<Atlas_ItemIcon_Controller>("UI Root/Camera");
             Make<UISprite>("Black_fade");
