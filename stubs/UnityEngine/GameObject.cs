@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: game objects, their components and the hierarchy.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -404,7 +405,7 @@ namespace UnityEngine
             {
                 if (clone is Component && !(clone is Transform))
                 {
-                    RemapReferences((Component)clone, map);
+                    RemapReferences(clone, typeof(Component), map);
                 }
             }
             copy.name = name + "(Clone)";
@@ -446,20 +447,59 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void RemapReferences(Component clone, Dictionary<Object, Object> map)
+        private static object RemapReferences(object clone, Type last, Dictionary<Object, Object> map)
         {
-            for (Type type = clone.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+            for (Type type = clone.GetType(); type != null && type != last; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    Object value = field.GetValue(clone) as Object;
-                    Object mapped;
-                    if (!ReferenceEquals(value, null) && map.TryGetValue(value, out mapped))
+                    object value = field.GetValue(clone);
+                    object mapped = Remap(value, map);
+                    if (!ReferenceEquals(value, mapped))
                     {
                         field.SetValue(clone, mapped);
                     }
                 }
             }
+            return clone;
+        }
+
+        /// <summary>What a copied field holds in the copy: an object of the copied hierarchy, or a callback bound to one,
+        /// is the copy's; an array or list of objects or of serializable values (NGUI's EventDelegate lists) is the
+        /// copy's own, its objects and values so remapped; anything else stays as it is.</summary>
+        private static object Remap(object value, Dictionary<Object, Object> map)
+        {
+            Object mapped;
+            Delegate call = value as Delegate;
+            Type type = value == null ? null : value.GetType();
+            Type element = type == null ? null : type.IsArray ? type.GetElementType()
+                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (value is Object && map.TryGetValue((Object)value, out mapped))
+            {
+                return mapped;
+            }
+            if (call != null && call.Target is Object && map.TryGetValue((Object)call.Target, out mapped))
+            {
+                return Delegate.CreateDelegate(type, mapped, call.Method);
+            }
+            if (element == null || !(typeof(Object).IsAssignableFrom(element) || SerializedValue(element)))
+            {
+                return value;
+            }
+            IList copy = type.IsArray ? (IList)((Array)value).Clone() : (IList)Activator.CreateInstance(type, value);
+            for (int i = 0; i < copy.Count; i++)
+            {
+                copy[i] = copy[i] != null && SerializedValue(copy[i].GetType())
+                    ? RemapReferences(typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(copy[i], null), typeof(object), map)
+                    : Remap(copy[i], map);
+            }
+            return copy;
+        }
+
+        /// <summary>A class the engine's serializer copies by value: a [Serializable] one of the game or its plugins.</summary>
+        private static bool SerializedValue(Type type)
+        {
+            return type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && !(type.Namespace ?? "").StartsWith("System");
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

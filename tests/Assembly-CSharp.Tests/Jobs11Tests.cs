@@ -144,7 +144,8 @@ namespace Tests
                 slide.BULLET = new GameObject("Bullet");
                 slide.bulletParent = slide.bulletActive = Child<Transform>(prefab, "Bullets").gameObject;
                 slide.Left_Arrow = slide.Right_Arrow = Child<Transform>(prefab, "Arrow").gameObject;
-                slide.ContinueButton = Child<Transform>(prefab, "Continue").gameObject;
+                slide.ContinueButton = Child<UIButton>(prefab, "Continue").gameObject;
+                EventDelegate.Add(slide.ContinueButton.GetComponent<UIButton>().onClick, slide.Continue_Button);
             }
             Make<Animation>("Boss_Belphegor_Engage/Point");
             Make<Transform>(bar + "Combination");
@@ -165,7 +166,9 @@ namespace Tests
                 {
                     Assert.True(Engine.RunUntil(() => GameObject.Find(lesson + "(Clone)") != null, 3000));
                     Engine.Run(20);
-                    GameObject.Find(lesson + "(Clone)").GetComponent<Tutorial_Slide_Controller>().Continue_Button();
+                    GameObject shown = GameObject.Find(lesson + "(Clone)");
+                    shown.transform.Find("Continue").gameObject.SendMessage("OnClick");
+                    Assert.True(shown.GetComponent<Tutorial_Slide_Controller>().isFinishSlide);
                     continue;
                 }
                 Transform spot = GameObject.Find("TutorialSpotGuide(Clone)").transform;

@@ -1,7 +1,9 @@
 // Stand-in for NGUI's EventDelegate: a callback kept in a list (a button's onClick, a tween's
-// onFinished) and run when the list is executed.
+// onFinished) and run when the list is executed. Serializable as NGUI's, so a cloned prefab's lists hold
+// their own copies, re-bound to the clone.
 using System.Collections.Generic;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
@@ -74,19 +76,5 @@ public class EventDelegate
             }
             i++;
         }
-    }
-
-    // Components are copied field by field when a prefab is cloned; a list must not stay shared
-    // between the copy and the original, so the owner takes its own copy on first use. The owner
-    // is held through a WeakReference, which the clone's reference remapping leaves alone.
-    internal static List<EventDelegate> Owned(ref List<EventDelegate> list, ref object owner, object self)
-    {
-        System.WeakReference held = owner as System.WeakReference;
-        if (held == null || !ReferenceEquals(held.Target, self))
-        {
-            list = list == null ? new List<EventDelegate>() : new List<EventDelegate>(list);
-            owner = new System.WeakReference(self);
-        }
-        return list;
     }
 }

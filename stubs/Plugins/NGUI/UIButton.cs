@@ -16,13 +16,12 @@ public class UIButtonColor : UIWidgetContainer
 public class UIButton : UIButtonColor
 {
     private List<EventDelegate> mOnClick = new List<EventDelegate>();
-    private object mOnClickOwner;
 
     public string normalSprite { get; set; }
 
     public List<EventDelegate> onClick
     {
-        get { return EventDelegate.Owned(ref mOnClick, ref mOnClickOwner, this); }
+        get { return mOnClick; }
     }
 
     protected virtual void OnClick()
@@ -40,26 +39,25 @@ public class UIEventTrigger : MonoBehaviour
     private List<EventDelegate> mOnPress = new List<EventDelegate>();
     private List<EventDelegate> mOnRelease = new List<EventDelegate>();
     private List<EventDelegate> mOnDrag = new List<EventDelegate>();
-    private object mClickOwner, mPressOwner, mReleaseOwner, mDragOwner;
 
     public List<EventDelegate> onClick
     {
-        get { return EventDelegate.Owned(ref mOnClick, ref mClickOwner, this); }
+        get { return mOnClick; }
     }
 
     public List<EventDelegate> onPress
     {
-        get { return EventDelegate.Owned(ref mOnPress, ref mPressOwner, this); }
+        get { return mOnPress; }
     }
 
     public List<EventDelegate> onRelease
     {
-        get { return EventDelegate.Owned(ref mOnRelease, ref mReleaseOwner, this); }
+        get { return mOnRelease; }
     }
 
     public List<EventDelegate> onDrag
     {
-        get { return EventDelegate.Owned(ref mOnDrag, ref mDragOwner, this); }
+        get { return mOnDrag; }
     }
 
     private void OnClick()
@@ -103,11 +101,10 @@ public class UIProgressBar : UIWidgetContainer
 {
     private float mValue = 1f;
     private List<EventDelegate> mOnChange = new List<EventDelegate>();
-    private object mOnChangeOwner;
 
     public List<EventDelegate> onChange
     {
-        get { return EventDelegate.Owned(ref mOnChange, ref mOnChangeOwner, this); }
+        get { return mOnChange; }
     }
 
     /// <summary>0 to 1; setting another value runs onChange.</summary>

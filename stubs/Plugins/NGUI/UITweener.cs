@@ -32,7 +32,6 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
 
     private List<EventDelegate> mOnFinished = new List<EventDelegate>();
-    private object mOnFinishedOwner;
     private bool mStarted;
     private float mStartTime;
     private float mFactor;
@@ -40,7 +39,7 @@ public abstract class UITweener : MonoBehaviour
 
     public List<EventDelegate> onFinished
     {
-        get { return EventDelegate.Owned(ref mOnFinished, ref mOnFinishedOwner, this); }
+        get { return mOnFinished; }
     }
 
     private void Update()
