@@ -24,15 +24,30 @@ namespace Tests
             GameStart.Service<AccountSystem_Login_Service>().OnClickGuestLoginButton("device13");
             Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Class_select", 300));
             GameStart.Service<CharacterSystem_Service>().sendCreateCharacter("Mira", "female", job);
+            MessagePopup();
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > characters.characterIndex && characters.GetCurrentPlayerCharacter()._name == "Mira", 500));
+            hero = server.Accounts[0].Heroes[0];
+        }
+
+        /// <summary>The game booted in CLIENT mode, the offline mode, playing the Character table's first character; the
+        /// scene's message popup.</summary>
+        private static void Offline()
+        {
+            Engine.Reset();
+            GameStart.Boot(true);
+            MessagePopup();
+            GameStart.Manager<CharacterManager>().characterIndex = 0;
+        }
+
+        private static void MessagePopup()
+        {
             GameObject popup = new GameObject("Message_Popup_Panel");
             popup.transform.parent = new GameObject("Camera").transform;
             new GameObject("Message_Label").AddComponent<UILabel>().transform.parent = popup.transform;
             new GameObject("Cancel_Button").AddComponent<UIButton>().transform.parent = popup.transform;
             new GameObject("OK_Button").AddComponent<UIButton>().transform.parent = popup.transform;
             popup.AddComponent<PopupPanel_Setting>();
-            CharacterManager characters = GameStart.Manager<CharacterManager>();
-            Assert.True(Engine.RunUntil(() => characters.characterIndex >= 0 && characters._playerList.Count > characters.characterIndex && characters.GetCurrentPlayerCharacter()._name == "Mira", 500));
-            hero = server.Accounts[0].Heroes[0];
         }
 
         private PlayerCharacter Me
@@ -489,6 +504,22 @@ namespace Tests
             Run();
             Assert.Equal("2", Me._pvpMedal);
             Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+
+            // Offline, its own stock: a spirit stone for its medals, refused with too few.
+            Offline();
+            screen = ShopScene("PVP_Shop", Shop_Controller.ShopMode.pvp, ItemDetail_Setting.PanelType.PVPShop);
+            ItemDetail_Setting miscDetail = GameObject.Find("UI Root/Camera/Inventory_Misc_Detail_Panel").GetComponent<ItemDetail_Setting>();
+            Me._pvpMedal = "19";
+            Tap("8008400");
+            Assert.Equal("20", Text(miscDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(miscDetail);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughMedal"), PopupText());
+            Me._pvpMedal = "25";
+            Tap("8008400");
+            screen.SelectBuyOrSellItem(miscDetail);
+            Run();
+            Assert.Equal("5", Me._pvpMedal);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "8008400");
         }
 
         [Fact]
@@ -519,6 +550,26 @@ namespace Tests
             Run();
             Assert.Equal("40", GameStart.Manager<UserDataManager>().GetCurrentUserData()._gem);
             Assert.Equal(4000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+
+            // Offline, its own stock: both costumes, one sold for its gems, refused with too few.
+            Offline();
+            screen = ShopScene("Costume_Shop", Shop_Controller.ShopMode.costume, ItemDetail_Setting.PanelType.CostumeShop);
+            screen.ChooseCostumeByJob(Me._job);
+            Run();
+            Assert.Single(Rows("4900100"));
+            Assert.Single(Rows("4900200"));
+            UserData user = GameStart.Manager<UserDataManager>().GetCurrentUserData();
+            user._gem = "29";
+            Tap("4900200");
+            Assert.Equal("30", Text(EquipmentDetail, "Cost_Frame/Label"));
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Assert.Equal(Notification_Popup_Message.CheckMessage("notEnoughDiamond"), PopupText());
+            user._gem = "35";
+            Tap("4900200");
+            screen.SelectBuyOrSellItem(EquipmentDetail);
+            Run();
+            Assert.Equal("5", user._gem);
+            Assert.Contains(Me._inventoryItemList, x => x._item_id == "4900200");
         }
 
         [Fact]
