@@ -1078,7 +1078,7 @@ public class CharacterManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Learning a combo adds it, with its first-level talents, and starts its use count.
+	/// Learning a combo adds it, with its talents at level 0 (as the server holds them), and starts its use count.
 	/// </summary>
 	public void editPlayerCharacterLearnedSkillAndTalentByLearnSkillWithLearnSkillGroupId(string skillGroupId)
 	{
@@ -1088,7 +1088,7 @@ public class CharacterManager : MonoBehaviour
 		character._learnSkillCountList.Add(new UsedSkillCount(int.Parse(skillGroupId), 0));
 		foreach (string talentId in skill._talent_list)
 		{
-			Talent talent = Manager<TalentManager>()._list.Find(x => x._id == talentId && x._level == "1");
+			Talent talent = Manager<TalentManager>()._list.Find(x => x._id == talentId && x._level == "0");
 			if (talent != null && !character._learnTalentList.Exists(x => x._id == talentId))
 			{
 				character._learnTalentList.Add(talent);

@@ -234,12 +234,15 @@ namespace GameServer
             return new Stage(r.SubStageId, BlockId(r.Column), r.Steps, r.FaceDir, BlockEvent(r, r.Column), r.ReviveCount, r.PickCount, r.PlayState);
         }
 
-        internal static ArrayList Learned(Hero h)
+        /// <summary>Each learned skill with the talents its row names (TALENT_LIST, by the talent levels' ids) at the levels held.</summary>
+        internal ArrayList Learned(Hero h)
         {
             ArrayList list = new ArrayList();
             foreach (KeyValuePair<int, int> skill in h.Skills)
             {
-                list.Add(new LearnedSkill(skill.Key, skill.Value, new ArrayList(h.Talents.Keys.ToList())));
+                List<int> named = Content.Rows("Skill", "SKILL").Where(x => x.Int("SKILL_GROUP_ID") == skill.Key).SelectMany(x => x.Ints("TALENT_LIST")).ToList();
+                List<int> talents = Content.Rows("Talent", "TALENT").Where(x => named.Contains(x.Id) && h.Talents.ContainsKey(x.Int("TALENT_GROUP_ID"))).Select(x => x.Int("TALENT_GROUP_ID")).ToList();
+                list.Add(new LearnedSkill(skill.Key, skill.Value, new ArrayList(talents)));
             }
             return list;
         }

@@ -194,16 +194,19 @@ namespace Tests
         public void LearnAComboAtTheStartUpgradeItAndLearnThenResetATalent()
         {
             Start();
+            // The new hero at level 5 with 2 job points; its first skill brings its level-0 talent.
+            hero.Level = hero.JobLevel = 5;
+            hero.JobPoint = 2;
             LearnSkillSystem_Service skills = GameStart.Service<LearnSkillSystem_Service>();
             skills.CheckLearnSkill();
             Run();
             Assert.True(skills.Get_FinishLearnSkill());
             Assert.Contains(Me._learnSkillList, x => x._skill_group_id == "22011");
-            // the combo, for a level's skill point
-            hero.JobPoint = 1;
+            // the combo, for a skill point
             skills.sendLearnSkill("32011");
             Run();
-            Assert.Equal("0", Me._skill_point);
+            Assert.Equal("1", Me._skill_point);
+            Assert.Equal("20110", Assert.Single(Me._learnTalentList)._talent_group_id);
             // The pause panel's combo list shows the learned combo unlocked.
             LearnSkillDetail_Setting detail = new GameObject("Combo1").AddComponent<LearnSkillDetail_Setting>();
             detail.skillSprite = Make<UISprite>(detail.transform, "Icon");
@@ -218,19 +221,12 @@ namespace Tests
             Assert.Equal(GameWordingUtility.Get_NormalLocalize("skill_name_mage_passive_1"), detail.skillName.text);
             Assert.Equal("3201", detail.skillSprite.spriteName);
             Assert.False(detail.skillUnlock.activeSelf);
-            hero.Level = hero.JobLevel = 5;
             skills.sendUpgradeCombo("22012", null);
             Run();
             Assert.Equal("300", Me._gold);
             Assert.Equal(new[] { 22012, 32011 }, hero.Skills.Keys.OrderBy(x => x));
 
-            // A level's skill point; the home button chooses the hero again, which brings its level-0 talents.
-            hero.JobPoint = 1;
-            PlayerPrefs.SetInt("ReconnectCheck", 1);
-            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
-            Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
-
-            // The Status scene offers the talent's next level; its detail's upgrade button and the popup's OK learn it.
+            // The first visit to the Status scene offers the talent's next level; its detail's upgrade button and the popup's OK learn it.
             LearnSkill_Controller status = StatusScene();
             SkillInfoButton talent = GameObject.Find("Drag_Scroll_View/Talent_1-1").GetComponent<SkillInfoButton>();
             Assert.True(talent.isUnlock && talent.canUpgrade);
@@ -243,8 +239,17 @@ namespace Tests
             Assert.True(skills.Get_FinishUpgradeTalent());
             Assert.Equal("0", Me._skill_point);
             Assert.False(talent.canUpgrade);
+            // The home button chooses the hero again: with the combo learned too, the talent comes once, at its new level.
+            List<Talent> talents = Me._learnTalentList;
+            PlayerPrefs.SetInt("ReconnectCheck", 1);
+            GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
+            Assert.True(Engine.RunUntil(() => Me._learnTalentList != talents, 300));
+            Assert.Equal("20111", Assert.Single(Me._learnTalentList)._talent_group_id);
+            Run();
 
-            // The reset button takes back the combo and the talent level, with their points; the talent is locked at level 0.
+            // On the next visit, the reset button takes back the combo and the talent level, with their points; the talent is locked at level 0.
+            status = StatusScene();
+            talent = GameObject.Find("Drag_Scroll_View/Talent_1-1").GetComponent<SkillInfoButton>();
             status.ResetSkill();
             PopupOk();
             Run();
@@ -256,6 +261,7 @@ namespace Tests
             // The next choose gives the level-0 talent back.
             GameStart.Service<CharacterSystem_Service>().sendChooseCharacter(hero.Id);
             Assert.True(Engine.RunUntil(() => Me._learnTalentList.Exists(x => x._talent_group_id == "20110"), 300));
+            Assert.Single(Me._learnTalentList);
         }
 
         /// <summary>The Status scene's skill page after the game's scene change into it: its skill, combo and talent buttons (with lock and
