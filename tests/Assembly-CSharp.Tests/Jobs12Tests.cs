@@ -1453,6 +1453,19 @@ namespace Tests
             return player;
         }
 
+        /// <summary>After an ordinary win, the result's Continue hides the result (no chests after an ordinary battle), then
+        /// leaves for the Dungeon.</summary>
+        private static void ContinueToTheDungeon()
+        {
+            ClickAndChangeScene next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
+            Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled && !GameObject.Find("UI/Camera").GetComponent<Collider>().enabled, 600));
+            next.gameObject.SendMessage("OnClick");
+            Assert.Null(GameObject.Find("Treasure_Chest_Camera"));
+            Assert.Equal(0f, GameObject.Find("UI/Camera/Anchor/Result_Panel").GetComponent<TweenAlpha>().value);
+            next.gameObject.SendMessage("OnClick");
+            Assert.True(ThroughLoading("Dungeon"));
+        }
+
         [Fact]
         public void TheWalkEndsOnTheServersBlockAndGoesOnPastItsBattleAndAChest()
         {
@@ -1480,13 +1493,7 @@ namespace Tests
             Character_Action fighter = IntoFight(characters.GetCurrentPlayerCharacter());
             FightToTheEnd(fighter);
             Assert.True(fighter.isWinning);
-            ClickAndChangeScene next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
-            Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled && !GameObject.Find("UI/Camera").GetComponent<Collider>().enabled, 600));
-            next.gameObject.SendMessage("OnClick");
-            Assert.Null(GameObject.Find("Treasure_Chest_Camera"));
-            Assert.Equal(0f, GameObject.Find("UI/Camera/Anchor/Result_Panel").GetComponent<TweenAlpha>().value);
-            next.gameObject.SendMessage("OnClick");
-            Assert.True(ThroughLoading("Dungeon"));
+            ContinueToTheDungeon();
 
             // back on its block (the bag's slot prefab shows the battle's loot), the hero is given a one-step token (fetched by
             // the game's inventory request), which walks onto a chest (a common one, on this board)
@@ -1555,12 +1562,7 @@ namespace Tests
                 fighter.AllMonster.ForEach(m => m.current_hitpoint = 1); // worn down to their last hit point: a blow fells each
                 FightToTheEnd(fighter);
                 Assert.True(fighter.isWinning);
-                next = GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<ClickAndChangeScene>();
-                Assert.True(Engine.RunUntil(() => next.GetComponent<Collider>().enabled && !GameObject.Find("UI/Camera").GetComponent<Collider>().enabled, 600));
-                next.gameObject.SendMessage("OnClick");
-                Assert.Null(GameObject.Find("Treasure_Chest_Camera"));
-                next.gameObject.SendMessage("OnClick");
-                Assert.True(ThroughLoading("Dungeon"));
+                ContinueToTheDungeon();
                 player = DungeonScene(characters);
                 Assert.Equal("walk", hero.Run.PlayState);
             }
