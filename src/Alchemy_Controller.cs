@@ -667,6 +667,7 @@ public class Alchemy_Controller : MonoBehaviour {
                 if (PlayerPrefs.GetString("GAME_MODE") == "CLIENT" || PlayerPrefs.GetString("GAME_MODE") == string.Empty) {
                     if (craft_controller_selector.craft_select == Craft_Controller_Selector.Craft_Select.ALCHEMY)
                     {
+                        oldResultItemAmount = alchemyAndFusionManager.GET_InvItemAmount(currentAlchemyItem._result_item_id);
                         StartCoroutine(Alchemy_Cut_Scene(alchemyAndFusionManager.AlchemyItemProcess(currentAlchemyItem)));
                     }
                     else
@@ -911,6 +912,7 @@ public class Alchemy_Controller : MonoBehaviour {
         UI_Camera.enabled = true;
         AC_Cutscene_Camera.enabled = false;
         AC_2D_Camera.enabled = false;
+        FS_Cutscene_Camera.enabled = false;
 
         TweenAlpha.Begin(blackFade, 0.2f, 0);
 
