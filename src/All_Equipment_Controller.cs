@@ -196,6 +196,7 @@ public class All_Equipment_Controller : MonoBehaviour {
                 bagSlotList[i].itemName.text = string.Empty + Localization.Get("bt_unlock");
             }
             bagSlotList[i].mainEquipmentSlot.SetActive(false);
+            bagSlotList[i].itemData = null;
         }
 
         // Bag items map to slots by list position. More than six entries would run past
@@ -274,6 +275,7 @@ public class All_Equipment_Controller : MonoBehaviour {
             int index = Get_IndexByType(tempItemDetail);
 
             Set_EquipmentSlot(index, equipmentSlotList, tempItemDetail, equipmentDetailPanel.selectedItem);
+            StatusController.UpdateStatus();
             equipSpherePanel.ClosePanel();
         } else {
             callPopup(desc, true, false);
@@ -410,6 +412,7 @@ public class All_Equipment_Controller : MonoBehaviour {
         
             Set_EquipmentSlot(index, equipmentSlotList, tempItemDetail, equipmentDetailPanel.selectedItem);
             equipmentDetailPanel.Set_ItemDetailWithInventoryItem(equipmentDetailPanel.selectedItem);
+            StatusController.UpdateStatus();
             all_inventory_controller.AddItemFromInventoryToGrid();
         } else {
             callPopup(desc, true, false);
@@ -468,6 +471,7 @@ public class All_Equipment_Controller : MonoBehaviour {
             } else if(selectIndex == 3) {
                 StartCoroutine(StatusController.UpdateModel(false));
             }
+            StatusController.UpdateStatus();
             selectEquipmentItem = null;
 
             all_inventory_controller.AddItemFromInventoryToGrid();
