@@ -91,7 +91,7 @@ public class All_Inventory_Controller : MonoBehaviour
 
 	public GameObject Get_FirstInventoryObject()
 	{
-		if(inventoryItemSlotList[0] != null)
+		if(inventoryItemSlotList.Count > 0 && inventoryItemSlotList[0] != null)
 		{
 			return inventoryItemSlotList[0].gameObject;
 		}
