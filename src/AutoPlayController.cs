@@ -182,7 +182,7 @@ public class AutoPlayController : MonoBehaviour
 
     public bool CheckPlayerMovingIsAvailable()
     {
-        return playerMoving != null || GameSceneUtility.GetCurrentSceneName().ToLower() == "dungeon";
+        return playerMoving != null || GameSceneUtility.GetCurrentSceneName().ToLower() != "dungeon";
     }
 
     public void StartAuto()
