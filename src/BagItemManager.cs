@@ -79,6 +79,7 @@ public class BagItemManager : MonoBehaviour {
 					result = true;
 					currItemAmount -= removedItemAmount;
 					if(currItemAmount == 0){
+						_list.Remove(i);
 						Destroy(i.gameObject);
 					}else{
 						i._amount = currItemAmount.ToString();
