@@ -1942,11 +1942,6 @@ public class Calculate_Damage : MonoBehaviour
             }
             // Normal attack
             totalDamage = Calculate_Monster_DamageWithElement(isCalculateElement, targetMonster, isCritical);
-
-            // Extra status
-            if(targetMonster.isPvPEnemy){
-                totalDamage = Calculate_ExtraDamageFromMonsterItem(targetMonster, totalDamage);   
-            }
         }
         else
         {
