@@ -62,9 +62,9 @@ public class CashShopButton : MonoBehaviour
 		}
         else if (ButtonNum == 5)
 		{
-		    // Value 5 moves the shop panel back to the origin and leaves the token tab's state
-		    // unchanged.
+		    // Value 5 moves the shop panel back to the origin and shows the token tab.
 		    GameObject.Find("Cash_Shop_Panel").transform.localPosition = new Vector3(0, 0, 0);
+		    tokenTab.SetActive(true);
 		    runeTab.SetActive(false);
 		    gemTab.SetActive(false);
 		    offeringTab.SetActive(false);
