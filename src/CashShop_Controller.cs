@@ -233,7 +233,7 @@ public class CashShop_Controller : MonoBehaviour {
 		if (PlayerPrefs.GetString("GAME_MODE") == "SERVER" && buyItem != null)
 		{
 			// This flag stays true while the purchase request is in flight. BuyItemPackResult
-			// clears it.
+			// clears it, as do the failure paths below.
 			isBuyingCashItem = true;
 			if (buyItem.getCurrencyType() == "cash")
 			{
@@ -248,6 +248,7 @@ public class CashShop_Controller : MonoBehaviour {
 				{
 					// The normal shop shows errors in the extra popup, since the main popup is the
 					// one that just asked for confirmation.
+					isBuyingCashItem = false;
 					if (shopType == CashShopType.normal)
 					{
 						ShowPopupExtra("invalidItemPackId");
@@ -268,6 +269,7 @@ public class CashShop_Controller : MonoBehaviour {
 				}
 				else
 				{
+					isBuyingCashItem = false;
 					if (shopType == CashShopType.normal)
 					{
 						ShowPopupExtra("notEnoughGem");
@@ -312,6 +314,7 @@ public class CashShop_Controller : MonoBehaviour {
 			// A failed store purchase cancels the reservation that ReserveItemPack made.
 			ShowPopup("buyFail");
 			shop_service.sendCancelReserveItem(itemPackId, shopId);
+			isBuyingCashItem = false;
 		}
 	}
 
@@ -875,6 +878,7 @@ public class CashShop_Controller : MonoBehaviour {
 	/// <param name="tabName">Tab name.</param>
 	private void TempSteItemPackList(string tabName)
 	{
+		_itemPackList = new List<ShopItemPack>();
 		if (tabName == "Diamond")
 		{
 			_itemPackList = new List<ShopItemPack>();
