@@ -584,7 +584,7 @@ public class Character_Attack : MonoBehaviour {
 
             yield return new WaitForSeconds(0.19f);
 
-            GameObject effectAtk1 = null, effectAtk2 = null, effectCri = null;
+            GameObject effectAtk1 = null, effectAtk2 = null, effectCri = null, effectCri2 = null;
             effectCri = CreateEffectWhenAttack(isPlayer, "Battle", "Critical_Flash", UICameraPosition);
             effectAtk1 = CreateEffectWhenAttack(isPlayer, "Thief/Attack", "Thief_atk_" + current_element + "", new Vector3(target.transform.position.x, 1.0f, target.transform.position.z));
 			if (isPlayer) {
@@ -619,7 +619,7 @@ public class Character_Attack : MonoBehaviour {
             // the player target is still alive. Otherwise its pending share is never applied and
             // effectAtk2 stays null.
             if ((isPlayer && oldMonster == caster_as_Player.Monster.number) || (!isPlayer && target_as_Player.currentHitPoint > 0)) {
-                effectCri = CreateEffectWhenAttack(isPlayer, "Battle", "Critical_Flash", UICameraPosition);
+                effectCri2 = CreateEffectWhenAttack(isPlayer, "Battle", "Critical_Flash", UICameraPosition);
                 effectAtk2 = CreateEffectWhenAttack(isPlayer, "Thief/Attack", "Thief_atk_" + current_element + "", new Vector3(target.transform.position.x, 1.0f, target.transform.position.z));
 				if (isPlayer) {
 					StartCoroutine(SoundManager.PlaySFX_CharAttack_WithDelay(Game_Sound_Manager.AudioIndex.ATK_SLASH,0f));
@@ -649,7 +649,7 @@ public class Character_Attack : MonoBehaviour {
             caster.transform.position = tempPos;
             yield return new WaitForSeconds(0.53f);
 
-            ReturnEffectListToPool(isPlayer, new List<GameObject>() { effectAtk1, effectAtk2, effectCri });
+            ReturnEffectListToPool(isPlayer, new List<GameObject>() { effectAtk1, effectAtk2, effectCri, effectCri2 });
         } else {
             yield return new WaitForSeconds(0.45f);
 
