@@ -36,14 +36,16 @@ public class ComboGuide_Controller : MonoBehaviour
 
 	/// <summary>
 	/// The combo lists are read by index together, so they must be the same length. comboMaxCount
-	/// and comboUseCount are passed unexpanded to Show_ComboGuide, which indexes them by position
-	/// in the expanded list.
+	/// and comboUseCount are expanded alongside the other lists before Show_ComboGuide indexes them
+	/// by position in the expanded list.
 	/// </summary>
 	public void Check_ComboGuide(List<string> comboId, List<string> comboName, List<string> comboPattern, string spherePattern, List<int> comboMaxCount, List<int> comboUseCount)
 	{
 		this.newComboId = new List<string>();
 		this.newComboName = new List<string>();
 		this.newComboPattern = new List<string>();
+		List<int> newMaxCount = new List<int>();
+		List<int> newUseCount = new List<int>();
 		for (int i = 0; i < comboPattern.Count; i++)
 		{
 			// Not -1 only when the Z slot lies beyond the spheres entered so far, i.e. the Z
@@ -64,6 +66,10 @@ public class ComboGuide_Controller : MonoBehaviour
 				this.newComboName.Add(array[1]);
 				this.newComboPattern.Add(comboPattern[i].Replace('Z', '4'));
 				this.newComboPattern.Add(comboPattern[i].Replace('Z', '5'));
+				newMaxCount.Add(comboMaxCount[i]);
+				newMaxCount.Add(comboMaxCount[i]);
+				newUseCount.Add(comboUseCount[i]);
+				newUseCount.Add(comboUseCount[i]);
 			}
 			else
 			{
@@ -89,9 +95,11 @@ public class ComboGuide_Controller : MonoBehaviour
 				}
 				this.newComboId.Add(comboId[i]);
 				this.newComboPattern.Add(comboPattern[i]);
+				newMaxCount.Add(comboMaxCount[i]);
+				newUseCount.Add(comboUseCount[i]);
 			}
 		}
-		this.Show_ComboGuide(this.newComboId, this.newComboName, this.newComboPattern, spherePattern, comboMaxCount, comboUseCount);
+		this.Show_ComboGuide(this.newComboId, this.newComboName, this.newComboPattern, spherePattern, newMaxCount, newUseCount);
 	}
 
 	public void Hide_ComboGuide()
