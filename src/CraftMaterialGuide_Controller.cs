@@ -321,9 +321,9 @@ public class CraftMaterialGuide_Controller : MonoBehaviour
             var itemData = AddItemGuideItemToListAndGrid();
             EventDelegate.Callback onClick = () => GoToStage(dungeonId, stageId);
             // A row is only clickable when its stage group is in availableStageList; that field is
-            // only assigned in SERVER mode with a non-empty clear list, so these tabs depend on
-            // GetStageList having filled it.
-            if(availableStageList.Contains(int.Parse(showStageList[index]._groupId)))
+            // only assigned in SERVER mode with a non-empty clear list, so rows stay unclickable
+            // while it is unassigned.
+            if(availableStageList != null && availableStageList.Contains(int.Parse(showStageList[index]._groupId)))
             {
                 itemData.SetGuideDetail(GetGuideText(dungeonId, stageId), onClick);
             }
