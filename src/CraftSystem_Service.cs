@@ -142,7 +142,7 @@ public class CraftSystem_Service : MonoBehaviour {
             {
                 // A successful result with a non-empty description still plays the failure cut
                 // scene.
-                if (description == string.Empty){
+                if (description == string.Empty && craftSuccess){
                     StartCoroutine(craft_controller.Crafting_Cut_Scene(true)); // Start Crafting Cut Scene : Success
                 }
                 else{
@@ -150,10 +150,10 @@ public class CraftSystem_Service : MonoBehaviour {
                 }
             }
             else if (this.craftType == "alchemy"){
-                StartCoroutine(alchemy_controller.Alchemy_Cut_Scene(true)); // Start Alchemy Cut Scene : Success
+                StartCoroutine(alchemy_controller.Alchemy_Cut_Scene(craftSuccess)); // Start Alchemy Cut Scene : Success or fail
             }
             else if (this.craftType == "fusion"){
-                StartCoroutine(alchemy_controller.Fusion_Cut_Scene(true)); // Start Fusion Cut Scene : Success
+                StartCoroutine(alchemy_controller.Fusion_Cut_Scene(craftSuccess)); // Start Fusion Cut Scene : Success or fail
             }
         }else{
             
