@@ -342,13 +342,12 @@ public class Craft_Controller_Item : MonoBehaviour
         {
             itemPriceIcon.spriteName = "diamond";
         }
-        // The two checks together hide the price icon on every panel except the shop types, and
-        // also on those unless it is Alchemy or Fusion.
+        // The price icon shows only on the shop types (Shop, PVPShop, CostumeShop).
         if (panelType != PanelType.Shop && panelType != PanelType.PVPShop && panelType != PanelType.CostumeShop)
         {
             itemPriceIcon.gameObject.SetActive(false);
         }
-        if (panelType != PanelType.Alchemy && panelType != PanelType.Fusion)
+        if (panelType == PanelType.Alchemy || panelType == PanelType.Fusion)
         {
             itemPriceIcon.gameObject.SetActive(false);
         }
