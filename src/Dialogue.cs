@@ -186,9 +186,9 @@ public class Dialogue : MonoBehaviour
         else if (dialogue_scene == (int)SceneCutsceneType.DialogueKey6 && initiatescene == false)
         {
             iTween.RotateBy(gameObject, iTween.Hash("x", 0, "time", 2, "oncomplete", "AllowTouch"));
-            // With time 0.1 and delay 0.1, this timer calls StoryFlow at 0.2s, while the
+            // With time 1 and delay 1.1, this timer calls StoryFlow at 2.1s, just after the
             // AllowTouch timer ends at 2s.
-            iTween.ScaleBy(gameObject, iTween.Hash("x", 1f, "time", 0.1f, "delay", 0.1f, "oncomplete", "StoryFlow"));
+            iTween.ScaleBy(gameObject, iTween.Hash("x", 1f, "time", 1f, "delay", 1.1f, "oncomplete", "StoryFlow"));
             TweenPosition.Begin(Right_Speaker.gameObject, 0.2f, new Vector3(-380, -330, -2)).delay = 0.1f;
             TweenAlpha.Begin(Right_Speaker.gameObject, 0.2f, 1f).delay = 0.1f;
             TweenAlpha.Begin(Dialogue_Frame.gameObject, 0.2f, 1f).delay = 0.1f;
@@ -197,7 +197,7 @@ public class Dialogue : MonoBehaviour
         else if (dialogue_scene == (int)SceneCutsceneType.DialogueKey7 && initiatescene == false)
         {
             iTween.RotateBy(gameObject, iTween.Hash("x", 0, "time", 2, "oncomplete", "AllowTouch"));
-            iTween.ScaleBy(gameObject, iTween.Hash("x", 1f, "time", 0.1f, "delay", 0.1f, "oncomplete", "StoryFlow"));
+            iTween.ScaleBy(gameObject, iTween.Hash("x", 1f, "time", 1f, "delay", 1.1f, "oncomplete", "StoryFlow"));
             TweenPosition.Begin(Right_Speaker.gameObject, 0.2f, new Vector3(-380, -330, -2)).delay = 0.1f;
             TweenAlpha.Begin(Right_Speaker.gameObject, 0.2f, 1f).delay = 0.1f;
             TweenAlpha.Begin(Dialogue_Frame.gameObject, 0.2f, 1f).delay = 0.1f;
@@ -298,7 +298,7 @@ public class Dialogue : MonoBehaviour
         {
             ChangeSprite(Right_Speaker, "Little_girl", true);
         }
-        else if (dialogue_scene == (int)SceneCutsceneType.DialogueKey6 && dialogue_num == 7)
+        else if (dialogue_scene == (int)SceneCutsceneType.DialogueKey6)
         {
             ChangeSprite(Right_Speaker, "Lord_lucius", true);
             ChangeSprite(Right_Speaker2, "Soldier", true);
@@ -1412,51 +1412,50 @@ public class Dialogue : MonoBehaviour
                 TweenAlpha.Begin(Next.gameObject, 0.35f, 1f);
                 TweenAlpha.Begin(CharacterName.gameObject, 0.35f, 1f);
                 TweenAlpha.Begin(Dialogue_Text.gameObject, 0.35f, 1f);
-                // The name label is written directly, both here and in the following steps.
-                // fadeInText then overwrites it with DialogueName, so the name shown after each
-                // fade is DialogueName.
+                // The name label is written directly here. The following steps set DialogueName,
+                // which fadeInText writes to the label after each fade.
                 CharacterName.text = "Raffy";
                 Dialogue_Text.text = "Angryyyy Angryyyy";
             }
             if (dialogue_num == 2)
             {
-                CharacterName.text = "Mikey";
+                DialogueName = "Mikey";
                 DialogueText = "we will find who did this to the forest";
                 fadeOutText();
             }
             if (dialogue_num == 3)
             {
-                CharacterName.text = "Raffy";
+                DialogueName = "Raffy";
                 DialogueText = "Angryyyy Angryyyy";
                 fadeOutText();
             }
             if (dialogue_num == 4)
             {
-                CharacterName.text = "Leo";
+                DialogueName = "Leo";
                 DialogueText = "he hey...";
                 fadeOutText();
             }
             if (dialogue_num == 5)
             {
-                CharacterName.text = "Mikey";
+                DialogueName = "Mikey";
                 DialogueText = "i will not forgive you!";
                 fadeOutText();
             }
             if (dialogue_num == 6)
             {
-                CharacterName.text = "Leo";
+                DialogueName = "Leo";
                 DialogueText = "Guys, be easy";
                 fadeOutText();
             }
             if (dialogue_num == 7)
             {
-                CharacterName.text = "Raffy";
+                DialogueName = "Raffy";
                 DialogueText = "Angryyyy Angryyyy";
                 fadeOutText();
             }
             if (dialogue_num == 8)
             {
-                CharacterName.text = "Donny";
+                DialogueName = "Donny";
                 DialogueText = "..zzzZZZzzZzZZZzz..";
                 fadeOutText();
             }
@@ -2426,7 +2425,7 @@ public class Dialogue : MonoBehaviour
 		UIAtlas newAtlas;
 
 		//Match the atlasName in the Atlas List, if found use it, otherwise load it
-		int index = atlasList.FindIndex(x => x.name.Contains(newAtlasName));
+		int index = atlasList.FindIndex(x => x != null && x.name.Contains(newAtlasName));
 		if (index != -1)
 		{
 			// Found : Using already load atlas
