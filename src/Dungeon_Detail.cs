@@ -339,6 +339,8 @@ public class Dungeon_Detail : MonoBehaviour
     {
         isShowItem = false;
         Hide_ItemIcon();
+        itemIconList = ClearList(itemIconList);
+        itemIdList = new List<string>();
         Show_MonsterIcon();
         
     }
