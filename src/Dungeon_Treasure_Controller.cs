@@ -207,7 +207,11 @@ public class Dungeon_Treasure_Controller : MonoBehaviour
 			character_manager = GameObject.Find("Game_System_Manager").GetComponentInChildren<CharacterManager>();
 		}
 
-		ItemAmount item = new ItemAmount(int.Parse(itemID), itemAmount);
+		int parsedItemID;
+		if(!int.TryParse(itemID, out parsedItemID)){
+			return;
+		}
+		ItemAmount item = new ItemAmount(parsedItemID, itemAmount);
 		ArrayList itemAmountArray = new ArrayList();
 		itemAmountArray.Add (item);
 	}
