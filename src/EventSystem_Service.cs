@@ -509,7 +509,8 @@ public class EventSystem_Service : MonoBehaviour
 
     /// <summary>
     /// The three PvP ranking handlers fill the same list view, so the reply that arrives last is
-    /// what is shown.
+    /// what is shown. On success the next ranking request keeps the overlay up; the friend-rank
+    /// reply hides it, and a failed reply hides it at once.
     /// </summary>
     private void onGetMyPvPRankRs(bool result, string description, List<CharacterScore> characterScoreList)
     {
@@ -523,6 +524,7 @@ public class EventSystem_Service : MonoBehaviour
             Popup_Setting = GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
             Popup_Setting.SettingPopup(string.Empty, Notification_Popup_Message.CheckMessage(description), false, false);
             Popup_Setting.PlayTweenScale(true);
+            Loading(0);
         }
     }
 
@@ -538,6 +540,7 @@ public class EventSystem_Service : MonoBehaviour
             Popup_Setting = GameObject.Find("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
             Popup_Setting.SettingPopup(string.Empty, Notification_Popup_Message.CheckMessage(description), false, false);
             Popup_Setting.PlayTweenScale(true);
+            Loading(0);
         }
     }
 
