@@ -142,9 +142,13 @@ public class Event_Controller : MonoBehaviour{
 
 		List<Shop> shopList = new List<Shop>();
 		for(int i = 0; i < shopIdList.Count; i++){
-			// A shop id missing from the shop manager adds null, and the level sort then throws.
+			// A shop id missing from the shop manager is skipped but still counted so the wait below can end.
 			Shop findShop = shop_manager._list.Find(x => x._id == shopIdList[i].ToString());
-			shopList.Add(findShop);
+			if(findShop != null){
+				shopList.Add(findShop);
+			}else{
+				countEventShop++;
+			}
 		}
 
 		// Sorts by level, highest first.
