@@ -10,8 +10,7 @@ using com.pelroFen.chaosSphere.client.messageHandler.friendSystem;
 
 /// <summary>
 /// Unity component that sends friend-system requests and routes each server reply to whichever UI
-/// controllers are registered. Every send shows the loading overlay. The matching reply hides it,
-/// except the outgoing-request reply, which never clears it.
+/// controllers are registered. Every send shows the loading overlay. The matching reply hides it.
 /// </summary>
 public class FriendSystem_Service : MonoBehaviour
 {
@@ -307,8 +306,7 @@ public class FriendSystem_Service : MonoBehaviour
     //get outGoing friend request list
     private void onGetOutGoingFriendRequestListRs(bool result, String description, List<FriendCharacter> friendListCharacterList)
     {
-        // A successful outgoing-request reply is ignored. Loading(0) is never called here, so the
-        // overlay stays up.
+        // A successful outgoing-request reply is ignored.
         if (result == true)
         {
 
@@ -317,6 +315,8 @@ public class FriendSystem_Service : MonoBehaviour
         {
             addLog("getOutGoingFriendRequestListRs result: fail ,description=" + description);
         }
+
+        Loading(0);
     }
 
     //get InComing friend request list
