@@ -399,6 +399,15 @@ public class FriendUIController : MonoBehaviour
     public void DeleteFriendResult(int friendId)
     {
         isGetFriendList=false;
+
+        int requestIndex=incomingFriendList==null?-1:incomingFriendList.FindIndex(x=>x.getBriefCharacter().getCharacterId()==friendId);
+        if(requestIndex>=0)
+        {
+            incomingFriendList.RemoveAt(requestIndex);
+            Set_IncomingFriendList(incomingFriendList);
+            return;
+        }
+
         Set_FriendList(friendList);
     }
 
