@@ -22,9 +22,9 @@ public class GameQualitySetting : MonoBehaviour {
 
 	void Start() {
 		if (isMenu) {
-			ScreenWidth = Screen.width;
-			ScreenHeight = Screen.height;
-			// Records the current screen size as the full-resolution baseline that every other
+			ScreenWidth = PlayerPrefs.GetInt ("OriginalScreenWidth", Screen.width);
+			ScreenHeight = PlayerPrefs.GetInt ("OriginalScreenHeight", Screen.height);
+			// Records the first-seen screen size as the full-resolution baseline that every other
 			// instance reads back.
 			Application.targetFrameRate = 60;
 
