@@ -222,6 +222,7 @@ public class GameWordingUtility : MonoBehaviour
                 // Assumes a closing "!1!" exists after the opening one.
                 int lastReplaceSymbolIndex = originalString.IndexOf(replaceSymbol, replaceSymbolindex + 1);
                 result = result.Replace(originalString.Substring(replaceSymbolindex, lastReplaceSymbolIndex - replaceSymbolindex + replaceSymbol.Length), replaceWord);
+                removeSymbolindex = result.IndexOf(removeSymbol);
 
                 // Strips every "(1)" marker, but only when a "!1!" span was found.
                 while (removeSymbolindex != -1)
@@ -240,9 +241,10 @@ public class GameWordingUtility : MonoBehaviour
                 result = result.Remove(replaceSymbolindex, secondIndex - replaceSymbolindex + replaceSymbol.Length);
             }
 
+            removeSymbolindex = result.IndexOf(removeSymbol);
             if (removeSymbolindex != -1)
             {
-                int secondIndex = originalString.IndexOf(removeSymbol, removeSymbolindex + 1);
+                int secondIndex = result.IndexOf(removeSymbol, removeSymbolindex + 1);
                 result = result.Remove(removeSymbolindex, secondIndex - removeSymbolindex + removeSymbol.Length);
             }
         }
