@@ -33,8 +33,8 @@ public class Game_ResourcePool_Manager : MonoBehaviour
 
     /// <summary>
     /// Each entry is a one-pair dictionary of lower-cased name to pool position, added once per
-    /// hand-out. A return removes the first entry with a matching name, so returns are matched by
-    /// name in hand-out order, not by object.
+    /// hand-out. A return removes the entry whose name matches and whose position holds the
+    /// returned object.
     /// </summary>
     List<Dictionary<string, int>> _characterBattleEffectPoolUsedIndex;
     List<Dictionary<string, int>> _pvpCharacterBattleEffectPoolUsedIndex;
@@ -131,9 +131,15 @@ public class Game_ResourcePool_Manager : MonoBehaviour
             List<int> effectActiveList = SelectEffectPoolActiveList();
             List<Dictionary<string, int>> usedEffectIndex = SelectEffectPoolUsedIndex();
 
-            // Looks the record up by the object's name. This only works because pooled instances
-            // were renamed to their lower-cased effect name when created.
-            int usedEffectIndexResult = GetUsedEffectIndexByUsedIndexList(usedEffectIndex, returnEffect.name);
+            // Looks the record up by the object's name and position. This only works because pooled
+            // instances were renamed to their lower-cased effect name when created.
+            int usedEffectIndexResult = -1;
+            int usedRecord = usedEffectIndex.FindIndex(x => x.ContainsKey(returnEffect.name) && effectList[x[returnEffect.name]] == returnEffect);
+            if (usedRecord != -1)
+            {
+                usedEffectIndexResult = usedEffectIndex[usedRecord][returnEffect.name];
+                usedEffectIndex.RemoveAt(usedRecord);
+            }
             if (usedEffectIndexResult != -1)
             {
                 effectActiveList[usedEffectIndexResult] = 0;
@@ -181,8 +187,8 @@ public class Game_ResourcePool_Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands out an instance, marks it in use and records the hand-out. If no entry exists for the
-    /// name, one is instantiated and appended.
+    /// Hands out an instance, marks it in use and records the hand-out. If no free entry exists for
+    /// the name, one is instantiated and appended.
     /// </summary>
     public GameObject GetEffectFromPool(string path, string effectName, EffectType chooseType)
     {
@@ -198,9 +204,9 @@ public class Game_ResourcePool_Manager : MonoBehaviour
         if (effectIndexList.ContainsKey(effectName.ToLower()))
         {
             // With a single entry, the selector returns that entry even when it is already handed
-            // out. Callers can then share one object.
+            // out. A handed-out entry is skipped here so a new instance is made instead.
             effectIndex = GetEffectIndexByIndexList(effectIndexList[effectName.ToLower()], effectActiveList, 0);
-            if (effectIndex != -1)
+            if (effectIndex != -1 && effectActiveList[effectIndex] != 1)
             {
                 returnGameObject = effectList[effectIndex];
             }
