@@ -47,9 +47,18 @@ public class Game_Service_Manager : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
+    void OnEnable()
+    {
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDisable()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     /// <summary>
-    /// No subscription to SceneManager.sceneLoaded appears here, so this runs only if something
-    /// else registers it.
+    /// Registered with SceneManager.sceneLoaded while this component is enabled.
     /// </summary>
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
