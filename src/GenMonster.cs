@@ -154,9 +154,13 @@ public class GenMonster : MonoBehaviour {
 				if (currentSelectSubStage != null) {
 
                     // Only groups whose type matches the player's battle type take part in the
-                    // draw. If none match, totalWeight is 0, val is 1 and the loop reads past the
-                    // end of the list.
+                    // draw. If none match, every group of the sub-stage takes part.
                     List<int> monsterGroupList = GetIndexMonsterGroupListByType(currentSelectSubStage, characterManager.GetCurrentPlayerCharacter()._currentBattleType);
+                    if (monsterGroupList.Count == 0) {
+                        for (int k = 0; k < currentSelectSubStage._monster_group_id_list.Count; k++) {
+                            monsterGroupList.Add(k);
+                        }
+                    }
 
                     int totalWeight = 0;
 					for (int i = 0; i < monsterGroupList.Count; i++) {
