@@ -598,10 +598,9 @@ public class GenSphere : MonoBehaviour
 				SPHERE = CheckAndSetSphereNumberWithConstantNumber (listNextSphere [Index]);
 			}
 
-			// On creation new objects are instantiated and added to nextSphereDataList, so this
-			// list must be empty before the first creation. Later refills reuse the existing
-			// objects by index.
-			if (isCreate) {
+			// On creation new objects are instantiated and added to nextSphereDataList only for
+			// indices that have no object yet. Otherwise the existing objects are reused by index.
+			if (isCreate && nextSphereDataList.Count <= Index) {
 				StartCoroutine (CreateRefillNextSphereObject (Index, SPHERE));
 			} else {
 				StartCoroutine (MoveRefillNextSphereObject (listNextSphere [Index], nextSphereDataList [Index], Index));
