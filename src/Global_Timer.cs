@@ -24,8 +24,14 @@ public class Global_Timer : MonoBehaviour {
 
 	IEnumerator Countdown(float delay, System.TimeSpan remainTime){
 		float startTime = Time.realtimeSinceStartup;
+		if (remainTime < System.TimeSpan.Zero) {
+			remainTime = System.TimeSpan.Zero;
+		}
 		if (timeFormat == TimeFormat.DDHHMM) {
 			timeLabel.text = string.Format("{0:D2}D : {1:D2}H : {2:D2}M", remainTime.Days, remainTime.Hours, remainTime.Minutes);
+		}
+		if (remainTime == System.TimeSpan.Zero) {
+			yield break;
 		}
 		yield return new WaitForSeconds(delay);
 		// Elapsed real time is rounded to whole seconds, e.g. 5.02s waited subtracts 5s.
