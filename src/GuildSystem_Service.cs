@@ -354,9 +354,10 @@ public class GuildSystem_Service : MonoBehaviour
 		if(result)
 		{
 			addLog("onGetGuildInfoRs result success guildRank="+guildRank.toString());
-			// Stored as the own guild before the visit check, so a visited guild's info also lands
-			// in currentGuild.
-			currentGuild = guildRank;
+			// Stored as the own guild for a create or a non-visit fetch; a visited guild's info
+			// does not land in currentGuild.
+			if(isCreate || !isVisit)
+				currentGuild = guildRank;
 			
 			if(isCreate)
 			{
