@@ -22,7 +22,7 @@ public class ImmortalBossSystem_Service : MonoBehaviour
 	private Immortal_Display_Controller immortal_controller;
 	/// <summary>
 	/// Counts successful answers since the last sendGetSumScore. The total is shown and the overlay
-	/// hidden only when it reaches exactly 3, so a failed answer leaves the overlay up.
+	/// hidden when it reaches exactly 3; a failed answer hides the overlay without showing the total.
 	/// </summary>
 	private int countService;
 	
@@ -98,6 +98,7 @@ public class ImmortalBossSystem_Service : MonoBehaviour
 		else
 		{
 			addLog("ongetTopPlayerRs: fail, description=" + description);
+			Loading(0);
 		}
 	}
 	
@@ -124,6 +125,7 @@ public class ImmortalBossSystem_Service : MonoBehaviour
 		else
 		{
 			addLog("onGetNearPlayerScoreRs: fail, description=" + description);
+			Loading(0);
 		}
 	}
 	
@@ -146,6 +148,7 @@ public class ImmortalBossSystem_Service : MonoBehaviour
 		else
 		{
 			addLog("onGetSumScore: fail, description=" + description);
+			Loading(0);
 		}
 	}
 	
