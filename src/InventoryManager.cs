@@ -302,13 +302,13 @@ public class InventoryManager : MonoBehaviour {
 				return x._item_id.Equals(itemList[i]);
 			});
 			// Stacks are visited in sorted order. Each touched stack is sent with the remainder
-			// taken off, and the loop stops once the remainder reaches zero or below.
+			// taken off, never below zero, and the loop stops once the remainder reaches zero or below.
 			SortInventoryItemList(_checkList);
 			int _targetAmount = amountList[i];
 			for(int j = 0 ; j <  _checkList.Count; j++) {
 				com.pelroFen.chaosSphere.common.networkObject.Inventory tempInventory = createInventoryDataWithInventoryItem(_checkList[j]);
 				int _tempAmount = tempInventory.getAmount();
-				tempInventory.setAmount(_tempAmount - _targetAmount);
+				tempInventory.setAmount(Mathf.Max(0, _tempAmount - _targetAmount));
 				_targetAmount -= _tempAmount;
 				editInventoryList.Add(tempInventory);
 				if(_targetAmount <= 0) {
@@ -461,7 +461,7 @@ public class InventoryManager : MonoBehaviour {
 			// Spheres socketed in the item being unequipped are unequipped along with it. Each
 			// non-empty socket id must match a slot in equipList.
 			for(int j = 0 ; j < unEquipItem._extension_SlotList.Count; j++) {
-				if( unEquipItem._extension_SlotList[j] != string.Empty ) {
+				if( unEquipItem._extension_SlotList[j] != string.Empty && unEquipItem._extension_SlotList[j] != "0" ) {
 					InventoryItem tempEquipItem = equipList.Find( delegate(InventoryItem x) {
 						return x._slot_id.Equals(unEquipItem._extension_SlotList[j]);
 					});
@@ -734,7 +734,7 @@ public class InventoryManager : MonoBehaviour {
 		int _return = maxSphereSlot;
 		for(int i = 0; i < maxSphereSlot ; i++) {
 			if(  i < sphereSlotList.Count ) {
-				if( sphereSlotList[i] == string.Empty ) {
+				if( sphereSlotList[i] == string.Empty || sphereSlotList[i] == "0" ) {
 					_return = i;
 					break;
 				}
@@ -916,7 +916,7 @@ public class InventoryManager : MonoBehaviour {
 	public bool CheckInventoryItemExtensionSlotIsEmpty(InventoryItem checkItem) {
 		bool retVal = true;
 		for (int j = 0; j < checkItem._extension_SlotList.Count; j++) {
-			if (checkItem._extension_SlotList [j] != string.Empty) {
+			if (checkItem._extension_SlotList [j] != string.Empty && checkItem._extension_SlotList [j] != "0") {
 				retVal = false;
 				break;
 			}
