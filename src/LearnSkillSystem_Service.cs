@@ -121,10 +121,10 @@ public class LearnSkillSystem_Service : MonoBehaviour {
 			}else{
 				character_manager.editPlayerCharacterLearnedSkillAndTalentByLearnSkillWithLearnSkillGroupId(skillId.ToString());
 			}
-			isLearnSkill = false;
-		}else{
+		}else if(!isLearnSkill){
 			skillController.ShowPopupMessageFromServer(description);
 		}
+		isLearnSkill = false;
 		
 		Loading(0);
 	}
