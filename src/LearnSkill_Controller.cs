@@ -232,9 +232,16 @@ public class LearnSkill_Controller : MonoBehaviour {
 		PopupPanel_Setting popup = GameObject.Find ("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting>();
 		popup.SettingPopup(string.Empty, GameWordingUtility.Get_NormalLocalize("label_resetSkillPoint"), true, false);
 		popup.PlayTweenScale(true);
-		// The service call runs only when the player confirms the popup.
+		// The reset runs only when the player confirms the popup; offline it is applied here, each
+		// learned combo and talent level giving back the skill point it cost.
 		popup.SettingOKButton_OnClickEvent( delegate(){
-			learnSkill_service.sendResetskill(this);					                        
+			if(PlayerPrefs.GetString("GAME_MODE") == "CLIENT" || PlayerPrefs.GetString("GAME_MODE") == string.Empty){
+				PlayerCharacter player = character_manager.GetCurrentPlayerCharacter();
+				character_manager.UseSkillPoint(-(player._learnSkillList.FindAll( x => x._type == "player_combo").Count + player._learnTalentList.Sum( x => int.Parse(x._level))));
+				ResetSkillResult();
+			}else{
+				learnSkill_service.sendResetskill(this);
+			}
 		});
 	}
 	
