@@ -64,7 +64,8 @@ public class MapScaleButton : MonoBehaviour {
 							label.width = (int)size_x;
 							label.height = (int)size_y;
 						}else{
-							this.gameObject.transform.localScale = new Vector3 (size_x, size_y, 1);
+							float factor = Mathf.Max (0f, (1.25f - Mathf.Abs (this.gameObject.transform.position.x)) / 1.25f);
+							this.gameObject.transform.localScale = new Vector3 (factor, factor, 1);
 						}
 					}
 				}
@@ -100,9 +101,13 @@ public class MapScaleButton : MonoBehaviour {
 			}
 		}
 		if(isName){
-			// This uses the label even when isLable is false, so an isName object needs a UILabel.
-			label.width = 1;
-			label.height = 1;
+			// A label name shrinks to one pixel; a sprite name shrinks its scale to the same size.
+			if(isLable){
+				label.width = 1;
+				label.height = 1;
+			}else{
+				this.gameObject.transform.localScale = new Vector3 (1f / localX, 1f / localY, 1);
+			}
 		}
 	}
 }
