@@ -206,6 +206,7 @@ public class Minigame_Mining : MonoBehaviour {
 		TweenAlpha.Begin(GameObject.Find("Item_Panel/Frame_4"), 0, 1);
 
 		RockBreak_Count = 0;
+		System.Array.Clear(isRockBreakList, 0, isRockBreakList.Length);
 
         Item1.transform.localScale = new Vector3(1, 1, 1);
 		Item2.transform.localScale = new Vector3(1, 1, 1);
