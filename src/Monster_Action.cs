@@ -557,7 +557,7 @@ public class Monster_Action : MonoBehaviour
             // value unchanged, the normal block halves the damage; otherwise its result replaces
             // it. Example: 301 blocked with no change gives 150.
             int damageWhenBlock = buff_controller.CheckConditionWhenDefend(dmg);
-            if (hit_damage == dmg)
+            if (damageWhenBlock == dmg)
             {
                 hit_damage = (int)(dmg * 0.5f);
             }
