@@ -272,11 +272,11 @@ public class Offering_Stone : MonoBehaviour
         Offering_Camera.enabled = true;
         Offering_UICamera.enabled = true;
 
-        if ((int)Type == 0)
+        if ((int)Type == 0 || Type == OfferingType.Tutorial_Offering)
         {
             Offering_Effect = (GameObject)Instantiate(Resources.Load("Prefabs/CutScene/Offering/Offering_Effect_spirit", typeof(GameObject)));
         }
-        else if (Type == OfferingType.Single_God_Offering)
+        else
         {
             Offering_Effect = (GameObject)Instantiate(Resources.Load("Prefabs/CutScene/Offering/Offering_Effect_god", typeof(GameObject)));
         }
