@@ -221,18 +221,17 @@ public class PVP_UI_Controller : MonoBehaviour
     }
 
     /// <summary>
-    /// The score argument is not used. The label and badge read playerData._pvpScore, which
-    /// int.Parse throws on if it is empty. The given rank is stored back on the current character
-    /// as a string.
+    /// The label and badge use the given rank and score. The given rank is stored back on the
+    /// current character as a string.
     /// </summary>
     private void SetMyRanking(int rank, int score)
     {
         int rankInt = rank;
         characterNameLabel.text = playerData._name;
         characterPvpRankNumberLabel.text = rankInt.ToString();
-        characterPvpScoreLabel.text = playerData._pvpScore;
-        characterPvpRankNameLabel.text = GameWordingUtility.Get_BadgeName(rankInt, int.Parse(playerData._pvpScore));
-        characterPvpBadgeSprite.spriteName = GameWordingUtility.Get_BadgeSprite(rankInt, int.Parse(playerData._pvpScore));
+        characterPvpScoreLabel.text = score.ToString();
+        characterPvpRankNameLabel.text = GameWordingUtility.Get_BadgeName(rankInt, score);
+        characterPvpBadgeSprite.spriteName = GameWordingUtility.Get_BadgeSprite(rankInt, score);
 
         character_manager.GetCurrentPlayerCharacter()._pvpRank = rankInt.ToString();
     }
