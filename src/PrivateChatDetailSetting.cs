@@ -24,16 +24,20 @@ public class PrivateChatDetailSetting : MonoBehaviour {
 	/// character. The guild name is shown only when an emblem exists.
 	/// </summary>
 	void SetPrivateChatDetail(){
-		string gender = personChatData.getGuildCharacter().getBriefCharacter().getGender();
-		string job = personChatData.getGuildCharacter().getBriefCharacter().getJob();
-		int level = personChatData.getGuildCharacter().getBriefCharacter().getLevel();
-		string charactername = personChatData.getGuildCharacter().getBriefCharacter().getName();
+		string gender = string.Empty;
+		string job = string.Empty;
+		int level = 0;
+		string charactername = string.Empty;
 		string chattime = personChatData.getChatTime();
 		string chatmessage = personChatData.getMessage();
 		
 		bool haveGuildEmblem = false;
 		string guildname = string.Empty;
 		if( personChatData.getGuildCharacter() != null ){
+			gender = personChatData.getGuildCharacter().getBriefCharacter().getGender();
+			job = personChatData.getGuildCharacter().getBriefCharacter().getJob();
+			level = personChatData.getGuildCharacter().getBriefCharacter().getLevel();
+			charactername = personChatData.getGuildCharacter().getBriefCharacter().getName();
 			guildname = personChatData.getGuildCharacter().getGuildName();
 			if(personChatData.getGuildCharacter().getGuildEmblem() != null){
 				haveGuildEmblem = true;
