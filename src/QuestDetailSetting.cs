@@ -114,6 +114,7 @@ public class QuestDetailSetting : MonoBehaviour
 		{
 			TweenAlpha.Begin(questCompleteSprite.gameObject,0f,1f);
             questProgress.transform.parent.gameObject.SetActive(true);
+            questCollectButton.onClick.Clear();
         }
 		else if(status == "completed"  || status == "complete")
 		{
@@ -125,6 +126,7 @@ public class QuestDetailSetting : MonoBehaviour
 		{
             TweenAlpha.Begin(questCompleteSprite.gameObject,0f,0f);
             questProgress.transform.parent.gameObject.SetActive(true);
+            questCollectButton.onClick.Clear();
         }
 	}
 
