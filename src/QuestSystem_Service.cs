@@ -77,8 +77,9 @@ public class QuestSystem_Service : MonoBehaviour {
 
     /** Quest **/
 	public void sendGetQuestList(Quest_Tab_Controller newQuestController) {
-		// This overlay is hidden in onGetAchievementList, not here, so outside the Map, Battle and
-		// Class_select scenes it stays visible after a successful quest list.
+		// On success this overlay is hidden in onGetAchievementList, not here, so outside the Map,
+		// Battle and Class_select scenes it stays visible after a successful quest list; a failed
+		// reply hides it.
 		Loading(1);
     	questController = newQuestController;
     	qsh.sendGetQuestList(int.Parse(character_manager.GetCurrentPlayerCharacter()._id));
@@ -141,6 +142,7 @@ public class QuestSystem_Service : MonoBehaviour {
     	} else {
     		addLog("onGetQuestList fail.: " + description);
     		ShowPopup(description);
+    		Loading(0);
     	}
     }
 
