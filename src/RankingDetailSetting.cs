@@ -35,6 +35,13 @@ public class RankingDetailSetting : MonoBehaviour
 	private bool isGetComponent = false;
 	private bool isMyRanking = false;
 	
+	private Vector3 defaultScorePosition;
+	private int defaultScoreWidth;
+	private int defaultScoreHeight;
+	private float defaultBgScoreAlpha;
+	private float defaultRankNameAlpha;
+	private float defaultBadgeAlpha;
+	
 	/// <summary>
 	/// Looks up children by fixed path once; renaming any child in the prefab makes its Find return
 	/// null and this throws.
@@ -53,6 +60,13 @@ public class RankingDetailSetting : MonoBehaviour
 		
 		 visitButton = transform.Find("Visit_Button").GetComponent<UIButton>();
 		
+		 defaultScorePosition = rankScore.transform.localPosition;
+		 defaultScoreWidth = rankScore.width;
+		 defaultScoreHeight = rankScore.height;
+		 defaultBgScoreAlpha = bgScore.alpha;
+		 defaultRankNameAlpha = rankName.alpha;
+		 defaultBadgeAlpha = rankingSprite.alpha;
+		
 		 isGetComponent = true;
 	}
 	
@@ -70,12 +84,16 @@ public class RankingDetailSetting : MonoBehaviour
 		characterSprite.spriteName = "Player_icon_" + currentRanking.getBriefCharacter().getGender().ToLower() + "_" + currentRanking.getBriefCharacter().getJob().ToLower();
 		rankingSprite.spriteName = GameWordingUtility.Get_BadgeSprite(currentRanking.getRank(), currentRanking.getScore());
 		
-		// PVP only raises the badge alpha, and Tower only moves the score, so a reused row keeps
-		// whatever the other mode set earlier.
+		// PVP raises the badge alpha and Tower moves the score; each mode restores the prefab
+		// values of what the other mode changes, so a reused row shows one layout.
 		if(rankingType == RankingType.PVP)
 		{
 			rankName.alpha = 1f;
 			rankingSprite.alpha = 1f;
+			rankScore.transform.localPosition = defaultScorePosition;
+			rankScore.width = defaultScoreWidth;
+			rankScore.height = defaultScoreHeight;
+			bgScore.alpha = defaultBgScoreAlpha;
 		}
 		else if(rankingType == RankingType.Tower)
 		{
@@ -84,6 +102,8 @@ public class RankingDetailSetting : MonoBehaviour
 			rankScore.width = 150;
 			rankScore.height = 39;
 			bgScore.alpha = 1f;
+			rankName.alpha = defaultRankNameAlpha;
+			rankingSprite.alpha = defaultBadgeAlpha;
 		}
 		
 		if(isMyRanking)
