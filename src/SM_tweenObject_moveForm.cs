@@ -44,8 +44,8 @@ public class SM_tweenObject_moveForm : MonoBehaviour {
 			tweenLoopType = loopType.ToString();
 			      
 			// MoveFrom places the object at the given position and moves it back to where it
-			// stood. islocal true makes that point a local position.
-			iTween.MoveFrom(this.gameObject, iTween.Hash("Position", new Vector3(Position_X, Position_Y, Position_Z), "time", MoveTime, "delay", MoveDelay, "easetype", tweenEaseType, "looptype", tweenLoopType, "islocal", true));
+			// stood. isLocal true makes that point a local position, false a world one.
+			iTween.MoveFrom(this.gameObject, iTween.Hash("Position", new Vector3(Position_X, Position_Y, Position_Z), "time", MoveTime, "delay", MoveDelay, "easetype", tweenEaseType, "looptype", tweenLoopType, "islocal", isLocal));
 		}
 	
 	}
@@ -63,7 +63,7 @@ public class SM_tweenObject_moveForm : MonoBehaviour {
 			tweenEaseType = easeType.ToString();
 			tweenLoopType = loopType.ToString(); 
 			      
-			iTween.MoveFrom(this.gameObject, iTween.Hash("Position", new Vector3(Position_X, Position_Y, Position_Z), "time", MoveTime, "delay", MoveDelay, "easetype", tweenEaseType, "looptype", tweenLoopType, "islocal", true));
+			iTween.MoveFrom(this.gameObject, iTween.Hash("Position", new Vector3(Position_X, Position_Y, Position_Z), "time", MoveTime, "delay", MoveDelay, "easetype", tweenEaseType, "looptype", tweenLoopType, "islocal", isLocal));
 		}
 	}
 }
