@@ -105,6 +105,7 @@ public class Setup_Dungeon : MonoBehaviour {
 			dungeonIdList.Add(404);
 			dungeonIdList.Add(405);
 			dungeonIdList.Add(406);
+			dailyDungeonIdList = new List<string>();
 		} else if (isDaily) {
 			// Daily mode unlocks by "dungeonId_xx" strings rather than plain ids.
 			dailyDungeonIdList = GetStageIdFromDungeon(dungeon_service.GetCurrentDungeon());
@@ -180,7 +181,7 @@ public class Setup_Dungeon : MonoBehaviour {
                 dungeonDetail.SetUnlockDungeon(true);
                 if (isDaily) {
                     if (isSetLastDun) {
-                        lastDungeon = dungeonIdList[i]%100;
+                        lastDungeon = int.Parse(dailyDungeonIdList[i].Split('_')[0])%100;
                         isSetLastDun = false;
                     }
 				} else if(isSetLastDun && !haveHardMode && lastDungeon < dungeonIdList[i]%100){
