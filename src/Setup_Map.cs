@@ -186,7 +186,9 @@ public class Setup_Map : MonoBehaviour {
 			UISprite label = currentStage.transform.Find("Stage_Label").GetComponent<UISprite>();
 			UILabel text = label.transform.Find("Text").GetComponent<UILabel>();
 			// Each label is recoloured on every pass to match the current mode.
-			map_difficulty_controller.Set_StagelColor(label, text);	
+			if (map_difficulty_controller != null) {
+				map_difficulty_controller.Set_StagelColor(label, text);
+			}
 		}
 	}
 
