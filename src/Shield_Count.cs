@@ -122,6 +122,7 @@ public class Shield_Count : MonoBehaviour {
       UseMana(character.currentManaPoint); // use all mana point of Shield.
       // create move bar transition for Shield filamount from current amount to 0.
       iTween.ValueTo (gameObject, iTween.Hash("from", Shield_guage.fillAmount, "to", 0, "time", 0.2f, "onUpdate", "UpdateGuage", "easetype", iTween.EaseType.easeOutCubic));
+      guage = 0;
     }
     // else if amount more than existing guage of Shield
     else if (amount > (int)(Shield_guage.fillAmount * 100)) {
@@ -131,11 +132,13 @@ public class Shield_Count : MonoBehaviour {
       UseMana(1); // use one Shield
       // create move bar transition for Shield filamount from current amount to ((amt - amount)/100) 
       iTween.ValueTo (gameObject, iTween.Hash("from", Shield_guage.fillAmount, "to", ((amt - amount)/100), "time", 0.2f, "onUpdate", "UpdateGuage", "easetype", iTween.EaseType.easeOutCubic));
+      guage = (amt - amount)/100;
     }
     else {
       float amt = Shield_guage.fillAmount * 100;
       // create move bar transition for Shield filamount from current amount to ((amt - amount)/100) 
       iTween.ValueTo (gameObject, iTween.Hash("from", Shield_guage.fillAmount, "to", ((amt - amount)/100), "time", 0.2f, "onUpdate", "UpdateGuage", "easetype", iTween.EaseType.easeOutCubic));
+      guage = (amt - amount)/100;
     }
     
     return outcome_amount;
