@@ -1124,10 +1124,6 @@ public class Shop_Controller : MonoBehaviour
 			}			
 			StartCoroutine(InitialItemInList());
 	
-			if(shopMode == ShopMode.costume)
-			{
-				StartCoroutine(NPC_Conversation());
-			}
 		}
 		else
 		{
