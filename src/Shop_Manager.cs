@@ -160,9 +160,8 @@ public class Shop_Manager : MonoBehaviour
             item_manager = GameObject.Find("Game_System_Manager").GetComponentInChildren<ItemManager>();
         }
 
-        // Matches by Contains, not equality, so the first item whose id contains itemID is
-        // returned; null when none matches.
-        Item returnItem = item_manager._list.Find(x => x._id.Contains(itemID));
+        // Matches by exact id equality; null when none matches.
+        Item returnItem = item_manager._list.Find(x => x._id == itemID);
       
         return returnItem;
     }
