@@ -63,14 +63,20 @@ public class ShowIconPanelController : MonoBehaviour {
 	public void SetItemList(List<ItemAmount> newItemList,int gold){
 		itemList=newItemList;
 		goldAmount.text=gold.ToString();
+		if(iconList!=null){
+			for(int i=0;i<iconList.Count;i++){
+				Destroy(iconList[i]);
+			}
+			iconList.Clear();
+		}
 
 	}
 	
 	public void Show_ItemIcon(){
 		HideButtonForTutorial();
 		HideButtonForSpecialDungeon();
-		// Icons are built only once. Later calls just reactivate the existing ones, so a new item
-		// list passed to SetItemList is not shown while iconList holds icons.
+		// Icons are built once per item list. Later calls just reactivate the existing ones;
+		// SetItemList discards them so a new item list is built afresh.
 		if(iconList==null || iconList.Count==0){
 			iconList=new List<GameObject>();
 			for(int i=0;i<itemList.Count;i++){
