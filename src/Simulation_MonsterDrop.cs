@@ -540,15 +540,15 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			}
 			Dictionary<string, int> dictionary10 = new Dictionary<string, int>();
 			// Totals are taken from the weights gathered once before the loop;
-			// Random.Range(int,int) excludes the upper bound, so rolls run from 0 to total-1 and
-			// with the "<= 0" walk the first group gets one more slot than its weight.
+			// Random.Range(int,int) excludes the upper bound, so rolls run from 1 to total and
+			// with the "<= 0" walk each group gets as many slots as its weight.
 			int num7 = dictionary8.Sum((KeyValuePair<string, int> x) => x.Value);
 			int num8 = dictionary9.Sum((KeyValuePair<string, int> x) => x.Value);
 			for (int j = 0; j < this.avgBattlePerStage; j++)
 			{
-				// With a total of zero, Range(0,0) returns 0, which selects the first key, or an
+				// With a total of zero, the roll is 0, which selects the first key, or an
 				// empty key when no monster groups were found.
-				int weight = UnityEngine.Random.Range(0, num7);
+				int weight = UnityEngine.Random.Range(Mathf.Min(1, num7), num7 + 1);
 				string key = this.FindKeyFromDictionaryWithWeight(dictionary8, weight);
 				if (dictionary10.ContainsKey(key))
 				{
@@ -561,7 +561,7 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			}
 			// Exactly one boss group is rolled per round and wrapped in a one-entry dictionary so
 			// it can go through the same SimulateFight path as normal groups.
-			int weight2 = UnityEngine.Random.Range(0, num8);
+			int weight2 = UnityEngine.Random.Range(Mathf.Min(1, num8), num8 + 1);
 			string key2 = this.FindKeyFromDictionaryWithWeight(dictionary9, weight2);
 			Dictionary<string, int> dictionary11 = new Dictionary<string, int>
 			{
@@ -988,14 +988,14 @@ public class Simulation_MonsterDrop : MonoBehaviour
 				Treasure treasure;
 				if (isMinigame)
 				{
-					selectTreasureType = this.FindMinigameTypeWithWeight(treasureList, UnityEngine.Random.Range(0, weight));
+					selectTreasureType = this.FindMinigameTypeWithWeight(treasureList, UnityEngine.Random.Range(Mathf.Min(1, weight), weight + 1));
 					// The picked type is matched against a mini game treasure whose value equals
 					// that type; this relies on stage treasures being keyed by type plus value.
 					treasure = treasureList.Find((Treasure x) => x._type == "mini_game" && x._value == selectTreasureType);
 				}
 				else
 				{
-					selectTreasureType = this.FindStageTreasueTypeWithWeight(treasureList, UnityEngine.Random.Range(0, weight));
+					selectTreasureType = this.FindStageTreasueTypeWithWeight(treasureList, UnityEngine.Random.Range(Mathf.Min(1, weight), weight + 1));
 					treasure = treasureList.Find((Treasure x) => x._type == "treasure_chest" && x._value == selectTreasureType);
 				}
 				float weight2 = this.SumWeightInTreasure(treasure);
