@@ -787,6 +787,9 @@ public class Special_Event_Control : MonoBehaviour {
 						PlayerPrefs.SetInt("Battle_number",1);
 						PlayerPrefs.SetInt("Fight_Boss", 1);
 						
+						event_stepId = 3;
+						isActivateEvent = false;
+						
 						player.Boss_Event();
 					}
 				}
