@@ -215,7 +215,9 @@ public class StageReward_Detail : MonoBehaviour {
 
 	private void HideIcon() {
 		mainIcon.alpha = 0f;
+		iTween.Stop(gameObject);
 		collectParticle.SetActive(false);
+		collectCollider.enabled = false;
 	}
 
 	public void CollectReward() {
