@@ -155,7 +155,7 @@ public class Test_Char_Action : MonoBehaviour {
 		iTween.MoveAdd (Target_A, iTween.Hash("y", 0.04f, "time", 0.1f, "easetype", iTween.EaseType.easeOutQuad));
 		yield return new WaitForSeconds (0.1f);
 
-		iTween.MoveAdd (Target_A, iTween.Hash("y", -0.02f, "time", 0.3f, "easetype", iTween.EaseType.easeOutQuad));
+		iTween.MoveAdd (Target_A, iTween.Hash("y", -0.06f, "time", 0.3f, "easetype", iTween.EaseType.easeOutQuad));
 		yield return new WaitForSeconds (0.3f);
 		yield return new WaitForSeconds (0);
 	}
