@@ -68,6 +68,7 @@ public class TowerOfChampion_Controller : MonoBehaviour
         towerUI.SetStartData();
         player = currentPlayer;
         isStartTower = true;
+        waveNumber = 0;
         StartWave();
     }
 
