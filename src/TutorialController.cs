@@ -41,6 +41,7 @@ public class TutorialController : MonoBehaviour {
 			if(isActiveTutorial == false){
 				StartCoroutine("CheckTutorial");
 			}else{
+				StopAllCoroutines();
 				StartCoroutine("RestartTutorial");
 			}
 	}
