@@ -52,9 +52,8 @@ public class Wing_boots_button : MonoBehaviour {
 			
 			// The stored amount is a string, so it is parsed, decremented and written back.
 			moveToken._amount = (int.Parse (moveToken._amount) - 1).ToString ();	// amount -1
-			// Only this stack is counted here, while CheckValue sums all stacks of the item, so
-			// the shown total can drop below the real one.
-			itemAmount = int.Parse (moveToken._amount);
+			// The total is re-read across all stacks of the item, and a non-empty stack is picked for the next use.
+			CheckValue ();
 			updateItemAmount ();	// update Item
 			
 			StartCoroutine (movePlayer.Moving ());
@@ -101,7 +100,7 @@ public class Wing_boots_button : MonoBehaviour {
 		} else if (buttonNum == 6) {
 			itemId = "8900900";
 		}
-		moveToken = characterManager.GetCurrentPlayerCharacter()._inventoryItemList.Find (x => x._item_id.Equals (itemId));
+		moveToken = characterManager.GetCurrentPlayerCharacter()._inventoryItemList.Find (x => x._item_id.Equals (itemId) && int.Parse (x._amount) > 0);
 		
 		if (moveToken != null) {
 			// Sums every stack of the item, not just the first one found.
