@@ -557,9 +557,9 @@ public class Guild_Controller : MonoBehaviour
 
     public void EditGuildResult()
     {
-        // The stored guild is updated with all three edited values, whichever one was sent, so the
-        // service copy matches the screen.
-        guild_service.SetEditCurrentGuild(editAutoAccept, editNotice, Emblem_Controller.Get_CreateGuildEmblem());
+        // The stored guild takes only the value that this edit changed, so the service copy matches
+        // the screen.
+        guild_service.SetEditCurrentGuild(editGuildType == 2 ? editAutoAccept : guild_service.GetGuildInfo().getGuild().getAutoAccept(), editGuildType == 3 ? editNotice : guild_service.GetGuildInfo().getGuild().getNotice(), editGuildType == 1 ? Emblem_Controller.Get_CreateGuildEmblem() : guild_service.GetGuildInfo().getGuild().getGuildEmblem());
 
         if (editGuildType == 1)
         {
