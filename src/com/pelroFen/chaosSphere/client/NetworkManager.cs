@@ -206,6 +206,7 @@ namespace com.pelroFen.chaosSphere.client
                 updated = false;
                 frameCount = UnityEngine.Time.frameCount;
             }
+            bool firstCallThisFrame = !updated;
         
             if (!updated)
             {
@@ -244,9 +245,9 @@ namespace com.pelroFen.chaosSphere.client
                 }
             }
             
-            // This countdown runs outside the once-per-frame guard, so it is reduced on every
-            // call, even if Update is called more than once in a frame.
-            if (disconnectKeepAliveNoResultTime > 0)
+            // This countdown is reduced only on the first call of a frame, even if Update is
+            // called more than once in a frame.
+            if (firstCallThisFrame && disconnectKeepAliveNoResultTime > 0)
             {
                 disconnectKeepAliveNoResultTime -= UnityEngine.Time.unscaledDeltaTime;
 
