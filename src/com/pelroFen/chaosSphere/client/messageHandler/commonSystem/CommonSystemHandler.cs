@@ -20,6 +20,7 @@ namespace com.pelroFen.chaosSphere.client.messageHandler.commonSystem
 			if (nwMgr.isDisconnected()) {
 				// The state moves to CONNECTING before Connect so a second call made while the
 				// attempt is pending is refused by the state check.
+				var previousState = nwMgr.getConnectionState();
 				nwMgr.setConnectionState(ConnectionState.CONNECTING);
 
 				ConfigData cfg=NetworkConstant.getNetworkConfigData();
@@ -34,8 +35,9 @@ namespace com.pelroFen.chaosSphere.client.messageHandler.commonSystem
 						// through the listener's CONNECTION event.
 						return true;
 					} catch(System.Exception exception) {
-						// On an exception the state stays CONNECTING, so later connect calls are
-						// refused until a listener event changes it.
+						// On an exception the state returns to its prior value, so a later connect
+						// call can start a new attempt.
+						nwMgr.setConnectionState(previousState);
 						LogErrorInTextbox(LogUtility.getCurrentDateTimeString()+":smartFox.Connect exception: "+exception);
 						return false;
 					}
