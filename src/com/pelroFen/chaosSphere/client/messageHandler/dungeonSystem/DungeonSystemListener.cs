@@ -715,9 +715,12 @@ namespace com.pelroFen.chaosSphere.client.messageHandler.dungeonSystem
                     + ", newInventoryList=" + LogUtility.listToString<Inventory>(newInventoryList) + ", changedBaseStatusList=" + LogUtility.listToString<ChangedPair>(changedBaseStatusList)
                     + ", changedStatusEffectList=" + LogUtility.listToString<ActiveStatusEffect>(changedStatusEffectList) + ", enterDailyDungeonQuota=" + enterDailyDungeonQuota + "]");
             }
-            // This reply is delivered through the enter-stage callback, with the same argument
-            // list as a normal stage entry. The ad-specific callback is stored by its setter but
-            // is never invoked here.
+            // This reply goes to the ad-specific callback when one is registered, and also through
+            // the enter-stage callback, with the same argument list as a normal stage entry.
+            if (onEnterStageBySeeingAdRs != null)
+            {
+                onEnterStageBySeeingAdRs(result, description, stageId);
+            }
             if (onEnterStageRs != null)
             {
                 onEnterStageRs(result, description, stageId, currentEnergy, lastUpdateEnergy, newInventoryList, changedBaseStatusList, changedStatusEffectList, enterDailyDungeonQuota);
