@@ -92,9 +92,12 @@ namespace com.pelroFen.chaosSphere.client.messageHandler.fileContentSystem {
 			
 			// child nodes of the root: NAME, HASH, CRC, SIZE attributes per file
 			List<FileContent> fileContentList	= new List<FileContent>();
-			// Each child node becomes one entry, attributes or not; an entry with missing
+			// Each child element becomes one entry, attributes or not; an entry with missing
 			// attributes keeps its empty or 0 defaults.
 			foreach (XmlNode contentChildNode in contentRootNode.ChildNodes) {
+				if (contentChildNode.NodeType != XmlNodeType.Element) {
+					continue;
+				}
 				FileContent fileContent = new FileContent();
 				if(contentChildNode.Attributes["NAME"] != null)  {
 					fileContent.setName( contentChildNode.Attributes["NAME"].Value );
