@@ -474,6 +474,7 @@ public class Craft_Controller : MonoBehaviour {
 				// computed locally and passed straight into the cut scene.
 				if(PlayerPrefs.GetString("GAME_MODE") == "CLIENT" || PlayerPrefs.GetString("GAME_MODE") == string.Empty) {
 					//BlackSmith Effect
+					oldResultItemAmount			= craftAndRefine_manager.GET_InvItemAmount(currentCraftItem._result_item_id);
 					StartCoroutine (Crafting_Cut_Scene(craftAndRefine_manager.CraftItemProcess (currentCraftItem, currentBlackSmithTool, currentSelectedSlotId)));
 				} else if(craft_controller_selector.craft_select == Craft_Controller_Selector.Craft_Select.CRAFT) {
 					// This saves the owned count before the server craft, so the cut scene can
@@ -576,8 +577,7 @@ public class Craft_Controller : MonoBehaviour {
 				if (currentCraftItem._min_amount == currentCraftItem._max_amount) {
 					craft_recieve_label.text = craft_recieve_label.text + " (" + currentCraftItem._min_amount + ")";
 				} else {
-					// oldResultItemAmount is only refreshed on the server craft path, so on the
-					// client path the difference is taken against the last stored value.
+					// oldResultItemAmount is the owned count saved just before the craft.
 					int newAmount = craftAndRefine_manager.GET_InvItemAmount(currentCraftItem._result_item_id);
 					if (newAmount - oldResultItemAmount > 0) {
 						craft_recieve_label.text = craft_recieve_label.text + " (" + (newAmount - oldResultItemAmount) + ")";
