@@ -199,11 +199,11 @@ public class Simulation_MonsterDrop : MonoBehaviour
 				monsterLv = monsterCharacter._lv;
 				// Percent is each entry's weight divided by the sum of all weights, times 100.
 				// Example: weights 30 and 10 give 75% and 25%.
-				float num = SumWeight(monsterCharacter);
+				float dropWeightTotal = SumWeight(monsterCharacter);
 				for (int i = 0; i < monsterCharacter._dropItemList.Count; i++)
 				{
-					Item item = atlas_controller.Get_ItemWithItemId(monsterCharacter._dropItemList[i]._item_id);
-					monsterDropList = monsterDropList + "Item ID = " + monsterCharacter._dropItemList[i]._item_id + "\tItemname = " + GameWordingUtility.Get_ItemLocalize(item._name, item._lv) + "\nAmount = " + monsterCharacter._dropItemList[i]._amount + "\tWeight = " + monsterCharacter._dropItemList[i]._percent + " \tPercent = " + float.Parse(monsterCharacter._dropItemList[i]._percent) / num * 100f + "%\n\n";
+					Item droppedItem = atlas_controller.Get_ItemWithItemId(monsterCharacter._dropItemList[i]._item_id);
+					monsterDropList = monsterDropList + "Item ID = " + monsterCharacter._dropItemList[i]._item_id + "\tItemname = " + GameWordingUtility.Get_ItemLocalize(droppedItem._name, droppedItem._lv) + "\nAmount = " + monsterCharacter._dropItemList[i]._amount + "\tWeight = " + monsterCharacter._dropItemList[i]._percent + " \tPercent = " + float.Parse(monsterCharacter._dropItemList[i]._percent) / dropWeightTotal * 100f + "%\n\n";
 				}
 			}
 			else
@@ -222,7 +222,7 @@ public class Simulation_MonsterDrop : MonoBehaviour
 				monsterLv = treasure._value;
 				// The total includes gold and gem weights, so item percents are shares of the
 				// whole chest, not of the items alone.
-				float num2 = SumTreasureWeight(treasure);
+				float treasureWeightTotal = SumTreasureWeight(treasure);
 				monsterDropList = string.Concat(new object[]
 				{
 					"Treasure Drop =>\nGold = ",
@@ -230,19 +230,19 @@ public class Simulation_MonsterDrop : MonoBehaviour
 					"\t\tWeight = ",
 					treasure._gold_weight,
 					"\t\tPercent = ",
-					float.Parse(treasure._gold_weight) / num2 * 100f,
+					float.Parse(treasure._gold_weight) / treasureWeightTotal * 100f,
 					"%\nDiamond = ",
 					treasure._gem,
 					"\tWeight = ",
 					treasure._gem_weight,
 					"\t\tPercent = ",
-					float.Parse(treasure._gem_weight) / num2 * 100f,
+					float.Parse(treasure._gem_weight) / treasureWeightTotal * 100f,
 					"%\n\n"
 				});
 				for (int j = 0; j < treasure._item_id.Count; j++)
 				{
-					Item item2 = atlas_controller.Get_ItemWithItemId(treasure._item_id[j]);
-					monsterDropList = monsterDropList + "Item ID = " + treasure._item_id[j] + "\tItemname = " + GameWordingUtility.Get_ItemLocalize(item2._name, item2._lv) + "\nAmount = " + treasure._item_amount[j] + "\tWeight = " + treasure._item_weight[j] + " \tPercent = " + treasure._item_weight[j] / num2 * 100f + "%\n\n";
+					Item treasureItem = atlas_controller.Get_ItemWithItemId(treasure._item_id[j]);
+					monsterDropList = monsterDropList + "Item ID = " + treasure._item_id[j] + "\tItemname = " + GameWordingUtility.Get_ItemLocalize(treasureItem._name, treasureItem._lv) + "\nAmount = " + treasure._item_amount[j] + "\tWeight = " + treasure._item_weight[j] + " \tPercent = " + treasure._item_weight[j] / treasureWeightTotal * 100f + "%\n\n";
 				}
 			}
 			else
@@ -257,74 +257,74 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			// The last two characters of the entered id are treated as a level suffix and replaced
 			// by 00 to 15 (sphere 01 to 06, food 00 only); an id shorter than two characters
 			// throws here.
-			string text = monsterId.Substring(0, monsterId.Length - 2);
-			int num3 = 0;
-			int num4 = 15;
+			string baseItemId = monsterId.Substring(0, monsterId.Length - 2);
+			int firstLevel = 0;
+			int lastLevel = 15;
 			if (type == Simulation_MonsterDrop.checkType.sphere)
 			{
-				num3 = 1;
-				num4 = 6;
+				firstLevel = 1;
+				lastLevel = 6;
 			}
 			else if (type == Simulation_MonsterDrop.checkType.food)
 			{
-				num3 = 0;
-				num4 = 0;
+				firstLevel = 0;
+				lastLevel = 0;
 			}
 			// The scan stops at the first missing level, so a gap in levels hides all the higher
 			// ones.
-			for (int k = num3; k <= num4; k++)
+			for (int level = firstLevel; level <= lastLevel; level++)
 			{
-				Item item3;
-				if (k < 10)
+				Item levelItem;
+				if (level < 10)
 				{
-					item3 = atlas_controller.Get_ItemWithItemId(text + "0" + k);
+					levelItem = atlas_controller.Get_ItemWithItemId(baseItemId + "0" + level);
 				}
 				else
 				{
-					item3 = atlas_controller.Get_ItemWithItemId(text + k);
+					levelItem = atlas_controller.Get_ItemWithItemId(baseItemId + level);
 				}
-				if (item3 != null)
+				if (levelItem != null)
 				{
-					monsterDropList = monsterDropList + GameWordingUtility.Get_ItemLocalize(item3._name, item3._lv) + "\n";
-					monsterDropList = monsterDropList + "Type = " + item3._type + "\tRarity = " + item3._rarity + "\n";
-					monsterDropList = monsterDropList + "Require Level = " + condition_manager.Get_RequireLevelOfItem(item3._conditionList) + "\tClass = " + item3._subType + "\n";
-					monsterDropList = monsterDropList + "Ability Sphere Slot = " + item3._sphere_flag + "\n";
+					monsterDropList = monsterDropList + GameWordingUtility.Get_ItemLocalize(levelItem._name, levelItem._lv) + "\n";
+					monsterDropList = monsterDropList + "Type = " + levelItem._type + "\tRarity = " + levelItem._rarity + "\n";
+					monsterDropList = monsterDropList + "Require Level = " + condition_manager.Get_RequireLevelOfItem(levelItem._conditionList) + "\tClass = " + levelItem._subType + "\n";
+					monsterDropList = monsterDropList + "Ability Sphere Slot = " + levelItem._sphere_flag + "\n";
 					monsterDropList += "Status List\n";
-					string equipmentStat = atlas_controller.GetEquipmentStat(item3._statusEffectList, 1, item3._type, item3._subType);
-					string equipmentStat2 = atlas_controller.GetEquipmentStat(item3._statusEffectList, 2, item3._type, item3._subType);
-					if (equipmentStat != string.Empty)
+					string firstMainStat = atlas_controller.GetEquipmentStat(levelItem._statusEffectList, 1, levelItem._type, levelItem._subType);
+					string secondMainStat = atlas_controller.GetEquipmentStat(levelItem._statusEffectList, 2, levelItem._type, levelItem._subType);
+					if (firstMainStat != string.Empty)
 					{
 						monsterDropList += "Main Stat\n";
-						string[] array = equipmentStat.Split(new char[]
+						string[] firstStatParts = firstMainStat.Split(new char[]
 						{
 							','
 						});
 						// Stat strings are split on commas, with index 1 as the stat name and
 						// index 2 as the value; index 0 is printed as the type for special stats.
-						string text2 = this.Get_MainStatName(array[1]);
+						string firstStatName = this.Get_MainStatName(firstStatParts[1]);
 						// Names longer than 10 characters use one tab instead of two so the value
 						// column stays roughly aligned.
-						if (text2.Length > 10)
+						if (firstStatName.Length > 10)
 						{
-							monsterDropList = monsterDropList + "Name = " + text2 + "\tValue = " + array[2];
+							monsterDropList = monsterDropList + "Name = " + firstStatName + "\tValue = " + firstStatParts[2];
 						}
 						else
 						{
-							monsterDropList = monsterDropList + "Name = " + text2 + "\t\tValue = " + array[2];
+							monsterDropList = monsterDropList + "Name = " + firstStatName + "\t\tValue = " + firstStatParts[2];
 						}
 						monsterDropList += "\n";
-						string[] array2 = equipmentStat2.Split(new char[]
+						string[] secondStatParts = secondMainStat.Split(new char[]
 						{
 							','
 						});
-						string text3 = this.Get_MainStatName(array2[1]);
-						if (text3.Length > 10)
+						string secondStatName = this.Get_MainStatName(secondStatParts[1]);
+						if (secondStatName.Length > 10)
 						{
-							monsterDropList = monsterDropList + "Name = " + text3 + "\tValue = " + array2[2];
+							monsterDropList = monsterDropList + "Name = " + secondStatName + "\tValue = " + secondStatParts[2];
 						}
 						else
 						{
-							monsterDropList = monsterDropList + "Name = " + text3 + "\t\tValue = " + array2[2];
+							monsterDropList = monsterDropList + "Name = " + secondStatName + "\t\tValue = " + secondStatParts[2];
 						}
 					}
 					else
@@ -332,23 +332,23 @@ public class Simulation_MonsterDrop : MonoBehaviour
 						monsterDropList += "Main Stat";
 					}
 					monsterDropList += "\nSpecial Stat\n";
-					List<string> equipmentSpecialStatList = atlas_controller.GetEquipmentSpecialStatList(item3._statusEffectList, item3._type, item3._subType);
-					for (int l = 0; l < equipmentSpecialStatList.Count; l++)
+					List<string> equipmentSpecialStatList = atlas_controller.GetEquipmentSpecialStatList(levelItem._statusEffectList, levelItem._type, levelItem._subType);
+					for (int specialStatIndex = 0; specialStatIndex < equipmentSpecialStatList.Count; specialStatIndex++)
 					{
-						string[] array3 = equipmentSpecialStatList[l].Split(new char[]
+						string[] specialStatParts = equipmentSpecialStatList[specialStatIndex].Split(new char[]
 						{
 							','
 						});
-						string text4 = this.Get_MainStatName(array3[1]);
-						if (text4.Length > 10)
+						string specialStatName = this.Get_MainStatName(specialStatParts[1]);
+						if (specialStatName.Length > 10)
 						{
-							this.monsterDropList = this.monsterDropList + "Name = " + text4 + "\t";
+							this.monsterDropList = this.monsterDropList + "Name = " + specialStatName + "\t";
 						}
 						else
 						{
-							this.monsterDropList = this.monsterDropList + "Name = " + text4 + "\t\t";
+							this.monsterDropList = this.monsterDropList + "Name = " + specialStatName + "\t\t";
 						}
-						this.monsterDropList = this.monsterDropList + "Type = " + array3[0] + "\t\tValue = " + array3[2];
+						this.monsterDropList = this.monsterDropList + "Type = " + specialStatParts[0] + "\t\tValue = " + specialStatParts[2];
 						this.monsterDropList += "\n";
 					}
 					monsterDropList += "\n";
@@ -361,32 +361,32 @@ public class Simulation_MonsterDrop : MonoBehaviour
 		}
 		else if (type == Simulation_MonsterDrop.checkType.refine)
 		{
-			string text5 = monsterId.Substring(0, monsterId.Length - 2);
+			string baseItemId = monsterId.Substring(0, monsterId.Length - 2);
 			// Walks levels 00 to 15 of the entered item and stops at the first level that has no
 			// item, no owning condition group or no craft recipe.
-			for (int m = 0; m < 16; m++)
+			for (int level = 0; level < 16; level++)
 			{
-				Item item4;
-				if (m < 10)
+				Item levelItem;
+				if (level < 10)
 				{
-					item4 = atlas_controller.Get_ItemWithItemId(text5 + "0" + m);
+					levelItem = atlas_controller.Get_ItemWithItemId(baseItemId + "0" + level);
 				}
 				else
 				{
-					item4 = atlas_controller.Get_ItemWithItemId(text5 + m);
+					levelItem = atlas_controller.Get_ItemWithItemId(baseItemId + level);
 				}
-				if (item4 != null)
+				if (levelItem != null)
 				{
-					ConditionGroup conditionGroupFromAllConditionGroupByTypeValueAmount = condition_manager.GetConditionGroupFromAllConditionGroupByTypeValueAmount("own_item", item4._id, "1", "op_and");
+					ConditionGroup ownItemConditionGroup = condition_manager.GetConditionGroupFromAllConditionGroupByTypeValueAmount("own_item", levelItem._id, "1", "op_and");
 					CraftItem craftItem = null;
-					if (conditionGroupFromAllConditionGroupByTypeValueAmount != null)
+					if (ownItemConditionGroup != null)
 					{
-						craftItem = craft_manager.GetCraftItemByConditionGroupId(conditionGroupFromAllConditionGroupByTypeValueAmount._id);
+						craftItem = craft_manager.GetCraftItemByConditionGroupId(ownItemConditionGroup._id);
 						if (craftItem != null)
 						{
-							Item item5 = atlas_controller.Get_ItemWithItemId(craftItem._result_item_id);
-							monsterDropList = monsterDropList + GameWordingUtility.Get_ItemLocalize(item5._name, item5._lv) + "\n";
-							monsterDropList = monsterDropList + "Type = " + item5._type + "\tRarity = " + item5._rarity + "\n";
+							Item craftedItem = atlas_controller.Get_ItemWithItemId(craftItem._result_item_id);
+							monsterDropList = monsterDropList + GameWordingUtility.Get_ItemLocalize(craftedItem._name, craftedItem._lv) + "\n";
+							monsterDropList = monsterDropList + "Type = " + craftedItem._type + "\tRarity = " + craftedItem._rarity + "\n";
 							monsterDropList = monsterDropList + "Craft Price = " + craftItem._price + "\t";
 							monsterDropList = monsterDropList + "Craft Chance = " + craftItem._chance + "\t";
 							monsterDropList = string.Concat(new object[]
@@ -399,45 +399,45 @@ public class Simulation_MonsterDrop : MonoBehaviour
 								"\n"
 							});
 							monsterDropList += "Craft List\n";
-							List<Condition> list = condition_manager.Get_CraftMaterialByConditionGroupList(craftItem.craft_condition_list, false);
-							for (int n = 0; n < list.Count; n++)
+							List<Condition> craftMaterials = condition_manager.Get_CraftMaterialByConditionGroupList(craftItem.craft_condition_list, false);
+							for (int materialIndex = 0; materialIndex < craftMaterials.Count; materialIndex++)
 							{
-								Item item6 = atlas_controller.Get_ItemWithItemId(list[n]._value);
-								string text6 = GameWordingUtility.Get_ItemLocalize(item6._name, item6._lv);
+								Item materialItem = atlas_controller.Get_ItemWithItemId(craftMaterials[materialIndex]._value);
+								string materialName = GameWordingUtility.Get_ItemLocalize(materialItem._name, materialItem._lv);
 								// Tab counts are picked by name length to align the amount column;
 								// names containing "omega" are treated as long regardless of
 								// length.
-								if (text6.Length > 20 || text6.ToLower().Contains("omega"))
+								if (materialName.Length > 20 || materialName.ToLower().Contains("omega"))
 								{
-									monsterDropList = monsterDropList + text6 + "\tx" + list[n]._amount + "\n";
+									monsterDropList = monsterDropList + materialName + "\tx" + craftMaterials[materialIndex]._amount + "\n";
 								}
-								else if (text6.Length > 9)
+								else if (materialName.Length > 9)
 								{
-									monsterDropList = monsterDropList + text6 + "\t\tx" + list[n]._amount + "\n";
+									monsterDropList = monsterDropList + materialName + "\t\tx" + craftMaterials[materialIndex]._amount + "\n";
 								}
 								else
 								{
-									monsterDropList = monsterDropList + text6 + "\t\t\tx" + list[n]._amount + "\n";
+									monsterDropList = monsterDropList + materialName + "\t\t\tx" + craftMaterials[materialIndex]._amount + "\n";
 								}
 							}
 							monsterDropList += "\n";
 						}
 						else
 						{
-							monsterDropList = monsterDropList + "\n Not have Craft Item -> Not found item = " + item4._id + " in material list\n";
+							monsterDropList = monsterDropList + "\n Not have Craft Item -> Not found item = " + levelItem._id + " in material list\n";
 							monsterDropList += "Not have conditionGroupId in craftConditionList\n";
 							break;
 						}
 					}
 					else
 					{
-						monsterDropList = monsterDropList + "\n Not have conditionGroupId = own_item -> itemId = " + item4._id + "\n";
+						monsterDropList = monsterDropList + "\n Not have conditionGroupId = own_item -> itemId = " + levelItem._id + "\n";
 						break;
 					}
 				}
 				else
 				{
-					monsterDropList = monsterDropList + "\n Not have itemId = " + (m < 10 ? text5 + "0" + m : text5 + m) + "\n";
+					monsterDropList = monsterDropList + "\n Not have itemId = " + (level < 10 ? baseItemId + "0" + level : baseItemId + level) + "\n";
 					break;
 				}
 				monsterDropList += "\n";
@@ -447,12 +447,12 @@ public class Simulation_MonsterDrop : MonoBehaviour
 
 	private float SumWeight(MonsterCharacter monster)
 	{
-		float num = 0f;
+		float weightTotal = 0f;
 		for (int i = 0; i < monster._dropItemList.Count; i++)
 		{
-			num += float.Parse(monster._dropItemList[i]._percent);
+			weightTotal += float.Parse(monster._dropItemList[i]._percent);
 		}
-		return num;
+		return weightTotal;
 	}
 
 	/// <summary>
@@ -461,13 +461,13 @@ public class Simulation_MonsterDrop : MonoBehaviour
 	/// </summary>
 	private float SumTreasureWeight(Treasure chest)
 	{
-		float num = 0f;
+		float weightTotal = 0f;
 		for (int i = 0; i < chest._item_weight.Count; i++)
 		{
-			num += chest._item_weight[i];
+			weightTotal += chest._item_weight[i];
 		}
-		num += float.Parse(chest._gold_weight);
-		return num + float.Parse(chest._gem_weight);
+		weightTotal += float.Parse(chest._gold_weight);
+		return weightTotal + float.Parse(chest._gem_weight);
 	}
 
 	/// <summary>
@@ -486,19 +486,19 @@ public class Simulation_MonsterDrop : MonoBehaviour
 	public void SimulateDungeon()
 	{
 		this.GetInputValue();
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary4 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary5 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary6 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary7 = new Dictionary<string, int>();
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
+		Dictionary<string, int> monsterFightCounts = new Dictionary<string, int>();
+		Dictionary<string, int> monsterDropItems = new Dictionary<string, int>();
+		Dictionary<string, int> bossFightCounts = new Dictionary<string, int>();
+		Dictionary<string, int> bossDropItems = new Dictionary<string, int>();
+		Dictionary<string, int> bossTreasureItems = new Dictionary<string, int>();
+		Dictionary<string, int> stageTreasureItems = new Dictionary<string, int>();
+		Dictionary<string, int> minigameTreasureItems = new Dictionary<string, int>();
+		int dropGoldTotal = 0;
+		int monsterItemSellTotal = 0;
+		int bossItemSellTotal = 0;
+		int bossTreasureSellTotal = 0;
+		int stageTreasureSellTotal = 0;
+		int minigameTreasureSellTotal = 0;
 		this.progressText.text = string.Empty;
 		this.summaryText.text = string.Empty;
 		Dungeon dungeon = this.Find_Dungeon(this.dungeonId);
@@ -515,203 +515,182 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			this.summaryText.text = "Don't have any Stage";
 			return;
 		}
-		Dictionary<string, int> dictionary8 = new Dictionary<string, int>();
-		Dictionary<string, int> dictionary9 = new Dictionary<string, int>();
-		this.Find_MonsterGroupInSubstageList(stage._sub_stage_list, ref dictionary8, ref dictionary9);
-		List<Treasure> list = new List<Treasure>();
-		List<Treasure> list2 = new List<Treasure>();
-		List<Treasure> list3 = new List<Treasure>();
-		this.Find_TreasureInStage(stage, ref list, ref list2, ref list3);
+		Dictionary<string, int> normalGroupWeights = new Dictionary<string, int>();
+		Dictionary<string, int> bossGroupWeights = new Dictionary<string, int>();
+		this.Find_MonsterGroupInSubstageList(stage._sub_stage_list, ref normalGroupWeights, ref bossGroupWeights);
+		List<Treasure> stageTreasures = new List<Treasure>();
+		List<Treasure> bossTreasures = new List<Treasure>();
+		List<Treasure> minigameTreasures = new List<Treasure>();
+		this.Find_TreasureInStage(stage, ref stageTreasures, ref bossTreasures, ref minigameTreasures);
 		for (int i = 0; i < this.repeatPlayTime; i++)
 		{
 			// Per round headers are only written for 2 to 10 rounds; above 10 the progress log is
 			// skipped entirely to keep the text short, and only the summary is filled.
 			if (this.repeatPlayTime > 1 && this.repeatPlayTime <= 10)
 			{
-				Text text = this.progressText;
-				string text2 = text.text;
-				text.text = string.Concat(new object[]
+				this.progressText.text += string.Concat(new object[]
 				{
-					text2,
 					"||===== Play Round ",
 					i + 1,
 					"=====||\n"
 				});
 			}
-			Dictionary<string, int> dictionary10 = new Dictionary<string, int>();
+			Dictionary<string, int> roundMonsterGroups = new Dictionary<string, int>();
 			// Totals are taken from the weights gathered once before the loop;
 			// Random.Range(int,int) excludes the upper bound, so rolls run from 1 to total and
 			// with the "<= 0" walk each group gets as many slots as its weight.
-			int num7 = dictionary8.Sum((KeyValuePair<string, int> x) => x.Value);
-			int num8 = dictionary9.Sum((KeyValuePair<string, int> x) => x.Value);
+			int normalWeightTotal = normalGroupWeights.Sum((KeyValuePair<string, int> x) => x.Value);
+			int bossWeightTotal = bossGroupWeights.Sum((KeyValuePair<string, int> x) => x.Value);
 			for (int j = 0; j < this.avgBattlePerStage; j++)
 			{
 				// With a total of zero, the roll is 0, which selects the first key, or an
 				// empty key when no monster groups were found.
-				int weight = UnityEngine.Random.Range(Mathf.Min(1, num7), num7 + 1);
-				string key = this.FindKeyFromDictionaryWithWeight(dictionary8, weight);
-				if (dictionary10.ContainsKey(key))
+				int weight = UnityEngine.Random.Range(Mathf.Min(1, normalWeightTotal), normalWeightTotal + 1);
+				string monsterGroupId = this.FindKeyFromDictionaryWithWeight(normalGroupWeights, weight);
+				if (roundMonsterGroups.ContainsKey(monsterGroupId))
 				{
-					dictionary10[key]++;
+					roundMonsterGroups[monsterGroupId]++;
 				}
 				else
 				{
-					dictionary10.Add(key, 1);
+					roundMonsterGroups.Add(monsterGroupId, 1);
 				}
 			}
 			// Exactly one boss group is rolled per round and wrapped in a one-entry dictionary so
 			// it can go through the same SimulateFight path as normal groups.
-			int weight2 = UnityEngine.Random.Range(Mathf.Min(1, num8), num8 + 1);
-			string key2 = this.FindKeyFromDictionaryWithWeight(dictionary9, weight2);
-			Dictionary<string, int> dictionary11 = new Dictionary<string, int>
+			int bossWeight = UnityEngine.Random.Range(Mathf.Min(1, bossWeightTotal), bossWeightTotal + 1);
+			string bossGroupId = this.FindKeyFromDictionaryWithWeight(bossGroupWeights, bossWeight);
+			Dictionary<string, int> roundBossGroup = new Dictionary<string, int>
 			{
 				{
-					key2,
+					bossGroupId,
 					1
 				}
 			};
-			string text3 = this.SimulateFight(dictionary10, ref dictionary, ref dictionary2, ref num, ref num2, false);
-			text3 += this.SimulateFight(dictionary11, ref dictionary3, ref dictionary4, ref num, ref num3, true);
+			string fightLog = this.SimulateFight(roundMonsterGroups, ref monsterFightCounts, ref monsterDropItems, ref dropGoldTotal, ref monsterItemSellTotal, false);
+			fightLog += this.SimulateFight(roundBossGroup, ref bossFightCounts, ref bossDropItems, ref dropGoldTotal, ref bossItemSellTotal, true);
 			if (this.repeatPlayTime <= 10)
 			{
-				Text text4 = this.progressText;
-				text4.text += text3;
+				this.progressText.text += fightLog;
 			}
-			string text5 = this.SimulatePickBossTreasure(list2, dictionary11, ref dictionary5, ref num4);
+			string treasureLog = this.SimulatePickBossTreasure(bossTreasures, roundBossGroup, ref bossTreasureItems, ref bossTreasureSellTotal);
 			// Stage chests always yield one item per chest, while mini games yield the entered
 			// wins per play for each play.
-			text5 += this.SimulatePickStageTreasure(list, ref dictionary6, this.selectStageTreasureAmount, ref num5, 1, false);
+			treasureLog += this.SimulatePickStageTreasure(stageTreasures, ref stageTreasureItems, this.selectStageTreasureAmount, ref stageTreasureSellTotal, 1, false);
 			if (this.isPlayMiniGame)
 			{
-				text5 += this.SimulatePickStageTreasure(list3, ref dictionary7, this.avgPlayMiniGamePerStage, ref num6, this.avgWinMiniGamePerPlay, true);
+				treasureLog += this.SimulatePickStageTreasure(minigameTreasures, ref minigameTreasureItems, this.avgPlayMiniGamePerStage, ref minigameTreasureSellTotal, this.avgWinMiniGamePerPlay, true);
 			}
 			if (this.repeatPlayTime <= 10)
 			{
-				Text text4 = this.progressText;
-				text4.text += text5;
+				this.progressText.text += treasureLog;
 			}
 			if (this.repeatPlayTime > 1 && this.repeatPlayTime <= 10)
 			{
-				Text text4 = this.progressText;
-				text4.text += "||===================================||\n\n";
+				this.progressText.text += "||===================================||\n\n";
 			}
 		}
 		// The preview is built first so the totals lead the summary, followed by the per monster
 		// and per treasure detail lists.
-		string text6 = this.SummaryPreview(dictionary, dictionary2, dictionary3, dictionary4, dictionary5, dictionary6, dictionary7, num, num2, num3, num4, num5, num6);
-		text6 += this.SummaryFightReview(dictionary, dictionary2, false);
-		text6 += this.SummaryFightReview(dictionary3, dictionary4, true);
-		text6 += this.SummaryTreasureReview(dictionary5, 0);
-		text6 += this.SummaryTreasureReview(dictionary6, 1);
+		string summary = this.SummaryPreview(monsterFightCounts, monsterDropItems, bossFightCounts, bossDropItems, bossTreasureItems, stageTreasureItems, minigameTreasureItems, dropGoldTotal, monsterItemSellTotal, bossItemSellTotal, bossTreasureSellTotal, stageTreasureSellTotal, minigameTreasureSellTotal);
+		summary += this.SummaryFightReview(monsterFightCounts, monsterDropItems, false);
+		summary += this.SummaryFightReview(bossFightCounts, bossDropItems, true);
+		summary += this.SummaryTreasureReview(bossTreasureItems, 0);
+		summary += this.SummaryTreasureReview(stageTreasureItems, 1);
 		if (this.isPlayMiniGame)
 		{
-			text6 += this.SummaryTreasureReview(dictionary7, 2);
+			summary += this.SummaryTreasureReview(minigameTreasureItems, 2);
 		}
-		this.summaryText.text = text6;
+		this.summaryText.text = summary;
 	}
 
 	private string SummaryPreview(Dictionary<string, int> monsterList, Dictionary<string, int> itemList, Dictionary<string, int> bossList, Dictionary<string, int> bossItemList, Dictionary<string, int> bossTreasureItemList, Dictionary<string, int> stageTreasureItemList, Dictionary<string, int> minigameTreasureItemList, int sumMoneyDropGoldAmount, int sumSellMonsterItemAmount, int sumSellBossItemAmount, int sumSellBossTreasureAmount, int sumSellStageTreasureAmount, int sumSellMinigameTreasureAmount)
 	{
-		string text = "<===== Fighting Summary =====>\n";
-		int num = monsterList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num2 = bossList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num3 = itemList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num4 = bossItemList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num5 = bossTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num6 = stageTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
-		int num7 = minigameTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
-		string text2 = text;
-		text = text2 + "Win " + num + " Monsters\n";
-		text2 = text;
-		text = text2 + "Get " + itemList.Count + " items types (" + num3 + ") from monster\n\n";
-		text2 = text;
-		text = text2 + "Win " + num2 + " Boss\n";
-		text2 = text;
-		text = text2 + "Get " + bossItemList.Count + " items types (" + num4 + ") from boss\n";
-		text2 = text;
-		text = text2 + "Get " + bossTreasureItemList.Count + " items type (" + num5 + ") from boss treasure\n\n";
-		text2 = text;
-		text = text2 + "Get " + stageTreasureItemList.Count + " items types (" + num6 + ") from stage treasure\n";
-		text2 = text;
-		text = text2 + "Get " + minigameTreasureItemList.Count + " items types (" + num7 + ") from mini game reward\n\n";
-		text2 = text;
-		text = text2 + "Get Money from fight monster " + sumMoneyDropGoldAmount + "\n";
-		text2 = text;
-		text = text2 + "Get Money from sell monster item drop " + sumSellMonsterItemAmount + "\n";
-		text2 = text;
-		text = text2 + "Get Money from sell boss item drop " + sumSellBossItemAmount + "\n";
-		text2 = text;
-		text = text2 + "Get Money from sell boss treasure item " + sumSellBossTreasureAmount + "\n";
-		text2 = text;
-		text = text2 + "Get Money from sell stage treasure item " + sumSellStageTreasureAmount + "\n";
-		text2 = text;
-		text = text2 + "Get Money from sell minigame treasure item " + sumSellMinigameTreasureAmount + "\n";
-		text2 = text;
-		text = string.Concat(new object[]
+		string summary = "<===== Fighting Summary =====>\n";
+		int monsterWinCount = monsterList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int bossWinCount = bossList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int monsterItemAmount = itemList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int bossItemAmount = bossItemList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int bossTreasureItemAmount = bossTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int stageTreasureItemAmount = stageTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
+		int minigameItemAmount = minigameTreasureItemList.Sum((KeyValuePair<string, int> x) => x.Value);
+		summary += "Win " + monsterWinCount + " Monsters\n";
+		summary += "Get " + itemList.Count + " items types (" + monsterItemAmount + ") from monster\n\n";
+		summary += "Win " + bossWinCount + " Boss\n";
+		summary += "Get " + bossItemList.Count + " items types (" + bossItemAmount + ") from boss\n";
+		summary += "Get " + bossTreasureItemList.Count + " items type (" + bossTreasureItemAmount + ") from boss treasure\n\n";
+		summary += "Get " + stageTreasureItemList.Count + " items types (" + stageTreasureItemAmount + ") from stage treasure\n";
+		summary += "Get " + minigameTreasureItemList.Count + " items types (" + minigameItemAmount + ") from mini game reward\n\n";
+		summary += "Get Money from fight monster " + sumMoneyDropGoldAmount + "\n";
+		summary += "Get Money from sell monster item drop " + sumSellMonsterItemAmount + "\n";
+		summary += "Get Money from sell boss item drop " + sumSellBossItemAmount + "\n";
+		summary += "Get Money from sell boss treasure item " + sumSellBossTreasureAmount + "\n";
+		summary += "Get Money from sell stage treasure item " + sumSellStageTreasureAmount + "\n";
+		summary += "Get Money from sell minigame treasure item " + sumSellMinigameTreasureAmount + "\n";
+		summary += string.Concat(new object[]
 		{
-			text2,
 			"Get All Money ",
 			sumMoneyDropGoldAmount + sumSellMonsterItemAmount + sumSellBossItemAmount + sumSellBossTreasureAmount + sumSellStageTreasureAmount + sumSellMinigameTreasureAmount,
 			"\n"
 		});
-		return text + "<===================================>\n\n";
+		return summary + "<===================================>\n\n";
 	}
 
 	private string SummaryTreasureReview(Dictionary<string, int> treasureItemList, int treasureType)
 	{
-		string text = string.Empty;
+		string review = string.Empty;
 		switch (treasureType)
 		{
 		case 0:
-			text += "//=== Boss Treasure Item List ===//\n";
+			review += "//=== Boss Treasure Item List ===//\n";
 			break;
 		case 1:
-			text += "//=== Stage Treasure Item List ===//\n";
+			review += "//=== Stage Treasure Item List ===//\n";
 			break;
 		case 2:
-			text += "//=== Mini Game Reward Item List ===//\n";
+			review += "//=== Mini Game Reward Item List ===//\n";
 			break;
 		}
-		List<string> list = treasureItemList.Keys.ToList<string>();
-		list.Sort();
-		for (int i = 0; i < list.Count; i++)
+		List<string> itemIds = treasureItemList.Keys.ToList<string>();
+		itemIds.Sort();
+		for (int i = 0; i < itemIds.Count; i++)
 		{
-			if (list[i] == "gold" || list[i] == "diamond")
+			if (itemIds[i] == "gold" || itemIds[i] == "diamond")
 			{
-				text = text + "Get \t" + list[i] + " x" + treasureItemList[list[i]] + "\n";
+				review = review + "Get \t" + itemIds[i] + " x" + treasureItemList[itemIds[i]] + "\n";
 				continue;
 			}
-			Item item = this.atlas_controller.Get_ItemWithItemId(list[i]);
+			Item item = this.atlas_controller.Get_ItemWithItemId(itemIds[i]);
 			// Shows the sell value for the whole count of the item, at a quarter of its gold
 			// price.
-			int num = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * treasureItemList[list[i]]);
-			text = string.Concat(new object[]
+			int sellPrice = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * treasureItemList[itemIds[i]]);
+			review = string.Concat(new object[]
 			{
-				text,
+				review,
 				"Get \t",
 				GameWordingUtility.Get_ItemLocalize(item._name, item._lv),
 				" (",
 				item._id,
 				") x",
-				treasureItemList[list[i]],
+				treasureItemList[itemIds[i]],
 				"\t Price = ",
-				num,
+				sellPrice,
 				"\n"
 			});
 		}
-		return text + "//===================================//\n\n";
+		return review + "//===================================//\n\n";
 	}
 
 	private string SummaryFightReview(Dictionary<string, int> monsterList, Dictionary<string, int> itemList, bool isBoss = false)
 	{
-		string text = string.Empty;
+		string review = string.Empty;
 		if (isBoss)
 		{
-			text += "//=== Fight Boss List ===//\n";
+			review += "//=== Fight Boss List ===//\n";
 		}
 		else
 		{
-			text += "//=== Fight Monster List ===//\n";
+			review += "//=== Fight Monster List ===//\n";
 		}
 		List<string> monsterListKey = monsterList.Keys.ToList<string>();
 		monsterListKey.Sort();
@@ -720,10 +699,10 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			{
 				MonsterCharacter monsterCharacter = this.character_manager._monsterList.Find((MonsterCharacter x) => x._id == monsterListKey[monsterIndex]);
 				// Gold for a monster is its per kill gold times the number of times it was fought.
-				int num = int.Parse(monsterCharacter._gold);
-				text = string.Concat(new object[]
+				int goldPerFight = int.Parse(monsterCharacter._gold);
+				review = string.Concat(new object[]
 				{
-					text,
+					review,
 					monsterList[monsterListKey[monsterIndex]],
 					" times fight with \t",
 					GameWordingUtility.Get_NormalLocalize(monsterCharacter._name),
@@ -732,47 +711,47 @@ public class Simulation_MonsterDrop : MonoBehaviour
 					") \t LV.",
 					monsterCharacter._lv,
 					"\t Get Gold ",
-					num * monsterList[monsterListKey[monsterIndex]],
+					goldPerFight * monsterList[monsterListKey[monsterIndex]],
 					"\n"
 				});
 			}
-			text += "//===================================//\n\n";
+			review += "//===================================//\n\n";
 			if (isBoss)
 			{
-				text += "//=== Boss Drop Item List ===//\n";
+				review += "//=== Boss Drop Item List ===//\n";
 			}
 			else
 			{
-				text += "//=== Monster Drop Item List ===//\n";
+				review += "//=== Monster Drop Item List ===//\n";
 			}
-			List<string> list = itemList.Keys.ToList<string>();
-			list.Sort();
-			for (int i = 0; i < list.Count; i++)
+			List<string> itemIds = itemList.Keys.ToList<string>();
+			itemIds.Sort();
+			for (int i = 0; i < itemIds.Count; i++)
 			{
-				Item item = this.atlas_controller.Get_ItemWithItemId(list[i]);
-				int num2 = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * itemList[list[i]]);
-				text = string.Concat(new object[]
+				Item item = this.atlas_controller.Get_ItemWithItemId(itemIds[i]);
+				int sellPrice = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * itemList[itemIds[i]]);
+				review = string.Concat(new object[]
 				{
-					text,
+					review,
 					"Get \t",
 					GameWordingUtility.Get_ItemLocalize(item._name, item._lv),
 					" (",
 					item._id,
 					") x",
-					itemList[list[i]],
+					itemList[itemIds[i]],
 					"\t Price = ",
-					num2,
+					sellPrice,
 					"\n"
 				});
 			}
 		}
-		return text + "//===================================//\n\n";
+		return review + "//===================================//\n\n";
 	}
 
 	private string SimulateFight(Dictionary<string, int> fightMonsterGroupList, ref Dictionary<string, int> fightMonsterList, ref Dictionary<string, int> dropItemList, ref int dropMoney, ref int sellItemMoney, bool isBoss = false)
 	{
-		string text = string.Empty;
-		int num = 1;
+		string fightLog = string.Empty;
+		int battleRound = 1;
 		using (Dictionary<string, int>.Enumerator enumerator = fightMonsterGroupList.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
@@ -782,16 +761,14 @@ public class Simulation_MonsterDrop : MonoBehaviour
 				{
 					if (isBoss)
 					{
-						text = text + "//=== Battle Final Round  (" + tempData.Key + ") ===//\n";
+						fightLog = fightLog + "//=== Battle Final Round  (" + tempData.Key + ") ===//\n";
 					}
 					else
 					{
-						string text2 = text;
-						text = string.Concat(new object[]
+						fightLog += string.Concat(new object[]
 						{
-							text2,
 							"//=== Battle Round ",
-							num,
+							battleRound,
 							" (",
 							tempData.Key,
 							") ===//\n"
@@ -811,75 +788,71 @@ public class Simulation_MonsterDrop : MonoBehaviour
 								fightMonsterList.Add(findMonsterGroup._monsterIdList[countMonsterFight], 1);
 							}
 							MonsterCharacter monsterCharacter = this.character_manager._monsterList.Find((MonsterCharacter x) => x._id == findMonsterGroup._monsterIdList[countMonsterFight]);
-							int num2 = int.Parse(monsterCharacter._gold);
-							string text2 = text;
-							text = string.Concat(new object[]
+							int monsterGold = int.Parse(monsterCharacter._gold);
+							fightLog += string.Concat(new object[]
 							{
-								text2,
 								"Fight \t",
 								GameWordingUtility.Get_NormalLocalize(monsterCharacter._name),
 								" (",
 								monsterCharacter._id,
 								") \t",
 								"Get Gold ",
-								num2,
+								monsterGold,
 								"\n"
 							});
 							// The float overload of Random.Range includes the upper bound, so the
 							// roll can equal the summed weight and still lands on the last entry.
 							float weight = UnityEngine.Random.Range(0f, this.SumWeightInDropItemList(monsterCharacter._dropItemList));
-							DropItem dropItemFromDropListWithWeight = this.FindDropItemFromDropListWithWeight(monsterCharacter._dropItemList, weight);
-							dropMoney += num2;
+							DropItem rolledDrop = this.FindDropItemFromDropListWithWeight(monsterCharacter._dropItemList, weight);
+							dropMoney += monsterGold;
 							// A drop entry whose item id is "0" stands for "no item" and is
 							// reported like an empty roll; gold from the monster is still counted
 							// on the line above.
-							if (dropItemFromDropListWithWeight == null || dropItemFromDropListWithWeight._item_id == "0")
+							if (rolledDrop == null || rolledDrop._item_id == "0")
 							{
-								text += "No Drop \n";
+								fightLog += "No Drop \n";
 							}
 							else
 							{
-								Item item = this.atlas_controller.Get_ItemWithItemId(dropItemFromDropListWithWeight._item_id);
+								Item item = this.atlas_controller.Get_ItemWithItemId(rolledDrop._item_id);
 								// Sell value is a quarter of the item's gold price times the
 								// amount, rounded. Example: price 100, amount 3 gives 100*0.25*3 =
 								// 75.
-								int num3 = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * int.Parse(dropItemFromDropListWithWeight._amount));
-								sellItemMoney += num3;
-								if (dropItemList.ContainsKey(dropItemFromDropListWithWeight._item_id))
+								int sellPrice = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * int.Parse(rolledDrop._amount));
+								sellItemMoney += sellPrice;
+								if (dropItemList.ContainsKey(rolledDrop._item_id))
 								{
-									dropItemList[dropItemFromDropListWithWeight._item_id] += int.Parse(dropItemFromDropListWithWeight._amount);
+									dropItemList[rolledDrop._item_id] += int.Parse(rolledDrop._amount);
 								}
 								else
 								{
-									dropItemList.Add(dropItemFromDropListWithWeight._item_id, int.Parse(dropItemFromDropListWithWeight._amount));
+									dropItemList.Add(rolledDrop._item_id, int.Parse(rolledDrop._amount));
 								}
-								text2 = text;
-								text = string.Concat(new object[]
+								fightLog += string.Concat(new object[]
 								{
-									text2,
 									"Drop \t",
 									GameWordingUtility.Get_ItemLocalize(item._name, item._lv),
 									" (",
 									item._id,
 									") x",
-									dropItemFromDropListWithWeight._amount,
+									rolledDrop._amount,
 									"\t Price = ",
-									num3,
+									sellPrice,
 									"\n"
 								});
 							}
 							if (countMonsterFight < findMonsterGroup._monsterIdList.Count - 1)
 							{
-								text += "\n";
+								fightLog += "\n";
 							}
 							countMonsterFight++;
 						}
 					}
-					text += "//===================================//\n\n";
-					num++;
+					fightLog += "//===================================//\n\n";
+					battleRound++;
 				}
 			}
-			return text;
+			return fightLog;
 		}
 	}
 
@@ -898,7 +871,7 @@ public class Simulation_MonsterDrop : MonoBehaviour
 			selectTreasureType = "special_boss";
 		}
 		Treasure treasure = treasureList.Find((Treasure x) => x._type == selectTreasureType);
-		string text = string.Concat(new string[]
+		string pickLog = string.Concat(new string[]
 		{
 			"//=== Pick ",
 			selectTreasureType,
@@ -909,76 +882,74 @@ public class Simulation_MonsterDrop : MonoBehaviour
 		float weight = this.SumWeightInTreasure(treasure);
 		for (int i = 0; i < this.selectBossTreasureAmount; i++)
 		{
-			Dictionary<string, int> dictionary = this.FindItemAndAmountFromTreasureWithWeight(treasure, UnityEngine.Random.Range(0f, weight));
-			if (treasureItemList.ContainsKey(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key))
+			Dictionary<string, int> pickedItem = this.FindItemAndAmountFromTreasureWithWeight(treasure, UnityEngine.Random.Range(0f, weight));
+			if (treasureItemList.ContainsKey(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key))
 			{
-				treasureItemList[dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key] += dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value;
+				treasureItemList[pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key] += pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value;
 			}
 			else
 			{
-				treasureItemList.Add(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key, dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value);
+				treasureItemList.Add(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key, pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value);
 			}
-			text = string.Concat(new object[]
+			pickLog = string.Concat(new object[]
 			{
-				text,
+				pickLog,
 				"Pick Time ",
 				i + 1,
 				"\t"
 			});
-			if (dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key == "gold" || dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key == "diamond")
+			if (pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key == "gold" || pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key == "diamond")
 			{
-				text = text + "Get \t" + dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key + " x" + dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value + "\n";
+				pickLog = pickLog + "Get \t" + pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key + " x" + pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value + "\n";
 			}
 			else
 			{
-				Item item = this.atlas_controller.Get_ItemWithItemId(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key);
-				int num = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value);
-				sellItemGoldAmount += num;
-				string text2 = text;
-				text = string.Concat(new object[]
+				Item item = this.atlas_controller.Get_ItemWithItemId(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key);
+				int sellPrice = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value);
+				sellItemGoldAmount += sellPrice;
+				pickLog += string.Concat(new object[]
 				{
-					text2,
 					"Get \t",
 					GameWordingUtility.Get_ItemLocalize(item._name, item._lv),
 					" (",
 					item._id,
 					") x",
-					dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value,
+					pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value,
 					"\t Price = ",
-					num,
+					sellPrice,
 					"\n"
 				});
 			}
 		}
-		return text + "//===================================//\n\n";
+		return pickLog + "//===================================//\n\n";
 	}
 
 	private string SimulatePickStageTreasure(List<Treasure> treasureList, ref Dictionary<string, int> treasureItemList, int selectTreasureAmount, ref int sellItemGoldAmount, int selectItemAmount = 1, bool isMinigame = false)
 	{
-		string text = string.Empty;
+		string pickLog = string.Empty;
 		string selectTreasureType = string.Empty;
 		int weight = 0;
 		if (isMinigame)
 		{
-			text = "//=== Pick Minigame Reward ===//\n";
+			pickLog = "//=== Pick Minigame Reward ===//\n";
 			// The total comes from the user-entered weights, not from the treasure records, and
 			// only counts types that exist in this stage.
 			weight = this.SumMinigameWeight(treasureList);
 		}
 		else
 		{
-			text = "//=== Pick Stage Treasure ===//\n";
+			pickLog = "//=== Pick Stage Treasure ===//\n";
 			weight = this.SumStageTreasureWeight(treasureList);
 		}
 		if (selectTreasureAmount <= 0)
 		{
 			if (isMinigame)
 			{
-				text += "Didn't get any Mini Game Reward\n";
+				pickLog += "Didn't get any Mini Game Reward\n";
 			}
 			else
 			{
-				text += "Didn't get any Stage Treasure\n";
+				pickLog += "Didn't get any Stage Treasure\n";
 			}
 		}
 		else
@@ -998,24 +969,22 @@ public class Simulation_MonsterDrop : MonoBehaviour
 					selectTreasureType = this.FindStageTreasueTypeWithWeight(treasureList, UnityEngine.Random.Range(Mathf.Min(1, weight), weight + 1));
 					treasure = treasureList.Find((Treasure x) => x._type == "treasure_chest" && x._value == selectTreasureType);
 				}
-				float weight2 = this.SumWeightInTreasure(treasure);
+				float treasureWeightTotal = this.SumWeightInTreasure(treasure);
 				for (int j = 0; j < selectItemAmount; j++)
 				{
-					Dictionary<string, int> dictionary = this.FindItemAndAmountFromTreasureWithWeight(treasure, UnityEngine.Random.Range(0f, weight2));
-					if (treasureItemList.ContainsKey(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key))
+					Dictionary<string, int> pickedItem = this.FindItemAndAmountFromTreasureWithWeight(treasure, UnityEngine.Random.Range(0f, treasureWeightTotal));
+					if (treasureItemList.ContainsKey(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key))
 					{
-						treasureItemList[dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key] += dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value;
+						treasureItemList[pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key] += pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value;
 					}
 					else
 					{
-						treasureItemList.Add(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key, dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value);
+						treasureItemList.Add(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key, pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value);
 					}
 					if (isMinigame)
 					{
-						object obj = text;
-						text = string.Concat(new object[]
+						pickLog += string.Concat(new object[]
 						{
-							obj,
 							"Pick Time ",
 							i + 1,
 							" Item ",
@@ -1027,10 +996,8 @@ public class Simulation_MonsterDrop : MonoBehaviour
 					}
 					else
 					{
-						object obj = text;
-						text = string.Concat(new object[]
+						pickLog += string.Concat(new object[]
 						{
-							obj,
 							"Pick Time ",
 							i + 1,
 							"\t",
@@ -1038,28 +1005,25 @@ public class Simulation_MonsterDrop : MonoBehaviour
 							" Treasure"
 						});
 					}
-					if (dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key == "gold" || dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key == "diamond")
+					if (pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key == "gold" || pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key == "diamond")
 					{
-						object obj = text;
-						text = obj + "\t Get \t" + dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key + " x" + dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value + "\n";
+						pickLog += "\t Get \t" + pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key + " x" + pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value + "\n";
 					}
 					else
 					{
-						Item item = this.atlas_controller.Get_ItemWithItemId(dictionary.FirstOrDefault<KeyValuePair<string, int>>().Key);
-						int num = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value);
-						sellItemGoldAmount += num;
-						object obj = text;
-						text = string.Concat(new object[]
+						Item item = this.atlas_controller.Get_ItemWithItemId(pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Key);
+						int sellPrice = Mathf.RoundToInt(int.Parse(item._goldPrice) * 0.25f * pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value);
+						sellItemGoldAmount += sellPrice;
+						pickLog += string.Concat(new object[]
 						{
-							obj,
 							"\t Get \t",
 							GameWordingUtility.Get_ItemLocalize(item._name, item._lv),
 							" (",
 							item._id,
 							") x",
-							dictionary.FirstOrDefault<KeyValuePair<string, int>>().Value,
+							pickedItem.FirstOrDefault<KeyValuePair<string, int>>().Value,
 							"\t Price = ",
-							num,
+							sellPrice,
 							"\n"
 						});
 					}
@@ -1068,43 +1032,43 @@ public class Simulation_MonsterDrop : MonoBehaviour
 				// after the last one.
 				if (selectItemAmount > 1 && i < selectTreasureAmount - 1)
 				{
-					text += "\n";
+					pickLog += "\n";
 				}
 			}
 		}
-		return text + "//===================================//\n\n";
+		return pickLog + "//===================================//\n\n";
 	}
 
 	private int SumMinigameWeight(List<Treasure> treasureList)
 	{
-		int num = 0;
+		int weightTotal = 0;
 		if (treasureList.Find((Treasure x) => x._value == "mining") != null)
 		{
-			num += this.miningWeight;
+			weightTotal += this.miningWeight;
 		}
 		if (treasureList.Find((Treasure x) => x._value == "fishing") != null)
 		{
-			num += this.fishingWeight;
+			weightTotal += this.fishingWeight;
 		}
-		return num;
+		return weightTotal;
 	}
 
 	private int SumStageTreasureWeight(List<Treasure> treasureList)
 	{
-		int num = 0;
+		int weightTotal = 0;
 		if (treasureList.Find((Treasure x) => x._value == "common") != null)
 		{
-			num += this.bronzeTreasureWeight;
+			weightTotal += this.bronzeTreasureWeight;
 		}
 		if (treasureList.Find((Treasure x) => x._value == "uncommon") != null)
 		{
-			num += this.silverTreasureWeight;
+			weightTotal += this.silverTreasureWeight;
 		}
 		if (treasureList.Find((Treasure x) => x._value == "rare") != null)
 		{
-			num += this.goldTreasureWeight;
+			weightTotal += this.goldTreasureWeight;
 		}
-		return num;
+		return weightTotal;
 	}
 
 	/// <summary>
@@ -1113,20 +1077,20 @@ public class Simulation_MonsterDrop : MonoBehaviour
 	/// </summary>
 	private float SumWeightInTreasure(Treasure selectTreasure)
 	{
-		float num = 0f;
-		num += float.Parse(selectTreasure._gold_weight);
-		num += float.Parse(selectTreasure._gem_weight);
-		return num + selectTreasure._item_weight.Sum();
+		float weightTotal = 0f;
+		weightTotal += float.Parse(selectTreasure._gold_weight);
+		weightTotal += float.Parse(selectTreasure._gem_weight);
+		return weightTotal + selectTreasure._item_weight.Sum();
 	}
 
 	private float SumWeightInDropItemList(List<DropItem> dropItemList)
 	{
-		float num = 0f;
+		float weightTotal = 0f;
 		foreach (DropItem dropItem in dropItemList)
 		{
-			num += float.Parse(dropItem._percent);
+			weightTotal += float.Parse(dropItem._percent);
 		}
-		return num;
+		return weightTotal;
 	}
 
 	/// <summary>
@@ -1206,18 +1170,18 @@ public class Simulation_MonsterDrop : MonoBehaviour
 	/// </summary>
 	private Dictionary<string, int> FindItemAndAmountFromTreasureWithWeight(Treasure selectTreasure, float weight)
 	{
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		Dictionary<string, int> pickedItem = new Dictionary<string, int>();
 		weight -= float.Parse(selectTreasure._gold_weight);
 		if (weight <= 0f)
 		{
-			dictionary.Add("gold", int.Parse(selectTreasure._gold));
+			pickedItem.Add("gold", int.Parse(selectTreasure._gold));
 		}
 		else
 		{
 			weight -= float.Parse(selectTreasure._gem_weight);
 			if (weight <= 0f)
 			{
-				dictionary.Add("diamond", int.Parse(selectTreasure._gem));
+				pickedItem.Add("diamond", int.Parse(selectTreasure._gem));
 			}
 			else
 			{
@@ -1226,20 +1190,20 @@ public class Simulation_MonsterDrop : MonoBehaviour
 					weight -= selectTreasure._item_weight[i];
 					if (weight <= 0f)
 					{
-						if (dictionary.ContainsKey(selectTreasure._item_id[i]))
+						if (pickedItem.ContainsKey(selectTreasure._item_id[i]))
 						{
-							dictionary[selectTreasure._item_id[i]] += selectTreasure._item_amount[i];
+							pickedItem[selectTreasure._item_id[i]] += selectTreasure._item_amount[i];
 						}
 						else
 						{
-							dictionary.Add(selectTreasure._item_id[i], selectTreasure._item_amount[i]);
+							pickedItem.Add(selectTreasure._item_id[i], selectTreasure._item_amount[i]);
 						}
 						break;
 					}
 				}
 			}
 		}
-		return dictionary;
+		return pickedItem;
 	}
 
 	/// <summary>
