@@ -23,7 +23,7 @@ public class Camera_Offering : MonoBehaviour {
 	}
 
 	public void OfferingWithDiamonds () {
-		offering_service.sendBuyMultiOffering((int)Type == 0 ? spriteMultiItemPackId : godMultiItemPackId, this);
+		offering_service.sendBuyMultiOffering(Type == Offering_Stone.OfferingType.Single_Spirit_Offering ? spriteMultiItemPackId : godMultiItemPackId, this);
 	}
 
 	public void SetOfferingSphereList (List<string> newSphereIdList) {

@@ -105,7 +105,7 @@ public class Offering_Stone : MonoBehaviour
 	{
 		// Index 0 is Single_Spirit_Offering. Every other type, Tutorial_Offering included, takes
 		// the god-stone branch.
-		if((int)Type == 0)
+		if(Type == OfferingType.Single_Spirit_Offering)
 		{
             
             return characterManager.GetCurrentPlayerCharacter()._inventoryItemList.Find(x => x._item_id.Equals(SPRITESTONEID)) != null;
@@ -154,7 +154,7 @@ public class Offering_Stone : MonoBehaviour
 
 	public void OfferingWithDiamonds()
 	{
-		if((int)Type == 0)
+		if(Type == OfferingType.Single_Spirit_Offering)
 		{
 			offering_service.sendBuySingleOffering (SPRITEITEMPACKID, this);
 		}
@@ -170,7 +170,7 @@ public class Offering_Stone : MonoBehaviour
 	/// </summary>
 	void SetOfferingStoneId()
 	{
-        if ((int)Type == 0)
+        if (Type == OfferingType.Single_Spirit_Offering)
         {
             offeringStoneId = SPRITESTONEID;
         }
@@ -181,7 +181,7 @@ public class Offering_Stone : MonoBehaviour
 
         if (PlayerPrefs.GetString("GAME_MODE") == "CLIENT" || PlayerPrefs.GetString("GAME_MODE") == string.Empty)
         {
-            if ((int)Type == 0)
+            if (Type == OfferingType.Single_Spirit_Offering)
             {
                 // Local mode only picks level-1 spheres.
                 SetOfferingSphere(RandomSpriteId(1));
@@ -272,7 +272,7 @@ public class Offering_Stone : MonoBehaviour
         Offering_Camera.enabled = true;
         Offering_UICamera.enabled = true;
 
-        if ((int)Type == 0 || Type == OfferingType.Tutorial_Offering)
+        if (Type == OfferingType.Single_Spirit_Offering || Type == OfferingType.Tutorial_Offering)
         {
             Offering_Effect = (GameObject)Instantiate(Resources.Load("Prefabs/CutScene/Offering/Offering_Effect_spirit", typeof(GameObject)));
         }
@@ -426,8 +426,8 @@ public class Offering_Stone : MonoBehaviour
     }
 
     /// <summary>
-    /// Spirit is checked as (int)Type == 0 elsewhere, so Single_Spirit_Offering must remain the
-    /// first member.
+    /// A scene stores the member's number, so Single_Spirit_Offering must remain the first
+    /// member.
     /// </summary>
     public enum OfferingType
     {
