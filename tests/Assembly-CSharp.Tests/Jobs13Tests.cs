@@ -279,6 +279,25 @@ namespace Tests
             Assert.Single(Me._learnTalentList);
         }
 
+        [Fact]
+        public void OfflineTheResetButtonTakesBackTheComboAndTalentWithTheirPoints()
+        {
+            // The offline warrior has its first combo and its first talent at level 1, and no skill point left.
+            Offline();
+            LearnSkill_Controller status = StatusScene();
+            SkillInfoButton talent = GameObject.Find("Drag_Scroll_View/Talent_1-1").GetComponent<SkillInfoButton>();
+            Assert.True(talent.isUnlock);
+            Assert.Equal("0", Me._skill_point);
+            status.ResetSkill();
+            PopupOk();
+            Run();
+            Assert.Equal("2", Me._skill_point);
+            Assert.DoesNotContain(Me._learnSkillList, x => x._type == "player_combo");
+            Assert.Empty(Me._learnTalentList);
+            Assert.True(talent.transform.Find("Lock").gameObject.activeSelf);
+            Assert.False(GameObject.Find("Drag_Scroll_View/Combo_1").GetComponent<SkillInfoButton>().isUnlock);
+        }
+
         /// <summary>The Status scene's skill page after the game's scene change into it: its skill, combo and talent buttons (with lock and
         /// level ring), the skill detail panel, the learn and message popups, the skill point and currency tabs.</summary>
         private LearnSkill_Controller StatusScene()
@@ -467,9 +486,12 @@ namespace Tests
             Assert.Equal("700", Me._gold);
             Assert.Empty(Me._inventoryItemList);
 
-            // On the BUY side the staff shows its two stats and price; ten cost more than the gold, one is bought, then a robe.
+            // On the BUY side the staff's row shows its gold price, and its detail its two stats and price; ten cost more than the gold, one is bought, then a robe.
             GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
             Run();
+            Transform price = Rows("1000200").Single().Find("GoldIcon");
+            Assert.True(price.gameObject.activeSelf);
+            Assert.Equal("100", price.Find("price").GetComponent<UILabel>().text);
             Tap("1000200");
             Assert.Equal(new[] { "5", "5", "100" }, new[] { "Header/Stat_Value_01", "Header/Stat_Value_02", "Cost_Frame/Label" }.Select(x => Text(EquipmentDetail, x)));
             screen.SetItemAmount(10);
@@ -613,6 +635,7 @@ namespace Tests
             popup.okButton.gameObject.SendMessage("OnClick");
             Run();
             Assert.Equal(Notification_Popup_Message.CheckMessage("buyFail"), popup.messageLabel.text);
+            Assert.False(cashShop.Get_IsBuyingCashItem());
             Assert.Empty(hero.Account.Reserved);
             Assert.Equal(string.Empty, PlayerPrefs.GetString("BuyItemPackWithCashProcess_Status"));
             Assert.Single(hero.Account.Gifts);
