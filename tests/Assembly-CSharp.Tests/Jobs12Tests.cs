@@ -331,6 +331,18 @@ namespace Tests
             Assert.Equal(100 * 50 / 100 - 5, damage.Calculate_Monster_Damage(0, monster));
             monster.element = "water";
             Assert.Equal(100 - 5, damage.Calculate_Monster_Damage(0, monster));
+
+            // a blocking monster behind a wall takes a blow whole (1 gets through), not halved, and spends the wall
+            BuffData wall = new GameObject("Buff-Wall").AddComponent<BuffData>();
+            wall._buffType = "remaining_dmg";
+            wall._buffIconName = "remaining_dmg_up";
+            wall._times_remain = 1;
+            monster._buffDataList.Add(wall);
+            monster.isBlock = true;
+            int hp = monster.current_hitpoint;
+            monster.GetDamage(false, 20, false, false, false);
+            Assert.Equal(hp - 1, monster.current_hitpoint);
+            Assert.Equal(-1, monster.buff_controller.FindBuffDataType("remaining_dmg"));
         }
 
         [Fact]
@@ -648,6 +660,17 @@ namespace Tests
             {
                 Assert.NotEqual(string.Empty, GameObject.Find("MiniGame_Mining/Item_Panel/Item_Frame_" + i + "/Detail_Panel/Text").GetComponent<UILabel>().text ?? string.Empty);
             }
+
+            // a second round with two rocks broken before time runs out pays those two only
+            Assert.True(Engine.RunUntil(() => mining.resultButtonCollider.enabled, 600));
+            int afterFirst = hero._collectedItem.Sum(x => x.getAmount());
+            mining.StartGame();
+            mining.StartMining();
+            Assert.True(Engine.RunUntil(() => GameObject.Find("MiniGame_Mining/Rock3").GetComponent<Collider>().enabled, 300));
+            mining.Rock_Destroy(3);
+            mining.Rock_Destroy(4);
+            Assert.True(Engine.RunUntil(() => hero._collectedItem.Sum(x => x.getAmount()) != afterFirst, 1500));
+            Assert.Equal(afterFirst + 2, hero._collectedItem.Sum(x => x.getAmount()));
         }
 
         [Fact]
@@ -1466,6 +1489,57 @@ namespace Tests
             Assert.True(ThroughLoading("Dungeon"));
         }
 
+        /// <summary>The common chest's prefab (its box, tap panel and item panel) and the bag's loot slot prefab.</summary>
+        private static void ChestPrefab()
+        {
+            GameObject chest = (GameObject)Resources.Load("Prefabs/Chest/Chest_A", typeof(GameObject));
+            if (chest.transform.Find("Box") == null)
+            {
+                GameObject slot = (GameObject)Resources.Load("Prefabs/UI/LootItem");
+                slot.AddComponent<UISprite>();
+                slot.AddComponent<UIEventTrigger>();
+                Child<UISprite>(slot, "Sprite");
+                Child<UILabel>(slot, "amount");
+                Child<Animation>(chest, "Box");
+                Make<Dungeon_Treasure_Controller>(chest.transform, "ChestTapPanel/Finger");
+                Make<UISprite>(chest.transform, "ChestItemPanel/Item");
+                Make<UISprite>(chest.transform, "ChestItemPanel/Frame");
+            }
+        }
+
+        [Fact]
+        public void OfflineAChestOfGoldIsTakenAndTheWalkGoesOn()
+        {
+            GameStart.Boot(true);
+            CharacterManager characters = GameStart.Manager<CharacterManager>();
+            EnterStage(characters);
+            characters.GetCurrentPlayerCharacter()._currentSubStage = "101010001";
+            Assert.True(ThroughLoading("Dungeon"));
+            Player_Moving player = DungeonScene(characters);
+            ChestPrefab();
+            Assert.True(Engine.RunUntil(() => player.currentEventFloor != null, 200));
+            // the next floor holds a common chest, where the walk stops
+            Dungeon_FloorAndEvent next = GameObject.Find("Walkway(0,1)").GetComponent<Dungeon_FloorAndEvent>();
+            next.eventType = "treasure_chest";
+            next.eventCondition = "stop";
+            next.value1 = "common";
+            GameObject.Find("GO_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger") != null, 600));
+
+            // the chest is rolled on the device: gold this time (half its weight); taken, the walk goes on
+            Dungeon_Treasure_Controller tap = GameObject.Find("Dungeon_Chest/ChestTapPanel/Finger").GetComponent<Dungeon_Treasure_Controller>();
+            Random.InitState(0); // a roll of 72 of 100: past the items (40), within the gold (50)
+            tap.gameObject.SendMessage("OnClick");
+            Assert.Equal(GameObject.Find("DungeonSetting").GetComponent<Atlas_ItemIcon_Controller>().SelectChoiceIconSpriteName("gold"),
+                GameObject.Find("Dungeon_Chest/ChestItemPanel/Item").GetComponent<UISprite>().spriteName);
+            Assert.True(Engine.RunUntil(() => tap.canTakeItem, 200));
+            tap.gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Dungeon_Chest") == null, 200));
+            Assert.False(player.isEvent || player.isMoving);
+            GameObject.Find("GO_Button").SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("Current_Floor") != "Walkway(0,1)", 600));
+        }
+
         [Fact]
         public void TheWalkEndsOnTheServersBlockAndGoesOnPastItsBattleAndAChest()
         {
@@ -1498,19 +1572,7 @@ namespace Tests
             // back on its block (the bag's slot prefab shows the battle's loot), the hero is given a one-step token (fetched by
             // the game's inventory request), which walks onto a chest (a common one, on this board)
             player = DungeonScene(characters);
-            GameObject chest = (GameObject)Resources.Load("Prefabs/Chest/Chest_A", typeof(GameObject));
-            if (chest.transform.Find("Box") == null)
-            {
-                GameObject slot = (GameObject)Resources.Load("Prefabs/UI/LootItem");
-                slot.AddComponent<UISprite>();
-                slot.AddComponent<UIEventTrigger>();
-                Child<UISprite>(slot, "Sprite");
-                Child<UILabel>(slot, "amount");
-                Child<Animation>(chest, "Box");
-                Make<Dungeon_Treasure_Controller>(chest.transform, "ChestTapPanel/Finger");
-                Make<UISprite>(chest.transform, "ChestItemPanel/Item");
-                Make<UISprite>(chest.transform, "ChestItemPanel/Frame");
-            }
+            ChestPrefab();
             GameServer.Hero hero = server.Accounts[0].Heroes[0];
             hero.Inventory.Add(new com.pelroFen.chaosSphere.common.networkObject.Inventory(9000, 8900400, "", 1, false, new System.Collections.ArrayList()));
             GameStart.Service<InventorySystem_Service>().sendGetCurrentCharacterInventoryList();
