@@ -927,6 +927,18 @@ namespace Tests
             Hero borin = Other("Borin");
             MyAccount.Gem = 350;
             Emblem_Setting_Controller emblem = EmblemPanel("UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel");
+            // The Guild scene the player founds it from: its currency tabs and panels.
+            Make<UILabel>("Left_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
+            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
+            GameObject scene = Make<Transform>("UI_Root/Camera/Anchor/Guild_Panel").gameObject;
+            scene.SetActive(false);
+            Guild_Controller controller = scene.AddComponent<Guild_Controller>();
+            controller.Create_Emblem_Panel = emblem.gameObject;
+            controller.Guild_Option_Panel = Make<UISprite>("UI_Root/Camera/Anchor/Guild_Panel/Option").gameObject;
+            controller.Main_Guild_Panel = Make<UISprite>("UI_Root/Camera/Anchor/Guild_Panel/Main").gameObject;
+            scene.SetActive(true);
             Engine.Step();
             emblem.SettingCreateEmblem();
             Engine.Step();
@@ -967,6 +979,15 @@ namespace Tests
             Until(() => Me._guild.getMemberCount() == 1);
             Assert.Equal(1, guild.GetGuildInfo().getGuild().getMemberCount());
             Assert.Null(borin.Guild);
+
+            // A notice edited on the Guild scene leaves the stored emblem and open door as they were.
+            controller.EditNotice("Welcome back");
+            Until(() => MyHero.Guild.Notice == "Welcome back");
+            Engine.Run(10);
+            Guild edited = guild.GetGuildInfo().getGuild();
+            Assert.Equal(new[] { 3, 0xFF0080, 5, 0 }, new[] { edited.getGuildEmblem().getSymbolId(), edited.getGuildEmblem().getSymbolColor(), edited.getGuildEmblem().getFrameId(), edited.getGuildEmblem().getOrnamentId() });
+            Assert.Equal("y", edited.getAutoAccept());
+            Assert.Equal("Welcome back", edited.getNotice());
 
             guild.sendDeleteGuild();
             Until(() => Me._guild == null);
