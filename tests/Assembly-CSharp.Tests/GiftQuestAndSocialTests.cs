@@ -19,7 +19,7 @@ using static Tests.SceneObjects;
 namespace Tests
 {
     /// <summary>Gifts, codes, daily logins, quests and the social features, from the Player's start.</summary>
-    public class Jobs14Tests
+    public class GiftQuestAndSocialTests
     {
         private Server server;
 

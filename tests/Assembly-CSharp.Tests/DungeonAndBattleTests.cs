@@ -9,8 +9,8 @@ using static Tests.SceneObjects;
 
 namespace Tests
 {
-    /// <summary>Jobs 13-26: dungeons, the board, battles, minigames, story and tutorial, from the Player's boot.</summary>
-    public class Jobs12Tests : System.IDisposable
+    /// <summary>Dungeons, the board, battles, minigames, story and tutorial, from the Player's boot.</summary>
+    public class DungeonAndBattleTests : System.IDisposable
     {
         private Server server;
 
@@ -1694,7 +1694,7 @@ namespace Tests
         {
             CharacterManager characters = BootWithCharacter();
             // the home's options: auto potion off (01) or on (02)
-            Jobs11Tests.Options().PressButton(new GameObject(option));
+            AccountAndCharacterTests.Options().PressButton(new GameObject(option));
             Player_Moving player = InDungeonWith(characters, true, 6000100);
             Bag(player);
             player.goButton = GameObject.Find("GO_Button").GetComponent<GO_Button>();

@@ -10,7 +10,7 @@ using static Tests.SceneObjects;
 namespace Tests
 {
     /// <summary>Equipment, inventory, storage, skills, shops, crafting and offering from the start.</summary>
-    public class Jobs13Tests
+    public class ItemSkillAndShopTests
     {
         private Server server;
         private GameServer.Hero hero;

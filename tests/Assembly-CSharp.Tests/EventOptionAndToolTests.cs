@@ -13,8 +13,8 @@ using static Tests.SceneObjects;
 
 namespace Tests
 {
-    /// <summary>Jobs 54-59: events and their shops, announcements, options, sharing, banners and the developer tools.</summary>
-    public class Jobs15Tests : System.IDisposable
+    /// <summary>Events and their shops, announcements, options, sharing, banners and the developer tools.</summary>
+    public class EventOptionAndToolTests : System.IDisposable
     {
         private Server server;
 

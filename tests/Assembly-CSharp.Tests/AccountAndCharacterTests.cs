@@ -9,8 +9,8 @@ using static Tests.SceneObjects;
 
 namespace Tests
 {
-    /// <summary>Jobs 1-12: the start, the account and the characters, from the Player's boot.</summary>
-    public class Jobs11Tests : System.IDisposable
+    /// <summary>The start, the account and the characters, from the Player's boot.</summary>
+    public class AccountAndCharacterTests : System.IDisposable
     {
         private Server server;
 
@@ -128,8 +128,8 @@ namespace Tests
 
             // the Battle scene's part for the tutorial: the boss's engage point, the guide and slide prefabs, the sphere bar's
             // attack, shield and combination spots and the legend warrior's skill points
-            Assert.True(Jobs12Tests.ThroughLoading("Battle"));
-            Jobs12Tests.BattleScene(characters.GetLegendCharacter(), new[] { "4100101" });
+            Assert.True(DungeonAndBattleTests.ThroughLoading("Battle"));
+            DungeonAndBattleTests.BattleScene(characters.GetLegendCharacter(), new[] { "4100101" });
             const string bar = "UI/Camera/Anchor/Sphere_Panel/";
             string[] lessons = { "TU_SphereCommand", bar + "Sphere0", bar + "Combination", "TU_BonusCrystal", "TU_IncomingAttack", bar + "Shield_Button", "TU_Guard", bar + "Sphere0",
                 bar + "Sphere1", bar + "Sphere2", bar + "CurrentCombo", "TU_EnhancedElementalAttack", bar + "Shield_Button", "TU_TimingMonsterAttack", "TU_SpecialPower", "UI/Camera/Anchor/Skill_Panel/Skill1" };
@@ -185,7 +185,7 @@ namespace Tests
             UIButton skip = Make<UIButton>("StoryVideo/Skip_Button");
             EventDelegate.Add(skip.onClick, video.OnClickSkip);
             skip.gameObject.SendMessage("OnClick");
-            Assert.True(Jobs12Tests.ThroughLoading("Dungeon"));
+            Assert.True(DungeonAndBattleTests.ThroughLoading("Dungeon"));
             Assert.Equal("00201", server.Accounts[0].Heroes[0].Tutorial);
             Assert.Equal("00201", characters.GetCurrentPlayerCharacter()._tutorialProgress);
             Assert.StartsWith("101000", characters.GetCurrentPlayerCharacter()._currentStage);
@@ -602,13 +602,13 @@ namespace Tests
             Assert.Equal("500", bran._status._hp);
 
             // home's friends screen lists the sample friends; a Visit button shows the sample friend, its level and worn items
-            FriendUIController friends = Jobs14Tests.FriendPanel();
+            FriendUIController friends = GiftQuestAndSocialTests.FriendPanel();
             Engine.Step();
-            Jobs14Tests.Click(Jobs14Tests.Row(friends, "FriendList", 0).visitButton);
+            GiftQuestAndSocialTests.Click(GiftQuestAndSocialTests.Row(friends, "FriendList", 0).visitButton);
             Assert.True(Engine.RunUntil(() => Scene() == "Loading", 100));
             GameSceneUtility.LoadScene(PlayerPrefs.GetString("Next_Scene"));
             Engine.Step();
-            Jobs14Tests.VisitScene();
+            GiftQuestAndSocialTests.VisitScene();
             Engine.Step();
             const string visit = "Visit_Panel/Visit/";
             Assert.Equal("Friend", GameObject.Find(visit + "Left_UI_Panel/Header_Panel/CharacterName").GetComponent<UILabel>().text);
