@@ -133,13 +133,7 @@ public class Game_ResourcePool_Manager : MonoBehaviour
 
             // Looks the record up by the object's name and position. This only works because pooled
             // instances were renamed to their lower-cased effect name when created.
-            int usedEffectIndexResult = -1;
-            int usedRecord = usedEffectIndex.FindIndex(x => x.ContainsKey(returnEffect.name) && effectList[x[returnEffect.name]] == returnEffect);
-            if (usedRecord != -1)
-            {
-                usedEffectIndexResult = usedEffectIndex[usedRecord][returnEffect.name];
-                usedEffectIndex.RemoveAt(usedRecord);
-            }
+            int usedEffectIndexResult = GetUsedEffectIndexByUsedIndexList(usedEffectIndex, effectList, returnEffect);
             if (usedEffectIndexResult != -1)
             {
                 effectActiveList[usedEffectIndexResult] = 0;
@@ -419,11 +413,12 @@ public class Game_ResourcePool_Manager : MonoBehaviour
 
     /// <summary>
     /// Removes the matched record so that each hand-out can be returned only once. It returns -1
-    /// when no record has the name.
+    /// when no record has the name and the object.
     /// </summary>
-    int GetUsedEffectIndexByUsedIndexList(List<Dictionary<string, int>> usedIndexList, string effectName)
+    int GetUsedEffectIndexByUsedIndexList(List<Dictionary<string, int>> usedIndexList, List<GameObject> effectList, GameObject usedEffect)
     {
-        int dicIndex = usedIndexList.FindIndex(x => x.ContainsKey(effectName));
+        string effectName = usedEffect.name;
+        int dicIndex = usedIndexList.FindIndex(x => x.ContainsKey(effectName) && effectList[x[effectName]] == usedEffect);
         int effectIndex = -1;
         if (dicIndex != -1)
         {
