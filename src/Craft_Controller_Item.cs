@@ -347,10 +347,6 @@ public class Craft_Controller_Item : MonoBehaviour
         {
             itemPriceIcon.gameObject.SetActive(false);
         }
-        if (panelType == PanelType.Alchemy || panelType == PanelType.Fusion)
-        {
-            itemPriceIcon.gameObject.SetActive(false);
-        }
 
         equipDetailSetting = GameObject.Find("UI Root/Camera/Inventory_Equipment_Detail_Panel").GetComponent<ItemDetail_Setting>();
         // The misc detail panel is not looked up on costume shop slots, so miscDetailSetting stays
