@@ -559,7 +559,8 @@ public class Guild_Controller : MonoBehaviour
     {
         // The stored guild takes only the value that this edit changed, so the service copy matches
         // the screen.
-        guild_service.SetEditCurrentGuild(editGuildType == 2 ? editAutoAccept : guild_service.GetGuildInfo().getGuild().getAutoAccept(), editGuildType == 3 ? editNotice : guild_service.GetGuildInfo().getGuild().getNotice(), editGuildType == 1 ? Emblem_Controller.Get_CreateGuildEmblem() : guild_service.GetGuildInfo().getGuild().getGuildEmblem());
+        Guild storedGuild = guild_service.GetGuildInfo().getGuild();
+        guild_service.SetEditCurrentGuild(editGuildType == 2 ? editAutoAccept : storedGuild.getAutoAccept(), editGuildType == 3 ? editNotice : storedGuild.getNotice(), editGuildType == 1 ? Emblem_Controller.Get_CreateGuildEmblem() : storedGuild.getGuildEmblem());
 
         if (editGuildType == 1)
         {
