@@ -927,18 +927,9 @@ namespace Tests
             Hero borin = Other("Borin");
             MyAccount.Gem = 350;
             Emblem_Setting_Controller emblem = EmblemPanel("UI_Root/Camera/Anchor/Guild_Panel/Create_Emblem_Panel");
-            // The Guild scene the player founds it from: its currency tabs and panels.
-            Make<UILabel>("Left_Panel/Money_Tab/Label");
-            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
-            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
-            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
-            GameObject scene = Make<Transform>("UI_Root/Camera/Anchor/Guild_Panel").gameObject;
-            scene.SetActive(false);
-            Guild_Controller controller = scene.AddComponent<Guild_Controller>();
-            controller.Create_Emblem_Panel = emblem.gameObject;
-            controller.Guild_Option_Panel = Make<UISprite>("UI_Root/Camera/Anchor/Guild_Panel/Option").gameObject;
-            controller.Main_Guild_Panel = Make<UISprite>("UI_Root/Camera/Anchor/Guild_Panel/Main").gameObject;
-            scene.SetActive(true);
+            // The Guild scene the player founds it from.
+            Guild_Controller controller = GuildScene(emblem);
+            controller.gameObject.SetActive(true);
             Engine.Step();
             emblem.SettingCreateEmblem();
             Engine.Step();
@@ -1061,6 +1052,24 @@ namespace Tests
             Until(() => MyHero.Battle == "");
         }
     
+        /// <summary>The Guild scene's currency tabs and its Guild_Controller, not yet switched on, with the emblem editor
+        /// given and its option and main panels.</summary>
+        private static Guild_Controller GuildScene(Emblem_Setting_Controller emblem)
+        {
+            string path = "UI_Root/Camera/Anchor/Guild_Panel";
+            Make<UILabel>("Left_Panel/Money_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
+            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
+            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
+            GameObject scene = Make<Transform>(path).gameObject;
+            scene.SetActive(false);
+            Guild_Controller guild = scene.AddComponent<Guild_Controller>();
+            guild.Create_Emblem_Panel = emblem.gameObject;
+            guild.Guild_Option_Panel = Make<UISprite>(path + "/Option").gameObject;
+            guild.Main_Guild_Panel = Make<UISprite>(path + "/Main").gameObject;
+            return guild;
+        }
+
         [Fact]
         public void APlayerWithoutAGuildFindsGuildsOnTheJoinTabBySearchAndAtRandom()
         {
@@ -1079,17 +1088,7 @@ namespace Tests
             // The Guild scene: its currency tabs, emblem editor, panels and the join tab's list with its row prefab.
             string path = "UI_Root/Camera/Anchor/Guild_Panel";
             GameObject.Find("Game_System_Manager").AddComponent<Atlas_Guild_Controller>();
-            Make<UILabel>("Left_Panel/Money_Tab/Label");
-            Make<ShowMoneyAndDiamond>("Left_Panel/Money_Tab").type = 1;
-            Make<UILabel>("Left_Panel/Diamond_Tab/Label");
-            Make<ShowMoneyAndDiamond>("Left_Panel/Diamond_Tab").type = 0;
-            Emblem_Setting_Controller emblem = EmblemPanel(path + "/Create_Emblem_Panel");
-            GameObject scene = Make<Transform>(path).gameObject;
-            scene.SetActive(false);
-            Guild_Controller guild = scene.AddComponent<Guild_Controller>();
-            guild.Create_Emblem_Panel = emblem.gameObject;
-            guild.Guild_Option_Panel = Make<UISprite>(path + "/Option").gameObject;
-            guild.Main_Guild_Panel = Make<UISprite>(path + "/Main").gameObject;
+            Guild_Controller guild = GuildScene(EmblemPanel(path + "/Create_Emblem_Panel"));
             guild.Join_Guild_Panel = Make<UISprite>(path + "/Join").gameObject;
             guild.guildJoinSearchScrollPanel = Make<UIPanel>(path + "/Join/Search");
             guild.guildJoinSearchGrid = Make<UIGrid>(path + "/Join/Search/Grid");
@@ -1114,7 +1113,7 @@ namespace Tests
             row.guildEmblem.emblemFrame = label("Frame").gameObject.AddComponent<UISprite>();
             row.guildEmblem.emblemOrnament = label("Ornament").gameObject.AddComponent<UISprite>();
             guild.GUILDRANKINGSLOT = slot;
-            scene.SetActive(true);
+            guild.gameObject.SetActive(true);
             Engine.Step();
             Transform grid = guild.guildJoinSearchGrid.transform;
 
