@@ -157,7 +157,7 @@ public class BattleSystem_Service : MonoBehaviour {
 		currentMP = _currentMP;
 		// This is set before the request goes out, so a reconnect that happens before the response
 		// arrives triggers a resend from Update. onWinBattleRs clears it on both success and
-		// failure.
+		// failure, before a retry sets it again.
 		isWaitSendEndBattle = true;
 		// Cleared on each attempt. onLevelUpRs sets it again if the server reports a level-up, and
 		// CheckWinBattleData reads it afterward.
@@ -309,6 +309,9 @@ public class BattleSystem_Service : MonoBehaviour {
 	private void onWinBattleRs(bool result, string description, int goldReward, int gemReward, 
 	                           long currentExp, long currentJobExp, List<ChangedPair> changedBaseStatusList, List<ActiveStatusEffect> changedStatusEffectList)
 	{
+		// Cleared before a "stillProcessing" retry below sets it again, so Update still resends
+		// that retry after a reconnect.
+		isWaitSendEndBattle = false;
 		if (result == true) 
 		{
 			character_manager.editPlayerCharacterCollectedCurrencyInStage(goldReward, gemReward);
@@ -357,9 +360,6 @@ public class BattleSystem_Service : MonoBehaviour {
 			}
 		}
 
-		// This runs after the retry call above, so a "stillProcessing" retry still clears the wait
-		// flag, and Update will not resend that retry after a reconnect.
-		isWaitSendEndBattle = false;
 		Loading(0);
 	}
 
@@ -440,9 +440,10 @@ public class BattleSystem_Service : MonoBehaviour {
 			
 			character_manager.GetCurrentPlayerCharacter()._currentPickTreasure = choosableItem;
 			
-			pickTreasure.TreasureAllowOpen();
-			
+			// The server's count comes first, so TreasureAllowOpen shows the next pick's price.
 			pickTreasure.count = pickRewardCount;
+			
+			pickTreasure.TreasureAllowOpen();
 			
 		}
 		else

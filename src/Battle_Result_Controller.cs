@@ -589,14 +589,14 @@ public class Battle_Result_Controller : MonoBehaviour
 	
 	/// <summary>
 	/// Reveals items one at a time, 0.15 seconds apart. It looks each one up by the name "Item"
-	/// plus its index, which AddLootToPanel assigns, and resets LootCount because AddLootToPanel
-	/// leaves it at the total.
+	/// plus its index, which AddLootToPanel assigns, and resets LootCount before its first wait
+	/// because AddLootToPanel leaves it at the total, which the callers' wait would take as done.
 	/// </summary>
 	IEnumerator ShowItemLoot()
 	{
-		yield return new WaitForSeconds(0.5f);
-
 		LootCount = 0;
+
+		yield return new WaitForSeconds(0.5f);
 
 		while(LootCount < Player.LootCount)
 		{	

@@ -315,14 +315,15 @@ public class GenMonster : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses the same keys as the position table. Anything not listed gets no rotation.
+	/// Uses the same keys as the position table. Anything not listed gets no rotation. Slots 0 and
+	/// 6-9 turn like the one of slots 1-5 in the same row, so every slot faces the player.
 	/// </summary>
 	private Vector3 FindVectorMonsterRotation(string position) {
 		
 		Vector3 MonsterRotation = Vector3.zero;
 		
 		if (position == "0"){
-			MonsterRotation = new Vector3(3, 0, -9);
+			MonsterRotation = new Vector3(0, 243, 0);
 		} else if (position == "1"){
 			MonsterRotation = new Vector3(0, 243, 0);
 		} else if (position == "2"){
@@ -334,13 +335,13 @@ public class GenMonster : MonoBehaviour {
 		} else if (position == "5"){
 			MonsterRotation = new Vector3(0, 280, 0);
 		} else if (position == "6"){
-			MonsterRotation = new Vector3(5,0,-11);
+			MonsterRotation = new Vector3(0, 260, 0);
 		} else if (position == "7"){
-			MonsterRotation = new Vector3(5,0,-13);
+			MonsterRotation = new Vector3(0, 270, 0);
 		} else if (position == "8"){
-			MonsterRotation = new Vector3(5,0,-15);
+			MonsterRotation = new Vector3(0, 280, 0);
 		} else if (position == "9"){
-			MonsterRotation = new Vector3(5,0,-17);
+			MonsterRotation = new Vector3(0, 295, 0);
 			
 		} else if (position == "105"){
 			MonsterRotation = new Vector3(0,-90,0);

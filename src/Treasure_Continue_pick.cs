@@ -43,11 +43,11 @@ public class Treasure_Continue_pick : MonoBehaviour
 				Debug.Log (count);
 				if (PlayerPrefs.GetString ("GAME_MODE") == "CLIENT" || PlayerPrefs.GetString ("GAME_MODE") == string.Empty) {
 					// Offline only: gems are deducted locally, and count rises so each extra pick
-					// costs one unit more.
+					// costs one unit more; it rises first so TreasureAllowOpen shows the next price.
 					userdataManager.MinusGem(GameConstantUtility.OPENMORECHESTPRICE * count);
 					transform.parent.Find("Gems").GetComponent<ShowMoneyAndDiamond> ().SetValue ();
-					TreasureAllowOpen ();
 					count++;
+					TreasureAllowOpen ();
 				} else {
 					BattleSystem_Service battleService = GameObject.Find("Game_Service_Manager").GetComponentInChildren<BattleSystem_Service> ();
 					battleService.sendPickReward ();

@@ -260,8 +260,8 @@ namespace Tests
         {
             GameStart.Boot(true);
             CharacterManager characters = GameStart.Manager<CharacterManager>();
-            // the shortcut panel: the first character, an ordinary battle on the first sub-stage of dungeon 101
-            string[] typed = { "0", "101010001", "", "" };
+            // the shortcut panel: the first character, an ordinary battle on the first sub-stage of dungeon 101's first stage
+            string[] typed = { "0", "101000001", "", "" };
             string[] frames = { "Frame01/char_label", "Frame02/stage_label", "Frame03/boss_label", "Frame04/place_label" };
             for (int i = 0; i < frames.Length; i++)
             {
@@ -270,20 +270,28 @@ namespace Tests
             Make<Shortcut_to_battle>("ShortCutBattle_Panel").ShortcutTrigger();
             Assert.True(ThroughLoading("Battle"));
             PlayerCharacter hero = characters.GetCurrentPlayerCharacter();
-            Assert.Equal("1010100", hero._currentStage);
-            // the sub-stage's only monster group, drawn on the device
-            System.Collections.Generic.List<string> group = GameStart.Manager<MonsterGroupManager>()._list.Find(g => g._id == "501")._monsterIdList;
+            Assert.Equal("1010000", hero._currentStage);
+            // the sub-stage's only monster group, a slime and a goblin, drawn on the device; the goblin stands in slot 6,
+            // which faces the player upright as the slots of the first rows do
+            MonsterGroup slimeAndGoblin = GameStart.Manager<MonsterGroupManager>()._list.Find(g => g._id == "502");
+            slimeAndGoblin._monsterPositionList[1] = "6";
+            System.Collections.Generic.List<string> group = slimeAndGoblin._monsterIdList;
             Character_Action player = IntoFight(hero, group);
             Assert.Equal(group, player.AllMonster.Select(m => m.Monster_ID).ToList());
+            Assert.Equal(new Vector3(0, 260, 0), player.AllMonster[1].startRotation);
 
             FightToTheEnd(player);
-            // the win is settled on the device: the monsters' table drops are rolled and shown on the result panel
+            // the win is settled on the device: the monsters' table drops are rolled (one from each) and shown on the result panel
             Assert.True(player.isWinning);
-            Assert.NotEmpty(player.dropListItemID);
-            Assert.All(player.dropListItemID, id => Assert.Contains(id, new[] { "7000100", "6000100" }));
+            Assert.Equal(2, player.dropListItemID.Count);
+            Assert.Contains(player.dropListItemID[0], new[] { "7000100", "6000100" });
+            Assert.Equal("7000200", player.dropListItemID[1]);
             Assert.True(Engine.RunUntil(() => GameObject.Find("UI/Camera/Anchor/Result_Panel/UI_Panel/Item_Loot_Panel/Item0") != null, 600));
             ItemDrop_Battle shown = GameObject.Find("UI/Camera/Anchor/Result_Panel/UI_Panel/Item_Loot_Panel/Item0").GetComponent<ItemDrop_Battle>();
             Assert.Equal(player.dropListAmount[0].ToString(), shown.ItemAmount.text);
+            // the result's Continue comes only once both items have been shown
+            Assert.True(Engine.RunUntil(() => GameObject.Find("Item_Loot_Panel/Continue_Button").GetComponent<Collider>().enabled, 600));
+            Assert.All(new[] { "Item0", "Item1" }, item => Assert.Equal(1f, GameObject.Find("Item_Loot_Panel/" + item).GetComponent<TweenAlpha>().to));
         }
 
         [Fact]
@@ -1263,6 +1271,8 @@ namespace Tests
             openMore.gameObject.SendMessage("OnClick");
             Assert.True(Engine.RunUntil(() => openMore.count == 2, 100));
             Assert.Equal(50 - GameConstantUtility.OPENMORECHESTPRICE, server.Accounts[0].Gem);
+            // the button now asks the next pick's price
+            Assert.Equal((2 * GameConstantUtility.OPENMORECHESTPRICE).ToString(), openMore.transform.Find("Amount").GetComponent<UILabel>().text);
             Assert.Equal((50 - GameConstantUtility.OPENMORECHESTPRICE).ToString(), gems.text);
             // the chests may be opened again; the buttons wait for the next chest
             Assert.False(openMore.GetComponent<Collider>().enabled);
