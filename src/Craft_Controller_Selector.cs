@@ -41,14 +41,11 @@ public class Craft_Controller_Selector : MonoBehaviour {
 		else if(craft_page == Craft_Page.Shop)
 		{
 			shop_controller = GameObject.Find("UI Root/Camera").GetComponentInChildren<Shop_Controller>();
-			// In a non-normal shop mode IndicationFlag and ActivePanelList stay null, so
-			// ResetPanelPosition would throw on click.
-			if(shop_controller.shopMode == Shop_Controller.ShopMode.normal)
-			{
-				IndicationFlag = GameObject.Find("Indication_Flag");
-				ActivePanelList = new GameObject[1];
-				ActivePanelList[0] = GameObject.Find("Item_Panel/ItemList");
-			}
+			// Every shop mode toggles between buying and selling, so each needs the flag and the
+			// list that ResetPanelPosition moves.
+			IndicationFlag = GameObject.Find("Indication_Flag");
+			ActivePanelList = new GameObject[1];
+			ActivePanelList[0] = GameObject.Find("Item_Panel/ItemList");
 		}
 		else if(craft_page == Craft_Page.Alchemy)
 		{

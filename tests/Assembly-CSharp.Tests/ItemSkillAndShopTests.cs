@@ -532,6 +532,10 @@ namespace Tests
             Run();
             Assert.Equal("2", Me._pvpMedal);
             Assert.Equal(3000100, Assert.Single(GameStart.Manager<UserDataManager>().GetCurrentUserData()._giftList).getItemId());
+            // Its toggle turns to the SELL side, which lists the bag and not the medal stock.
+            GameObject.Find("UI_Panel/Button_BUY").SendMessage("OnClick");
+            Run();
+            Assert.Empty(Rows("3000100"));
 
             // Offline, its own stock: a spirit stone for its medals, refused with too few.
             Offline();
