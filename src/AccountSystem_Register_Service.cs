@@ -110,6 +110,11 @@ public class AccountSystem_Register_Service : MonoBehaviour
 			} else if (nextProcess == NextProcess.forget) {
 				sendForgetPwd (imUsername);
 			}
+		} else {
+			Popup_Setting = GameObject.Find ("Camera/Message_Popup_Panel").GetComponent<PopupPanel_Setting> ();
+			Popup_Setting.SettingPopup (string.Empty, Notification_Popup_Message.CheckMessage (description), false, false);
+			Popup_Setting.PlayTweenScale (true);
+			Loading (0);
 		}
 	}
 
@@ -203,6 +208,7 @@ public class AccountSystem_Register_Service : MonoBehaviour
 
 		}else {
 			optionController.Facebook_Connect_Result (false);
+			Loading (0);
 		}
 	}
 
