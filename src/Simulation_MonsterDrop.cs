@@ -775,6 +775,8 @@ public class Simulation_MonsterDrop : MonoBehaviour
 						});
 					}
 					MonsterGroup findMonsterGroup = this.monsterGroup_manager._list.Find((MonsterGroup x) => x._id == tempData.Key);
+					// An empty key, rolled when the stage has no group of this kind, fights nothing.
+					if (findMonsterGroup != null)
 					{
 						int countMonsterFight = 0;
 						while (countMonsterFight < findMonsterGroup._monsterIdList.Count)
@@ -860,8 +862,12 @@ public class Simulation_MonsterDrop : MonoBehaviour
 	{
 		string selectTreasureType = string.Empty;
 		// The boss group is the single key of the one-entry boss dictionary; its group type picks
-		// which boss treasure the stage offers.
+		// which boss treasure the stage offers. A stage with no boss group offers none.
 		MonsterGroup monsterGroup = this.monsterGroup_manager._list.Find((MonsterGroup x) => x._id == fightBossGroupList.FirstOrDefault<KeyValuePair<string, int>>().Key);
+		if (monsterGroup == null)
+		{
+			return string.Empty;
+		}
 		if (monsterGroup._type == "boss")
 		{
 			selectTreasureType = "boss_treasure";

@@ -455,6 +455,12 @@ namespace Tests
             Assert.Contains("Win 3 Boss\n", simulator.summaryText.text);
             Assert.Contains("||===== Play Round 3=====||", simulator.progressText.text);
 
+            // a stage without a boss group fights no boss
+            simulator.dungeonInputField.text = "401";
+            simulator.stageInputField.text = "40101";
+            simulator.SimulateDungeon();
+            Assert.Contains("Win 0 Boss\n", simulator.summaryText.text);
+
             simulator.dungeonInputField.text = "999";
             simulator.SimulateDungeon();
             Assert.Equal("Don't have any Dungeon", simulator.summaryText.text);
